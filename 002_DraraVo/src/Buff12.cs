@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Buff12 : BuffBase{
+	public Buff12(MovableUnit unit,int dataID,float time):
+	base(unit,dataID,time){
+		// The trail is on for the buff's lifetime and off again in destroy.
+		unit.trailEnabled = true;
+	}
+
+	public override void destroy (){
+		base.destroy();
+		unit.trailEnabled = false;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using lesiam;
+
+public partial class Scene_Game : Scene_Base
+{
+}
