@@ -724,6 +724,8 @@ public sealed partial class LesiaMSerializer : global::ProtoBuf.Meta.TypeModel
                 return Read((WelcomeField)origValue, source);
             case 303:
                 return Read((WelcomeRoom)origValue, source);
+            case 304:
+                return Read((LeaveGameReady)origValue, source);
             // Any index outside 0 to 303 returns null instead of throwing. Callers therefore see
             // null for a type this model does not know, and must treat null as "not handled"
             // rather than as an empty message.

@@ -7,7 +7,7 @@ public sealed partial class LesiaMSerializer : global::ProtoBuf.Meta.TypeModel {
     /// after it shifts, and each case must shift with it. Otherwise a value is cast to a
     /// neighbouring type and the cast fails at run time.
     /// </summary>
-    protected internal override void Serialize(int key, object value, global::ProtoBuf.ProtoWriter dest) {
+    protected override void Serialize(int key, object value, global::ProtoBuf.ProtoWriter dest) {
         // There is no default branch. A key outside 0 to 303 falls through without writing
         // anything or throwing, so the caller gets an empty payload for that value rather than an
         // error.
@@ -346,6 +346,7 @@ public sealed partial class LesiaMSerializer : global::ProtoBuf.Meta.TypeModel {
             // appended after WelcomeRoom in name order would take key 304 and needs a matching
             // case here, or it hits the silent fall-through described above.
             case 303: Write((lesiam.WelcomeRoom)value, dest); break;
+            case 304: Write((lesiam.LeaveGameReady)value, dest); break;
         }
     }
 }

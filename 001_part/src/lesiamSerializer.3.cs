@@ -340,5 +340,6 @@ public sealed partial class LesiaMSerializer : ProtoBuf.Meta.TypeModel
         knownTypes.Add(typeof(lesiam.WeaponUpgradeResult), 301);
         knownTypes.Add(typeof(lesiam.WelcomeField), 302);
         knownTypes.Add(typeof(lesiam.WelcomeRoom), 303);
+        knownTypes.Add(typeof(lesiam.LeaveGameReady), 304);
     }
 }

@@ -1,11 +1,9 @@
 using UnityEngine;
-using BeL;
 using DG.Tweening;
 using System;
 using System.Text;
 using IapResponseClass;
 using Global;
-using ParadoxNotion;
 
 public class AndroidManager : MonoBehaviour
 {

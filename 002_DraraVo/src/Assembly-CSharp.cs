@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ClientDataStruct;
 using DG.Tweening;
 using lesiam;
-using lesiam.DataStruct;
-using lesiam.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -91,7 +88,7 @@ public class SpecialActionCell : MonoBehaviour
 	{
 		base.GetComponent<UIDragScrollView>().scrollView = scrollView;
 		this._itemID = itemID;
-		ResourceItem item = lesiam.ResourceManager.Get().getItemByID(this._itemID);
+		ResourceItem item = ResourceManager.Get().getItemByID(this._itemID);
 		this._label.text = item.name;
 		this._specialActionList = specialActionList;
 		this._label.color = ((idx == 0) ? Color.yellow : Color.white);
@@ -131,7 +128,7 @@ public class SpecialActionList : MonoBehaviour
 
 	private void GetSpecialActionList()
 	{
-		ResourceItem resourceItem = lesiam.ResourceManager.Get().getItemByID(this._lastUnitID);
+		ResourceItem resourceItem = ResourceManager.Get().getItemByID(this._lastUnitID);
 		// An unknown unit leaves the old list in place, which is null if no list was ever built.
 		if (resourceItem != null)
 		{

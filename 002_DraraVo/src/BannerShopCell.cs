@@ -107,7 +107,7 @@ public class BannerShopCell : ShopCellBase
                     if (item != null)
                         count = item.count;
 
-                    _status.text = string.Format(lesiam.LocalizerUtility.Localized("UntilAt"), count);
+                    _status.text = string.Format(LocalizerUtility.Localized("UntilAt"), count);
 
                     break;
                 }
@@ -141,14 +141,14 @@ public class BannerShopCell : ShopCellBase
 
                     // The stored slot level starts at 0, so it is shown one higher: level 0 reads
                     // as 1.
-                    _status.text = string.Format(lesiam.LocalizerUtility.Localized("SlotLevel"), SlotLevel + 1);
+                    _status.text = string.Format(LocalizerUtility.Localized("SlotLevel"), SlotLevel + 1);
 
                     break;
                 }
             case 1007:
                 {
                     var customRoomSlotCount = myPlayer.tplayer.@private.customRoomSlotCount;
-                    string result = string.Format(lesiam.LocalizerUtility.Localized("CustomRoomSlotCount"), customRoomSlotCount + 1);
+                    string result = string.Format(LocalizerUtility.Localized("CustomRoomSlotCount"), customRoomSlotCount + 1);
 
                     _status.text = result;
 
@@ -160,7 +160,7 @@ public class BannerShopCell : ShopCellBase
 
                     // Room size adds the purchased increase to the 19 by 16 base: an increase of 2
                     // shows 21 by 18.
-                    string result = string.Format(lesiam.LocalizerUtility.Localized("CustomRoomSize"), CUSTOM_ROOM_BASE_WIDTH + customRoomSize, CUSTOM_ROOM_BASE_HEIGHT + customRoomSize);
+                    string result = string.Format(LocalizerUtility.Localized("CustomRoomSize"), CUSTOM_ROOM_BASE_WIDTH + customRoomSize, CUSTOM_ROOM_BASE_HEIGHT + customRoomSize);
 
                     _status.text = result;
 

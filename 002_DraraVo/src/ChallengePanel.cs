@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using sylefen;
 
 /// <summary>
 /// Popup listing emblems with progress, acquisition date and description, and equip or unequip of

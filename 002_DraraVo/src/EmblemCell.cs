@@ -1,5 +1,4 @@
 using UnityEngine;
-using sylefen;
 
 /// <summary>
 /// A cell for one emblem with an equip button. The button is hidden while the in-use marker shows.

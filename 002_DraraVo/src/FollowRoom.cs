@@ -1,5 +1,4 @@
 using UnityEngine;
-using PacketSetting;
 
 public class FollowRoom {
     public FollowRoomType followRoomType;

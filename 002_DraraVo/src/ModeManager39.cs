@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
-using sylefen;
 using ProtoBuf;
 
 public class ModeManager39 : ModeManagerBase

@@ -1,4 +1,3 @@
-using Lesiam.Game.Global;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -136,7 +136,7 @@ public partial class MovableUnit : UnitBase, EventListener
         {
             case ResourceSkill.EffectType.DASH_ATTACK: //돌진 이펙트일 때
                 if (isActiveAndEnabled)
-                    _dashCoroutine = StartCoroutine(Dash(skill)); //대시 시작
+                    _dashCoroutine = StartCoroutine(dash(skill)); //대시 시작
                 // Skill 1110 also marks _endBombing, the same flag that non-NONE skills set in the
                 // default branch.
                 if (skillID == 1110)
@@ -176,7 +176,7 @@ public partial class MovableUnit : UnitBase, EventListener
                     }
 
                     if (skill.isDash && Utility.IsActive(this))
-                        _dashCoroutine = StartCoroutine(Dash(skill)); //대시 시작
+                        _dashCoroutine = StartCoroutine(dash(skill)); //대시 시작
 
                     return true;
                 }

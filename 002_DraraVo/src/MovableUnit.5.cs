@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using GameStructure;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class MovableUnit : UnitBase, EventListener

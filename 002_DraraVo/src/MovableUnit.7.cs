@@ -293,6 +293,7 @@ public partial class MovableUnit : UnitBase, EventListener
 		}
 	}
 
+#if LEFT_OUT_TRANSPLANT // calls names the project lacks; callers use dash (MovableUnit.10.cs)
 	public IEnumerator Dash(ResourceSkill skill)
 	{
 		_isDashing = true;
@@ -325,6 +326,7 @@ public partial class MovableUnit : UnitBase, EventListener
 		// StopDash.
 		yield break;
 	}
+#endif
 
 	public void StopDash()
 	{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using Monster_Struct;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class MovableUnit: UnitBase, EventListener

@@ -1,5 +1,3 @@
-using DarkTonic.MasterAudio;
-using DuloGames.UI;
 using lesiam;
 using PathologicalGames;
 using System;

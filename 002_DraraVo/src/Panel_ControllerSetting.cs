@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 
-using ConstString = ConstString2;
 
 /// <summary>
 /// Edits the joystick and two skill buttons, indexed 0..2 across go, sprite, scale and the default

@@ -1,5 +1,4 @@
 using lesiam;
-using lesiam.Map;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using lesiam;
-using lesiam.Commander;
-using lesiam.Item;
 using System;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using utils;
 
 public class Panel_PartyTentMaking : PopupPanel
 {

@@ -1,5 +1,4 @@
 using lesiam;
-using Protocol;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DragonPlus;
-using ResourceData;
 using lesiam;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 
-using MiniJsonExtensions;
 
 using Org.BouncyCastle.OpenSsl;
 using Org.BouncyCastle.Security;

@@ -1,4 +1,3 @@
-using com.mod;
 using DG.Tweening;
 using lesiam;
 using System;
@@ -365,6 +364,7 @@ public partial class Scene_Game : Scene_Base
     {
     }
 
+#if LEFT_OUT_TRANSPLANT // calls names the project lacks; callers use ShowTimerBonus (Scene_Game.27.cs)
     private IEnumerator TimeBonus(string text)
     {
         // Here 4 is used as the UI layer, as the anchor index, and as the UIOrigin position.
@@ -393,6 +393,7 @@ public partial class Scene_Game : Scene_Base
         centerStamp2.time += 6f;
         anchors.Add(num);
     }
+#endif
 
     private void SetInGameObserver(bool set)
     {

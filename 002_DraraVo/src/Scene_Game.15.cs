@@ -268,7 +268,7 @@ public partial class Scene_Game : Scene_Base {
 		case 47:
 			// param[0] is added straight to the room timer, so a negative value shortens it.
 			room.timer += param[0];
-			StartCoroutine(TimeBonus(LocalizerUtility.Localized(string.Format("", param[1]))));
+			StartCoroutine(ShowTimerBonus(LocalizerUtility.Localized(string.Format("", param[1]))));
 			break;
 		case 48:
 		{

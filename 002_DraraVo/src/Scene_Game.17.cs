@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PathologicalGames;
 using UnityEngine;
-using sylefen;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class Scene_Game : Scene_Base {
@@ -332,7 +331,7 @@ public partial class Scene_Game : Scene_Base {
 				UpdateSkillButtons();
 			}
 		}else if(e.type == GameEventType.SOCKET_GOT_PACKET) {
-			sylefen.Packet p = e.args[0] as sylefen.Packet;
+			lesiam.Packet p = e.args[0] as lesiam.Packet;
 			
 			handlePacket (p);
 		}

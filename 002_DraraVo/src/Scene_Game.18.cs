@@ -1,16 +1,15 @@
 using lesiam;
-using lesiamSerializer;
 using Global;
 using DG.Tweening;
-using Spine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
 using PathologicalGames;
 
-public class Scene_Game : Scene_Base
+public partial class Scene_Game : Scene_Base
 {
+#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.17.cs
     public Terrain2D terrain;
     public GameObject playerPrefab;
     public GameObject npcPrefab;
@@ -43,6 +42,7 @@ public class Scene_Game : Scene_Base
     private UISprite _injuryText;
 
     public Room room { get; }
+#endif
 
     public MovableUnit CreateUnit(UnitType unitType, TUnit tUnit)
     {

@@ -4,6 +4,7 @@ using lesiam;
 
 public partial class Scene_Game : Scene_Base
 {
+#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.17.cs
 	ResourceSkill[] skills;
 
 	public GameObject exitButton;
@@ -12,6 +13,7 @@ public partial class Scene_Game : Scene_Base
 	public PathologicalGames.SpawnPool poolRide;
 
 	public GameObject customExitButton;
+#endif
 
 	// 극단적인 방법이지만 모든 스토리 모드의 유닛을 미리 캐싱해둔다
 	void CachingStoryMode(int mapID)

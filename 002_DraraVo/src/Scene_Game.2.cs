@@ -2,15 +2,13 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PathologicalGames;
-using Api.Battle;
-using Lesiam.Synchronizing;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// 游戏界面
 /// </summary>
-public class Scene_Game : Scene_Base
+public partial class Scene_Game : Scene_Base
 {
+#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.17.cs
     #region 定义
 
     /// <summary>
@@ -60,6 +58,7 @@ public class Scene_Game : Scene_Base
     public Canvas worldCanvas;
 
     #endregion
+#endif
 
     #region 游戏逻辑相关
 
@@ -239,6 +238,7 @@ public class Scene_Game : Scene_Base
 
     #endregion
 
+#if LEFT_OUT_TRANSPLANT // calls names the project lacks; ShowEffect uses ShotSkillEffectIterator (Scene_Game.20.cs)
     #region Witch 专用 // データが足りないので、コードで特別処理
 
     /// <summary>
@@ -352,6 +352,7 @@ public class Scene_Game : Scene_Base
     }
 
     #endregion
+#endif
 
     #region 全黑 // 黑屏
 

@@ -1,4 +1,3 @@
-using Lesiam;
 using System.Collections;
 using System;
 using System.Collections.Generic;
@@ -8,6 +7,7 @@ using UnityEngine;
 
 public partial class Scene_Game : Scene_Base
 {
+#if LEFT_OUT_HALF_CLASS // half of a decompiled iterator whose other half is missing; never created
     private sealed partial class fd : IEnumerator<object>, IEnumerator, IDisposable
     {
         public bool MoveNext()
@@ -114,6 +114,7 @@ public partial class Scene_Game : Scene_Base
             throw new NotSupportedException();
         }
     }
+#endif
 
     private sealed class FadeOutIterator : IEnumerator<object>, IEnumerator, IDisposable
     {
@@ -507,6 +508,7 @@ public partial class Scene_Game : Scene_Base
         }
     }
 
+#if LEFT_OUT_HALF_CLASS // half of a decompiled iterator whose other half is missing; never created
     private sealed partial class fi : IEnumerator<object>, IEnumerator, IDisposable
     {
         internal int kii;
@@ -544,4 +546,5 @@ public partial class Scene_Game : Scene_Base
             }
         }
     }
+#endif
 }

@@ -6,9 +6,7 @@ using UnityEngine;
 using lesiam;
 using DG.Tweening;
 using Global;
-using Constants;
 using SimpleJSON;
-using Tapjoy;
 
 public partial class Scene_Game : Scene_Base
 {

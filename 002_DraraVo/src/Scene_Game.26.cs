@@ -6,6 +6,7 @@ using UnityEngine;
 
 public partial class Scene_Game : Scene_Base
 {
+#if LEFT_OUT_HALF_CLASS // half of a decompiled iterator whose other half is missing; never created
 	private sealed partial class fq : IEnumerator<object>, IDisposable, IEnumerator
 	{
 		public bool MoveNext()
@@ -114,6 +115,7 @@ public partial class Scene_Game : Scene_Base
 			return new NotSupportedException();
 		}
 	}
+#endif
 
 	private sealed class fr : IEnumerator<object>, IDisposable, IEnumerator
 	{
@@ -607,6 +609,7 @@ public partial class Scene_Game : Scene_Base
 		}
 	}
 
+#if LEFT_OUT_HALF_CLASS // half of a decompiled iterator whose other half is missing; never created
 	private sealed partial class fw : IEnumerator<object>, IDisposable, IEnumerator
 	{
 		internal BoxCollider knq;
@@ -648,4 +651,5 @@ public partial class Scene_Game : Scene_Base
 			}
 		}
 	}
+#endif
 }

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using lesiam;
-using Prime31;
 using Global;
 using PathologicalGames;
 using ProtoBuf;
-using UnityEngine.Playables;
 using UnityEngine.Advertisements;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using PathologicalGames;
 
-using Pathfinding;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 

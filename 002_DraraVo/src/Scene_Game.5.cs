@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using PathologicalGames;
-using Prime31;
 using DG.Tweening;
 
 public partial class Scene_Game : Scene_Base
@@ -113,7 +112,7 @@ public partial class Scene_Game : Scene_Base
     #region defense2stage2
     IEnumerator Defense2Ep3Stage2Intro()
     {
-        yield return null;
+        return new Ep3Stage2IntroIterator { owner = this };
     }
 
     IEnumerator Defense2Ep3Stage2Outro()

@@ -1,5 +1,4 @@
 using Global;
-using Model;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using lesiam;
 using Random = UnityEngine.Random;
 
-using Constants = StaticInfoInterface.Constants;
 
 public partial class Scene_Game : Scene_Base
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
 using DG.Tweening;
 using lesiam;
 using Newtonsoft.Json;
@@ -197,7 +196,7 @@ public partial class Scene_Game : Scene_Base
         {
             // Witch skills get an extra coroutine on top of the normal effect below. It runs on
             // this scene, so it stops if the scene object is disabled or destroyed.
-            StartCoroutine(ShowAdditionalWitchEffect(skill, unit, shotSkill));
+            StartCoroutine(new ShotSkillEffectIterator { owner = this, skill = skill, unit = unit, shotSkill = shotSkill });
         }
 
         // pos is optional. When it is null, the inner method decides where to place the effect.

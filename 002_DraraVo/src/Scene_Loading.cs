@@ -1,6 +1,4 @@
 using Global;
-using Lobby;
-using MilitaryShop;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using System;
-using AwesomeIap;
 using lesiam;
 using System.Collections.Generic;
 using UnityEngine.UI;

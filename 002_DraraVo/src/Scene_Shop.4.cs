@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using SimpleUI;
 using UnityEngine;
 using lesiam;
 using System;
-using loca;
 
 public partial class Scene_Shop : Scene_Base
 {

@@ -1,4 +1,3 @@
-using MeltaLin.lesiam.Constant;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using lesiam;
 using ProtoBuf;
 using Global;
-using ResourceList = System.Collections.Generic.List<lesiam.ResourceValue>;
-using GoodsList = System.Collections.Generic.List<lesiam.Goods>;
 
 #region custom
-using SellItem_View = ShopCell_SellItem;
 #endregion // custom
 
 public partial class Scene_Shop : Scene_Base

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using lesiam;
-using lesiamSerializer;
 using DG.Tweening;
 
 public partial class Scene_Shop : Scene_Base

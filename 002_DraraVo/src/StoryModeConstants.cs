@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using defense.common;
 using lesiam;
 using System;
 

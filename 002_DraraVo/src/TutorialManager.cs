@@ -135,7 +135,7 @@ public class TutorialManager
         }
 
         TRoom room = new TRoom();
-        room.state = (int)lesiam.Room.State.WAIT;
+        room.state = (int)Room.State.WAITING;
         TPlayer player = GameManager.Get().myPlayer.tplayer;
         // The local player is given a fresh game record with team -1 and is the only player in the
         // room, so the match runs without a server-side join.

@@ -1,4 +1,3 @@
-using UnityTools.AssetBundles;
 using UnityEngine;
 using System;
 
