@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
+using lesiam;
 using ProtoBuf;
 
 public class ModeManager39 : ModeManagerBase

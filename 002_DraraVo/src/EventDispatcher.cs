@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+public class EventDispatcher
+{
+    private readonly List<EventListener> _listeners = new List<EventListener>();
+
+    public void addListener(EventListener listener)
+    {
+        if (!_listeners.Contains(listener))
+            _listeners.Add(listener);
+    }
+
+    public void removeListener(EventListener listener)
+    {
+        _listeners.Remove(listener);
+    }
+
+    public bool isListener(EventListener listener)
+    {
+        return _listeners.Contains(listener);
+    }
+
+    // Listeners may add or remove listeners while handling, so a copy is walked.
+    public void dispatchEvent(GameEvent e)
+    {
+        EventListener[] listeners = _listeners.ToArray();
+        for (int i = 0; i < listeners.Length; i++)
+        {
+            if (_listeners.Contains(listeners[i]))
+                listeners[i].handleEvent(e);
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Xml;
+using System.Collections.Generic;
+
+public class ServerManager
+{
+    public struct Server
+    {
+        public int id;
+        public int type;
+        public string name;
+        public string address;
+        public string domain;
+        public int port;
+        public bool useLoginServer;
+        public int userCount;
+        public int maxUserCount;
+        public int minLevel;
+        public int maxLevel;
+        public string inspection;
+
+        // A server under inspection carries the key of the message to show.
+        public bool DuringInspection()
+        {
+            return !string.IsNullOrEmpty(inspection);
+        }
+    }
+
+    // The server list is a setting in Resources; a test may move every port with the variable.
+    private const string SERVER_LIST_FILE = "ServerList";
+    private const string PORT_VARIABLE = "GAME_SERVER_PORT";
+
+    private static ServerManager _singleton = new ServerManager();
+
+    public readonly Dictionary<int, Server> ServerMap = new Dictionary<int, Server>();
+    public readonly List<string> failedServerList = new List<string>();
+    private Server _loginServer;
+
+    public static ServerManager Get()
+    {
+        return _singleton;
+    }
+
+    private ServerManager()
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(Utility.LoadResource(SERVER_LIST_FILE, typeof(string)) as string);
+
+        int port;
+        if (!int.TryParse(Environment.GetEnvironmentVariable(PORT_VARIABLE), out port))
+            port = -1;
+
+        XmlNodeList nodes = doc.SelectNodes("/ServerList/Server");
+        for (int i = 0; i < nodes.Count; i++)
+        {
+            Server server = Read(nodes[i], port);
+            ServerMap[server.id] = server;
+        }
+
+        XmlNode login = doc.SelectSingleNode("/ServerList/LoginServer");
+        if (login != null)
+            _loginServer = Read(login, port);
+    }
+
+    private static Server Read(XmlNode n, int port)
+    {
+        Server server = new Server();
+        server.id = Utility.GetAttributeInt(n, "id", 0);
+        server.type = Utility.GetAttributeInt(n, "type", 0);
+        server.name = Utility.GetAttributeText(n, "name");
+        server.address = Utility.GetAttributeText(n, "address");
+        server.domain = Utility.GetAttributeText(n, "domain");
+        server.port = port > 0 ? port : Utility.GetAttributeInt(n, "port", -1);
+        server.useLoginServer = Utility.GetAttributeBool(n, "useLoginServer", false);
+        server.userCount = Utility.GetAttributeInt(n, "userCount", 0);
+        server.maxUserCount = Utility.GetAttributeInt(n, "maxUserCount", 1000);
+        server.minLevel = Utility.GetAttributeInt(n, "minLevel", 0);
+        server.maxLevel = Utility.GetAttributeInt(n, "maxLevel", 0);
+        server.inspection = Utility.GetAttributeText(n, "inspection");
+        return server;
+    }
+
+    public Server GetLoginServer()
+    {
+        return _loginServer;
+    }
+
+    // Web pages (rankings) are asked of the first server's host.
+    public string webRoot
+    {
+        get
+        {
+            foreach (Server server in ServerMap.Values)
+                return string.Format("http://{0}:{1}/", string.IsNullOrEmpty(server.domain) ? server.address : server.domain, server.port);
+            return string.Empty;
+        }
+    }
+}
