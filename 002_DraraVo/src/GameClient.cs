@@ -437,7 +437,7 @@ public class GameClient : EventDispatcher
             }
             else if (GameManager.Get().currentScene is Scene_Login)
             {
-                if (GameManager.Get().useGameServer)
+                if (!GameManager.Get().useGameServer)
                 {
                     LoginManager.Get().SendLoginRequest(id, pw, Scene_Login.Get().registerLadderID, false);
                     Scene_Login.Get().registerLadderID = false;

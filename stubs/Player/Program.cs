@@ -2,9 +2,12 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 static class Program
 {
@@ -47,9 +50,55 @@ static class Program
 		}
 	}
 
+	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit".
 	static void Command(string command)
 	{
+		string[] words = command.Split(' ');
+		string rest = words.Length > 1 ? command.Substring(words[0].Length + 1) : "";
 		if (command == "quit") Application.Quit();
+		else if (command == "screen") foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Print(root, "");
+		else if (words[0] == "call" && words.Length > 1) Call(words[1], words.Skip(2).ToArray());
+		else if (words[0] == "type" && words.Length > 1) Type(words[1], rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : "");
 		else Console.WriteLine("unknown command: " + command);
+	}
+
+	static void Print(Transform t, string indent)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		string parts = string.Join(", ", t.GetComponents<Component>().Where(c => !(c is Transform)).Select(Describe));
+		Console.WriteLine(indent + t.name + (parts.Length > 0 ? " [" + parts + "]" : ""));
+		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), indent + "  ");
+	}
+
+	static string Describe(Component c)
+	{
+		string text = c is UILabel ? ((UILabel)c).text : c is UIInput ? ((UIInput)c).value : c is UnityEngine.UI.Text ? ((UnityEngine.UI.Text)c).text : c is UnityEngine.UI.InputField ? ((UnityEngine.UI.InputField)c).text : null;
+		return c.GetType().Name + (text != null ? " \"" + text + "\"" : "");
+	}
+
+	static void Call(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == target.Substring(0, dot));
+		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
+		if (method == null) { Console.WriteLine("unknown handler: " + target + " with " + args.Length + " argument(s)"); return; }
+		ParameterInfo[] parameters = method.GetParameters();
+		object[] values = new object[args.Length];
+		for (int i = 0; i < args.Length; i++)
+		{
+			System.Type type = parameters[i].ParameterType;
+			values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
+		}
+		object result = method.Invoke(behaviour, values);
+		if (result is System.Collections.IEnumerator) ((MonoBehaviour)behaviour).StartCoroutine((System.Collections.IEnumerator)result);
+	}
+
+	static void Type(string name, string text)
+	{
+		GameObject field = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && (g.GetComponent<UIInput>() != null || g.GetComponent<UnityEngine.UI.InputField>() != null));
+		if (field == null) { Console.WriteLine("unknown input field: " + name); return; }
+		if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = text;
+		else field.GetComponent<UnityEngine.UI.InputField>().text = text;
 	}
 }

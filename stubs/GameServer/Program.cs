@@ -1,0 +1,22 @@
+// Stand-in for the game server: listens on 127.0.0.1 (port from the command line, 8283 by default), one thread per client.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        int port = args.Length > 0 ? int.Parse(args[0]) : 8283;
+        var listener = new TcpListener(IPAddress.Loopback, port);
+        listener.Start();
+        Console.WriteLine("GameServer on 127.0.0.1:" + port);
+        var handlers = new Handlers(new State());
+        while (true)
+        {
+            var connection = new Connection(listener.AcceptTcpClient(), handlers);
+            new Thread(connection.Run) { IsBackground = true }.Start();
+        }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the game server: its state, in memory (accounts and their players, items, friends and posts; rooms; clans).
+using System;
+using System.Collections.Generic;
+using lesiam;
+
+public class Account
+{
+    public string userID;
+    public string password;
+    public int accountType;
+    public TPlayer player;
+    public readonly List<long> friends = new List<long>();
+    public readonly List<TPost> posts = new List<TPost>();
+    public DateTime lastLoginDay;
+    public int dayContinued;
+}
+
+public class State
+{
+    public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+    public readonly List<TRoom> rooms = new List<TRoom>();
+    public readonly Dictionary<long, TClan> clans = new Dictionary<long, TClan>();
+    // The last nickname a login-scene name check passed: the ID sign-up sends no name and takes this one.
+    public string checkedName;
+    private long _nextPlayerID = 1;
+
+    public Account Create(string userID, string password, int accountType, string name)
+    {
+        var account = new Account { userID = userID, password = password, accountType = accountType };
+        account.player = new TPlayer
+        {
+            id = _nextPlayerID++,
+            @public = new TPlayerPublic { name = name, level = 1 },
+            @private = new TPlayerPrivate { maxEXP = 100 },
+            game = new TPlayerGame(),
+            info = new TPlayerRPG()
+        };
+        accounts.Add(userID, account);
+        return account;
+    }
+
+    public Account FindByName(string name)
+    {
+        foreach (Account account in accounts.Values)
+            if (account.player.@public.name == name)
+                return account;
+        return null;
+    }
+
+    public Account FindByPlayerID(long id)
+    {
+        foreach (Account account in accounts.Values)
+            if (account.player.id == id)
+                return account;
+        return null;
+    }
+}
