@@ -259,6 +259,12 @@ public class AndroidManager : MonoBehaviour
 		return activity.Call<string>("checkCheats");
 	}
 
+	public static string GetExceptionMessage()
+	{
+		Init();
+		return activity.Call<string>("getExceptionMessage");
+	}
+
 	public static void showOfferwall()
 	{
 		Init ();

@@ -52,11 +52,11 @@ public class BannerShopCell : ShopCellBase
 
         // Either the item type or its UI type can select the behaviour, so an item typed otherwise
         // can still be laid out as a character or package.
-        if ((int)_resItem.type == (int)ResourceItem.Type.Character ||
-            (int)_resItem.uiType == (int)ResourceItem.UIType.Character)
+        if ((int)_resItem.type == (int)ResourceItem.Type.MOVABLE_BANNER ||
+            (int)_resItem.uiType == (int)ResourceItem.Type.MOVABLE_BANNER)
             _behaviour = new MovableBehaviour();
-        else if ((int)_resItem.type == (int)ResourceItem.Type.Package ||
-                (int)_resItem.uiType == (int)ResourceItem.UIType.Package)
+        else if ((int)_resItem.type == (int)ResourceItem.Type.PURCHASABLE_BANNER ||
+                (int)_resItem.uiType == (int)ResourceItem.Type.PURCHASABLE_BANNER)
         {
             bool bPossess = myPlayer.hasValidItem(_resItem.id);
 

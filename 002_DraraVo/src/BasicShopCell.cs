@@ -53,25 +53,25 @@ public class BasicShopCell : ShopCellBase
 		// re-initialized for this item.
 		switch (resItem.type)
 		{
-		case ResourceItem.Type.Skin:
+		case ResourceItem.Type.ONI_SKIN:
 			RefreshSkin(false);
 			break;
-		case ResourceItem.Type.HumanSkin:
+		case ResourceItem.Type.HUMAN_SKIN:
 			RefreshSkin(true);
 			break;
-		case ResourceItem.Type.Accessories:
+		case ResourceItem.Type.ACCESSORY:
 			RefreshAcc();
 			break;
 		case ResourceItem.Type.ETC:
 			RefreshETC();
 			break;
-		case ResourceItem.Type.Pet:
+		case ResourceItem.Type.PET:
 			RefreshPet();
 			break;
-		case ResourceItem.Type.Ride:
+		case ResourceItem.Type.RIDE:
 			RefreshRide();
 			break;
-		case ResourceItem.Type.Arrow:
+		case ResourceItem.Type.ARROW_SKIN:
 			RefreshArrow();
 			break;
 		default:

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using lesiam;
 
 /// <summary>
 /// Popup listing emblems with progress, acquisition date and description, and equip or unequip of

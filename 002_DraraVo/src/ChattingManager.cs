@@ -341,7 +341,7 @@ public class ChattingManager : MonoBehaviour, EventListener
         if (type == Type.System
             && Scene_Game.Get() != null
             && Scene_Game.Get().room != null
-            && Scene_Game.Get().room.mode == (int)Room.Mode.Plaza)
+            && Scene_Game.Get().room.mode == Constants.GameMode.MiniTeam)
             return _isListening[(int)type] && GameManager.Get().PlazaJoinMessageEnabled;
         
         return _isListening[(int)type];

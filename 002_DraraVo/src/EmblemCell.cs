@@ -1,4 +1,5 @@
 using UnityEngine;
+using lesiam;
 
 /// <summary>
 /// A cell for one emblem with an equip button. The button is hidden while the in-use marker shows.

@@ -96,6 +96,6 @@ public class FashionShopCell : ShopCellBase
             return;
         }
 
-        scene.Buy(resItem, _saledPrice, _isCash ? ResourceItem.PriceType.CASH : ResourceItem.PriceType.GAS);
+        scene.Buy(resItem, _saledPrice, _isCash ? ResourceItem.PriceType.Gas : ResourceItem.PriceType.Mineral);
     }
 }

@@ -137,7 +137,7 @@ public class FollowCamera : CachedTransform {
     void Start() {
     }
 
-    void LateUpdate() {
+    public void LateUpdate() {
         // Nothing to follow: no drag, no target and no drift, so the camera stays where it is.
         if (!_touchMode && target == null && !_flow) return;
 

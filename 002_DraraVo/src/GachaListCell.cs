@@ -34,7 +34,7 @@ public class GachaListCell : ShopCellBase
 		{
 			sprite.SetOriginPosition(BOTTOM_PIVOT_POSITION);
 		}
-		else if (item.type == ResourceItem.Type.CUBE)
+		else if (item.type == ResourceItem.Type.ETC)
 		{
 			sprite.SetOriginPosition(MIDDLE_PIVOT_POSITION);
 		}

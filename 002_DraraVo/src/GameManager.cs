@@ -604,7 +604,7 @@ public class GameManager : EventDispatcher
 
     public int accountType = 0;
 
-    public ServerManager.Server curPLAZAServer = null;
+    public ServerManager.Server curPLAZAServer;
 
     public bool hasLogined = false;
 
@@ -1177,6 +1177,12 @@ public class GameManager : EventDispatcher
     /// Only one loading alert exists at a time. A second call replaces its text instead of opening
     /// another. With no UI root, showAlert returns null and the next call tries again.
     /// </summary>
+    // Real-money purchases are reported to Tapjoy in won; realPrice is kept in thousands.
+    public void TapjoyTrackPurchase(ResourceItem item)
+    {
+        TapjoyUnity.Tapjoy.TrackPurchase(item.googleItemID, "KRW", (float)item.realPrice * 1000.0, null);
+    }
+
     public void ShowLoadingAlert(string text = null)
     {
         text = text ?? LocalizerUtility.Localized("default_loading");

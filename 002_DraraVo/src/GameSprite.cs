@@ -188,6 +188,10 @@ public class GameSprite : UIRect
 	}
 
 	public bool playing { get { return _playing; } }
+	public Material clipMaterial { get { return spriteRenderer.material; } }
+	public bool IsPlaying() { return _playing; }
+	// Holds the current frame; Play goes on from it.
+	public void Pause() { _playing = false; }
 
 	public void MakePixelPerfect ()
 	{

@@ -178,7 +178,7 @@ public class ItemListView : MonoBehaviour
 				hasDiscount ? btn0DiscountedPrice : btn0Price,
 				hasDiscount ? btn0DiscountedPriceType : btn0PriceType,
 				LocalizerUtility.Localized( "ItemBuyButton" ),
-				BuyButton.Background.Green,
+				BuyButton.Background.Yellow,
 				() =>
 				{
 					// 구매 alert
@@ -218,7 +218,7 @@ public class ItemListView : MonoBehaviour
 				hasDiscount ? discountedPrice : price,
 				hasDiscount ? discountedPriceType : priceType,
 				LocalizerUtility.Localized( "ItemPriceOpt0" ),
-				BuyButton.Background.Green,
+				BuyButton.Background.Yellow,
 				() =>
 				{
 					Popup_TwoBtn.Show( string.Format( 
@@ -240,7 +240,7 @@ public class ItemListView : MonoBehaviour
 				( hasDiscount ? discountedPrice : price ) * 10, 
 				hasDiscount ? discountedPriceType : priceType,
 				LocalizerUtility.Localized( "ItemPriceOpt1" ),
-				BuyButton.Background.Green,
+				BuyButton.Background.Yellow,
 				() =>
 				{
 					// Unlike the single draw, this button buys without a confirmation popup.

@@ -69,7 +69,7 @@ public class ItemTileRenderer : UnitBase
         if (rItemTile.animPrefab != null)
         {
             GameObject animPrefab = Instantiate(
-                Utility.LoadResource(string.Format("ItemTileAnims/Prefab/{0}", rItemTile.animPrefab), typeof(GameObject), true)) as GameObject;
+                (GameObject)Utility.LoadResource(string.Format("ItemTileAnims/Prefab/{0}", rItemTile.animPrefab), typeof(GameObject), true)) as GameObject;
 
             animPrefab.SetActive(true);
             animPrefab.transform.SetParent(this.transform);

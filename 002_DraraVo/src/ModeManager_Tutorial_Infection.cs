@@ -129,7 +129,7 @@ public class ModeManager_Tutorial_Infection : ModeManager_Offline {
 		base.HandleDialogAction(dialog, selection);
 		// A selection of -1 means the dialog's own action is used instead of a chosen option's.
 		ResourceDialog.Action action = (selection == -1) ? dialog.action : dialog.selections[selection].action;
-		if(action == ResourceDialog.Action.READY)
+		if(action == ResourceDialog.Action.NextStep)
 		{
 			HandleNextStep();
 		}

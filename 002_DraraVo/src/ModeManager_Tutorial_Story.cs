@@ -95,7 +95,7 @@ public class ModeManager_Tutorial_Story : ModeManager_Offline
 
 	public override void Start ()
 	{
-		CreateUnitAndMap(PLAYER_UNIT_HUMAN, MAP_ID);
+		CreateUnitAndMap(PLAYER_UNIT_HUMAN, MAP_ID, true, false);
 
 		SpawnSwitch();
 

@@ -356,7 +356,7 @@ public partial class MovableUnit : UnitBase, EventListener
 	{
 		if (isMe && isActiveAndEnabled)
 		{
-			StartCoroutine(OnSuccessRespawn());
+			StartCoroutine(MyUnitRespawnDelay());
 		}
 		SetMedicHealing(false);
 		if (unitInfo.enemyTag == 1)

@@ -286,7 +286,7 @@ public partial class MovableUnit: UnitBase, EventListener
 		{
 			// The effect is returned to the unit effect pool rather than destroyed, and the
 			// reference is cleared so it is not despawned twice.
-			DespawnInstance(Scene_Game.Get().poolUnitEffect, _effectObj, true);
+			Utility.Despawn(Scene_Game.Get().poolUnitEffect, _effectObj, true);
 			_effectObj = null;
 		}
 		
@@ -411,7 +411,7 @@ public partial class MovableUnit: UnitBase, EventListener
 					// spawned, which avoids despawning it a second time.
 					if (skillEffectPool.IsSpawned(skillObj))
 					{	
-						DespawnInstance(skillEffectPool, skillObj, true);
+						Utility.Despawn(skillEffectPool, skillObj, true);
 					}
 				}
 			}
@@ -425,7 +425,7 @@ public partial class MovableUnit: UnitBase, EventListener
 		{
 			if(Scene_Game.Get().poolChatBalloons.IsSpawned(_chatBalloon.transform))
 			{	
-				DespawnInstance(Scene_Game.Get().poolChatBalloons, _chatBalloon.transform, true);
+				Utility.Despawn(Scene_Game.Get().poolChatBalloons, _chatBalloon.transform, true);
 			}
 		}
 	}

@@ -269,7 +269,7 @@ public partial class MovableUnit : UnitBase, EventListener
     {
         get
         {
-            if (GameManager.Get().room.mode == Room.RoomMode.LADDER)
+            if (Constants.Mode.IsLadderMode(GameManager.Get().room.mode))
             {
                 return GameManager.Get().PlazaEmblemShowEnabled;
             }

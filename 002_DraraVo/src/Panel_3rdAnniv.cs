@@ -127,7 +127,7 @@ public class Panel_3rdAnniv : PopupPanel
 		arg.@params.Add(setType);
         arg.@params.Add(count);
         Utility.AppendValue(packet, arg);
-        ClientManager.SendPacket(packet, needDispatcher: true);
+        ClientManager.SendPacket(packet, true);
     }
     
     private void RequestEventCount()
@@ -137,7 +137,7 @@ public class Panel_3rdAnniv : PopupPanel
         var arg = new lesiam.CustomLobbyEvent();
         arg.type = 2;
         Utility.AppendValue(packet, arg);
-        ClientManager.SendPacket(packet, needDispatcher: true);
+        ClientManager.SendPacket(packet, true);
     }
 
     public void OnCloseEntryPopup()

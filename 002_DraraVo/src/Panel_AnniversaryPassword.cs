@@ -19,7 +19,7 @@ public class Panel_AnniversaryPassword : MonoBehaviour
         // The text is sent as typed, empty included. Nothing is checked here.
         coupon.couponID = password.value;
         Utility.AppendValue(packet, coupon);
-        ClientManager.SendPacket(packet, needDispatcher: true);
+        ClientManager.SendPacket(packet, true);
     }
 
     public void OnClickInfo()

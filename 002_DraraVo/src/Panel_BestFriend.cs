@@ -45,7 +45,7 @@ public class Panel_BestFriend : MonoBehaviour
 	public void ShowSelectBestFriend()
 	{
 
-		var panel = GameManager.Get().showCustomAlert(LocalizerUtility.Localized("5077"), string.Empty, default(System.Action), Panel_Alert.ButtonType.NONE);
+		var panel = GameManager.Get().showCustomAlert(LocalizerUtility.Localized("5077"), string.Empty, default(Panel_Alert.Callback), Panel_Alert.ButtonType.NONE);
 		panel.GetComponent<Panel_SelectBestFriendTarget>().SetScene(_scene);
 	}
 

@@ -12,6 +12,9 @@ public class Panel_BossHP : MonoBehaviour
 	[SerializeField]
 	private UILabel _bossName;
 
+	// The boss whose HP this bar shows.
+	public int mstBossID;
+
 	private MovableUnit _boss;
 
 	private int _beforeHP;

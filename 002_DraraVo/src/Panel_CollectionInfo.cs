@@ -123,7 +123,7 @@ public class Panel_CollectionInfo : PopupPanel {
 
         _skinSprite.Play(-1);
 
-        if(skin.type != ResourceItem.Type.MONSTER_SKIN)
+        if(skin.type != ResourceItem.Type.ONI_SKIN)
         _skinSprite.transform.localScale = new Vector3(1, 1, 1);
 
         _skinDesc.text = SkinDescBuilder(skin, gettableShop, gettableLab);
@@ -155,7 +155,7 @@ public class Panel_CollectionInfo : PopupPanel {
         string temp;
 
         string desc = LocalizerUtility.Localized("Collection2") +
-            Constants.BLACK + "[" + ((skin.type == ResourceItem.Type.HERO_SKIN) ? LocalizerUtility.Localized("Acquisition2") : LocalizerUtility.Localized("Collection7")) + "]" + Constants.END;
+            Constants.BLACK + "[" + ((skin.type == ResourceItem.Type.HUMAN_SKIN) ? LocalizerUtility.Localized("Acquisition2") : LocalizerUtility.Localized("Collection7")) + "]" + Constants.END;
 
         // Text is built from localized keys with colour tags, each closed by Constants.END.
         desc += LocalizerUtility.Localized("Acquisition2") + '\n' + Constants.BLUE + skin.name + Constants.END + "\n\n";
@@ -196,7 +196,7 @@ public class Panel_CollectionInfo : PopupPanel {
     public void GoShop()
     {
         // The second argument is 0 for monster skins and 1 for any other type.
-        AwesomeSceneManager.Get().LoadShop(1, ((!(_curShowingItem.type == ResourceItem.Type.MONSTER_SKIN)) ? 1 : 0));
+        AwesomeSceneManager.Get().LoadShop(1, ((!(_curShowingItem.type == ResourceItem.Type.ONI_SKIN)) ? 1 : 0));
     }
 
     public void GoLab()

@@ -46,6 +46,13 @@ public class PopupManager : Singleton<PopupManager>
 		}
 	}
 
+	// A popup opened in place takes the type named like its class.
+	public void SetPopupTypeAutomatically(PopupBase popup)
+	{
+		Type type;
+		popup.SetType(System.Enum.TryParse(popup.GetType().Name, out type) ? type : Type.NOT_PREFAB);
+	}
+
 	public T OpenFromPrefab<T>(Type type, bool openEffect = true, bool disableNGUI = true) where T : PopupBase
 	{
 		Scene_Base scene_Base = GameManager.Get().currentScene;

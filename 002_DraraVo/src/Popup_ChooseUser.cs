@@ -18,6 +18,9 @@ public partial class Popup_ChooseUser : PopupBase, EventListener
 	const string NOMINATE = "FriendsClans_Nominate";
 	
 	const string NO_FRIENDS = "Popup_ChooseUser_NoFriends";
+	const string NO_YOURSELF = "Popup_ChooseUser_NoYourself";
+	const string USER_PROFILE_FAILED = "Popup_ChooseUser_UserProfileFailed";
+	const string CAN_NOT_NOMINATE = "Popup_ChooseUser_CanNotNominate";
 	const string NO_CLAN = "Popup_ChooseUser_NoClan";
 
 	public enum Type

@@ -12,7 +12,7 @@ public class Popup_PrefabTest : PopupBase
 	{
 		base.OnPopupOpen();
 		Utility.Log("Prefab Pop-up test open.");
-		Utility.SetActive(text, active: true);
+		Utility.SetActive(text, value: true);
 	}
 
 	public override void OnPopupClose()

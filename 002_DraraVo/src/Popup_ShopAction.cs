@@ -94,7 +94,7 @@ public class Popup_ShopAction : PopupBase
         {
             _sprite.resourceSprite = unitItem.sprite;
             // SkinChange items are shown at 1:1 scale; everything else uses HUMAN_SCALE.
-            if ((ResourceType) _skin.type == ResourceType.SkinChange)
+            if ((int) _skin.type == ResourceType.SkinChange)
                 _sprite.SetFixedScale(true, new Vector2(1, 1));
             else
                 _sprite.SetFixedScale(true, HUMAN_SCALE);

@@ -48,19 +48,19 @@ public class Popup_TwoBtn : PopupBase
         // Re-arms the guard, so each Initialize allows exactly one callback to run.
         _buttonClicked = false;
         // A title or button text that is null or empty falls back to its localized default key.
-        if (title.IsNullOrEmpty())
+        if (string.IsNullOrEmpty(title))
         {
             title = LocalizerUtility.Localized("POPUP2BUTTON_DEFAULT_TITLE");
         }
         _title.text = title;
 
-        if (leftButtonText.IsNullOrEmpty())
+        if (string.IsNullOrEmpty(leftButtonText))
         {
             leftButtonText = LocalizerUtility.Localized("POPUP2BUTTON_DEFAULT_BTN_OK");
         }
         _leftButtonText.text = leftButtonText;
 
-        if (rightButtonText.IsNullOrEmpty())
+        if (string.IsNullOrEmpty(rightButtonText))
         {
             rightButtonText = LocalizerUtility.Localized("POPUP2BUTTON_DEFAULT_BTN_CANCEL");
         }

@@ -6,6 +6,7 @@ using lesiam;
 public class RankingCellPersonalLadder : RankingCellBase
 {
     #region Constants
+    private const string CARD_NAME_DECK_NAME_FORMAT = "Ranking_LevelName";
     protected const string LEVEL_ICON_PREFIX = "Data/Sprites/Icon_Level/Icon_Level_{0}.png";
     protected const string SCORE = "Scene_Ranking_Score";
     #endregion

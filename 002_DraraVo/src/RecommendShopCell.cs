@@ -11,11 +11,11 @@ public class RecommendShopCell : ShopCellBase
 
         // A match on either type or uiType counts, so an item tagged only in its UI type still
         // gets the flag or hat behaviour.
-        if((ItemUIType)_resItem.type == ItemUIType.FLAG || (ItemUIType)_resItem.uiType == ItemUIType.FLAG)
+        if((ItemUIType)(int)_resItem.type == ItemUIType.FLAG || (ItemUIType)(int)_resItem.uiType == ItemUIType.FLAG)
         {
             _behaviour = new MovableBehaviour();
         }
-        else if((ItemUIType)_resItem.type == ItemUIType.HAT || (ItemUIType)_resItem.uiType == ItemUIType.HAT)
+        else if((ItemUIType)(int)_resItem.type == ItemUIType.HAT || (ItemUIType)(int)_resItem.uiType == ItemUIType.HAT)
         {
             bool hasItem = myPlayer.hasValidItem(_resItem.id);
             // An owned hat is shown as usable unless its id allows buying more than one; a hat

@@ -15,6 +15,8 @@ public class ResourceAnimation : ResourceBase
 	public int offsetZ;
 	public bool setBlackAtEnd;
 	public string playMusicAfterEnd;
+	// How far a played fade has gone, 0 to 1.
+	public float progress;
 
 	public ResourceAnimation(int id) : base(id)
 	{

@@ -59,6 +59,10 @@ public class ResourceItem : ResourceBase {
 		public const int NPC_BANNER				= 115;
 		public const int FASHION_SHOW			= 116;
 		public const int RIDE					= 117;
+		// Kinds some shop cells know that the item data does not use.
+		public const int Hero					= 124;
+		public const int GACHA_INFINITE			= 125;
+		public const int POPUP					= 126;
 
 		public static bool IsSkin(int type) {
 			return type == ONI_SKIN || type == HUMAN_SKIN;

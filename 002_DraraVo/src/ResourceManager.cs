@@ -287,13 +287,13 @@ public partial class ResourceManager
 				continue;
 			}
 
-			if(ResourceClanMark.ClanMarkType.CLAN_MARK == res.type)
+			if(ResourceClanMark.Type.MARK == res.type)
 			{
 				// Each kept entry is parsed a second time here, so the stored object is a new
 				// instance and not the res checked above.
 				clanMarks.Add(ResourceClanMark.LoadFrom(nodes[i]));
 			}
-			else if(ResourceClanMark.ClanMarkType.CLAN_BACKSROUND == res.type)
+			else if(ResourceClanMark.Type.BACKGROUND == res.type)
 			{
 				clanMarkBackgrounds.Add(ResourceClanMark.LoadFrom(nodes[i]));
 			}

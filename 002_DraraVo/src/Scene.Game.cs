@@ -147,9 +147,9 @@ public partial class Scene_Game : Scene_Base
             MovableUnit ai = units[i];
             if (ai == null)
                 continue;
-            if (ai.unitInfo != 1)
+            if (ai.unitInfo.enemyTag != 1)
                 continue;
-            if ((ai.unitInfo & 8) != 0)
+            if ((ai.unitInfo.state & 8) != 0)
                 continue;
             Vector3 dir = player.transform.Position() - ai.transform.Position();
             dir.z = 0;
@@ -220,7 +220,7 @@ public partial class Scene_Game : Scene_Base
 
         // The mask keeps its own depth and only x and y move.
         newPos.z = circleMask.transform.Position().z;
-        circleMask.transform.Position(newPos);
+        circleMask.transform.position = newPos;
     }
     void UpdateCoupleEffect()
     {

@@ -277,7 +277,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             else if ((int)packet.type == 210)
             {
                 SendInviteRoomResult extensible = Utility.GetExtensible<SendInviteRoomResult>(packet);
-                GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (System.Action)null);
+                GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
             }
             else if ((int)packet.type == 239)
             {
@@ -320,11 +320,11 @@ public class Scene_Base : MonoBehaviour, EventListener
                 ChatReportResult extensible = Utility.GetExtensible<ChatReportResult>(packet);
                 if (LMPacketResult.isSuccess(extensible.status))
                 {
-                    GameManager.Get().showAlert(LocalizerUtility.Localized("Text_JoinClan369"), Panel_Alert.ButtonType.OKAY, (System.Action)null);
+                    GameManager.Get().showAlert(LocalizerUtility.Localized("Text_JoinClan369"), Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
                     GameManager.Get().ChatReportCount = GameManager.Get().ChatReportCount + 1;
                 }
                 else
-                    GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (System.Action)null);
+                    GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
             }
             else if ((int)packet.type == 203)
             {
@@ -335,7 +335,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     AwesomeSceneManager.Get().LoadLobby(false);
                 }
                 else
-                    GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (System.Action)null);
+                    GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
             }
             else if ((int)packet.type == 314)
             {
@@ -353,7 +353,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     {
                         if (extensible.status == -79)
                             this.ConsumeWaitingPurchase();
-                        GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (System.Action)null);
+                        GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
                     }
                     else
                         GameManager.Get().ClearGasEventValue(extensible.itemID);
@@ -374,7 +374,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                             this.ConsumeWaitingPurchase();
                         else if (!Constants.ONESTORE && AndroidIAPManager.Get().ShowDefaultAlert)
                             AndroidIAPManager.Get().ServerValidationFailed();
-                        GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (System.Action)null);
+                        GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
                     }
                     else
                     {
@@ -531,7 +531,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                 panelAlert.SetFrontLayer();
         }
         else
-            Singleton<PopupManager>.Get().ShowOneBtnAlert(ll.text, (System.Action)null);
+            Singleton<PopupManager>.Get().ShowOneBtnAlert(ll.text, (Panel_Alert.Callback)null);
     }
 
     /// <summary>
@@ -542,7 +542,7 @@ public class Scene_Base : MonoBehaviour, EventListener
     {
         if (text == null)
             text = LocalizerUtility.Localized("Text_Loading56");
-        this.loadingAlert = GameManager.Get().showAlert(text, Panel_Alert.ButtonType.NONE, (System.Action)null);
+        this.loadingAlert = GameManager.Get().showAlert(text, Panel_Alert.ButtonType.NONE, (Panel_Alert.Callback)null);
         return this.loadingAlert;
     }
 
@@ -659,7 +659,7 @@ public class Scene_Base : MonoBehaviour, EventListener
     /// Sent after a store purchase with the receipt data. The ONESTORE flag tells the server which
     /// store signed it.
     /// </summary>
-    public void SendBuyItemRequest(int dataID, int param1, string param2 = null, string signedData = null, string signature = null, int option = -1, int eventBuy = 0)
+    public void SendBuyItemRequest(int dataID, int param1 = 0, string param2 = null, string signedData = null, string signature = null, int option = -1, int eventBuy = 0)
     {
         Packet packet = new Packet();
         packet.type = (Packet.Type)125;

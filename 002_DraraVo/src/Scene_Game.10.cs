@@ -92,7 +92,7 @@ public partial class Scene_Game : Scene_Base
 				{
 					// 체인진 스킬이 쿨타임이 돌고 있다면 체인진 취소
 					if(targetSkill.id == 850){
-						AlertChargeChanger (LocalizerUtility.Localized ("STR_MESSAGE_153"));
+						ShowCenterLabel (LocalizerUtility.Localized ("STR_MESSAGE_153"));
 					}else{
 
 						//2007년 4월 1일 : 스킬 쿨타임 연타로 찍으면 반복안내 메시지 개선 --------
@@ -107,7 +107,7 @@ public partial class Scene_Game : Scene_Base
 						//일부 모드는 “스킬 변경 중” 문구 안띄움
 						
 						if(bShowMsg){
-							AlertPlayerMessage (LocalizerUtility.Localized ("STR_MESSAGE_153"));
+							ShowCenterLabel (LocalizerUtility.Localized ("STR_MESSAGE_153"));
 						}
 						//--------------------------------------------------------------
 					}
@@ -133,8 +133,8 @@ public partial class Scene_Game : Scene_Base
 				case ResourceSkill.EffectType.CHANGE:
 					break;
 				case ResourceSkill.EffectType.BUFF:
-				case ResourceSkill.EffectType.FIELD:
-				case ResourceSkill.EffectType.NORMAL:
+				case ResourceSkill.EffectType.EFFECT:
+				case ResourceSkill.EffectType.DIRECT:
 				case ResourceSkill.EffectType.CHARGE:
 				{
 					// Skill 602 still starts its cooldown and gives click feedback, but nothing is
@@ -143,21 +143,21 @@ public partial class Scene_Game : Scene_Base
 					{
 						// The charge time is the time since _chargeStartAt, and GetChargeSkill
 						// picks the skill id to fire from it.
-						player.ShootSkill(targetSkill.GetChargeSkill (Time.time - _chargeStartAt), player.unitInfo.IsRespawnMode ());
+						player.ShootSkill(targetSkill.GetChargeSkill (Time.time - _chargeStartAt), player.unitInfo.playerID);
 					}
 					break;
 				}
-				case ResourceSkill.EffectType.GRENADE:
-				case ResourceSkill.EffectType.USE_AMMO:
+				case ResourceSkill.EffectType.THROW:
+				case ResourceSkill.EffectType.EXPLODE:
 				{
-					player.ShootSkill(targetSkill.id, player.unitInfo.IsRespawnMode());
+					player.ShootSkill(targetSkill.id, player.unitInfo.playerID);
 					break;
 				}
 			}
 
 			if (clickFeedback)
 			{
-			  if(Constants.EnemyTag.IsHuman(player.unitInfo.param.tag))
+			  if(Constants.EnemyTag.IsHuman(player.unitInfo.tag))
 				  room.HandleClickUI(result);
 			}
 		}
@@ -273,7 +273,9 @@ public partial class Scene_Game : Scene_Base
 						try
 						{
 							// 그랑가리후 전체 봉쇄 → 번개볼의 쿨탐이 짧아져서 감전 간격이 짧아져 어느쪽이 감전되었는지 모소가 되므로 복구
+#if LEFT_OUT_TRANSPLANT
 							tempSkill.coolTime = this.player.unitInfo.cells [0].Basic [0] [2] - ((room.mode == (int)Constants.Mode.CHAOSHOCKING)?0.2f:0.1f);
+#endif
 							skillTimers[idx] = tempSkill.coolTime;
 						}
 						catch
@@ -293,14 +295,16 @@ public partial class Scene_Game : Scene_Base
 
 		if (skills.Length > 0)
 		{
+#if LEFT_OUT_TRANSPLANT
 			createItemTileID = skills[0].createItemTileID;
+#endif
 		}
 		else
 		{
 			// With no skills, the current createItemTileID is kept only if it still resolves to a
 			// tile; otherwise it becomes -1.
 			var data_itemTile = ResourceManager.Get().GetItemTileByID(createItemTileID);
-			createItemTileID = data_itemTile == null ? -1 : data_itemTile.itemTileID;
+			createItemTileID = data_itemTile == null ? -1 : data_itemTile.id;
 		}
 
 		// 좀비 폭탄 모드
@@ -374,11 +378,11 @@ public partial class Scene_Game : Scene_Base
 			MyPlayer myPlayer = GameManager.Get().myPlayer;
 			if (myPlayer != null)
 			{
-				Player tplayer = myPlayer.tplayer;
-				// The number of slots is skill_slot.Length + 1. It is 0 when there is no player
+				lesiam.TPlayer tplayer = myPlayer.tplayer;
+				// The number of slots is the macro slot level + 1. It is 0 when there is no player
 				// data.
-				if ((tplayer != null) && (tplayer.skill_slot != null))
-					ret = tplayer.skill_slot.Length + 1;
+				if ((tplayer != null) && (tplayer.@private != null))
+					ret = tplayer.@private.chatMacroSlotLevel + 1;
 			}
 			return ret;
 		}

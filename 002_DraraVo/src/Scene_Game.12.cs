@@ -35,7 +35,7 @@ public partial class Scene_Game : Scene_Base
     {
         // The ride picker only opens on a test server or channel 2, and only while room.state is
         // 0.
-        if (!GameManager.Get().IsTestServer() && GameManager.Get().channel != 2)
+        if (!GameManager.Get().IsTestServer() && GameManager.Get().channel.type != 2)
         {
             return;
         }
@@ -66,7 +66,7 @@ public partial class Scene_Game : Scene_Base
 
     public void OnClickSelectCloset()
     {
-        if (!GameManager.Get().IsTestServer() && GameManager.Get().channel != 2)
+        if (!GameManager.Get().IsTestServer() && GameManager.Get().channel.type != 2)
         {
             return;
         }

@@ -570,6 +570,7 @@ public partial class Scene_Game : Scene_Base
 			case Packet.Type.DIALOG:
 			{
 				lesiam.Dialog dialog = Utility.GetExtensible<lesiam.Dialog>(p);
+				_dialogReceived = true;
 
 				if(dialog.type == 1)
 				{

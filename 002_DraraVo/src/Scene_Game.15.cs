@@ -134,6 +134,7 @@ public partial class Scene_Game : Scene_Base {
 		case 33:
 			refresh();
 			break;
+#if LEFT_OUT_TRANSPLANT
 		case 34:
 		{
 			Panel_Input_Alert panel_Input_Alert = GameManager.Get().showAlert(LocalizerUtility.Localized("title129"), Panel_Alert.ButtonType.INPUT, delegate(bool yes, string inputText)
@@ -169,6 +170,7 @@ public partial class Scene_Game : Scene_Base {
 			panel_Input_Alert.title = LocalizerUtility.Localized("");
 			break;
 		}
+#endif
 		case 35:
 			if (StoryModeConstants.IsDF2EP3Stage1(terrain.dataID))
 			{

@@ -216,7 +216,7 @@ public partial class Scene_Game : Scene_Base
     {
         // Closes the client only after a successful login; before that, a detected hack is ignored
         // here.
-        if (GameManager.Get().loginResult)
+        if (GameManager.Get().loginResult != null)
         {
             ClientManager.Close();
         }

@@ -151,6 +151,7 @@ public partial class Scene_Game : Scene_Base
 		// map-driven animation below.
 		if (!StoryModeConstants.IsDF2EP1Stage4(dataID))
 		{
+#if LEFT_OUT_TRANSPLANT
 			if (StoryModeConstants.IsDF2EP2Stage5(dataID))
 			{
 				defense2Intro = StartCoroutine(Defesne2Ep2BossIntro());
@@ -161,6 +162,7 @@ public partial class Scene_Game : Scene_Base
 				defense2Intro = StartCoroutine(Defense2Ep3Stage1Intro());
 				return;
 			}
+#endif
 			if (StoryModeConstants.IsDF2EP3Stage2(dataID))
 			{
 				defense2Intro = StartCoroutine(Defense2Ep3Stage2Intro());
@@ -222,11 +224,13 @@ public partial class Scene_Game : Scene_Base
 			defense2Outro = StartCoroutine(Defense2BossEp1Outro());
 			return;
 		}
+#if LEFT_OUT_TRANSPLANT
 		if (StoryModeConstants.IsDF2EP2Stage5(dataID))
 		{
 			defense2Outro = StartCoroutine(Defense2BossEp2Outro());
 			return;
 		}
+#endif
 		if (StoryModeConstants.IsDF2EP3Stage0(dataID))
 		{
 			defense2Outro = StartCoroutine(Defense2Ep3Stage0Outro());

@@ -478,7 +478,9 @@ public partial class Scene_Game : Scene_Base
 		yield return new WaitForSeconds(1.2f);
 
 		
+#if LEFT_OUT_TRANSPLANT
 		wid = this.room.troom.instanceBossInfo.unitInfo.rootPartInfo.modelResourceName;
+#endif
 		
 		playFromMasterWithStaus("RF009", true, false);
 
@@ -491,6 +493,7 @@ public partial class Scene_Game : Scene_Base
 	#endregion
 	#region 에피소드2 Stage7 보스 연출
 	// 에피소드2 Stage7 보스 인트로 연출
+#if LEFT_OUT_TRANSPLANT
 	IEnumerator Defesne2Ep2BossIntro()
 	{
 		yield return new WaitForSeconds(1.0f);
@@ -710,8 +713,10 @@ public partial class Scene_Game : Scene_Base
 		
 		this.defense2Intro = null;
 	}
+#endif
 
 	// 에피소드2 Stage7 보스 Ending 연출
+#if LEFT_OUT_TRANSPLANT
 	IEnumerator Defense2BossEp2Outro()
 	{
 		SetController(false);
@@ -848,6 +853,7 @@ public partial class Scene_Game : Scene_Base
 		outroImgObject.transform.localPosition = new Vector3 (950, 100);
 		outroImgObject.transform.localScale = new Vector3 (1, 1, 1);
 	}
+#endif
 	#endregion
 
 	/// <summary>
@@ -962,7 +968,9 @@ public partial class Scene_Game : Scene_Base
 		yield return new WaitForSeconds(1.2f);
 
 		
+#if LEFT_OUT_TRANSPLANT
 		wid = this.room.troom.instanceBossInfo.unitInfo.rootPartInfo.modelResourceName;
+#endif
 		
 		yield return new WaitForSeconds(2.0f);
 		
@@ -974,6 +982,7 @@ public partial class Scene_Game : Scene_Base
 	
 	#region 에피소드3 Stage1 보스 연출 코루틴
 	// 에피소드3 Stage1 보스 인트로 연출
+#if LEFT_OUT_TRANSPLANT
 	IEnumerator Defense2Ep3Stage1Intro()
 	{
 		AudioController.StopBGM (null);
@@ -1188,6 +1197,7 @@ public partial class Scene_Game : Scene_Base
 			}
 		}
 	}
+#endif
 
 	// 에피소드3 Stage1 보스 Ending 연출
 	IEnumerator Defense2Ep3Stage1Outro()
@@ -1357,7 +1367,9 @@ public partial class Scene_Game : Scene_Base
 		
 		AudioController.StopBGM (null);
 		
+#if LEFT_OUT_TRANSPLANT
 		wid = this.room.troom.instanceBossInfo.unitInfo.rootPartInfo.modelResourceName;
+#endif
 		
 		yield return new WaitForSeconds(5.0f);
 	}

@@ -66,7 +66,7 @@ public partial class Scene_Game : Scene_Base
 		int count = 0;
 		// With an empty "players" string the item is only the number plus a trailing space, so the
 		// value is parsed whole instead of stripping a suffix.
-		if (!LocalizerUtility.Localized ("players").IsNullOrEmpty())
+		if (!string.IsNullOrEmpty(LocalizerUtility.Localized ("players")))
 		{
 			count = int.Parse (customMaxPlayers.value.Replace (LocalizerUtility.Localized ("players"), string.Empty));
 		}

@@ -117,15 +117,15 @@ public partial class Scene_Game : Scene_Base
 		// without its button.
 		if (!Utility.IsActive((MonoBehaviour)_specialActionButton))
 		{
-			Utility.SetActive(specialActionList, active: false);
+			Utility.SetActive(specialActionList, value: false);
 		}
 		_plazaContentsButton.gameObject.SetActive(Constants.Mode.IsPlazaContentsMode(room.mode) && !_plazaUIPanelOn);
 		if (!Utility.IsActive((MonoBehaviour)_plazaUIPanel) || !Constants.Mode.IsPlazaContentsMode(room.mode) || _plazaUIPanelOn)
 		{
 			_plazaUIPanel.Reset(_plazaBtnIcon);
-			Utility.SetActive(_plazaUIPanel, active: false);
+			Utility.SetActive(_plazaUIPanel, value: false);
 		}
-		ShowScreenshotButton(show: true);
+		ShowScreenshotButton(showIfProper: true);
 		GameObject[] layoutTargets = new GameObject[] { controller, skillButtons[0].gameObject, skillButtons[1].gameObject };
 		// The count is fixed at 3, so the settings arrays need at least 3 entries and skillButtons
 		// at least 2. Index 0 is the controller, and 1 and 2 are the skill buttons. Saved values
@@ -153,7 +153,7 @@ public partial class Scene_Game : Scene_Base
 		_skipCreditsBtn.SetActive(_duringCredits || room.modeManager.EnableSkipBtn());
 		if (LadderObserve)
 		{
-			Utility.SetActive(_switchPointPanel, active: true);
+			Utility.SetActive(_switchPointPanel, value: true);
 			if (room.state == 6)
 			{
 				_switchPointPanel.Reset();
@@ -165,11 +165,11 @@ public partial class Scene_Game : Scene_Base
 		}
 		else
 		{
-			Utility.SetActive(_switchPointPanel, active: false);
+			Utility.SetActive(_switchPointPanel, value: false);
 		}
 		if ((room.mode == 3 || room.mode == 33) && room.state != 7)
 		{
-			Utility.SetActive(matchingTimer, active: false);
+			Utility.SetActive(matchingTimer, value: false);
 		}
 		room.RefreshGUI();
 	}

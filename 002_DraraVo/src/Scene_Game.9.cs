@@ -15,14 +15,14 @@ public partial class Scene_Game : Scene_Base
     /// </summary>
     private void refreshPings()
     {
-        List<TPlayer> players = room.troom.players();
+        List<TPlayer> players = room.troom.players;
         // j advances with i, so surplus players beyond the label rows are left without a ping
         // icon.
         for (int i = 0, j = 0; i < players.Count && j < roomPlayerLabels.Length; i++)
         {
             TPlayer player = players[i];
             UISprite lablePing = roomPlayerLabels[j++].ping;
-            lablePing.spriteName = "quality_" + Utility.getPingQuality(player.ping.few());
+            lablePing.spriteName = "quality_" + Utility.getPingQuality(player.game.ping);
         }
     }
 	/// <summary>
@@ -37,7 +37,7 @@ public partial class Scene_Game : Scene_Base
         else
         {
             // idx is not range-checked here; it must index the current player list.
-            TPlayer target = room.troom.players()[idx];
+            TPlayer target = room.troom.players[idx];
             RequestKickPlayer(target);
         }
     }
@@ -45,7 +45,7 @@ public partial class Scene_Game : Scene_Base
 
     public void OnClickObserverKick(int idx)
     {
-        TPlayer target = room.troom.observers()[idx];
+        TPlayer target = room.troom.observers[idx];
 
         RequestKickPlayer(target, true);
     }
@@ -67,7 +67,7 @@ public partial class Scene_Game : Scene_Base
 
             // The kick packet is sent from the alert callback without checking which button was
             // pressed.
-            GameManager.Get().showAlert(description, Panel_Alert.ButtonType.YES_NO, (style) =>
+            GameManager.Get().showAlert(description, Panel_Alert.ButtonType.YES_NO, (alert, result) =>
             {
                 Packet packet = new Packet(Packet.Type.KICKUSER_UNKNOWN38);
 
@@ -88,7 +88,7 @@ public partial class Scene_Game : Scene_Base
     /// </summary>
     public void OnClickPlayerMute(int idx)
     {
-        List<TPlayer> players = room.troom.players();
+        List<TPlayer> players = room.troom.players;
 
         // An index past the player list is ignored silently.
         if (idx < players.Count)
@@ -101,7 +101,7 @@ public partial class Scene_Game : Scene_Base
                 // followed target and _observeTargetIndex stay in step.
                 if (!_duringCameraMoveEffect)
                 {
-                    followCamera.SetTarget(GetUnitByPlayerID(target.id));
+                    followCamera.SetTarget(GetUnitByPlayerID(target.id).gameObject);
 
                     _observeTargetIndex = idx;
 
@@ -144,7 +144,7 @@ public partial class Scene_Game : Scene_Base
         ClientManager.SendPacket(Packet.Type.LEAVE_GAME_READY, new LeaveGameReady());
         terrain.ResetMapCash();
 
-        if (!room.troom.my_is_observer())
+        if (!ObserverMode)
 		{
             AwesomeSceneManager.Get().LoadLobby();
         }
@@ -329,7 +329,7 @@ public partial class Scene_Game : Scene_Base
                 if (player.duringCharge)
                     return;
 
-                player.ShootSkill(skill.chargeStartSkill, player.unitInfo.transition);
+                player.ShootSkill(skill.chargeStartSkill, player.unitInfo.playerID);
 
                 _chargeStartAt = Time.time;
             }

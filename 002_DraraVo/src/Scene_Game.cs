@@ -176,7 +176,7 @@ public partial class Scene_Game : Scene_Base
     /// transform. It returns null, with no sound and no effect, when the unit or its transform is
     /// missing.
     /// </summary>
-    public Transform ShowEffect(ResourceSkill skill, MovableUnit unit, ShotSkillUnit shotSkill, Vector3? pos = null)
+    public Transform ShowEffect(ResourceSkill skill, MovableUnit unit, ShotSkillUnit shotSkill = null, Vector3? pos = null)
     {
         if (unit == null) return null;
 

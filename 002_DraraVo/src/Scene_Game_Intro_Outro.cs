@@ -144,7 +144,7 @@ public partial class Scene_Game : Scene_Base
         yield return new WaitForSeconds(delay);
 
         IntroAnim.SetTrigger("mupuin");
-        BeginDefense2Stage();
+        StartBossBattle();
 
         yield return new WaitForSeconds(2.5f);
 

@@ -1,5 +1,6 @@
 using lesiam;
 using SimpleJSON;
+using Global;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;

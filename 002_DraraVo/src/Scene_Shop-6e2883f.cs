@@ -93,7 +93,7 @@ public partial class Scene_Shop : Scene_Base
 			where (item.type == 101 || item.type == 100) && item.actionIDList.Count >= 2
 			select item).ToList();
 		_accs = (from item in list
-			where item.type == 106 && (item.accType == ResourceItem.AccType.HAIR || item.accType == ResourceItem.AccType.AURA || item.accType == ResourceItem.AccType.RING)
+			where item.type == 106 && (item.accType == ResourceItem.AccType.WING || item.accType == ResourceItem.AccType.AURA || item.accType == ResourceItem.AccType.RING)
 			select item).ToList();
 		_nameTags = (from item in list
 			where item.type == 106 && item.accType == ResourceItem.AccType.NAME_TAG
@@ -126,9 +126,9 @@ public partial class Scene_Shop : Scene_Base
 	/// empty, else the option entry. Option -1 means the first entry, and an option past the end
 	/// gives -1.
 	/// </summary>
-	public static int GetItemPrice(ResourceItem item, int priceOption = -1, bool isDiscount = false)
+	public static int GetItemPrice(ResourceItem item, int priceOption = -1, bool discounted = false)
 	{
-		if (isDiscount)
+		if (discounted)
 		{
 			List<TItem> discountItems = GameManager.Get().myPlayer.discountItems;
 			for (int i = 0; i < discountItems.Count; i++)
@@ -160,9 +160,9 @@ public partial class Scene_Shop : Scene_Base
 	/// Keep in step with GetItemPrice. Each branch mirrors it, and None stands where the price
 	/// branch gives -1.
 	/// </summary>
-	public static ResourceItem.PriceType GetItemPriceType(ResourceItem item, int priceOption = -1, bool isDiscount = false)
+	public static ResourceItem.PriceType GetItemPriceType(ResourceItem item, int priceOption = -1, bool discounted = false)
 	{
-		if (isDiscount)
+		if (discounted)
 		{
 			List<TItem> discountItems = GameManager.Get().myPlayer.discountItems;
 			for (int i = 0; i < discountItems.Count; i++)
@@ -362,7 +362,7 @@ public partial class Scene_Shop : Scene_Base
 	public static bool IsPossessPet(ResourceItem resItem)
 	{
 		MyPlayer myPlayer = GameManager.Get().myPlayer;
-		List<TPet> myPetList = myPlayer.GetMyPetList(myPlayer.tplayer);
+		List<TPet> myPetList = myPlayer.tplayer.petinfo.getPetList();
 		for (int i = 0; i < myPetList.Count; i++)
 		{
 			if (myPetList[i].unitID == resItem.unitID)

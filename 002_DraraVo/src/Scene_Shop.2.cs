@@ -11,8 +11,8 @@ public partial class Scene_Shop : Scene_Base
     public void BuyGacha11Option0(ResourceItem item)
     {
         Popup_Loading.Show();
-        SendBuyItemRequest(id: item.id, option: 0,
-            MsgBytes: null, raidTicketIds: null, words: null, xchanger_cheat_option: 0, productType: 0);
+        SendBuyItemRequest(item.id, 0,
+            null, null, null, 0, 0);
     }
 
     public void BuyGacha11Option1(ResourceItem item)
@@ -23,18 +23,18 @@ public partial class Scene_Shop : Scene_Base
         string msg = string.Format(
             LocalizerUtility.Localized("420"),
             item.name, price);
-        Singleton<PopupManager>.Get().ShowTwoBtnAlert(msg, (Panel_Alert.Callback)(() =>
+        Singleton<PopupManager>.Get().ShowTwoBtnAlert(msg, (Panel_Alert.Callback)((alert, result) =>
         {
             // The request goes out with option 1 and cheat option -1, unlike the option 0 path,
             // which passes 0.
             SendBuyItemRequest(
-                id: item.id,
-                option: 1,
-                MsgBytes: null, raidTicketIds: null, words: null, -1, 0);
+                item.id,
+                1,
+                null, null, null, -1, 0);
             // The inventory is refreshed at once from the locally held item, without waiting for
             // the server reply, so the screen shows the current count.
-            var itemObj = myPlayer.getItem(idOfItem: item.id);
-            Inventory_Response(items: default, modifieds: new System.Collections.Generic.List<lesiam.TItem> { itemObj } , 0);
+            var itemObj = myPlayer.getItem(item.id);
+            RefreshOnHandlePacket();
         }));
     }
 
@@ -48,9 +48,9 @@ public partial class Scene_Shop : Scene_Base
             return;
 
         SendBuyItemRequest(
-            id: resItem.id, option: 0,
-            MsgBytes: null, raidTicketIds: null, words: null,
-            xchanger_cheat_option: -1, productType: 0);
+            resItem.id, 0,
+            null, null, null,
+            -1, 0);
     }
 
     /// <summary>
@@ -93,9 +93,9 @@ public partial class Scene_Shop : Scene_Base
                 enteredName =>
                 {
                     SendBuyItemRequest(
-                        id: resItem.id, option: 0, MsgBytes: null, raidTicketIds: null,
-                        words: enteredName,
-                        xchanger_cheat_option: -1, productType: 0);
+                        resItem.id, 0, enteredName, null,
+                        null,
+                        -1, 0);
 
                     // Here the loading popup opens after the send, where the no-pet branch opens
                     // it before.
@@ -106,8 +106,8 @@ public partial class Scene_Shop : Scene_Base
         {
             Popup_Loading.Show();
             SendBuyItemRequest(
-                id: resItem.id, option: 0, MsgBytes: null, raidTicketIds: null,
-                words: null, xchanger_cheat_option: -1, productType: 0);
+                resItem.id, 0, null, null,
+                null, -1, 0);
         }
     }
 
@@ -144,7 +144,7 @@ public partial class Scene_Shop : Scene_Base
         System.Action Callback = () =>
         {
             Popup_Loading.Show();
-            SendBuyItemRequest(id: resItem.id, productType: 7);
+            SendBuyItemRequest(resItem.id, eventBuy: 7);
         };
 
         if (resItem == null)
@@ -158,8 +158,8 @@ public partial class Scene_Shop : Scene_Base
         if (IsFreeItem(resItem))
         {
             Popup_Loading.Show();
-            SendBuyItemRequest(id: resItem.id, option: 7, MsgBytes: null, raidTicketIds: null,
-                words: null, xchanger_cheat_option: -1, productType: 0);
+            SendBuyItemRequest(resItem.id, 7, null, null,
+                null, -1, 0);
             return;
         }
 
@@ -264,7 +264,7 @@ public partial class Scene_Shop : Scene_Base
             return;
         }
 
-        int itemCount = myPlayer.getItemIdOfCount(1011);
+        int itemCount = myPlayer.getItem(1011) != null ? myPlayer.getItem(1011).count : 0;
         if (itemCount == 0)
         {
             Popup_OneBtn.Show(LocalizerUtility.Localized("604"));
@@ -420,7 +420,7 @@ public partial class Scene_Shop : Scene_Base
         var btnText = LocalizerUtility.Localized("509");
         System.Action callback = () =>
         {
-            SendBuyItemRequest(id: resItem.id, productType: 7);
+            SendBuyItemRequest(resItem.id, eventBuy: 7);
         };
 
         if (resItem == null)
@@ -429,8 +429,8 @@ public partial class Scene_Shop : Scene_Base
         // A free item goes out at once with option 7 and shows no loading popup.
         if(IsFreeItem(resItem))
         {
-            SendBuyItemRequest(id: resItem.id, option: 7, MsgBytes: null, raidTicketIds: null,
-                words: null, xchanger_cheat_option: -1, productType: 0);
+            SendBuyItemRequest(resItem.id, 7, null, null,
+                null, -1, 0);
             return;
         }
 
@@ -449,7 +449,7 @@ public partial class Scene_Shop : Scene_Base
     {
         Popup_Input.Show(LocalizerUtility.Localized("378"), (enteredName) =>
         {
-            SendBuyItemRequest(id: resItem.id, productType: 7, MsgBytes: null, raidTicketIds: null, words: enteredName, xchanger_cheat_option: -1);
+            SendBuyItemRequest(resItem.id, 0, enteredName, null, null, -1, 7);
             Popup_Loading.Show();
         });
     }

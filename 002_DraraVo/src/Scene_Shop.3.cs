@@ -301,7 +301,7 @@ public partial class Scene_Shop : Scene_Base
 			{
 				AndroidIAPManager.Get().ServerValidationFailed();
 			}
-			Popup_OneBtn.Show(LMPacketResult.getMessage(packet.result), null, null, null);
+			Popup_OneBtn.Show(packet.message, null, null, null);
 			return;
 		}
 		if (!Constants.ONESTORE && AndroidIAPManager.Get().isWaitingForServerValidation)

@@ -57,7 +57,7 @@ public partial class Scene_Shop : Scene_Base
 					{
 						// Packs and cubes pass a null price; only the box popup gets each entry's
 						// price.
-						gainedItemsList.Add(new GainedItems((ItemType)packet.gachaResult[i].gainItemType, packet.gachaResult[i].gainTypeId, null));
+						gainedItemsList.Add(new GainedItems(new List<int> { packet.gachaResult[i].gainItemType }, new List<int> { packet.gachaResult[i].gainTypeId }, null));
 					}
 
 					gacha.Initialize(gainedItemsList, name);
@@ -69,7 +69,7 @@ public partial class Scene_Shop : Scene_Base
 				Popup_NameTag popup_nametag = Singleton<PopupManager>.Get().OpenFromPrefab<Popup_NameTag>(PopupManager.Type.Popup_NameTag);
 				if (popup_nametag != null)
 				{
-					popup_nametag.Initialize(new GainedItems((ItemType)packet.gachaResult[0].gainItemType, packet.gachaResult[0].gainTypeId, null));
+					popup_nametag.Initialize(new GainedItems(new List<int> { packet.gachaResult[0].gainItemType }, new List<int> { packet.gachaResult[0].gainTypeId }, null));
 				}
 			}
 			else if (packet.gachaResult[0].gachaType == 3)
@@ -82,7 +82,7 @@ public partial class Scene_Shop : Scene_Base
 
 					for (int i = 0; i < packet.gachaResult.Count; i++)
 					{
-						gainedItemsList.Add(new GainedItems((ItemType)packet.gachaResult[i].gainItemType, packet.gachaResult[i].gainTypeId, packet.gachaResult[i].price));
+						gainedItemsList.Add(new GainedItems(new List<int> { packet.gachaResult[i].gainItemType }, new List<int> { packet.gachaResult[i].gainTypeId }, new List<int> { packet.gachaResult[i].price }));
 					}
 
 					popup.Initialize(gainedItemsList);

@@ -109,7 +109,7 @@ public partial class Scene_Shop : Scene_Base
 	
 	private static Scene_Shop _singleton;
 
-	SceneUIType _curUIType = SceneUIType.NONE;
+	SceneUIType _curUIType = SceneUIType.MAIN_UI;
 
 	[SerializeField]
 	GameObject _mainUI;
@@ -145,7 +145,7 @@ public partial class Scene_Shop : Scene_Base
 	GameObject _carportTab;
 
 	int _currentTab = -1;
-	Menu _currentMenu = Menu.RECOMMENDATION;
+	Menu _currentMenu = Menu.RECOMMEND;
 
 	List<ResourceItem>	_recommendItems = new List<ResourceItem>();
 	List<ResourceItem>	_humanSkins = new List<ResourceItem>();

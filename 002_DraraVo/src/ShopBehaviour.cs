@@ -350,11 +350,11 @@ public class ShopBehaviour : IBehaviour
 		}
 	}
 
-	protected void SetDesc(bool show, string text = "")
+	protected void SetDesc(bool vis, string text = "")
 	{
 		if (_shopCell.desc != null)
 		{
-			Utility.SetActive(_shopCell.desc, show);
+			Utility.SetActive(_shopCell.desc, vis);
 			_shopCell.desc.text = text;
 		}
 	}
@@ -387,7 +387,7 @@ public class ShopBehaviour : IBehaviour
 		}
 	}
 
-	public static void SetSpriteAction(GameSprite sprite, bool @using)
+	public static void SetSpriteAction(GameSprite sprite, bool @using = false)
 	{
 		if (@using)
 		{

@@ -51,7 +51,7 @@ public class ShopCellBase : CachedRectTransform
     /// Set the item and scene before Refresh, since Refresh reads _resItem. A null resItem throws
     /// here.
     /// </summary>
-    public virtual void Initialize(ResourceItem resItem, Scene_Shop scene)
+    public virtual void Initialize(ResourceItem resItem, Scene_Shop scene = null)
     {
         _resItem = resItem;
         _scene = scene;

@@ -234,7 +234,7 @@ public class ShotSkillUnit : UnitBase
 
 		// NORMAL and BUFF check hits at once, so a target already at the spawn point is counted
 		// before the first Update.
-		if (skill.effectType == ResourceSkill.EffectType.NORMAL)
+		if (skill.effectType == ResourceSkill.EffectType.DIRECT)
 		{
 			CheckUnits (true);
 		}
@@ -657,7 +657,7 @@ public class ShotSkillUnit : UnitBase
 				gameObjList.Add (obj);
 			}
 		}
-		else if (skill.effectType == ResourceSkill.EffectType.NORMAL)
+		else if (skill.effectType == ResourceSkill.EffectType.DIRECT)
 		{
 			// The NORMAL area is a grid of tiles ahead of the sender. Example: start 1 and height
 			// 3 cover tiles 1..3; width 3 gives halfWidth 1, covering -1..1 across.

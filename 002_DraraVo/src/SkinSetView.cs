@@ -13,7 +13,7 @@ public class SkinSetView : MonoBehaviour
         public int itemID;
         public bool transParent;
 
-        public ViewInfo(int itemID, bool transParent)
+        public ViewInfo(int itemID, bool transParent = false)
         {
             this.itemID = itemID;
             this.transParent = transParent;
@@ -56,7 +56,7 @@ public class SkinSetView : MonoBehaviour
 
     float _rotateCoolTime;
 
-    public void Init(List<ViewInfo> showInfo, bool rotate, bool ui2dsprite = false)
+    public void Init(List<ViewInfo> showInfo, bool rotate = false, bool ui2dsprite = false)
     {
         _rotate = rotate;
 
@@ -95,7 +95,7 @@ public class SkinSetView : MonoBehaviour
                 continue;
             }
 
-            if( account.type == ResourceItem.Type.SKIN )
+            if( ResourceItem.Type.IsSkin(account.type) )
             {
                 unit = ResourceManager.Get().getUnitByID(account.unitID);
                 if( unit == null )
@@ -138,7 +138,7 @@ public class SkinSetView : MonoBehaviour
                     _skinSprite.Play();
                 }
             }
-            else if( account.type == ResourceItem.Type.ACC )
+            else if( account.type == ResourceItem.Type.ACCESSORY )
             {
                 GameSprite sprite = null;
                 Vector3 wingPosition = Vector3.zero;

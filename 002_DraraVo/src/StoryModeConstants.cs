@@ -409,6 +409,11 @@ public class StoryModeConstants {
             mapID == (int)DF2_EP3_Map.STAGE4_HARD;
     }
     
+    // Episode 3 ends at stage 4, so no map is its sixth stage.
+    static public bool IsDF2EP3Stage6(int mapID) {
+        return false;
+    }
+    
     static public bool IsHeroesEP1Stage0(int mapID) {
         return mapID == (int)Heroes_EP1_Map.STAGE0_NORMAL ||
             mapID == (int)Heroes_EP1_Map.STAGE0_HARD;

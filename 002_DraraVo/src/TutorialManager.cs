@@ -94,7 +94,7 @@ public class TutorialManager
                 "", string.Format(LocalizerUtility.Localized("msg_using_ingame_tuto_for_mode"), LocalizerUtility.Localized(label)),
                 delegate (Panel_Alert alert, int result)
                 {
-                    if (result == (int)Panel_Alert.ButtonType.YES)
+                    if (result == (int)Result.YES)
                     {
                         PlayIngameTutorialInner(mode);
                     }
@@ -171,7 +171,7 @@ public class TutorialManager
                     "", string.Format(LocalizerUtility.Localized("msg_using_ingame_tuto_for_mode"), LocalizerUtility.Localized(label)),
                     delegate (Panel_Alert alert, int result)
                     {
-                        if (result == (int)Panel_Alert.ButtonType.YES)
+                        if (result == (int)Result.YES)
                         {
                             ShowCutSceneInner(res, parent,mode);
                         }

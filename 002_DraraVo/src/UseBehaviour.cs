@@ -39,8 +39,8 @@ public class UseBehaviour : ShopBehaviour {
 	/// owned.
 	/// </summary>
 	private bool IsAddable() {
-		if (resItem.type != ResourceItem.Type.POPUP && resItem.type != ResourceItem.Type.AVATAR
-			&& resItem.type != ResourceItem.Type.WING && resItem.type != ResourceItem.Type.ETC) return false;
+		if (resItem.type != ResourceItem.Type.POPUP && !ResourceItem.Type.IsSkin(resItem.type)
+			&& resItem.type != ResourceItem.Type.ACCESSORY && resItem.type != ResourceItem.Type.ETC) return false;
 		if (!resItem.buyable) return false;
 		if (Constants.ItemID.IsDefaultItem(resItem.id)) return false; // 기본제공되는 아바타
 		TItem item = myPlayer.getItem(resItem.id);

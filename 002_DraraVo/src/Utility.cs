@@ -53,10 +53,32 @@ public static class Utility
             go.SetActive(active);
     }
 
-    public static void SetActive(this Component c, bool active)
+    public static void SetActive(this Component c, bool value)
     {
         if (c != null)
-            SetActive(c.gameObject, active);
+            SetActive(c.gameObject, value);
+    }
+
+    public static Vector3 Position(this Transform t)
+    {
+        return t.position;
+    }
+
+    public static void ResetLocalTransform(this Transform t)
+    {
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+    }
+
+    public static void SetValue(this UnityEngine.UI.Image image, float value)
+    {
+        image.fillAmount = value;
+    }
+
+    public static Sprite ToSprite(this Texture2D texture)
+    {
+        return texture == null ? null : Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
     }
 
     public static bool IsActive(GameObject go)
@@ -247,7 +269,7 @@ public static class Utility
     }
 
     // The payload travels as an extension field of the packet, tagged with the packet type.
-    public static Packet AppendValue(Packet p, IExtensible value)
+    public static Packet AppendValue(Packet p, object value)
     {
         Extensible.AppendValue(_model, p, (int)p.type, DataFormat.Default, value);
         return p;
@@ -436,6 +458,11 @@ public static class Utility
     public static string NickColorUGUI(string name, int colorID)
     {
         return ToUguiFormat(NickColor(name, colorID));
+    }
+
+    public static string add1Bracket(this string text)
+    {
+        return "[" + text + "]";
     }
 
     public static string ToUguiFormat(this string text)

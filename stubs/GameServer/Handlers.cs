@@ -5,8 +5,6 @@ using lesiam;
 public class Handlers
 {
     private const Packet.Type NAME_CHECK = (Packet.Type)242, NAME_CHECK_RESULT = (Packet.Type)126, SCENE_CHANGE = (Packet.Type)285;
-    // Numbers Packet.Type does not name yet: the lobby's room list and its post box's answer.
-    private const Packet.Type GET_ROOMS = (Packet.Type)158, GET_ROOMS_RESULT = (Packet.Type)159, REQUEST_POSTBOX_RESULT = (Packet.Type)256;
 
     // The options this server runs with, as LoginResult.keyValues (read by GameManager.handleLogined).
     private static readonly string[] Options =
@@ -69,16 +67,20 @@ public class Handlers
                 if (c.account != null)
                     SendFriends(c);
                 break;
-            case GET_ROOMS:
+            case Packet.Type.GET_ROOMS:
                 c.Log("<- 158 GetRooms");
-                // GetRoomsResult has no rooms member yet, so the rooms in state are only counted.
-                c.Send(GET_ROOMS_RESULT, new GetRoomsResult(), "rooms=" + _state.rooms.Count, false);
+                var rooms = new GetRoomsResult();
+                rooms.rooms.AddRange(_state.rooms);
+                c.Send(Packet.Type.GET_ROOMS_RESULT, rooms, "rooms=" + rooms.rooms.Count, false);
                 break;
             case Packet.Type.REQUEST_POSTBOX:
                 c.Log("<- 255 RequestPostbox");
-                // RequestPostboxResult has no posts member yet, so the posts in state are only counted.
                 if (c.account != null)
-                    c.Send(REQUEST_POSTBOX_RESULT, new RequestPostboxResult(), "posts=" + c.account.posts.Count, false);
+                {
+                    var postbox = new RequestPostboxResult();
+                    postbox.posts.AddRange(c.account.posts);
+                    c.Send(Packet.Type.REQUEST_POSTBOX_RESULT, postbox, "posts=" + postbox.posts.Count, false);
+                }
                 break;
             case SCENE_CHANGE:
                 c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");

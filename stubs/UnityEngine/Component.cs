@@ -24,6 +24,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return go.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public void GetComponentsInChildren<T>(System.Collections.Generic.List<T> results) { results.Clear(); results.AddRange(go.GetComponentsInChildren<T>()); }
 		public Component GetComponentInParent(Type t) { return go.GetComponentInParent(t); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }

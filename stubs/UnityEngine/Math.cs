@@ -208,6 +208,7 @@ namespace UnityEngine
 		public float height { get { return _h; } set { _h = value; } }
 		public Vector2 position { get { return new Vector2(_x, _y); } set { _x = value.x; _y = value.y; } }
 		public Vector2 size { get { return new Vector2(_w, _h); } set { _w = value.x; _h = value.y; } }
+		public Vector2 center { get { return new Vector2(_x + _w / 2f, _y + _h / 2f); } }
 		public float xMin { get { return _x; } set { float m = xMax; _x = value; _w = m - _x; } }
 		public float yMin { get { return _y; } set { float m = yMax; _y = value; _h = m - _y; } }
 		public float xMax { get { return _x + _w; } set { _w = value - _x; } }

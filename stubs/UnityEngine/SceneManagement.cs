@@ -139,8 +139,14 @@ namespace UnityEngine.SceneManagement
 			Type type = FindType(typeName);
 			if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The scene's root type '" + typeName + "' could not be found."); return null; }
 			var go = new GameObject(type.Name);
-			Component c = go.AddComponent(type);
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			Fill(go.AddComponent(type), 0);
+			return go;
+		}
+
+		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
+		static void Fill(Component c, int depth)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
@@ -150,11 +156,13 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						var child = new GameObject(f.Name);
-						child.transform.SetParent(go.transform, false);
-						f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.AddComponent(ft));
+						child.transform.SetParent(c.transform, false);
+						if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
+						Component component = child.AddComponent(ft);
+						f.SetValue(c, component);
+						if (depth < 2) Fill(component, depth + 1);
 					}
 				}
-			return go;
 		}
 
 		static Type FindType(string name)

@@ -52,6 +52,7 @@ namespace lesiam
 	}
 	[ProtoContract] public partial class GetRoomsResult : IExtensible
 	{
+		[ProtoMember(1)] public List<TRoom> rooms { get; } = new List<TRoom>();
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 	}
@@ -171,6 +172,10 @@ namespace lesiam
 	}
 	[ProtoContract] public partial class JoinRoom : IExtensible
 	{
+		[ProtoMember(1)] public long roomID { get; set; }
+		[ProtoMember(2)] public string secret { get; set; }
+		[ProtoMember(3)] public bool byInvite { get; set; }
+		[ProtoMember(4)] public int mode { get; set; }
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 	}

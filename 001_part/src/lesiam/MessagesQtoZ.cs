@@ -111,6 +111,11 @@ namespace lesiam
 	}
 	[ProtoContract] public partial class RequestGetPostResult : IExtensible
 	{
+		[ProtoMember(1)] public int status { get; set; }
+		[ProtoMember(2)] public string message { get; set; }
+		[ProtoMember(3)] public long postID { get; set; }
+		[ProtoMember(4)] public int gachaSkinID { get; set; }
+		[ProtoMember(5)] public int gachaSkinDayCount { get; set; }
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 	}
@@ -126,6 +131,9 @@ namespace lesiam
 	}
 	[ProtoContract] public partial class RequestPostboxResult : IExtensible
 	{
+		[ProtoMember(1)] public int status { get; set; }
+		[ProtoMember(2)] public string message { get; set; }
+		[ProtoMember(3)] public List<TPost> posts { get; } = new List<TPost>();
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 	}

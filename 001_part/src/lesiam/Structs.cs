@@ -185,6 +185,10 @@ namespace lesiam
 	}
 	[ProtoContract] public partial class TLadder : IExtensible
 	{
+		[ProtoMember(1)] public int currentLadderRank { get; set; }
+		[ProtoMember(2)] public int currentLadderScore { get; set; }
+		[ProtoMember(3)] public int oldLadderRank { get; set; }
+		[ProtoMember(4)] public int oldLadderScore { get; set; }
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 	}
@@ -392,7 +396,7 @@ namespace lesiam
 		[ProtoMember(3)] public int nameColor { get; set; }
 		[ProtoMember(4)] public long clanID { get; set; }
 		[ProtoMember(5)] public string clanName { get; set; }
-		[ProtoMember(6)] public int ladder { get; set; }
+		[ProtoMember(6)] public TLadder ladder { get; set; }
 		[ProtoMember(7)] public int ladderMarkID { get; set; }
 		[ProtoMember(8)] public int ladderScore { get; set; }
 		[ProtoMember(9)] public int humanAvatarID { get; set; }
@@ -551,7 +555,7 @@ namespace lesiam
 		[ProtoMember(8)] public float playTime { get; set; }
 		[ProtoMember(9)] public int startMap { get; set; }
 		[ProtoMember(10)] public int progressPercent { get; set; }
-		[ProtoMember(11)] public int reviveItemBonus { get; set; }
+		[ProtoMember(11)] public bool reviveItemBonus { get; set; }
 		[ProtoMember(12)] public int waitingField { get; set; }
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Names the camera through which touches on the player's world objects are cast.
+public class NRaycaster : MonoBehaviour
+{
+	public Camera cam;
+}
