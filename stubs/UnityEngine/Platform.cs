@@ -6,17 +6,18 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	// No Java VM headless: calls do nothing and return default values.
+	// No Java VM headless: calls do nothing and return default values (a Java object comes back as a blank one).
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
+		static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T Get<T>(string fieldName) { return Blank<T>(); }
 		public void Set<T>(string fieldName, T val) { }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
 		public void SetStatic<T>(string fieldName, T val) { }
 		public void Dispose() { }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's SceneManager: scenes come from Resources/SceneList.txt ("Name<TAB>RootType1,RootType2" per line).
+// Stand-in for Unity's SceneManager: scenes come from Resources/SceneList.txt ("Name<TAB>RootType1,RootType2+ItsOtherComponent" per line).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,20 +131,26 @@ namespace UnityEngine.SceneManagement
 			activeHandle = handle;
 			var roots = Engine.Quiet(() => List[index].Value.Select(Build).Where(g => g != null).ToList());
 			if (additive) activeHandle = previous;
+			Console.WriteLine("[Player] scene " + List[index].Key + (additive ? " added" : " loaded"));
 			foreach (GameObject g in roots) Engine.Refresh(g);
 		}
 
-		static GameObject Build(string typeName)
+		// "A+B" puts components A and B on one root object.
+		static GameObject Build(string typeNames)
 		{
-			Type type = FindType(typeName);
-			if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The scene's root type '" + typeName + "' could not be found."); return null; }
-			var go = new GameObject(type.Name);
-			Fill(go.AddComponent(type), 0);
+			GameObject go = null;
+			foreach (string typeName in typeNames.Split('+'))
+			{
+				Type type = FindType(typeName);
+				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The scene's root type '" + typeName + "' could not be found."); return null; }
+				if (go == null) go = new GameObject(type.Name);
+				Fill(go.AddComponent(type), 0);
+			}
 			return go;
 		}
 
 		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
-		static void Fill(Component c, int depth)
+		internal static void Fill(Component c, int depth)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
