@@ -26,8 +26,7 @@ public class DataManager
         UIAtlas atlas;
         if (!_atlases.TryGetValue(name, out atlas))
         {
-            GameObject go = Utility.LoadResource(ATLAS_PATH + name, typeof(GameObject), true) as GameObject;
-            atlas = go == null ? null : go.GetComponent<UIAtlas>();
+            atlas = Utility.LoadResource(ATLAS_PATH + name, typeof(UIAtlas), true) as UIAtlas;
             _atlases[name] = atlas;
         }
         return atlas;

@@ -30,6 +30,8 @@ public class Scene_Init : MonoBehaviour {
         AndroidKeyboard.AdditionalOptions.softInputMode =
             AndroidKeyboard.InputAdjustType.SOFT_INPUT_ADJUST_PAN;
 
+        ResourceManager.Get().InitAll();
+
         // Runs last, after every setup step above has finished inside Awake.
         SceneManager.LoadScene(Module1.ps<string>(953206678u));
     }

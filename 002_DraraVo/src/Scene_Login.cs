@@ -139,6 +139,7 @@ public class Scene_Login : Scene_Base
 	public void ShowZHLogin()
 	{
 		ShowPanel(_zhLogin);
+		_zhLogin.SetSavedAccount(PlayerPrefs.GetString("g_LastId", string.Empty), string.Empty);
 	}
 
 	public void ShowZHSignUp()

@@ -30,8 +30,8 @@ public class State
         account.player = new TPlayer
         {
             id = _nextPlayerID++,
-            @public = new TPlayerPublic { name = name, level = 1 },
-            @private = new TPlayerPrivate { maxEXP = 100 },
+            @public = new TPlayerPublic { name = name, level = 1, humanAvatarID = 1 },
+            @private = new TPlayerPrivate { maxEXP = 100, currentEmblem = new TEmblem(), humanAvatarID = 1, oniAvatarID = 2 },
             game = new TPlayerGame(),
             info = new TPlayerRPG()
         };

@@ -161,6 +161,10 @@ namespace UnityEngine.SceneManagement
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
+						// A field naming a component that the object or one of its parents carries points at that one.
+						Component owner = null;
+						for (Transform a = c.transform; a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
+						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
