@@ -64,13 +64,6 @@ public static class Utility
         return t.position;
     }
 
-    public static void ResetLocalTransform(this Transform t)
-    {
-        t.localPosition = Vector3.zero;
-        t.localRotation = Quaternion.identity;
-        t.localScale = Vector3.one;
-    }
-
     public static void SetValue(this UnityEngine.UI.Image image, float value)
     {
         image.fillAmount = value;
@@ -271,16 +264,13 @@ public static class Utility
     // The payload travels as an extension field of the packet, tagged with the packet type.
     public static Packet AppendValue(Packet p, object value)
     {
-        Extensible.AppendValue(_model, p, (int)p.type, DataFormat.Default, value);
+        p.AppendValue(value);
         return p;
     }
 
     public static T GetExtensible<T>(Packet p)
     {
-        object value;
-        if (Extensible.TryGetValue(_model, typeof(T), p, (int)p.type, DataFormat.Default, true, out value))
-            return (T)value;
-        return default(T);
+        return p.GetExtensible<T>();
     }
 
     public static Packet GetPacket()

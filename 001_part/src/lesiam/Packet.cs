@@ -82,8 +82,8 @@ namespace lesiam
 		public Packet() { }
 		public Packet(Type type) { this.type = type; }
 		public void SetType(Type type) { this.type = type; }
-		public void Append(IExtensible value) { AppendValue(value); }
-		public void AppendValue(IExtensible value) { Extensible.AppendValue(model, this, (int)type, DataFormat.Default, value); }
+		public void Append(object value) { AppendValue(value); }
+		public void AppendValue(object value) { Extensible.AppendValue(model, this, (int)type, DataFormat.Default, value); }
 		public T GetExtensible<T>() { object value; return Extensible.TryGetValue(model, typeof(T), this, (int)type, DataFormat.Default, true, out value) ? (T)value : default(T); }
 		static readonly LesiaMSerializer model = new LesiaMSerializer();
 		IExtension extensionObject;
