@@ -37,6 +37,7 @@ public class Connection
     public void Run()
     {
         Log("connected " + _client.Client.RemoteEndPoint);
+        _handlers.Opened(this);
         try
         {
             RandomNumberGenerator.Fill(_sessionKey);

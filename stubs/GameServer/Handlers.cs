@@ -1,8 +1,9 @@
 // Stand-in for the game server: the answer to each request, computed from the request and the state.
 using System;
+using System.Collections.Generic;
 using lesiam;
 
-public class Handlers
+public partial class Handlers
 {
     private const Packet.Type NAME_CHECK = (Packet.Type)242, NAME_CHECK_RESULT = (Packet.Type)126, SCENE_CHANGE = (Packet.Type)285;
 
@@ -23,10 +24,61 @@ public class Handlers
 
     private readonly State _state;
     private readonly DateTime _started = DateTime.Now;
+    // The links open now, and each area's requests (by packet type) and operator lines (by their first word),
+    // added by the Add*Routes of the area's own file.
+    private readonly List<Connection> _connections = new List<Connection>();
+    private readonly Dictionary<Packet.Type, Action<Connection, Packet>> _routes = new Dictionary<Packet.Type, Action<Connection, Packet>>();
+    private readonly Dictionary<string, Action<string[]>> _commands = new Dictionary<string, Action<string[]>>();
 
     public Handlers(State state)
     {
         _state = state;
+        AddAccountRoutes();
+        AddShopRoutes();
+        AddSocialRoutes();
+        AddOptionRoutes();
+        AddRoomRoutes();
+        AddModeRoutes();
+    }
+
+    partial void AddAccountRoutes();
+    partial void AddShopRoutes();
+    partial void AddSocialRoutes();
+    partial void AddOptionRoutes();
+    partial void AddRoomRoutes();
+    partial void AddModeRoutes();
+
+    public State state
+    {
+        get { return _state; }
+    }
+
+    // A line typed on the server's console: the operator's command word, then its arguments.
+    public void Command(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return;
+        Action<string[]> command;
+        lock (_state)
+        {
+            if (_commands.TryGetValue(words[0], out command))
+                command(words);
+            else
+                Console.WriteLine("unknown command: " + line);
+        }
+    }
+
+    // The link a player is logged in on now, or null.
+    public Connection ConnectionOf(Account account)
+    {
+        return _connections.FindLast(c => c.account == account);
+    }
+
+    public void Opened(Connection c)
+    {
+        lock (_state)
+            _connections.Add(c);
     }
 
     public void Handle(Connection c, Packet p)
@@ -86,7 +138,11 @@ public class Handlers
                 c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");
                 break;
             default:
-                c.Log("<- " + (int)p.type + " " + p.type + " (no answer)");
+                Action<Connection, Packet> route;
+                if (_routes.TryGetValue(p.type, out route))
+                    route(c, p);
+                else
+                    c.Log("<- " + (int)p.type + " " + p.type + " (no answer)");
                 break;
             }
         }
@@ -96,7 +152,8 @@ public class Handlers
     {
         lock (_state)
         {
-            if (c.account != null)
+            _connections.Remove(c);
+            if (c.account != null && ConnectionOf(c.account) == null)
                 c.account.player.@public.nowAccess = false;
         }
     }

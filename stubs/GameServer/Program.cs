@@ -1,4 +1,5 @@
-// Stand-in for the game server: listens on 127.0.0.1 (port from the command line, 8283 by default), one thread per client.
+// Stand-in for the game server: listens on 127.0.0.1 (port from the command line, 8283 by default), one thread per client;
+// the console takes the operator's lines (README).
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -6,17 +7,27 @@ using System.Threading;
 
 public static class Program
 {
+    public static Handlers handlers;
+
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8283;
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         Console.WriteLine("GameServer on 127.0.0.1:" + port);
-        var handlers = new Handlers(new State());
+        handlers = new Handlers(new State());
+        new Thread(ReadConsole) { IsBackground = true }.Start();
         while (true)
         {
             var connection = new Connection(listener.AcceptTcpClient(), handlers);
             new Thread(connection.Run) { IsBackground = true }.Start();
         }
+    }
+
+    private static void ReadConsole()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+            handlers.Command(line.Trim());
     }
 }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using lesiam;
 
-public class Account
+public partial class Account
 {
     public string userID;
     public string password;
@@ -15,7 +15,7 @@ public class Account
     public int dayContinued;
 }
 
-public class State
+public partial class State
 {
     public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     public readonly List<TRoom> rooms = new List<TRoom>();

@@ -55,7 +55,7 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		internal static void Reset() { activeHandle = 0; loaded.Clear(); _pending.Clear(); _list = null; }
+		internal static void Reset() { activeHandle = 0; loaded.Clear(); _pending.Clear(); _list = null; _prefabs = null; }
 
 		public static int sceneCount { get { return loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(activeHandle); }
@@ -138,15 +138,41 @@ namespace UnityEngine.SceneManagement
 		// "A+B" puts components A and B on one root object.
 		static GameObject Build(string typeNames)
 		{
-			GameObject go = null;
+			Type type = FindType(typeNames.Split('+')[0]);
+			if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The scene's root type '" + typeNames.Split('+')[0] + "' could not be found."); return null; }
+			var go = new GameObject(type.Name);
+			return AddComponents(go, typeNames) ? go : null;
+		}
+
+		internal static bool AddComponents(GameObject go, string typeNames)
+		{
 			foreach (string typeName in typeNames.Split('+'))
 			{
 				Type type = FindType(typeName);
-				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The scene's root type '" + typeName + "' could not be found."); return null; }
-				if (go == null) go = new GameObject(type.Name);
+				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
 				Fill(go.AddComponent(type), 0);
 			}
-			return go;
+			return true;
+		}
+
+		// Resources/PrefabList.txt ("Path<TAB>Type1+Type2" per line): the components a prefab carries, by its Resources
+		// path, or by Owner.field for the template object that a behaviour's serialized field holds.
+		static Dictionary<string, string> _prefabs;
+		internal static Dictionary<string, string> Prefabs
+		{
+			get
+			{
+				if (_prefabs != null) return _prefabs;
+				_prefabs = new Dictionary<string, string>();
+				string file = Path.Combine(Resources.root, "PrefabList.txt");
+				if (File.Exists(file))
+					foreach (string raw in File.ReadAllLines(file))
+					{
+						string[] parts = raw.Trim().Split('\t');
+						if (parts.Length == 2 && !parts[0].StartsWith("#")) _prefabs[parts[0].Trim()] = parts[1].Trim();
+					}
+				return _prefabs;
+			}
 		}
 
 		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
@@ -167,7 +193,12 @@ namespace UnityEngine.SceneManagement
 						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
-						if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
+						if (ft == typeof(GameObject))
+						{
+							f.SetValue(c, child);
+							if (depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string parts)) AddComponents(child, parts);
+							continue;
+						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
 						if (depth < 2) Fill(component, depth + 1);
