@@ -148,9 +148,7 @@ public class Scene_Friend : Scene_Base {
     #region MonoBehaviour Events
     public override void Awake()
     {
-        // Setup runs only when the scene is not already initialised. Otherwise base.Awake is
-        // skipped as well.
-        if(!GameManager.Get().isSceneInitLoaded)
+        if(GameManager.Get().isSceneInitLoaded)
         {
             base.Awake();
             idx = 0;
