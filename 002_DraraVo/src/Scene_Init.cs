@@ -31,6 +31,7 @@ public class Scene_Init : MonoBehaviour {
             AndroidKeyboard.InputAdjustType.SOFT_INPUT_ADJUST_PAN;
 
         ResourceManager.Get().InitAll();
+        BadWordFilter.init();
 
         // Runs last, after every setup step above has finished inside Awake.
         SceneManager.LoadScene(Module1.ps<string>(953206678u));

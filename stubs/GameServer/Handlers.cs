@@ -47,6 +47,8 @@ public partial class Handlers
     partial void AddOptionRoutes();
     partial void AddRoomRoutes();
     partial void AddModeRoutes();
+    // What waits for a player in a scene (SceneChange.scene).
+    partial void SceneChanged(Connection c, int scene);
 
     public State state
     {
@@ -136,6 +138,7 @@ public partial class Handlers
                 break;
             case SCENE_CHANGE:
                 c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");
+                SceneChanged(c, p.GetExtensible<SceneChange>().scene);
                 break;
             default:
                 Action<Connection, Packet> route;

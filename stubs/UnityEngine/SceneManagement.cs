@@ -176,32 +176,60 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
-		internal static void Fill(Component c, int depth)
+		// A template's components (by "Owner.field", or "Root.field.field" for a field of a filled field) are added once
+		// the whole object is filled, so a template's field named and typed as a field of the scene's root points at it.
+		static readonly List<Action> _templates = new List<Action>();
+		static int _filling;
+		internal static void Fill(Component c, int depth, string path = null)
+		{
+			_filling++;
+			try { FillFields(c, depth, path); } finally { _filling--; }
+			if (_filling > 0) return;
+			Action[] templates = _templates.ToArray();
+			_templates.Clear();
+			foreach (Action template in templates) template();
+		}
+
+		static void FillFields(Component c, int depth, string path)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					if (ft.IsArray)
+					{
+						// An array listed as "Owner.field<TAB>N" holds N blank elements.
+						Array array = Array.CreateInstance(ft.GetElementType(), Prefabs.TryGetValue(t.Name + "." + f.Name, out string count) && int.TryParse(count, out int n) ? n : 0);
+						for (int i = 0; i < array.Length && typeof(Component).IsAssignableFrom(ft.GetElementType()); i++)
+						{
+							var element = new GameObject(f.Name + i);
+							element.transform.SetParent(c.transform, false);
+							array.SetValue(element.AddComponent(ft.GetElementType()), i);
+							if (depth < 2) Fill((Component)array.GetValue(i), depth + 1);
+						}
+						f.SetValue(c, array);
+					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A field naming a component that the object or one of its parents carries points at that one.
 						Component owner = null;
 						for (Transform a = c.transform; a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
+						if (owner == null && depth == 0 && c.transform.parent != null)
+							owner = c.transform.root.GetComponents<Component>().Select(o => o.GetType().GetField(f.Name)?.GetValue(o)).OfType<Component>().FirstOrDefault(o => ft.IsInstanceOfType(o));
 						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);
-							if (depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string parts)) AddComponents(child, parts);
+							if (path != null && Prefabs.TryGetValue(path + "." + f.Name, out string parts) || depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out parts)) _templates.Add(() => AddComponents(child, parts));
 							continue;
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
-						if (depth < 2) Fill(component, depth + 1);
+						if (depth < 2) Fill(component, depth + 1, (path ?? t.Name) + "." + f.Name);
 					}
 				}
 		}

@@ -34,7 +34,7 @@ public static class Lobby
     // The server's state; read it under lock (Server) while the player runs.
     public static State Server
     {
-        get { return Program.handlers.state; }
+        get { return port > 0 ? Program.handlers.state : null; }
     }
 
     public static T Find<T>() where T : Component { return Object.FindObjectsOfType<T>().FirstOrDefault(); }

@@ -1,0 +1,251 @@
+// Stand-in for the game server: clans, friends, couples and best friends, chat and reports, answered from the state.
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using lesiam;
+
+public partial class Handlers
+{
+    private const Packet.Type ALERT = (Packet.Type)160, ACCEPT_CLAN_INVITE = (Packet.Type)163;
+    // SceneChange.scene of the lobby (Scene_Base.SendSceneChangePacket).
+    private const int LobbyScene = 8;
+
+    partial void AddSocialRoutes()
+    {
+        _routes[Packet.Type.GET_CLAN] = (c, p) =>
+        {
+            c.Log("<- 196 GetClan");
+            TClan clan = _state.ClanOf(c.account);
+            c.Send(Packet.Type.GET_CLAN_RESULT, new GetClanResult { clan = clan }, clan == null ? "no clan" : "clan=" + clan.name + " members=" + clan.players.Count, false);
+        };
+        _routes[Packet.Type.CREATE_CLAN] = (c, p) =>
+        {
+            string name = (p.GetExtensible<CreateClan>().name ?? string.Empty).Trim();
+            c.Log("<- 165 CreateClan name=" + name);
+            TPlayerPrivate wallet = c.account.player.@private;
+            string refusal = name.Length == 0 ? "Enter the clan's name." : _state.ClanOf(c.account) != null ? "You are in a clan already."
+                : _state.FindClanByName(name) != null ? "The name " + name + " is taken." : wallet.gameMoney < State.ClanPrice ? "A clan costs " + State.ClanPrice + " minerals." : null;
+            if (refusal == null)
+            {
+                wallet.gameMoney -= State.ClanPrice;
+                _state.CreateClan(name, c.account);
+                SendPlayer(c);
+            }
+            Answer(c, Packet.Type.CREATE_CLAN_RESULT, new CreateClanResult(), refusal, "The clan " + name + " is yours.");
+        };
+        _routes[Packet.Type.INVITE_CLAN] = (c, p) =>
+        {
+            string name = p.GetExtensible<InviteClan>().userName;
+            c.Log("<- 169 InviteClan userName=" + name);
+            TClan clan = _state.ClanOf(c.account);
+            Account invited = _state.FindByName(name);
+            string refusal = !IsClanAdmin(clan, c.account) ? "Only the master and sub-masters invite." : invited == null ? "No such player."
+                : _state.ClanOf(invited) != null ? name + " is in a clan already." : clan.players.Count >= clan.maxPlayers ? "The clan is full." : null;
+            if (refusal == null)
+                SendClanInvite(invited, clan);
+            Answer(c, Packet.Type.INVITE_CLAN_RESULT, new InviteClanResult(), refusal, name + " is invited.");
+        };
+        _routes[ACCEPT_CLAN_INVITE] = (c, p) =>
+        {
+            long id = p.GetExtensible<AcceptClanInvite>().clanID;
+            c.Log("<- 163 AcceptClanInvite clanID=" + id);
+            TClan clan;
+            _state.clans.TryGetValue(id, out clan);
+            string refusal = clan == null || !c.account.clanInvites.Contains(id) ? "The invitation is no longer open." : _state.ClanOf(c.account) != null ? "You are in a clan already."
+                : clan.players.Count >= clan.maxPlayers ? "The clan is full." : null;
+            if (refusal == null)
+                _state.JoinClan(clan, c.account, 0);
+            Answer(c, Packet.Type.ACCEPT_CLAN_INVITE_RESULT, new AcceptClanInviteResult(), refusal, "Welcome to " + (clan != null ? clan.name : null) + ".");
+        };
+        _routes[Packet.Type.UNREGISTER_CLAN] = (c, p) =>
+        {
+            c.Log("<- 171 UnregisterClan");
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = clan == null ? "You are in no clan." : clan.ownerID == c.account.player.id ? "The master hands the clan over or disbands it." : null;
+            if (refusal == null)
+                _state.LeaveClan(clan, c.account);
+            Answer(c, Packet.Type.UNREGISTER_CLAN_RESULT, new UnregisterClanResult(), refusal, "You left the clan.");
+        };
+        _routes[Packet.Type.DEPOSIT_CLAN_GAME_MONEY] = (c, p) =>
+        {
+            int amount = p.GetExtensible<DepositClanGameMoney>().amount;
+            c.Log("<- 194 DepositClanGameMoney amount=" + amount);
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = clan == null ? "You are in no clan." : amount <= 0 ? "Enter the minerals to give." : amount > c.account.player.@private.gameMoney ? "You have not that many minerals." : null;
+            if (refusal == null)
+            {
+                c.account.player.@private.gameMoney -= amount;
+                Member(clan, c.account).clan.depositGameMoney += amount;
+                clan.gameMoney += amount;
+                while (clan.level < State.ClanMaxLevel && clan.gameMoney >= clan.nextGameMoney)
+                    clan.nextGameMoney = State.NextClanMoney(++clan.level);
+                SendPlayer(c);
+            }
+            Answer(c, Packet.Type.DEPOSIT_CLAN_GAME_MONEY_RESULT, new DepositClanGameMoneyResult(), refusal, amount + " minerals given to the clan.");
+        };
+        _routes[Packet.Type.CHANGE_CLAN_MARK] = (c, p) =>
+        {
+            ChangeClanMark mark = p.GetExtensible<ChangeClanMark>();
+            c.Log("<- 183 ChangeClanMark mark=" + mark.mark0ID + " background=" + mark.mark1ID);
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = !IsClanMaster(clan, c.account) ? "Only the master changes the mark." : null;
+            if (refusal == null)
+            {
+                clan.mark0ID = mark.mark0ID;
+                clan.mark0Color = mark.mark0Color;
+                clan.mark1ID = mark.mark1ID;
+                clan.mark1Color = mark.mark1Color;
+            }
+            Answer(c, Packet.Type.CHANGE_CLAN_MARK_RESULT, new ChangeClanMarkResult(), refusal, "The clan's mark is changed.");
+        };
+        _routes[Packet.Type.CHANGE_CLAN_NAME] = (c, p) =>
+        {
+            string name = (p.GetExtensible<ChangeClanName>().name ?? string.Empty).Trim();
+            c.Log("<- 190 ChangeClanName name=" + name);
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = !IsClanMaster(clan, c.account) ? "Only the master renames the clan." : name.Length == 0 ? "Enter the clan's name."
+                : _state.FindClanByName(name) != null ? "The name " + name + " is taken." : null;
+            if (refusal == null)
+            {
+                clan.name = name;
+                foreach (TPlayer member in clan.players)
+                    member.@public.clanName = name;
+            }
+            Answer(c, Packet.Type.CHANGE_CLAN_NAME_RESULT, new ChangeClanNameResult { clan = refusal == null ? clan : null }, refusal, "The clan is now " + name + ".");
+        };
+        _routes[Packet.Type.SET_CLAN_COMMENT] = (c, p) =>
+        {
+            string comment = p.GetExtensible<SetClanComment>().comment;
+            c.Log("<- 181 SetClanComment comment=" + comment);
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = !IsClanAdmin(clan, c.account) ? "Only the master and sub-masters write the notice." : null;
+            if (refusal == null)
+                clan.comment = comment ?? string.Empty;
+            Answer(c, Packet.Type.SET_CLAN_COMMENT_RESULT, new SetClanCommentResult(), refusal, "The notice is saved.");
+        };
+        _routes[Packet.Type.BAN_CLAN_MEMBER] = (c, p) =>
+        {
+            long id = p.GetExtensible<BanClanMember>().playerID;
+            c.Log("<- 173 BanClanMember playerID=" + id);
+            TClan clan = _state.ClanOf(c.account);
+            TPlayer member = clan != null ? clan.players.Find(m => m.id == id) : null;
+            string refusal = !IsClanAdmin(clan, c.account) ? "Only the master and sub-masters ban." : member == null ? "No such member."
+                : id == clan.ownerID || !IsClanMaster(clan, c.account) && member.clan.permission == 1 ? "You can't ban " + member.@public.name + "." : null;
+            if (refusal == null)
+                _state.LeaveClan(clan, _state.FindByPlayerID(id));
+            Answer(c, Packet.Type.BAN_CLAN_MEMBER_RESULT, new BanClanMemberResult(), refusal, member != null ? member.@public.name + " is banned." : null);
+        };
+        _routes[Packet.Type.SETCLAN_AS] = (c, p) =>
+        {
+            SetClanMemberAs request = p.GetExtensible<SetClanMemberAs>();
+            c.Log("<- 176 SetClanMemberAs userName=" + request.userName + " userID=" + request.userID + " permission=" + request.permission);
+            TClan clan = _state.ClanOf(c.account);
+            Account named = request.userName != null ? _state.FindByName(request.userName) : _state.accounts.GetValueOrDefault(request.userID ?? string.Empty);
+            TPlayer member = clan != null && named != null ? Member(clan, named) : null;
+            string refusal = !IsClanMaster(clan, c.account) ? "Only the master names sub-masters." : member == null || member.id == clan.ownerID ? "No such member." : null;
+            if (refusal == null)
+                member.clan.permission = request.permission;
+            Answer(c, Packet.Type.SETCLAN_AS_RESULT, new SetClanMemberAsResult(), refusal, member != null ? member.@public.name + (request.permission == 1 ? " is a sub-master." : " is a member.") : null);
+        };
+        _routes[Packet.Type.clanMasterApproval] = (c, p) =>
+        {
+            string name = p.GetExtensible<ChangeClanMaster>().userName;
+            c.Log("<- 192 ChangeClanMaster userName=" + name);
+            TClan clan = _state.ClanOf(c.account);
+            Account named = _state.FindByName(name);
+            TPlayer member = clan != null && named != null ? Member(clan, named) : null;
+            string refusal = !IsClanMaster(clan, c.account) ? "Only the master hands the clan over." : member == null || member.clan.permission != 1 ? "Only a sub-master becomes the master." : null;
+            if (refusal == null)
+            {
+                clan.ownerID = member.id;
+                member.clan.permission = 0;
+                Member(clan, c.account).clan.permission = 1;
+            }
+            Answer(c, Packet.Type.CHANGE_CLAN_MASTER_RESULT, new ChangeClanMasterResult(), refusal, name + " is the clan's master.");
+        };
+        _routes[Packet.Type.DESTROY_CLAN] = (c, p) =>
+        {
+            c.Log("<- 167 DestroyClan");
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = !IsClanMaster(clan, c.account) ? "Only the master disbands the clan." : null;
+            if (refusal == null)
+                _state.DestroyClan(clan);
+            Answer(c, Packet.Type.DESTROY_CLAN_RESULT, new DestroyClanResult(), refusal, "The clan is disbanded.");
+        };
+        // money NAME MINERALS [GAS]: the operator gives a player minerals (and gas) for a clan, a donation or the megaphone.
+        _commands["money"] = words =>
+        {
+            Account account = words.Length >= 3 ? _state.FindByName(words[1]) : null;
+            int minerals, gas = 0;
+            if (account == null || !int.TryParse(words[2], out minerals) || words.Length > 3 && !int.TryParse(words[3], out gas))
+            {
+                Console.WriteLine("usage: money NAME MINERALS [GAS] (a player's nickname)");
+                return;
+            }
+            account.player.@private.gameMoney += minerals;
+            account.player.@private.cashMoney += gas;
+            Console.WriteLine(account.player.@public.name + " has " + account.player.@private.gameMoney + " minerals and " + account.player.@private.cashMoney + " gas.");
+            if (ConnectionOf(account) != null)
+                SendPlayer(ConnectionOf(account));
+        };
+    }
+
+    // Item 1003 (Scene_Clan.OnClickIncreaseMembers) grows the buyer's clan: the shop's BuyItem calls this once the
+    // item is paid for. Null, or why it can't be bought.
+    public string IncreaseClanMembers(Account account)
+    {
+        TClan clan = _state.ClanOf(account);
+        if (!IsClanMaster(clan, account))
+            return "Only the clan's master buys more members.";
+        clan.maxPlayers += State.ClanMoreMembers;
+        return null;
+    }
+
+    // A clan invitation (Alert type 1, param1 = the clan), shown to the player now if they are on, or once they reach the
+    // lobby.
+    private void SendClanInvite(Account invited, TClan clan)
+    {
+        if (!invited.clanInvites.Contains(clan.id))
+            invited.clanInvites.Add(clan.id);
+        invited.waitingAlerts.Add(new Alert { type = 1, text = "The clan " + clan.name + " invites you.", param1 = clan.id });
+        if (ConnectionOf(invited) != null)
+            SceneChanged(ConnectionOf(invited), LobbyScene);
+    }
+
+    partial void SceneChanged(Connection c, int scene)
+    {
+        if (scene != LobbyScene || c.account == null)
+            return;
+        foreach (Alert alert in c.account.waitingAlerts)
+            c.Send(ALERT, alert, "type=" + alert.type + " param1=" + alert.param1, false);
+        c.account.waitingAlerts.Clear();
+    }
+
+    private static TPlayer Member(TClan clan, Account account)
+    {
+        return clan.players.Find(m => m.id == account.player.id);
+    }
+
+    private static bool IsClanMaster(TClan clan, Account account)
+    {
+        return clan != null && clan.ownerID == account.player.id;
+    }
+
+    private static bool IsClanAdmin(TClan clan, Account account)
+    {
+        return IsClanMaster(clan, account) || clan != null && Member(clan, account).clan.permission == 1;
+    }
+
+    private static void SendPlayer(Connection c)
+    {
+        c.Send(Packet.Type.PlayerUpdated, new PlayerUpdated { player = c.account.player }, "minerals=" + c.account.player.@private.gameMoney + " gas=" + c.account.player.@private.cashMoney, false);
+    }
+
+    // Every result carries its status and message: 0 and what was done, or -1 and why not.
+    private static void Answer(Connection c, Packet.Type type, IExtensible result, string refusal, string done)
+    {
+        result.GetType().GetProperty("status").SetValue(result, refusal == null ? 0 : -1);
+        result.GetType().GetProperty("message").SetValue(result, refusal ?? done);
+        c.Send(type, result, (refusal == null ? "status=0 " : "status=-1 ") + (refusal ?? done), false);
+    }
+}

@@ -1,0 +1,212 @@
+using System.Linq;
+using lesiam;
+using UnityEngine;
+using Xunit;
+using static Lobby;
+
+public class ClanTests
+{
+    static TClan ClanOf(string id)
+    {
+        lock (Lobby.Server) return Lobby.Server.ClanOf(Account(id));
+    }
+
+    // A clan made on the server for the test to start from, with its master and members (accounts made there too).
+    static TClan MakeClan(string name, string master, params string[] members)
+    {
+        lock (Lobby.Server)
+        {
+            foreach (string id in members.Prepend(master).Where(id => !Lobby.Server.accounts.ContainsKey(id)))
+                Lobby.Server.Create(id, "pw1234", 0, char.ToUpper(id[0]) + id.Substring(1));
+            TClan clan = Lobby.Server.ClanOf(Account(master)) ?? Lobby.Server.CreateClan(name, Account(master));
+            foreach (string id in members.Where(id => Lobby.Server.ClanOf(Account(id)) == null))
+                Lobby.Server.JoinClan(clan, Account(id), 0);
+            return clan;
+        }
+    }
+
+    static void OpenClan(bool hasClan = true)
+    {
+        AwesomeSceneManager.Get().LoadClan();
+        Assert.True(RunUntil(() => Scene_Clan.Get() != null && Find<Scene_Clan>() != null && GameManager.Get().myPlayer.hasClan == hasClan && Shown() == ""));
+    }
+
+    // The newest open alert, answered yes (or OK), with TEXT typed first when it is an input alert.
+    static void Yes(string text = null)
+    {
+        System.Func<Panel_Alert> open = () => Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.name.EndsWith("(Clone)") && !a.IsLoading);
+        Assert.True(RunUntil(() => open() != null));
+        if (text != null)
+            ((Panel_Input_Alert)open()).text = text;
+        open().onOK();
+    }
+
+    static string Shown()
+    {
+        return string.Join("|", Object.FindObjectsOfType<Panel_Alert>().Where(a => a.name.EndsWith("(Clone)")).Select(a => a.messageLabel.text));
+    }
+
+    [Fact]
+    public void MyClanShowsItsMasterMembersAndLevel()
+    {
+        MakeClan("Hawks", "clanhank", "clanhugo");
+        Enter("clanhank");
+        OpenClan();
+        Scene_Clan scene = Find<Scene_Clan>();
+        Assert.Contains("Clanhank", scene.clanMasterName.text);
+        Assert.Contains("2 10", scene.clanMemberCount.text);
+        Assert.Equal(new[] { "Clanhank", "Clanhugo" }, scene.GetComponentsInChildren<ClanMemberCell>().Where(c => c.gameObject.name.EndsWith("(Clone)")).Select(c => c.name.text));
+        scene.OnClickNextClanLevelInfoButton();
+        Assert.Equal("6 - 10", scene.clanLevelInfoLabel.text);
+    }
+
+    [Fact]
+    public void CreatingAClanTakesItsPriceAndMakesThePlayerTheMaster()
+    {
+        Enter("clancleo");
+        lock (Lobby.Server) Account("clancleo").player.@private.gameMoney = 1500;
+        OpenClan(false);
+        Find<Scene_Clan>().OnCreateClan();
+        Yes();
+        Yes("Ravens");
+        Yes();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.isClanMaster));
+        Assert.Equal("Ravens", GameManager.Get().myPlayer.tclan.name);
+        Assert.Equal(500, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
+    }
+
+    [Fact]
+    public void ATakenClanNameIsRefused()
+    {
+        MakeClan("Owls", "clanolga");
+        Enter("clanotto");
+        lock (Lobby.Server) Account("clanotto").player.@private.gameMoney = 1500;
+        OpenClan(false);
+        Find<Scene_Clan>().OnCreateClan();
+        Yes();
+        Yes("Owls");
+        Yes();
+        Assert.True(RunUntil(() => Shown().Contains("The name Owls is taken.")));
+        Assert.Null(ClanOf("clanotto"));
+        lock (Lobby.Server) Assert.Equal(1500, Account("clanotto").player.@private.gameMoney);
+    }
+
+    [Fact]
+    public void AnInvitedPlayerAcceptsAndJoinsTheClan()
+    {
+        TClan clan = MakeClan("Inviters", "clanida");
+        Enter("clanivan");
+        Enter("clanida");
+        OpenClan();
+        Find<Scene_Clan>().OnClickInviteMember();
+        Yes("Clanivan");
+        Assert.True(RunUntil(() => { lock (Lobby.Server) return Account("clanivan").clanInvites.Contains(clan.id); }));
+
+        Enter("clanivan");
+        Yes();
+        Assert.True(RunUntil(() => ClanOf("clanivan") == clan));
+    }
+
+    [Fact]
+    public void AMemberLeavesTheClan()
+    {
+        MakeClan("Larks", "clanlars", "clanlena");
+        Enter("clanlena");
+        OpenClan();
+        Find<Scene_Clan>().OnClickLeaveClan();
+        Yes();
+        Assert.True(RunUntil(() => !GameManager.Get().myPlayer.hasClan));
+        Assert.Null(ClanOf("clanlena"));
+    }
+
+    [Fact]
+    public void DonatedMineralsRaiseTheClansLevel()
+    {
+        MakeClan("Doves", "clandora");
+        Enter("clandora");
+        lock (Lobby.Server) Account("clandora").player.@private.gameMoney = 1200;
+        OpenClan();
+        Find<Scene_Clan>().OnClickDonate();
+        Yes("1100");
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tclan.gameMoney == 1100));
+        Assert.Equal(2, GameManager.Get().myPlayer.tclan.level);
+        Assert.Equal(100, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
+    }
+
+    [Fact]
+    public void TheMasterChangesTheMarkTheNameAndTheNoticeButNotWithAFilteredWord()
+    {
+        TClan clan = MakeClan("Crows", "clanmark");
+        Enter("clanmark");
+        OpenClan();
+        Scene_Clan scene = Find<Scene_Clan>();
+        scene.OnClickSetClanMark();
+        scene.OnClickClanMarkChange(0, 1);
+        scene.OnClickSaveClanMark();
+        Yes();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tclan.mark0ID == 1));
+
+        scene.OnClickClanNameChange();
+        Yes("Rooks");
+        Yes();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tclan.name == "Rooks"));
+
+        scene.clanCommentInput.value = "you idiot";
+        scene.OnClickSetComment();
+        Assert.Contains("messageBox_checkBadWord", Shown());
+        scene.clanCommentInput.value = "Meet at nine";
+        scene.OnClickSetComment();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tclan.comment == "Meet at nine"));
+        lock (Lobby.Server) Assert.Equal("Meet at nine", clan.comment);
+    }
+
+    [Fact]
+    public void TheMasterNamesASubMasterHandsTheClanOverAndTheNewMasterBansAndDisbands()
+    {
+        TClan clan = MakeClan("Swans", "clansam", "clansue", "clansid");
+        Enter("clansam");
+        OpenClan();
+        Scene_Clan scene = Find<Scene_Clan>();
+        scene.OnClickSetMemberAsSemiAdmin();
+        System.Func<Panel_FriendsClans_Cell> sue = () => Object.FindObjectsOfType<Panel_FriendsClans_Cell>().FirstOrDefault(c => c.GetComponentInChildren<UILabel>().text == "[1] Clansue");
+        Assert.True(RunUntil(() => sue() != null));
+        sue().OnClickCell();
+        sue().OnClickCell();
+        Find<Panel_FriendsClans>().OnClickOK();
+        Yes();
+        Find<Panel_FriendsClans>().OnClickCancel();
+        Assert.True(RunUntil(() => Utility.IsSubOwner(Account("clansue").player.id, GameManager.Get().myPlayer.tclan)));
+
+        scene.OnClickSetMemberAsAdmin();
+        Assert.True(RunUntil(() => sue() != null));
+        sue().OnClickCell();
+        sue().OnClickCell();
+        Find<Panel_FriendsClans>().OnClickOK();
+        Yes();
+        Assert.True(RunUntil(() => { lock (Lobby.Server) return clan.ownerID == Account("clansue").player.id; }));
+
+        Enter("clansue");
+        OpenClan();
+        scene = Find<Scene_Clan>();
+        scene.GetComponentsInChildren<ClanMemberCell>().First(c => c.name.text == "Clansid").OnInfo();
+        scene.OnClickBanPlayerFromInfo();
+        Yes();
+        Assert.True(RunUntil(() => ClanOf("clansid") == null));
+        scene.OnClickDestroyClan();
+        Yes();
+        Assert.True(RunUntil(() => !GameManager.Get().myPlayer.hasClan));
+        lock (Lobby.Server) Assert.DoesNotContain(clan, Lobby.Server.clans.Values);
+    }
+
+    [Fact]
+    public void OnlyTheMasterMayDisband()
+    {
+        TClan clan = MakeClan("Terns", "clantom", "clantina");
+        Enter("clantina");
+        OpenClan();
+        Find<Scene_Clan>().OnClickDestroyClan();
+        Assert.Contains("clan_msg01", Shown());
+        Run(0.5);
+        lock (Lobby.Server) Assert.Contains(clan, Lobby.Server.clans.Values);
+    }
+}
