@@ -1,6 +1,7 @@
 // Stand-in for the game server: clans, friends, couples and best friends, chat and reports, answered from the state.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using lesiam;
 
@@ -16,6 +17,13 @@ public partial class Handlers
         {
             c.Log("<- 196 GetClan");
             TClan clan = _state.ClanOf(c.account);
+            if (clan != null)
+            {
+                // The master first, then the sub-masters, then the members, each in the order they joined.
+                List<TPlayer> ranked = clan.players.OrderBy(m => m.id == clan.ownerID ? 0 : m.clan.permission == 1 ? 1 : 2).ToList();
+                clan.players.Clear();
+                clan.players.AddRange(ranked);
+            }
             c.Send(Packet.Type.GET_CLAN_RESULT, new GetClanResult { clan = clan }, clan == null ? "no clan" : "clan=" + clan.name + " members=" + clan.players.Count, false);
         };
         _routes[Packet.Type.CREATE_CLAN] = (c, p) =>
@@ -172,6 +180,51 @@ public partial class Handlers
                 _state.DestroyClan(clan);
             Answer(c, Packet.Type.DESTROY_CLAN_RESULT, new DestroyClanResult(), refusal, "The clan is disbanded.");
         };
+        _routes[Packet.Type.ADD_FRIEND] = (c, p) =>
+        {
+            AddFriend request = p.GetExtensible<AddFriend>();
+            c.Log("<- 200 AddFriend playerID=" + request.playerID + " name=" + request.name + " userID=" + request.userID);
+            Account other = request.playerID != 0 ? _state.FindByPlayerID(request.playerID) : request.name != null ? _state.FindByName(request.name.Trim())
+                : _state.accounts.GetValueOrDefault((request.userID ?? string.Empty).Trim());
+            string name = other != null ? other.player.@public.name : null;
+            string refusal = other == null ? "No such player." : other == c.account ? "You can't add yourself." : c.account.friends.Contains(other.player.id) ? name + " is on your list already." : null;
+            bool mutual = other != null && other.friends.Contains(c.account.player.id);
+            if (refusal == null)
+            {
+                c.account.friends.Add(other.player.id);
+                SendFriendsTo(other);
+            }
+            Answer(c, Packet.Type.ADD_FRIEND_RESULT, new AddFriendResult(), refusal, mutual ? "You and " + name + " are friends." : "A friend request went to " + name + ".");
+        };
+        _routes[Packet.Type.REMOVE_FRIEND] = (c, p) =>
+        {
+            long id = p.GetExtensible<RemoveFriend>().playerID;
+            c.Log("<- 211 RemoveFriend playerID=" + id);
+            Account other = _state.FindByPlayerID(id);
+            string refusal = other == null || !c.account.friends.Contains(id) && !other.friends.Contains(c.account.player.id) ? "No such friend." : null;
+            if (refusal == null)
+            {
+                c.account.friends.Remove(id);
+                other.friends.Remove(c.account.player.id);
+                SendFriendsTo(other);
+            }
+            Answer(c, Packet.Type.REMOVE_FRIEND_RESULT, new RemoveFriendResult(), refusal, other != null ? other.player.@public.name + " is off your list." : null);
+        };
+        _routes[Packet.Type.SET_FRIEND_COMMENT] = (c, p) =>
+        {
+            c.account.friendComment = p.GetExtensible<SetFriendComment>().text;
+            c.Log("<- 213 SetFriendComment text=" + c.account.friendComment);
+            Answer(c, Packet.Type.SET_FRIEND_COMMENT_RESULT, new SetFriendCommentResult(), null, "Your word to friends is saved.");
+        };
+        _routes[Packet.Type.SET_RECOMMEND_FRIEND] = (c, p) =>
+        {
+            string id = (p.GetExtensible<SetRecommendFriend>().userID ?? string.Empty).Trim();
+            c.Log("<- 215 SetRecommendFriend userID=" + id);
+            string refusal = c.account.recommendedBy != null ? "You named who brought you already." : !_state.accounts.ContainsKey(id) ? "No such player." : id == c.account.userID ? "You can't name yourself." : null;
+            if (refusal == null)
+                c.account.recommendedBy = id;
+            Answer(c, Packet.Type.SET_RECOMMEND_FRIEND_RESULT, new SetRecommendFriendResult(), refusal, "Thanks: " + id + " brought you.");
+        };
         // money NAME MINERALS [GAS]: the operator gives a player minerals (and gas) for a clan, a donation or the megaphone.
         _commands["money"] = words =>
         {
@@ -219,6 +272,13 @@ public partial class Handlers
         foreach (Alert alert in c.account.waitingAlerts)
             c.Send(ALERT, alert, "type=" + alert.type + " param1=" + alert.param1, false);
         c.account.waitingAlerts.Clear();
+    }
+
+    // The other side's friend list changed: it is sent to them if they are on.
+    private void SendFriendsTo(Account account)
+    {
+        if (ConnectionOf(account) != null)
+            SendFriends(ConnectionOf(account));
     }
 
     private static TPlayer Member(TClan clan, Account account)

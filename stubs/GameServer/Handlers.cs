@@ -265,7 +265,7 @@ public partial class Handlers
 
     private void SendFriends(Connection c)
     {
-        var result = new GetFriendsResult();
+        var result = new GetFriendsResult { myComment = c.account.friendComment, showRecommendFriend = c.account.recommendedBy == null };
         long me = c.account.player.id;
         foreach (Account other in _state.accounts.Values)
         {
@@ -280,6 +280,7 @@ public partial class Handlers
 
     private static TPlayer PublicPlayer(Account account, bool biFriend)
     {
-        return new TPlayer { id = account.player.id, @public = account.player.@public, friend = new TPlayerFriend { biFriend = biFriend } };
+        return new TPlayer { id = account.player.id, @public = account.player.@public, friend = new TPlayerFriend { biFriend = biFriend, coupleName = account.player.@public.coupleName },
+            detailInfo = new TPlayerDetailInfo { comment = account.friendComment, ladderRank = -1, rank = -1 } };
     }
 }

@@ -195,14 +195,15 @@ namespace UnityEngine.SceneManagement
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null && !ft.IsArray) continue;
 					if (ft.IsArray)
 					{
-						// An array listed as "Owner.field<TAB>N" holds N blank elements.
-						Array array = Array.CreateInstance(ft.GetElementType(), Prefabs.TryGetValue(t.Name + "." + f.Name, out string count) && int.TryParse(count, out int n) ? n : 0);
-						for (int i = 0; i < array.Length && typeof(Component).IsAssignableFrom(ft.GetElementType()); i++)
+						// An array listed as "Owner.field<TAB>N" holds N blank elements; one the code made holds blank ones where it has none.
+						Array array = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), Prefabs.TryGetValue(t.Name + "." + f.Name, out string count) && int.TryParse(count, out int n) ? n : 0);
+						for (int i = 0; i < array.Length && typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract; i++)
 						{
+							if (array.GetValue(i) != null) continue;
 							var element = new GameObject(f.Name + i);
 							element.transform.SetParent(c.transform, false);
 							array.SetValue(element.AddComponent(ft.GetElementType()), i);
