@@ -381,7 +381,7 @@ public class ChattingManager : MonoBehaviour, EventListener
         long dateLong;
         // A missing or unparsable stored value leaves dateLong at 0, which dates prevTime to year
         // 1, so the warning is shown.
-        long.TryParse(PlayerPrefs.GetString("Content_LastShow", "0"), out dateLong);
+        long.TryParse(PlayerPrefs.GetString("Megaphone_No_Alert.DateTime", "0"), out dateLong);
 
         DateTime prevTime = new DateTime(dateLong);
         DateTime curTime = DateTime.UtcNow;

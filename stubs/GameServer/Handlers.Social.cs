@@ -8,6 +8,12 @@ using lesiam;
 public partial class Handlers
 {
     private const Packet.Type ALERT = (Packet.Type)160, ACCEPT_CLAN_INVITE = (Packet.Type)163;
+    // TPost.type of a couple request, of the notice that it was accepted (PostBoxCell, Panel_Confession) and of a
+    // best-friend pick.
+    private const int PostCoupleRequest = 3, PostCoupleAccepted = (int)Packet.Type.PKT_GS_SE_COUPLE_ACCEPT, PostBestFriend = 7;
+    // Say.type (ChattingManager.Type) and the colour of each, as 0xRRGGBB (ChattingManager.GetChatColor).
+    private const int ChatRoom = 0, ChatTeam = 1, ChatClan = 2, ChatMegaphone = 3, ChatSystem = 4;
+    private static readonly uint[] ChatColors = { 0xFFFFFF, 0x99D9EA, 0xF474D1, 0xF58400, 0xFFFE00 };
     // SceneChange.scene of the lobby (Scene_Base.SendSceneChangePacket).
     private const int LobbyScene = 8;
 
@@ -225,6 +231,107 @@ public partial class Handlers
                 c.account.recommendedBy = id;
             Answer(c, Packet.Type.SET_RECOMMEND_FRIEND_RESULT, new SetRecommendFriendResult(), refusal, "Thanks: " + id + " brought you.");
         };
+        _routes[Packet.Type.CONFESSION] = (c, p) =>
+        {
+            long id = p.GetExtensible<SendConfession>().playerID;
+            c.Log("<- 217 SendConfession playerID=" + id);
+            Account other = _state.FindByPlayerID(id);
+            string refusal = !AreFriends(c.account, other) ? "Only a friend who added you too." : c.account.player.@public.coupleName != string.Empty || other.player.@public.coupleName != string.Empty ? "One of you is a couple already." : null;
+            if (refusal == null && !c.account.confessions.Contains(id))
+            {
+                c.account.confessions.Add(id);
+                _state.Post(other, PostCoupleRequest, c.account, c.account.player.@public.name + " asks you to be a couple.");
+            }
+            Answer(c, Packet.Type.SEND_CONFESSION_RESULT, new SendConfessionResult(), refusal, "Your letter went to " + (other != null ? other.player.@public.name : null) + ".");
+        };
+        // Panel_Confession's answer (PKT_CL_AW_COUPLE_REQACCEPT, or ANSWER_CONFESSION when the post box declines by itself).
+        _routes[Packet.Type.ANSWER_CONFESSION] = (c, p) =>
+        {
+            AnswerConfession answer = p.GetExtensible<AnswerConfession>();
+            c.Log("<- 246 AnswerConfession playerID=" + answer.playerID + " accept=" + answer.accept);
+            Account other = _state.FindByPlayerID(answer.playerID);
+            if (other == null || !other.confessions.Remove(c.account.player.id) || !answer.accept || c.account.player.@public.coupleName != string.Empty || other.player.@public.coupleName != string.Empty)
+                return;
+            foreach (Account[] pair in new[] { new[] { c.account, other }, new[] { other, c.account } })
+            {
+                pair[0].player.@public.coupleName = pair[1].player.@public.name;
+                pair[0].player.@public.coupleAvatarID = pair[1].player.@private.humanAvatarID;
+                pair[0].player.@public.coupleDay = 1;
+                if (ConnectionOf(pair[0]) != null)
+                    SendPlayer(ConnectionOf(pair[0]));
+            }
+            _state.Post(other, PostCoupleAccepted, c.account, c.account.player.@public.name + " said yes.");
+        };
+        _routes[Packet.Type.SELECT_BEST_FRIEND] = (c, p) =>
+        {
+            long id = p.GetExtensible<SendSelectBestFriend>().playerID;
+            c.Log("<- 244 SendSelectBestFriend playerID=" + id);
+            Account other = _state.FindByPlayerID(id);
+            string refusal = !AreFriends(c.account, other) ? "Only a friend who added you too." : !string.IsNullOrEmpty(c.account.player.@private.bestFriendName) || !string.IsNullOrEmpty(other.player.@private.bestFriendName) ? "One of you has a best friend already." : null;
+            if (refusal == null && !c.account.bestFriendRequests.Contains(id))
+            {
+                c.account.bestFriendRequests.Add(id);
+                _state.Post(other, PostBestFriend, c.account, c.account.player.@public.name + " picks you as best friend.");
+            }
+            Answer(c, Packet.Type.SEND_SELECT_BEST_FRIEND_RESULT, new SendSelectBestFriendResult(), refusal, "Your pick went to " + (other != null ? other.player.@public.name : null) + ".");
+        };
+        _routes[Packet.Type.ANSWER_BESTFRIEND] = (c, p) =>
+        {
+            AnswerBestFriend answer = p.GetExtensible<AnswerBestFriend>();
+            c.Log("<- 247 AnswerBestFriend playerID=" + answer.playerID + " accept=" + answer.accept);
+            Account other = _state.FindByPlayerID(answer.playerID);
+            if (other == null || !other.bestFriendRequests.Remove(c.account.player.id) || !answer.accept || !string.IsNullOrEmpty(c.account.player.@private.bestFriendName) || !string.IsNullOrEmpty(other.player.@private.bestFriendName))
+                return;
+            foreach (Account[] pair in new[] { new[] { c.account, other }, new[] { other, c.account } })
+            {
+                pair[0].player.@private.bestFriendName = pair[1].player.@public.name;
+                if (ConnectionOf(pair[0]) != null)
+                    SendPlayer(ConnectionOf(pair[0]));
+            }
+        };
+        _routes[Packet.Type.Say] = (c, p) =>
+        {
+            Say say = p.GetExtensible<Say>();
+            c.Log("<- 111 Say type=" + say.type + " text=" + say.text);
+            TPlayer me = c.account.player;
+            TRoom room = _state.rooms.Find(r => r.players.Exists(q => q.id == me.id));
+            TClan clan = _state.ClanOf(c.account);
+            string refusal = say.type == ChatClan && clan == null ? "You are in no clan." : say.type == ChatMegaphone && me.@private.cashMoney < State.MegaphonePrice ? "The megaphone costs " + State.MegaphonePrice + " gas."
+                : say.type != ChatRoom && say.type != ChatTeam && say.type != ChatClan && say.type != ChatMegaphone ? "No such chat." : null;
+            if (refusal != null)
+            {
+                c.Send(Packet.Type.Say, new Say { type = ChatSystem, unitID = -1, text = refusal, color = 0xFFFE00 }, refusal, false);
+                return;
+            }
+            if (say.type == ChatMegaphone)
+            {
+                me.@private.cashMoney -= State.MegaphonePrice;
+                SendPlayer(c);
+            }
+            var line = new Say { type = say.type, playerID = me.id, unitName = me.@public.name, text = say.text, color = ChatColors[say.type] };
+            _state.chats.Add(line);
+            // A room's line goes to its players (a team's to the team's), the lobby's to those in no room, a clan's to its
+            // members, the megaphone's to everyone.
+            var sent = new List<Account>();
+            foreach (Connection to in _connections.ToArray())
+            {
+                if (to.account == null || sent.Contains(to.account) || ConnectionOf(to.account) != to)
+                    continue;
+                TPlayer them = to.account.player;
+                TRoom theirRoom = _state.rooms.Find(r => r.players.Exists(q => q.id == them.id));
+                bool forThem = say.type switch
+                {
+                    ChatMegaphone => true,
+                    ChatClan => clan.players.Exists(m => m.id == them.id),
+                    ChatRoom => theirRoom == room,
+                    _ => theirRoom == room && room != null && Team(room, them.id) == Team(room, me.id)
+                };
+                if (!forThem)
+                    continue;
+                sent.Add(to.account);
+                to.Send(Packet.Type.Say, line, me.@public.name + ": " + line.text, false);
+            }
+        };
         // money NAME MINERALS [GAS]: the operator gives a player minerals (and gas) for a clan, a donation or the megaphone.
         _commands["money"] = words =>
         {
@@ -279,6 +386,16 @@ public partial class Handlers
     {
         if (ConnectionOf(account) != null)
             SendFriends(ConnectionOf(account));
+    }
+
+    private static int? Team(TRoom room, long playerID)
+    {
+        return room.players.Find(q => q.id == playerID)?.game?.team;
+    }
+
+    private static bool AreFriends(Account account, Account other)
+    {
+        return other != null && account.friends.Contains(other.player.id) && other.friends.Contains(account.player.id);
     }
 
     private static TPlayer Member(TClan clan, Account account)

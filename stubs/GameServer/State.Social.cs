@@ -20,6 +20,8 @@ public partial class Account
 public partial class State
 {
     public const int ClanPrice = 1000, ClanStartMembers = 10, ClanMoreMembers = 5, ClanMaxLevel = 15, MegaphonePrice = 3;
+    // Every chat line sent, in order.
+    public readonly List<Say> chats = new List<Say>();
     public readonly List<ChatReport> chatReports = new List<ChatReport>();
     public readonly List<RoomReport> roomReports = new List<RoomReport>();
     public readonly List<ReportPlayer> playerReports = new List<ReportPlayer>();

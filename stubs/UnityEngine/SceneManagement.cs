@@ -196,8 +196,13 @@ namespace UnityEngine.SceneManagement
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null && !ft.IsArray) continue;
-					if (ft.IsArray)
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null && !ft.IsArray && !ft.IsPrimitive) continue;
+					// A number, flag or text listed as "Owner.field<TAB>VALUE" (a scene root's, or "Root.field.field") holds that value.
+					if (ft.IsPrimitive || ft == typeof(string))
+					{
+						if (Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string value)) f.SetValue(c, Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
+					}
+					else if (ft.IsArray)
 					{
 						// An array listed as "Owner.field<TAB>N" holds N blank elements; one the code made holds blank ones where it has none.
 						Array array = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), Prefabs.TryGetValue(t.Name + "." + f.Name, out string count) && int.TryParse(count, out int n) ? n : 0);
