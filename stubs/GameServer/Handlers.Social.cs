@@ -7,7 +7,7 @@ using lesiam;
 
 public partial class Handlers
 {
-    private const Packet.Type ALERT = (Packet.Type)160, ACCEPT_CLAN_INVITE = (Packet.Type)163;
+    private const Packet.Type ALERT = (Packet.Type)160, ACCEPT_CLAN_INVITE = (Packet.Type)163, CHAT_REPORT_RESULT = (Packet.Type)290;
     // TPost.type of a couple request, of the notice that it was accepted (PostBoxCell, Panel_Confession) and of a
     // best-friend pick.
     private const int PostCoupleRequest = 3, PostCoupleAccepted = (int)Packet.Type.PKT_GS_SE_COUPLE_ACCEPT, PostBestFriend = 7;
@@ -331,6 +331,34 @@ public partial class Handlers
                 sent.Add(to.account);
                 to.Send(Packet.Type.Say, line, me.@public.name + ": " + line.text, false);
             }
+        };
+        _routes[Packet.Type.CL_CHAT_REPORT] = (c, p) =>
+        {
+            ChatReport report = p.GetExtensible<ChatReport>();
+            c.Log("<- 289 ChatReport reportUserID=" + report.reportUserID + " type=" + report.type + " chats=" + report.chats.Count + " message=" + report.message);
+            Account reported = _state.FindByPlayerID(report.reportUserID);
+            string refusal = reported == null ? "No such player." : reported == c.account ? "You can't report yourself." : null;
+            if (refusal == null)
+                _state.chatReports.Add(report);
+            Answer(c, CHAT_REPORT_RESULT, new ChatReportResult(), refusal, "Your report on " + (reported != null ? reported.player.@public.name : null) + " is received.");
+        };
+        // The client records a room it reported and waits for no answer.
+        _routes[Packet.Type.CL_ROOM_REPORT] = (c, p) =>
+        {
+            RoomReport report = p.GetExtensible<RoomReport>();
+            c.Log("<- 204 RoomReport roomID=" + report.roomID + " type=" + report.type + " comment=" + report.comment + (_state.rooms.Exists(r => r.id == report.roomID) ? " (kept)" : " (no such room)"));
+            if (_state.rooms.Exists(r => r.id == report.roomID))
+                _state.roomReports.Add(report);
+        };
+        _routes[Packet.Type.ReportPlayer] = (c, p) =>
+        {
+            ReportPlayer report = p.GetExtensible<ReportPlayer>();
+            c.Log("<- 219 ReportPlayer playerID=" + report.playerID + " reason=" + report.reason);
+            Account reported = _state.FindByPlayerID(report.playerID);
+            string refusal = reported == null ? "No such player." : reported == c.account ? "You can't report yourself." : null;
+            if (refusal == null)
+                _state.playerReports.Add(report);
+            Answer(c, Packet.Type.REPORT_RESULT, new ReportPlayerResult(), refusal, "Your report on " + (reported != null ? reported.player.@public.name : null) + " is received.");
         };
         // money NAME MINERALS [GAS]: the operator gives a player minerals (and gas) for a clan, a donation or the megaphone.
         _commands["money"] = words =>

@@ -79,7 +79,9 @@ static class Program
 	static void Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == target.Substring(0, dot));
+		// A button may be wired to a panel that is hidden until the handler shows it.
+		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == target.Substring(0, dot))
+			?? Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)).Cast<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == target.Substring(0, dot) && b.gameObject.scene.IsValid());
 		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 		if (method == null) { Console.WriteLine("unknown handler: " + target + " with " + args.Length + " argument(s)"); return; }

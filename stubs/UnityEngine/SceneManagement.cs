@@ -235,6 +235,8 @@ namespace UnityEngine.SceneManagement
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
+						// A panel listed as "Owner.field<TAB>inactive" waits hidden until the code shows it.
+						if (Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string state) && state == "inactive") child.SetActive(false);
 						if (depth < 2) Fill(component, depth + 1, (path ?? t.Name) + "." + f.Name);
 					}
 				}
