@@ -225,6 +225,10 @@ namespace UnityEngine.SceneManagement
 						if (owner == null && depth == 0 && c.transform.parent != null)
 							owner = c.transform.root.GetComponents<Component>().Select(o => o.GetType().GetField(f.Name)?.GetValue(o)).OfType<Component>().FirstOrDefault(o => ft.IsInstanceOfType(o));
 						if (owner != null) { f.SetValue(c, owner); continue; }
+						// A field listed as "Owner.field<TAB>none" is left empty, as the scene leaves it; one listed with
+						// "inactive" holds a panel that waits hidden until the code shows it.
+						Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string state);
+						if (state == "none") continue;
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject))
@@ -235,8 +239,7 @@ namespace UnityEngine.SceneManagement
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
-						// A panel listed as "Owner.field<TAB>inactive" waits hidden until the code shows it.
-						if (Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string state) && state == "inactive") child.SetActive(false);
+						if (state == "inactive") child.SetActive(false);
 						if (depth < 2) Fill(component, depth + 1, (path ?? t.Name) + "." + f.Name);
 					}
 				}

@@ -1,0 +1,116 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Lobby;
+
+public class FriendTests
+{
+    // Accounts made on the server for the other side of a job, the first on the second's list (and back when mutual).
+    static void MakeFriends(string id, string other, bool mutual)
+    {
+        lock (Lobby.Server)
+        {
+            foreach (string name in new[] { id, other }.Where(name => !Lobby.Server.accounts.ContainsKey(name)))
+                Lobby.Server.Create(name, "pw1234", 0, char.ToUpper(name[0]) + name.Substring(1));
+            if (!Account(id).friends.Contains(Account(other).player.id))
+                Account(id).friends.Add(Account(other).player.id);
+            if (mutual && !Account(other).friends.Contains(Account(id).player.id))
+                Account(other).friends.Add(Account(id).player.id);
+        }
+    }
+
+    static Scene_Friend OpenFriends()
+    {
+        AwesomeSceneManager.Get().Load("Scene_Friend");
+        Assert.True(RunUntil(() => Find<Scene_Friend>() != null && Shown() == ""));
+        return Find<Scene_Friend>();
+    }
+
+    static void Yes(string text = null)
+    {
+        System.Func<Panel_Alert> open = () => Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.name.EndsWith("(Clone)") && !a.IsLoading);
+        Assert.True(RunUntil(() => open() != null));
+        if (text != null)
+            ((Panel_Input_Alert)open()).text = text;
+        open().onOK();
+    }
+
+    static string Shown()
+    {
+        return string.Join("|", Object.FindObjectsOfType<Panel_Alert>().Where(a => a.name.EndsWith("(Clone)")).Select(a => a.messageLabel.text));
+    }
+
+    static T Cell<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().LastOrDefault(c => c.gameObject.name.EndsWith("(Clone)"));
+    }
+
+    [Fact]
+    public void AFriendRequestByNameIsAcceptedByTheOtherAccount()
+    {
+        lock (Lobby.Server)
+            if (!Lobby.Server.accounts.ContainsKey("frijo"))
+                Lobby.Server.Create("frijo", "pw1234", 0, "Frijo");
+        Enter("friann");
+        OpenFriends().OnClickAddByName();
+        Yes("Frijo");
+        Assert.True(RunUntil(() => Shown().Contains("A friend request went to Frijo.")));
+
+        Enter("frijo");
+        Scene_Friend scene = OpenFriends();
+        scene.OnFriendRequestListMenu();
+        Assert.True(RunUntil(() => Cell<FriendRequestCell>() != null));
+        Assert.Equal("[1] Friann", Cell<FriendRequestCell>().name.text);
+        Cell<FriendRequestCell>().OnAccept();
+        Assert.True(RunUntil(() => Shown().Contains("You and Friann are friends.") && GameManager.Get().myPlayer.tfriends.Any(f => f.name == "Friann" && f.friend.biFriend)));
+    }
+
+    [Fact]
+    public void AnUnknownFriendNameIsRefused()
+    {
+        Enter("frinell");
+        OpenFriends().OnClickAddByName();
+        Yes("Nobody");
+        Assert.True(RunUntil(() => Shown().Contains("No such player.")));
+        lock (Lobby.Server) Assert.Empty(Account("frinell").friends);
+    }
+
+    [Fact]
+    public void TheListSavesMyWordNamesWhoBroughtMeAndDeletesAFriend()
+    {
+        MakeFriends("frilea", "frimo", true);
+        Enter("frilea");
+        Scene_Friend scene = OpenFriends();
+        Assert.True(RunUntil(() => Cell<FriendMemberCell>() != null));
+        scene.friendOneMadiInput.value = "Hello friends";
+        scene.OnClickSaveComment();
+        Yes();
+        scene.friendRecommendInput.value = "frimo";
+        scene.onRecommendFriend();
+        Yes();
+        lock (Lobby.Server) Assert.Equal(new[] { "Hello friends", "frimo" }, new[] { Account("frilea").friendComment, Account("frilea").recommendedBy });
+
+        Cell<FriendMemberCell>().OnInfo();
+        Assert.Equal("Frimo", scene.friendInfo.myName.text);
+        scene.OnClickDeleteFriend();
+        Yes();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tfriends.Count == 0));
+        lock (Lobby.Server) Assert.Empty(Account("frimo").friends);
+    }
+
+    [Fact]
+    public void PickingABestFriendSendsThemAPost()
+    {
+        MakeFriends("fribea", "fricy", true);
+        Enter("fribea");
+        OpenFriends();
+        AwesomeSceneManager.Get().LoadLobby(false);
+        Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Find<Panel_BestFriend>() != null));
+        Find<Panel_BestFriend>().ShowSelectBestFriend();
+        Assert.True(RunUntil(() => Cell<SelectBestFriendTargetCell>() != null));
+        Assert.Equal("Fricy", Cell<SelectBestFriendTargetCell>().name.text);
+        Cell<SelectBestFriendTargetCell>().PostSelect();
+        Assert.True(RunUntil(() => Find<Panel_SelectBestFriendTarget>() == null || !Find<Panel_SelectBestFriendTarget>().gameObject.activeInHierarchy));
+        lock (Lobby.Server) Assert.Contains(Account("fricy").posts, p => p.type == 7 && p.fromPlayerName == "Fribea");
+    }
+}
