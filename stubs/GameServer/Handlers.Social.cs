@@ -240,7 +240,7 @@ public partial class Handlers
             if (refusal == null && !c.account.confessions.Contains(id))
             {
                 c.account.confessions.Add(id);
-                _state.Post(other, PostCoupleRequest, c.account, c.account.player.@public.name + " asks you to be a couple.");
+                SendPost(other, PostCoupleRequest, c.account, c.account.player.@public.name + " asks you to be a couple.");
             }
             Answer(c, Packet.Type.SEND_CONFESSION_RESULT, new SendConfessionResult(), refusal, "Your letter went to " + (other != null ? other.player.@public.name : null) + ".");
         };
@@ -260,7 +260,7 @@ public partial class Handlers
                 if (ConnectionOf(pair[0]) != null)
                     SendPlayer(ConnectionOf(pair[0]));
             }
-            _state.Post(other, PostCoupleAccepted, c.account, c.account.player.@public.name + " said yes.");
+            SendPost(other, PostCoupleAccepted, c.account, c.account.player.@public.name + " said yes.");
         };
         _routes[Packet.Type.SELECT_BEST_FRIEND] = (c, p) =>
         {
@@ -271,7 +271,7 @@ public partial class Handlers
             if (refusal == null && !c.account.bestFriendRequests.Contains(id))
             {
                 c.account.bestFriendRequests.Add(id);
-                _state.Post(other, PostBestFriend, c.account, c.account.player.@public.name + " picks you as best friend.");
+                SendPost(other, PostBestFriend, c.account, c.account.player.@public.name + " picks you as best friend.");
             }
             Answer(c, Packet.Type.SEND_SELECT_BEST_FRIEND_RESULT, new SendSelectBestFriendResult(), refusal, "Your pick went to " + (other != null ? other.player.@public.name : null) + ".");
         };
@@ -414,6 +414,17 @@ public partial class Handlers
     {
         if (ConnectionOf(account) != null)
             SendFriends(ConnectionOf(account));
+    }
+
+    // A post, shown in the player's post box now if they are on.
+    private void SendPost(Account to, int type, Account from, string message)
+    {
+        _state.Post(to, type, from, message);
+        if (ConnectionOf(to) == null)
+            return;
+        var postbox = new RequestPostboxResult();
+        postbox.posts.AddRange(to.posts);
+        ConnectionOf(to).Send(Packet.Type.REQUEST_POSTBOX_RESULT, postbox, "posts=" + postbox.posts.Count, false);
     }
 
     private static int? Team(TRoom room, long playerID)

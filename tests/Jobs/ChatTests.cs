@@ -3,6 +3,7 @@ using lesiam;
 using UnityEngine;
 using Xunit;
 using static Lobby;
+using static Alerts;
 
 public class ChatTests
 {
@@ -18,13 +19,6 @@ public class ChatTests
     static Say LastLine(string id)
     {
         lock (Lobby.Server) return Lobby.Server.chats.LastOrDefault(line => line.playerID == Account(id).player.id);
-    }
-
-    static void Yes()
-    {
-        System.Func<Panel_Alert> open = () => Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.name.EndsWith("(Clone)") && !a.IsLoading);
-        Assert.True(RunUntil(() => open() != null));
-        open().onOK();
     }
 
     [Fact]

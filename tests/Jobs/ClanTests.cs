@@ -3,6 +3,7 @@ using lesiam;
 using UnityEngine;
 using Xunit;
 using static Lobby;
+using static Alerts;
 
 public class ClanTests
 {
@@ -29,21 +30,6 @@ public class ClanTests
     {
         AwesomeSceneManager.Get().LoadClan();
         Assert.True(RunUntil(() => Scene_Clan.Get() != null && Find<Scene_Clan>() != null && GameManager.Get().myPlayer.hasClan == hasClan && Shown() == ""));
-    }
-
-    // The newest open alert, answered yes (or OK), with TEXT typed first when it is an input alert.
-    static void Yes(string text = null)
-    {
-        System.Func<Panel_Alert> open = () => Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.name.EndsWith("(Clone)") && !a.IsLoading);
-        Assert.True(RunUntil(() => open() != null));
-        if (text != null)
-            ((Panel_Input_Alert)open()).text = text;
-        open().onOK();
-    }
-
-    static string Shown()
-    {
-        return string.Join("|", Object.FindObjectsOfType<Panel_Alert>().Where(a => a.name.EndsWith("(Clone)")).Select(a => a.messageLabel.text));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Lobby;
+using static Alerts;
 
 public class FriendTests
 {
@@ -24,20 +25,6 @@ public class FriendTests
         AwesomeSceneManager.Get().Load("Scene_Friend");
         Assert.True(RunUntil(() => Find<Scene_Friend>() != null && Shown() == ""));
         return Find<Scene_Friend>();
-    }
-
-    static void Yes(string text = null)
-    {
-        System.Func<Panel_Alert> open = () => Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.name.EndsWith("(Clone)") && !a.IsLoading);
-        Assert.True(RunUntil(() => open() != null));
-        if (text != null)
-            ((Panel_Input_Alert)open()).text = text;
-        open().onOK();
-    }
-
-    static string Shown()
-    {
-        return string.Join("|", Object.FindObjectsOfType<Panel_Alert>().Where(a => a.name.EndsWith("(Clone)")).Select(a => a.messageLabel.text));
     }
 
     static T Cell<T>() where T : Component
