@@ -135,6 +135,8 @@ public partial class Handlers
                 }
                 break;
             case SCENE_CHANGE:
+                if (c.account != null)
+                    c.account.scene = p.GetExtensible<SceneChange>().scene;
                 c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");
                 break;
             default:
@@ -182,7 +184,11 @@ public partial class Handlers
         if (free && request.type == 0)
             _state.checkedName = request.name;
         var result = new NameCheckResult { result = free ? 0 : -1, message = request.name + (free ? " is free." : " is already taken.") };
-        c.Send(NAME_CHECK_RESULT, result, "result=" + result.result, false);
+        if (request.type == 1 && c.account != null)
+            // The shop's check (a rename): there the number is read as a BuyItemResult too, which carries the player.
+            c.Send(NAME_CHECK_RESULT, new BuyItemResult { status = result.result, message = result.message, player = c.account.player }, "result=" + result.result, false);
+        else
+            c.Send(NAME_CHECK_RESULT, result, "result=" + result.result, false);
     }
 
     private void OnQueryPlayer(Connection c, QueryPlayer request)

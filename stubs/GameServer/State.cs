@@ -35,6 +35,7 @@ public partial class State
             game = new TPlayerGame(),
             info = new TPlayerRPG()
         };
+        InitShop(account.player);
         accounts.Add(userID, account);
         return account;
     }

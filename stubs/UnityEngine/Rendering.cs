@@ -146,6 +146,7 @@ namespace UnityEngine
 		public void Emit(int count) { }
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		public Camera worldCamera { get; set; }

@@ -146,12 +146,15 @@ namespace UnityEngine.SceneManagement
 
 		internal static bool AddComponents(GameObject go, string typeNames)
 		{
+			var added = new List<Component>();
 			foreach (string typeName in typeNames.Split('+'))
 			{
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
-				Fill(go.AddComponent(type), 0);
+				added.Add(go.AddComponent(type));
 			}
+			// Filled once all are on, so that a field can point at a sibling and the object is what they make it.
+			foreach (Component c in added) Fill(c, 0);
 			return true;
 		}
 
@@ -181,7 +184,8 @@ namespace UnityEngine.SceneManagement
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
+					// A field hidden from the inspector is set by no scene or prefab.
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
@@ -192,6 +196,8 @@ namespace UnityEngine.SceneManagement
 						for (Transform a = c.transform; a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
 						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
+						// A child of a UI object is a UI object.
+						if (c.transform is RectTransform) child.AddComponent<RectTransform>();
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject))
 						{

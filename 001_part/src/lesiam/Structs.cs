@@ -220,8 +220,8 @@ namespace lesiam
 	{
 		[ProtoMember(1)] public int colorID { get; set; }
 		[ProtoMember(2)] public string colorCode { get; set; }
-		[ProtoMember(3)] public int iid { get; set; }
-		[ProtoMember(4)] public string bname { get; set; }
+		public int iid { get { return colorID; } set { colorID = value; } }
+		public string bname { get { return colorCode; } set { colorCode = value; } }
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing) { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 	}

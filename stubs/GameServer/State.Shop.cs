@@ -1,0 +1,99 @@
+// Stand-in for the game server: the shop's state. Each player's gas, minerals, items, pets, rides and closets are kept in
+// its TPlayer; prices, contents and upgrade levels come from the game's own tables (002_DraraVo/Resources/Data/Xml).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using lesiam;
+
+public partial class Account
+{
+    // The scene the player's client reported last (SceneChange).
+    public int scene;
+}
+
+public partial class State
+{
+    // What a new player starts with.
+    public const int StartGas = 100, StartMinerals = 1000;
+    // The days an item lasts that is bought for good.
+    public const int InfiniteDays = 3650;
+
+    // Store receipts already credited: each credits once.
+    public readonly HashSet<string> receipts = new HashSet<string>();
+    public readonly Random random = new Random();
+    private Dictionary<int, XmlElement> _items;
+    private XmlElement _upgrades;
+    private List<XmlElement> _nickColors;
+    private int _nextPetID = 1, _nextClosetID = 1;
+
+    public Dictionary<int, XmlElement> items
+    {
+        get
+        {
+            LoadTables();
+            return _items;
+        }
+    }
+
+    // The upgrade table of a kind (Exp, Gold, Critical, ChatMacro, Closet).
+    public XmlElement Upgrade(string kind)
+    {
+        LoadTables();
+        return (XmlElement)_upgrades.SelectSingleNode(kind);
+    }
+
+    public XmlElement RandomNickColor()
+    {
+        LoadTables();
+        return _nickColors[random.Next(_nickColors.Count)];
+    }
+
+    private void LoadTables()
+    {
+        if (_items != null)
+            return;
+        _items = new Dictionary<int, XmlElement>();
+        foreach (XmlElement item in Table("Item").SelectNodes("/Lesiam/Item"))
+            _items[int.Parse(item.GetAttribute("ID"))] = item;
+        _upgrades = (XmlElement)Table("UpgradeAndMastery").SelectSingleNode("/Lesiam/UpgradeAndMastery/UpgradeInfo");
+        _nickColors = new List<XmlElement>();
+        foreach (XmlElement color in Table("NickColor").SelectNodes("/Lesiam/NickColor"))
+            _nickColors.Add(color);
+    }
+
+    // The game's data folder: UNITY_RESOURCES_PATH, as the player reads it, or 002_DraraVo/Resources above this folder.
+    private static XmlDocument Table(string name)
+    {
+        string root = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            for (DirectoryInfo d = new DirectoryInfo(start); string.IsNullOrEmpty(root) && d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, "002_DraraVo", "Resources")))
+                    root = Path.Combine(d.FullName, "002_DraraVo", "Resources");
+        var document = new XmlDocument();
+        document.Load(Path.Combine(root, "Data", "Xml", name + ".xml"));
+        return document;
+    }
+
+    // A new player's money, accessory slots (one per ResourceItem.AccType) and first closet.
+    private void InitShop(TPlayer player)
+    {
+        player.@private.cashMoney = StartGas;
+        player.@private.gameMoney = StartMinerals;
+        player.@private.avatarIDs.AddRange(new int[5]);
+        AddCloset(player);
+    }
+
+    public void AddCloset(TPlayer player)
+    {
+        var closets = player.@private.closets;
+        closets.Add(new TCloset { closetID = _nextClosetID++, index = closets.Count, name = string.Empty, skinID = -1, wingID = -1, auraID = -1, nameTagID = -1, chatBalloonID = -1 });
+    }
+
+    public TPet AddPet(TPlayer player, int unitID, string name)
+    {
+        var pet = new TPet { petId = _nextPetID++, unitID = unitID, name = name, master = player.id, createdAt = DateTime.Now.ToString("yyyy-MM-dd") };
+        player.@private.pets.Add(pet);
+        return pet;
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using lesiam;
+using Xunit;
+using static Lobby;
+
+public class ShopTests
+{
+    // Logs in (again, after setup changed the server's player) and opens the shop from the lobby, as its button does.
+    static Scene_Shop OpenShop(string id, Action<TPlayer> setup = null)
+    {
+        Enter(id);
+        if (setup != null)
+        {
+            lock (Lobby.Server) setup(Account(id).player);
+            Enter(id);
+        }
+        AwesomeSceneManager.Get().LoadShop(-1, -1);
+        Assert.True(RunUntil(() => Scene_Shop.Get() != null && Find<Scene_Shop>() != null && Cells<BannerShopCell>().Length > 0, 30));
+        return Scene_Shop.Get();
+    }
+
+    // The cells showing items (the templates they are made from show none).
+    static T[] Cells<T>() where T : ShopCellBase
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.resItem != null).ToArray();
+    }
+
+    // A tap on a button wired to the handler: run in a frame, as the console runs it (an exception is logged).
+    static void Tap(Action handler)
+    {
+        UnityEngine.Engine.Post(handler);
+        UnityEngine.Engine.Step();
+    }
+
+    static TItem Owned(int id, int days = 30)
+    {
+        return new TItem { dataID = id, count = 1, untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + days * 86400L };
+    }
+
+    static T Cell<T>(int itemID) where T : ShopCellBase
+    {
+        return Cells<T>().First(c => c.resItem.id == itemID);
+    }
+
+    [Fact]
+    public void BrowseTheShop()
+    {
+        Scene_Shop shop = OpenShop("shopann", player => player.@private.items.Add(Owned(101)));
+        Assert.Contains(Cells<BannerShopCell>(), c => c.resItem.id == 2001);
+
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.SKIN));
+        Assert.Equal(new[] { 1, 101 }, Cells<BasicShopCell>().Select(c => c.resItem.id).OrderBy(i => i));
+        Tap(() => shop.OnClickTab((int)Scene_Shop.SkinTab.ZOMBIE));
+        Assert.Equal(new[] { 2, 102 }, Cells<BasicShopCell>().Select(c => c.resItem.id).OrderBy(i => i));
+        Tap(() => shop.OnClickTab((int)Scene_Shop.SkinTab.ACTION));
+        Tap(() => Cells<ActionShopCell>().Single().OnShowActions());
+        Assert.Equal(new[] { 7000, 7001 }, Cells<ActionCell>().Select(c => c.resItem.id).OrderBy(i => i));
+
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.CLUB));
+        Tap(() => shop.OnClickTab((int)Scene_Shop.ClubTab.PET));
+        Assert.Equal(501, Cells<BasicShopCell>().Single().resItem.id);
+
+        // Back closes the action popup first, then goes back to the lobby.
+        Tap(() => shop.OnBack());
+        Tap(() => shop.OnBack());
+        Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Find<Scene_Shop>() == null));
+    }
+}
