@@ -17,7 +17,7 @@ public partial class Handlers
         "AUTOMOVE_ENABLED=false", "USE_DEFENSE2_SKIP=true", "USE_NEWDF2EP3STAGE1=true", "USE_DF2DIEEFFECT=true",
         "NEWMOVEPACKET_ENABLED=false", "NEWMOVEPACKET2_ENABLED=false", "SELF_ATTACKED_ENABLED=false",
         "TIME_STAMP_CHECKING=false", "REDIS_RANKING_GET_ENABLED=false", "USE_UNIT_POOLING=true",
-        "FLIP_SPRITE_DIRECTION=false", "CURRENT_EVENT=-1", "CURRENT_ATTENDANCE=0", "GAS_EVENT=-1"
+        "FLIP_SPRITE_DIRECTION=false", "CURRENT_EVENT=1", "CURRENT_ATTENDANCE=0", "GAS_EVENT=-1"
     };
     // The modes this server offers (Constants.GameMode, tutorials left out), in their list order.
     private static readonly int[] Modes = { 3, 6, 10, 11, 12, 13, 18, 19, 20, 21, 22, 23, 25, 26, 27, 30, 33, 34, 36, 37, 38, 39, 41 };

@@ -66,4 +66,24 @@ public class ShopTests
         Tap(() => shop.OnBack());
         Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Find<Scene_Shop>() == null));
     }
+
+
+    [Fact]
+    public void BuyAnItemWithGasAndAnEventItemWithMinerals()
+    {
+        Scene_Shop shop = OpenShop("shopbob");
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.SKIN));
+        Tap(() => Cell<BasicShopCell>(101).OnClickButton());
+        Tap(() => Find<Popup_ThreeBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.hasValidItem(101)));
+        Assert.Equal(State.StartGas - 30, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        lock (Lobby.Server) Assert.Equal(State.StartGas - 30, Account("shopbob").player.@private.cashMoney);
+
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.EVENT));
+        Tap(() => Cell<EventShopCell>(801).OnClickButton());
+        Tap(() => Find<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.hasValidItem(801)));
+        Assert.Equal(State.StartMinerals - 100, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
+        lock (Lobby.Server) Assert.Equal(1, Account("shopbob").player.@private.eventItems.Single().useCount);
+    }
 }
