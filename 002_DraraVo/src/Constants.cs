@@ -253,10 +253,11 @@ public static class Constants
     public static class ItemID
     {
         public const int OEXP = 2001;
-        public const int OLCRITICAL = 2002;
-        public const int OGOLD = 2003;
-        public const int OCLOSET = 2004;
-        public const int OCMACRO = 2005;
+        // As Scene_Shop.Buy routes them (2005 is the closet slot the shop's closet tab sells).
+        public const int OGOLD = 2002;
+        public const int OLCRITICAL = 2003;
+        public const int OCMACRO = 2004;
+        public const int OCLOSET = 2005;
         public const int OCUSTOMROOM = 2006;
         public const int OCUSTOMROOM_SIZE = 2007;
 
@@ -292,12 +293,14 @@ public static class Constants
             return id == 1005 || id == 1407 || id == 1068 || id == 1436;
         }
 
+        // Items that can be had again while one is held: money, upgrades, packs, countable items, and an item held for
+        // a while (bought again, it lasts longer).
         public static bool IsBuyableIfHaveOne(int id)
         {
             if (IsGas(id) || IsMineral(id) || HasMaxLevel(id) || ShowGachaListItem(id))
                 return true;
             ResourceItem item = ResourceManager.Get().getItemByID(id);
-            return item != null && item.countable;
+            return item != null && (item.countable || !GameManager.Get().myPlayer.hasInfiniteItem(id));
         }
     }
 

@@ -86,4 +86,23 @@ public class ShopTests
         Assert.Equal(State.StartMinerals - 100, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
         lock (Lobby.Server) Assert.Equal(1, Account("shopbob").player.@private.eventItems.Single().useCount);
     }
+
+    [Fact]
+    public void EquipASkinAndTakeOffAWing()
+    {
+        Scene_Shop shop = OpenShop("shopcid", player =>
+        {
+            player.@private.items.Add(Owned(101));
+            player.@private.items.Add(Owned(1301));
+            player.@private.avatarIDs[0] = 1301;
+        });
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.SKIN));
+        Tap(() => Cell<BasicShopCell>(101).OnClickButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.humanAvatarID == 3));
+
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE));
+        Tap(() => Cell<BasicShopCell>(1301).OnClickButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.avatarIDs[0] == 0));
+        lock (Lobby.Server) Assert.Equal(new[] { 3, 0 }, new[] { Account("shopcid").player.@private.humanAvatarID, Account("shopcid").player.@private.avatarIDs[0] });
+    }
 }
