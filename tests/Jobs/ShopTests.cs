@@ -105,4 +105,20 @@ public class ShopTests
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.avatarIDs[0] == 0));
         lock (Lobby.Server) Assert.Equal(new[] { 3, 0 }, new[] { Account("shopcid").player.@private.humanAvatarID, Account("shopcid").player.@private.avatarIDs[0] });
     }
+
+    [Fact]
+    public void UpgradeTheAccountAndUseTheLadderServices()
+    {
+        Scene_Shop shop = OpenShop("shopdee", player => player.@private.items.Add(new TItem { dataID = 1011, count = 1, untilAt = Owned(1011).untilAt }));
+        foreach (int id in new[] { 2001, 2005, 1011, 1002 })
+        {
+            Tap(() => Cell<BannerShopCell>(id).OnClickButton());
+            Tap(() => Find<Popup_TwoBtn>().OnClickLeftButton());
+            Assert.True(RunUntil(() => Find<Popup_OneBtn>() != null));
+            Tap(() => Find<Popup_OneBtn>().OnClickButton());
+        }
+        TPlayerPrivate mine = GameManager.Get().myPlayer.tplayer.@private;
+        Assert.Equal(new[] { 1, 1, 2, 0 }, new[] { mine.expBonusLevel, mine.closetSlotLevel, mine.closets.Count, mine.items.Single(i => i.dataID == 1011).count });
+        Assert.Equal(new[] { State.StartGas - 10 - 30, State.StartMinerals - 100 }, new[] { mine.cashMoney, mine.gameMoney });
+    }
 }
