@@ -33,6 +33,12 @@ public class ShopTests
         UnityEngine.Engine.Step();
     }
 
+    // The open popup of exactly this kind (a text-entry popup is a two-button one too).
+    static T Popup<T>() where T : PopupBase
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(p => p.GetType() == typeof(T) && p.isOpen);
+    }
+
     static TItem Owned(int id, int days = 30)
     {
         return new TItem { dataID = id, count = 1, untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + days * 86400L };
@@ -120,5 +126,26 @@ public class ShopTests
         TPlayerPrivate mine = GameManager.Get().myPlayer.tplayer.@private;
         Assert.Equal(new[] { 1, 1, 2, 0 }, new[] { mine.expBonusLevel, mine.closetSlotLevel, mine.closets.Count, mine.items.Single(i => i.dataID == 1011).count });
         Assert.Equal(new[] { State.StartGas - 10 - 30, State.StartMinerals - 100 }, new[] { mine.cashMoney, mine.gameMoney });
+    }
+
+    // The rename item's popups, up to the server's name check.
+    static void AskForName(string name)
+    {
+        Tap(() => Cell<BannerShopCell>(1017).OnClickButton());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Type("_inputField", name);
+        Tap(() => Popup<Popup_Input>().OnClickLeftButton());
+    }
+
+    [Fact]
+    public void ChangeTheNickname()
+    {
+        OpenShop("shopeve");
+        AskForName("Evelyn");
+        Assert.True(RunUntil(() => Popup<Popup_TwoBtn>() != null));
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@public.name == "Evelyn"));
+        Assert.Equal(State.StartGas - 50, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        lock (Lobby.Server) Assert.Equal("Evelyn", Account("shopeve").player.@public.name);
     }
 }
