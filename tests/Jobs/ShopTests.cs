@@ -33,10 +33,10 @@ public class ShopTests
         UnityEngine.Engine.Step();
     }
 
-    // The open popup of exactly this kind (a text-entry popup is a two-button one too).
+    // The newest open popup of exactly this kind (a text-entry popup is a two-button one too).
     static T Popup<T>() where T : PopupBase
     {
-        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(p => p.GetType() == typeof(T) && p.isOpen);
+        return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(p => p.GetType() == typeof(T) && p.isOpen);
     }
 
     static TItem Owned(int id, int days = 30)
@@ -147,5 +147,43 @@ public class ShopTests
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@public.name == "Evelyn"));
         Assert.Equal(State.StartGas - 50, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
         lock (Lobby.Server) Assert.Equal("Evelyn", Account("shopeve").player.@public.name);
+    }
+
+    // Picks the player's pet in the pet picker.
+    static void SelectPet()
+    {
+        Assert.True(RunUntil(() => Popup<Popup_SelectPet>() != null));
+        Tap(() => Popup<Popup_SelectPet>().GetComponentsInChildren<BasicShopCell>().Single(c => c.resItem != null).OnClickButton());
+    }
+
+    [Fact]
+    public void BuyRenameAndColourAPet()
+    {
+        Scene_Shop shop = OpenShop("shopfay");
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.CLUB));
+        Tap(() => shop.OnClickTab((int)Scene_Shop.ClubTab.PET));
+        Tap(() => Cell<BasicShopCell>(501).OnClickButton());
+        Type("_inputField", "Rex");
+        Tap(() => Popup<Popup_Input>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.pets.Count == 1));
+        // The name popup stays open after its callback: the player closes it.
+        Tap(() => Popup<Popup_Input>().OnClickRightButton());
+
+        Tap(() => Cell<BannerShopCell>(5201).OnClickButton());
+        SelectPet();
+        Type("_inputField", "Max");
+        Tap(() => Popup<Popup_Input>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.pets[0].name == "Max"));
+        Tap(() => Popup<Popup_Input>().OnClickRightButton());
+        Tap(() => Popup<Popup_SelectPet>().Close());
+
+        Tap(() => Cell<BannerShopCell>(5202).OnClickButton());
+        SelectPet();
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => Popup<Popup_ColorBalloon>() != null));
+        TPet pet = GameManager.Get().myPlayer.tplayer.@private.pets.Single();
+        Assert.True(pet.nameColor > 0);
+        Assert.Equal(State.StartGas - 50 - 10 - 10, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        lock (Lobby.Server) Assert.Equal(pet.colorCode, Account("shopfay").player.@private.pets.Single().colorCode);
     }
 }
