@@ -270,11 +270,11 @@ public class BasicShopCell : ShopCellBase
 		{
 			if (isSummonedRide) // 소환 중
 			{
-				_behaviour = new OnRideBehaviour();  // 사용 중 행동
+				_behaviour = new LoadedRideBehaviour();  // 사용 중 행동
 			}
 			else
 			{
-				_behaviour = new LoadedRideBehaviour(); // 사용 가능 행동
+				_behaviour = new OnRideBehaviour(); // 사용 가능 행동
 			}
 		}
 	}

@@ -12,9 +12,8 @@ public class SummonedBehaviour : SummonBehaviour {
 
 	public override void OnClickButton() {
 		TPet p = resItem.GetTPet();
-		// The unsummon request runs only when GetTPet returns null; otherwise a hint is shown and
-		// nothing is sent.
-		if (p != null) {
+		// No pet to send back: show a hint and send nothing.
+		if (p == null) {
 			if (resItem.IsSummonedPet()) Popup_OneBtn.Show(LocalizerUtility.Localized("HINT0148"));
 			else Popup_OneBtn.Show(LocalizerUtility.Localized("HINT0151"));
 			return;

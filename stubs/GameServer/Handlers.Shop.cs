@@ -8,7 +8,7 @@ using lesiam;
 public partial class Handlers
 {
     private const Packet.Type SHOP_BUY_ITEM_RESULT = (Packet.Type)122, RENAME_RESULT = (Packet.Type)124, USE_ITEM_RESULT = (Packet.Type)151,
-        UNEQUIP_ITEM_RESULT = (Packet.Type)155, GIFT_ITEM = (Packet.Type)253, PET_RENAME_RESULT = (Packet.Type)243, PET_NAME_COLOR_RESULT = (Packet.Type)287;
+        UNEQUIP_ITEM_RESULT = (Packet.Type)155, SHOP_PLAYER_UPDATED = (Packet.Type)305, GIFT_ITEM = (Packet.Type)253, PET_RENAME_RESULT = (Packet.Type)243, PET_NAME_COLOR_RESULT = (Packet.Type)287;
     // The scene number the shop reports (Scene_Base.SendSceneChangePacket); it reads a purchase's result under 122.
     private const int SHOP_SCENE = 14;
     private const int RENAME_ITEM = 1017, PET_RENAME_ITEM = 5201, PET_COLOR_ITEM = 5202, FREE_PASS_ITEM = 5020;
@@ -38,6 +38,14 @@ public partial class Handlers
         _routes[Packet.Type.CLOSET] = (c, p) => OnCloset(c, p.GetExtensible<ClosetRequest>());
         _routes[Packet.Type.PET_REQUEST] = (c, p) => OnPetRequest(c, p.GetExtensible<PetRequest>());
         _routes[Packet.Type.RIDE_REQUEST] = (c, p) => OnRideRequest(c, p.GetExtensible<RideRequest>());
+    }
+
+    // Tells the shop the player changed: it shows the cells again from what the result before this one brought (most of its
+    // result handlers show them before they take the new player).
+    private void SendShopPlayerUpdated(Connection c)
+    {
+        if (c.account.scene == SHOP_SCENE)
+            c.Send(SHOP_PLAYER_UPDATED, new PlayerUpdated { player = c.account.player }, string.Empty, false);
     }
 
     private XmlElement Item(int id)
@@ -80,6 +88,7 @@ public partial class Handlers
         if (request.dataID == PET_RENAME_ITEM)
         {
             c.Send(PET_RENAME_RESULT, new PetRenameResult { result = status, message = refusal ?? string.Empty, tplayer = c.account.player }, log + (pet == null ? string.Empty : " pet=" + pet.name), false);
+            SendShopPlayerUpdated(c);
             return;
         }
         if (request.dataID == PET_COLOR_ITEM)
@@ -91,6 +100,7 @@ public partial class Handlers
                 colored.bname = pet.colorCode;
             }
             c.Send(PET_NAME_COLOR_RESULT, colored, log + " color=" + colored.iid + " " + colored.bname, false);
+            SendShopPlayerUpdated(c);
             return;
         }
         var result = new BuyItemResult { status = status, message = refusal ?? string.Empty, itemID = request.dataID, player = c.account.player };
@@ -376,7 +386,10 @@ public partial class Handlers
         if (use)
             c.Send(USE_ITEM_RESULT, new UseItemResult { result = status, message = refusal ?? string.Empty, tplayer = player }, log, false);
         else
+        {
             c.Send(UNEQUIP_ITEM_RESULT, new UnequipItemResult { result = status, message = refusal ?? string.Empty, tplayer = player }, log, false);
+            SendShopPlayerUpdated(c);
+        }
     }
 
     private string Wear(TPlayer player, int dataID, bool use)
@@ -435,6 +448,7 @@ public partial class Handlers
         }
         var result = new RenameResult { result = refusal == null ? 0 : -1, message = refusal ?? string.Empty, tplayer = player };
         c.Send(RENAME_RESULT, result, "result=" + result.result + " " + refusal + " name=" + player.@public.name + " gas=" + player.@private.cashMoney, false);
+        SendShopPlayerUpdated(c);
     }
 
     // Saves the outfit worn into a closet (1), names (2), empties (3) or wears (4) one.
@@ -484,6 +498,7 @@ public partial class Handlers
         var result = new ClosetResult { status = refusal == null ? 0 : -1, message = refusal ?? "The closet was saved.", tplayer = player, packettype = request.type };
         c.Send(Packet.Type.CLOSET_RESULT, result, "status=" + result.status + " " + refusal
             + (closet == null ? string.Empty : " closet " + closet.closetID + " '" + closet.name + "' skin=" + closet.skinID + " wing=" + closet.wingID) + " human=" + me.humanAvatarID, false);
+        SendShopPlayerUpdated(c);
     }
 
     // Summons a pet (1, by its unit) or sends every pet back (3).
@@ -502,6 +517,7 @@ public partial class Handlers
             refusal = request.type == 1 ? "You don't have this pet." : "Unknown pet request.";
         var result = new PetResult { status = refusal == null ? 0 : -1, message = refusal ?? string.Empty, type = request.type, player = c.account.player };
         c.Send(Packet.Type.PET_RESULT, result, "status=" + result.status + " " + refusal + " summoned=" + string.Join(",", pets.FindAll(pet => pet.state == 1).ConvertAll(pet => pet.name)), false);
+        SendShopPlayerUpdated(c);
     }
 
     // Gets on a ride the player owns (1), or off it (2).

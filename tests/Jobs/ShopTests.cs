@@ -186,4 +186,68 @@ public class ShopTests
         Assert.Equal(State.StartGas - 50 - 10 - 10, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
         lock (Lobby.Server) Assert.Equal(pet.colorCode, Account("shopfay").player.@private.pets.Single().colorCode);
     }
+
+    [Fact]
+    public void SummonAPetAndSendItBack()
+    {
+        Scene_Shop shop = OpenShop("shopgus", player => Lobby.Server.AddPet(player, 501, "Rex"));
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.CLUB));
+        Tap(() => shop.OnClickTab((int)Scene_Shop.ClubTab.PET));
+        Tap(() => Cell<BasicShopCell>(501).OnClickButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.pets[0].state == 1));
+        Tap(() => Cell<BasicShopCell>(501).OnClickButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.pets[0].state == 0));
+        lock (Lobby.Server) Assert.Equal(0, Account("shopgus").player.@private.pets[0].state);
+    }
+
+    [Fact]
+    public void GetOnARideAndOff()
+    {
+        Scene_Shop shop = OpenShop("shophal", player =>
+        {
+            player.@private.items.Add(Owned(601, State.InfiniteDays));
+            player.@private.rides.Add(new TRide { unitID = 601 });
+        });
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.CLUB));
+        Tap(() => shop.OnClickTab((int)Scene_Shop.ClubTab.CARPORT));
+        Tap(() => Cell<RideShopCell>(601).OnClickButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.rides[0].state == 1));
+        Tap(() => Cell<RideShopCell>(601).OnClickButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.rides[0].state == 0));
+        lock (Lobby.Server) Assert.Equal(0, Account("shophal").player.@private.rides[0].state);
+    }
+
+    [Fact]
+    public void SaveNameEmptyAndWearAClosetWhoseNamesStayShort()
+    {
+        Scene_Shop shop = OpenShop("shopivy", player =>
+        {
+            player.@private.items.Add(Owned(1301));
+            player.@private.avatarIDs[0] = 1301;
+        });
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.LOCKER));
+        Tap(() => Cells<ClosetShopCell>().First().OnClickButton());
+        Type("_inputField", "Sunday");
+        Tap(() => Popup<Popup_Input>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.closets[0].wingID == 1301));
+        Tap(() => Popup<Popup_Input>().OnClickRightButton());
+
+        Tap(() => Cells<ClosetShopCell>().First().SeeDetailButton());
+        Tap(() => Find<Popup_ShopCloset>().OnNameChange());
+        Type("_inputField", "Too long a name");
+        Tap(() => Popup<Popup_Input>().OnClickLeftButton());
+        Assert.NotNull(Popup<Popup_OneBtn>());
+        Type("_inputField", "Monday");
+        Tap(() => Popup<Popup_Input>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.closets[0].name == "Monday"));
+        Tap(() => Popup<Popup_Input>().OnClickRightButton());
+
+        lock (Lobby.Server) Account("shopivy").player.@private.avatarIDs[0] = 0;
+        Tap(() => Find<Popup_ShopCloset>().OnUse());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.avatarIDs[0] == 1301));
+        Tap(() => Find<Popup_ShopCloset>().OnClean());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.closets[0].wingID == -1));
+        lock (Lobby.Server) Assert.Equal(string.Empty, Account("shopivy").player.@private.closets[0].name);
+    }
 }
