@@ -72,9 +72,8 @@ public class Popup_AwesomeBox : PopupBase
 
 	private void Refresh(GainedItems result)
 	{
-		// Each result is assumed to hold at least three entries in itemIDs, dayCounts and tiers,
-		// matching the three display slots.
-		for (int i = 0; i < 3; i++)
+		// A result's entries (each box result holds one) fill the three display slots in order.
+		for (int i = 0; i < 3 && i < result.itemIDs.Count; i++)
 		{
 			ResourceItem item = ResourceManager.Get().getItemByID(result.itemIDs[i]);
 			_sprite[i].resourceSprite = item.sprite;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -187,7 +188,7 @@ namespace UnityEngine.SceneManagement
 					// A field hidden from the inspector is set by no scene or prefab.
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					if (ft.IsArray) f.SetValue(c, FillArray(c, ft.GetElementType(), f.Name, depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string list) ? list : null));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
@@ -210,6 +211,33 @@ namespace UnityEngine.SceneManagement
 						if (depth < 2) Fill(component, depth + 1);
 					}
 				}
+		}
+
+		// An array field of objects is empty, but where the prefab list names its elements ("A+B,A+B:field=value;field=value"
+		// for two objects carrying A and B, the second with those values set on its first component).
+		static Array FillArray(Component c, Type elementType, string name, string list)
+		{
+			bool objects = elementType == typeof(GameObject) || typeof(Component).IsAssignableFrom(elementType);
+			string[] entries = objects && list != null ? list.Split(',') : new string[0];
+			Array items = Array.CreateInstance(elementType, entries.Length);
+			for (int i = 0; i < entries.Length; i++)
+			{
+				string[] spec = entries[i].Split(':');
+				var child = new GameObject(name + i);
+				if (c.transform is RectTransform) child.AddComponent<RectTransform>();
+				child.transform.SetParent(c.transform, false);
+				if (spec[0].Length > 0) AddComponents(child, spec[0]);
+				Object element = elementType == typeof(GameObject) ? child : (Object)child.GetComponent(elementType);
+				if (spec.Length > 1)
+					foreach (string pair in spec[1].Split(';'))
+					{
+						string[] kv = pair.Split('=');
+						FieldInfo value = element.GetType().GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+						value.SetValue(element, Convert.ChangeType(kv[1], value.FieldType, CultureInfo.InvariantCulture));
+					}
+				items.SetValue(element, i);
+			}
+			return items;
 		}
 
 		static Type FindType(string name)

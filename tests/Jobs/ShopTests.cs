@@ -250,4 +250,28 @@ public class ShopTests
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.closets[0].wingID == -1));
         lock (Lobby.Server) Assert.Equal(string.Empty, Account("shopivy").player.@private.closets[0].name);
     }
+
+    [Fact]
+    public void DrawFromPacksAndOpenBoxes()
+    {
+        Scene_Shop shop = OpenShop("shopjay", player => player.@private.cashMoney = 1000);
+        Tap(() => Cell<BannerShopCell>(1005).OnClickButton());
+        Assert.Equal(2, Cells<GachaListCell>().Length);
+        Tap(() => UnityEngine.Object.FindObjectsOfType<BuyButton>().Single(b => b.name == "_buyBtn1").OnClick());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => Popup<Popup_Gacha>() != null));
+        Assert.Equal(1000 - 300, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        for (int i = 0; i < 11; i++)
+            Tap(() => Popup<Popup_Gacha>().OnClickButton());
+        Assert.Null(Popup<Popup_Gacha>());
+        Tap(() => shop.OnBack());
+
+        Tap(() => Cell<BannerShopCell>(1065).OnClickButton());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => Popup<Popup_AwesomeBox>() != null));
+        Tap(() => Popup<Popup_AwesomeBox>().OnClickSetMoreButton());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.gameMoney == State.StartMinerals - 100 - 900));
+        lock (Lobby.Server) Assert.Equal(State.StartMinerals - 1000, Account("shopjay").player.@private.gameMoney);
+    }
 }
