@@ -23,6 +23,8 @@ public class EventDispatcher
     // Listeners may add or remove listeners while handling, so a copy is walked.
     public void dispatchEvent(GameEvent e)
     {
+        // A listener destroyed with its scene (a popup left open) hears nothing more.
+        _listeners.RemoveAll(listener => listener is UnityEngine.Object && (UnityEngine.Object)listener == null);
         EventListener[] listeners = _listeners.ToArray();
         for (int i = 0; i < listeners.Length; i++)
         {

@@ -21,8 +21,9 @@ public class TabManager : MonoBehaviour
 		tabs = GetComponentsInChildren<TabComponent>(true);
 		for (int i = 0; i < tabs.Length; i++)
 			tabs[i].index = i;
+		// The first tab shows as selected; the owner is told of the user's picks only (Popup_ChooseUser starts with none).
 		if (selectFirst)
-			OnClick(0, true);
+			OnClick(0, false);
 	}
 
 	// notify is false when the owner moves the selection itself.

@@ -274,4 +274,74 @@ public class ShopTests
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.gameMoney == State.StartMinerals - 100 - 900));
         lock (Lobby.Server) Assert.Equal(State.StartMinerals - 1000, Account("shopjay").player.@private.gameMoney);
     }
+
+    static GasCell GasCell(int index)
+    {
+        UnityEngine.Engine.Step();
+        return Popup<Popup_Gas>().GetComponentsInChildren<GasCell>()[index];
+    }
+
+    static int ServerGas(string id)
+    {
+        lock (Lobby.Server) return Account(id).player.@private.cashMoney;
+    }
+
+    [Fact]
+    public void BuyGasWithMoneyOnceItIsPaid()
+    {
+        OpenShop("shopkim");
+        Tap(() => Find<Topbar>().OnClickCashCharge());
+        AndroidInAppPurchaseManager.Client.TestSetPaid("IAP_01", "{\"orderId\":\"shopkim-1\"}", "signature");
+        Tap(() => GasCell(0).OnClickBuy());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == State.StartGas + 100));
+        Run(0.5);
+        Assert.Equal(State.StartGas + 100, ServerGas("shopkim"));
+    }
+
+    [Fact]
+    public void GiftGasToAPlayerFoundByNickname()
+    {
+        Enter("shoplee");
+        OpenShop("shopmay");
+        Tap(() => Find<Topbar>().OnClickCashCharge());
+        Tap(() => GasCell(0).OnClickGift());
+        Tap(() => Popup<Popup_ChooseUser>().OnClickNickname());
+        Type("_nicknameField", "Shoplee");
+        Tap(() => Popup<Popup_ChooseUser>().OnClickCheckNickname());
+        Run(0.5);
+        Tap(() => Popup<Popup_ChooseUser>().OnClickOK());
+        AndroidInAppPurchaseManager.Client.TestSetPaid("IAP_01", "{\"orderId\":\"shopmay-1\"}", "signature");
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => ServerGas("shoplee") == State.StartGas + 100));
+        Assert.Equal(State.StartGas, ServerGas("shopmay"));
+    }
+
+    [Fact]
+    public void BuyMineralsWithGas()
+    {
+        OpenShop("shopned");
+        Tap(() => Find<Topbar>().OnClickMineralCharge());
+        UnityEngine.Engine.Step();
+        Tap(() => Popup<Popup_Mineral>().GetComponentsInChildren<MineralCell>()[0].OnClickBuy());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.gameMoney == State.StartMinerals + 1000));
+        Assert.Equal(State.StartGas - 10, ServerGas("shopned"));
+    }
+
+    [Fact]
+    public void FreeGasOffersNothingAndThereIsNothingToRestore()
+    {
+        OpenShop("shopoli");
+        Tap(() => Find<Topbar>().OnClickFreeGas());
+        foreach (Action<Popup_OfferWall> offer in new Action<Popup_OfferWall>[] { p => p.OnClickFreeGas1(), p => p.OnClickFreeGas4() })
+        {
+            Tap(() => offer(Popup<Popup_OfferWall>()));
+            Tap(() => Popup<Popup_OneBtn>().OnClickButton());
+        }
+        Tap(() => Find<Topbar>().OnClickSetting());
+        Assert.True(RunUntil(() => Find<Scene_Setting>() != null));
+        Tap(() => Find<Scene_Setting>().OnClickPurchaseRestoreButton());
+        Run(0.5);
+        Assert.Equal(State.StartGas, ServerGas("shopoli"));
+    }
 }
