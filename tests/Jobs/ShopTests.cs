@@ -344,4 +344,50 @@ public class ShopTests
         Run(0.5);
         Assert.Equal(State.StartGas, ServerGas("shopoli"));
     }
+
+    // The rules the jobs rest on.
+
+    [Fact]
+    public void TooLittleGasIsRefusedByTheShopAndByTheServer()
+    {
+        Scene_Shop shop = OpenShop("shoppam", player => player.@private.cashMoney = 20);
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.SKIN));
+        Tap(() => Cell<BasicShopCell>(101).OnClickButton());
+        Assert.NotNull(Popup<Popup_OneBtn>());
+        Assert.Null(Popup<Popup_ThreeBtn>());
+        Tap(() => Popup<Popup_OneBtn>().OnClickButton());
+
+        // The pack's own price check is the server's.
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.RECOMMEND));
+        Tap(() => Cell<BannerShopCell>(1005).OnClickButton());
+        Tap(() => UnityEngine.Object.FindObjectsOfType<BuyButton>().Single(b => b.name == "_buyBtn0").OnClick());
+        Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
+        Assert.True(RunUntil(() => Popup<Popup_OneBtn>() != null));
+        Assert.Equal(20, ServerGas("shoppam"));
+        lock (Lobby.Server) Assert.Empty(Account("shoppam").player.@private.items);
+    }
+
+    [Fact]
+    public void ATakenNicknameIsRefused()
+    {
+        Enter("shopquin");
+        OpenShop("shoprob");
+        AskForName("Shopquin");
+        Assert.True(RunUntil(() => Popup<Popup_OneBtn>() != null));
+        Assert.Null(Popup<Popup_TwoBtn>());
+        Assert.Equal("Shoprob", GameManager.Get().myPlayer.tplayer.@public.name);
+        lock (Lobby.Server) Assert.Equal("Shoprob", Account("shoprob").player.@public.name);
+    }
+
+    [Fact]
+    public void AnUnpaidPurchaseCreditsNothing()
+    {
+        OpenShop("shopsue");
+        Tap(() => Find<Topbar>().OnClickCashCharge());
+        Tap(() => GasCell(0).OnClickBuy());
+        Run(0.5);
+        Assert.False(AndroidIAPManager.Get().isWaitingForServerValidation);
+        Assert.Equal(State.StartGas, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        Assert.Equal(State.StartGas, ServerGas("shopsue"));
+    }
 }
