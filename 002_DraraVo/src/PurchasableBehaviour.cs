@@ -146,7 +146,7 @@ public class PurchasableBehaviour : ShopBehaviour
 		else if (resItem.price > 0)
 		{
 			price = (int)resItem.price;
-			priceType = ResourceItem.PriceType.Gas;
+			priceType = ResourceItem.PriceType.Mineral;
 			discountedPrice = Scene_Shop.GetItemPrice(resItem, -1, discounted: true);
 			// The discount currency is set only when it differs from the regular one; otherwise it
 			// stays None.
@@ -182,7 +182,7 @@ public class PurchasableBehaviour : ShopBehaviour
 		else if (resItem.cashPrice > 0)
 		{
 			price = (int)resItem.cashPrice;
-			priceType = ResourceItem.PriceType.Mineral;
+			priceType = ResourceItem.PriceType.Gas;
 			discountedPrice = Scene_Shop.GetItemPrice(resItem, -1, discounted: true);
 			discountedPriceType = ((priceType != Scene_Shop.GetItemPriceType(resItem, -1, discounted: true)) ? Scene_Shop.GetItemPriceType(resItem, -1, discounted: true) : ResourceItem.PriceType.None);
 		}

@@ -79,7 +79,13 @@ static class Program
 	static void Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == target.Substring(0, dot));
+		// "Type(text).Handler" taps the newest of them that shows text (a cell in a list, a button on a popup).
+		string typeName = dot < 0 ? target : target.Substring(0, dot), shown = null;
+		int open = typeName.IndexOf('(');
+		if (open > 0 && typeName.EndsWith(")")) { shown = typeName.Substring(open + 1, typeName.Length - open - 2); typeName = typeName.Substring(0, open); }
+		var candidates = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == typeName);
+		Component behaviour = dot < 0 ? null : shown == null ? candidates.FirstOrDefault()
+			: candidates.LastOrDefault(b => b.name == shown || b.GetComponentsInChildren<Component>().Any(c => Describe(c).EndsWith(" \"" + shown + "\"")));
 		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 		if (method == null) { Console.WriteLine("unknown handler: " + target + " with " + args.Length + " argument(s)"); return; }
