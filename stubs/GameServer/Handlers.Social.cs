@@ -19,6 +19,7 @@ public partial class Handlers
 
     partial void AddSocialRoutes()
     {
+        _itemUses[1003] = (account, request) => IncreaseClanMembers(account);
         _routes[Packet.Type.GET_CLAN] = (c, p) =>
         {
             c.Log("<- 196 GetClan");
@@ -378,8 +379,8 @@ public partial class Handlers
         };
     }
 
-    // Item 1003 (Scene_Clan.OnClickIncreaseMembers) grows the buyer's clan: the shop's BuyItem calls this once the
-    // item is paid for. Null, or why it can't be bought.
+    // Item 1003 (Scene_Clan.OnClickIncreaseMembers) grows the buyer's clan, through the shop's BuyItem. Null, or why it
+    // can't be bought.
     public string IncreaseClanMembers(Account account)
     {
         TClan clan = _state.ClanOf(account);

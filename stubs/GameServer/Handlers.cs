@@ -17,7 +17,7 @@ public partial class Handlers
         "AUTOMOVE_ENABLED=false", "USE_DEFENSE2_SKIP=true", "USE_NEWDF2EP3STAGE1=true", "USE_DF2DIEEFFECT=true",
         "NEWMOVEPACKET_ENABLED=false", "NEWMOVEPACKET2_ENABLED=false", "SELF_ATTACKED_ENABLED=false",
         "TIME_STAMP_CHECKING=false", "REDIS_RANKING_GET_ENABLED=false", "USE_UNIT_POOLING=true",
-        "FLIP_SPRITE_DIRECTION=false", "CURRENT_EVENT=-1", "CURRENT_ATTENDANCE=0", "GAS_EVENT=-1"
+        "FLIP_SPRITE_DIRECTION=false", "CURRENT_EVENT=1", "CURRENT_ATTENDANCE=0", "GAS_EVENT=-1"
     };
     // The modes this server offers (Constants.GameMode, tutorials left out), in their list order.
     private static readonly int[] Modes = { 3, 6, 10, 11, 12, 13, 18, 19, 20, 21, 22, 23, 25, 26, 27, 30, 33, 34, 36, 37, 38, 39, 41 };
@@ -137,6 +137,8 @@ public partial class Handlers
                 }
                 break;
             case SCENE_CHANGE:
+                if (c.account != null)
+                    c.account.scene = p.GetExtensible<SceneChange>().scene;
                 c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");
                 SceneChanged(c, p.GetExtensible<SceneChange>().scene);
                 break;
@@ -185,7 +187,11 @@ public partial class Handlers
         if (free && request.type == 0)
             _state.checkedName = request.name;
         var result = new NameCheckResult { result = free ? 0 : -1, message = request.name + (free ? " is free." : " is already taken.") };
-        c.Send(NAME_CHECK_RESULT, result, "result=" + result.result, false);
+        if (request.type == 1 && c.account != null)
+            // The shop's check (a rename): there the number is read as a BuyItemResult too, which carries the player.
+            c.Send(NAME_CHECK_RESULT, new BuyItemResult { status = result.result, message = result.message, player = c.account.player }, "result=" + result.result, false);
+        else
+            c.Send(NAME_CHECK_RESULT, result, "result=" + result.result, false);
     }
 
     private void OnQueryPlayer(Connection c, QueryPlayer request)

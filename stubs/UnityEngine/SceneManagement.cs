@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -144,14 +145,18 @@ namespace UnityEngine.SceneManagement
 			return AddComponents(go, typeNames) ? go : null;
 		}
 
+		// Components are filled once all are on, so that a field can point at a sibling and the object is what they make it;
+		// one the object already carries is not added twice.
 		internal static bool AddComponents(GameObject go, string typeNames)
 		{
+			var added = new List<Component>();
 			foreach (string typeName in typeNames.Split('+'))
 			{
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
-				Fill(go.AddComponent(type), 0);
+				if (go.GetComponent(type) == null) added.Add(go.AddComponent(type));
 			}
+			foreach (Component c in added) Fill(c, 0);
 			return true;
 		}
 
@@ -196,7 +201,8 @@ namespace UnityEngine.SceneManagement
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null && !ft.IsArray && !ft.IsPrimitive) continue;
+					// A field hidden from the inspector is set by no scene or prefab.
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null && !ft.IsArray && !ft.IsPrimitive) continue;
 					// A number, flag or text listed as "Owner.field<TAB>VALUE" (a scene root's, or "Root.field.field") holds that value.
 					if (ft.IsPrimitive || ft == typeof(string))
 					{
@@ -204,12 +210,18 @@ namespace UnityEngine.SceneManagement
 					}
 					else if (ft.IsArray)
 					{
-						// An array listed as "Owner.field<TAB>N" holds N blank elements; one the code made holds blank ones where it has none.
-						Array array = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), Prefabs.TryGetValue(t.Name + "." + f.Name, out string count) && int.TryParse(count, out int n) ? n : 0);
+						// An array listed as "Owner.field<TAB>N" holds N blank elements, one listed with its elements those
+						// (FillArray); one the code made holds blank ones where it has none.
+						Prefabs.TryGetValue(t.Name + "." + f.Name, out string list);
+						int n = 0;
+						Array array = (Array)f.GetValue(c);
+						if (array == null && list != null && !int.TryParse(list, out n)) { f.SetValue(c, FillArray(c, ft.GetElementType(), f.Name, depth < 2 ? list : null)); continue; }
+						array = array ?? Array.CreateInstance(ft.GetElementType(), n);
 						for (int i = 0; i < array.Length && typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract; i++)
 						{
 							if (array.GetValue(i) != null) continue;
 							var element = new GameObject(f.Name + i);
+							if (c.transform is RectTransform) element.AddComponent<RectTransform>();
 							element.transform.SetParent(c.transform, false);
 							array.SetValue(element.AddComponent(ft.GetElementType()), i);
 							if (depth < 2) Fill((Component)array.GetValue(i), depth + 1);
@@ -219,17 +231,20 @@ namespace UnityEngine.SceneManagement
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
-						// A field naming a component that the object or one of its parents carries points at that one.
-						Component owner = null;
-						for (Transform a = c.transform; a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
-						if (owner == null && depth == 0 && c.transform.parent != null)
-							owner = c.transform.root.GetComponents<Component>().Select(o => o.GetType().GetField(f.Name)?.GetValue(o)).OfType<Component>().FirstOrDefault(o => ft.IsInstanceOfType(o));
-						if (owner != null) { f.SetValue(c, owner); continue; }
-						// A field listed as "Owner.field<TAB>none" is left empty, as the scene leaves it; one listed with
-						// "inactive" holds a panel that waits hidden until the code shows it.
+						// A field listed as "Owner.field<TAB>none" is left empty, as the scene leaves it; a component field listed
+						// otherwise has an object of its own: "inactive", a panel that waits hidden until the code shows it; "A+B",
+						// one that carries those components too.
 						Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string state);
 						if (state == "none") continue;
+						// A field naming a component that the object or one of its parents carries points at that one.
+						Component owner = null;
+						for (Transform a = c.transform; state == null && a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
+						if (owner == null && state == null && depth == 0 && c.transform.parent != null)
+							owner = c.transform.root.GetComponents<Component>().Select(o => o.GetType().GetField(f.Name)?.GetValue(o)).OfType<Component>().FirstOrDefault(o => ft.IsInstanceOfType(o));
+						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
+						// A child of a UI object is a UI object.
+						if (c.transform is RectTransform) child.AddComponent<RectTransform>();
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject))
 						{
@@ -240,9 +255,37 @@ namespace UnityEngine.SceneManagement
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
 						if (state == "inactive") child.SetActive(false);
+						else if (state != null) AddComponents(child, state);
 						if (depth < 2) Fill(component, depth + 1, (path ?? t.Name) + "." + f.Name);
 					}
 				}
+		}
+
+		// An array field of objects is empty, but where the prefab list names its elements ("A+B,A+B:field=value;field=value"
+		// for two objects carrying A and B, the second with those values set on its first component).
+		static Array FillArray(Component c, Type elementType, string name, string list)
+		{
+			bool objects = elementType == typeof(GameObject) || typeof(Component).IsAssignableFrom(elementType);
+			string[] entries = objects && list != null ? list.Split(',') : new string[0];
+			Array items = Array.CreateInstance(elementType, entries.Length);
+			for (int i = 0; i < entries.Length; i++)
+			{
+				string[] spec = entries[i].Split(':');
+				var child = new GameObject(name + i);
+				if (c.transform is RectTransform) child.AddComponent<RectTransform>();
+				child.transform.SetParent(c.transform, false);
+				if (spec[0].Length > 0) AddComponents(child, spec[0]);
+				Object element = elementType == typeof(GameObject) ? child : (Object)child.GetComponent(elementType);
+				if (spec.Length > 1)
+					foreach (string pair in spec[1].Split(';'))
+					{
+						string[] kv = pair.Split('=');
+						FieldInfo value = element.GetType().GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+						value.SetValue(element, Convert.ChangeType(kv[1], value.FieldType, CultureInfo.InvariantCulture));
+					}
+				items.SetValue(element, i);
+			}
+			return items;
 		}
 
 		static Type FindType(string name)

@@ -106,7 +106,7 @@ public class ClanTests
     }
 
     [Fact]
-    public void DonatedMineralsRaiseTheClansLevel()
+    public void DonatedMineralsRaiseTheClansLevelAndBoughtMembersItsLimit()
     {
         MakeClan("Doves", "clandora");
         Enter("clandora");
@@ -117,6 +117,13 @@ public class ClanTests
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.tclan.gameMoney == 1100));
         Assert.Equal(2, GameManager.Get().myPlayer.tclan.level);
         Assert.Equal(100, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
+
+        int members = GameManager.Get().myPlayer.tclan.maxPlayers;
+        lock (Lobby.Server) Account("clandora").player.@private.gameMoney = 500;
+        Find<Scene_Clan>().OnClickIncreaseMembers();
+        Yes();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tclan.maxPlayers == members + 5));
+        Assert.Equal(0, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
     }
 
     [Fact]
