@@ -16,11 +16,11 @@ public class Panel_SNSSignUp : PopupPanel {
 		// Every new sign-up needs a fresh nickname check.
 		_scene.nameChecked = false;
 		switch(accountType) {
-		case 1: // facebook
-			_email = FacebookManager.Get().GetEmail();
-			break;
-		case 2: // gpgs
+		case 1: // gpgs
 			_email = GooglePlayManager.Get().email;
+			break;
+		case 2: // facebook
+			_email = FacebookManager.Get().GetEmail();
 			break;
 		case 3: // gamecenter
 			_email = GameCenterManager.Get().GetUserEmail();

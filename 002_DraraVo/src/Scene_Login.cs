@@ -167,6 +167,7 @@ public class Scene_Login : Scene_Base
 	{
 		GameManager.Get().accountType = 1;
 		showLoadingAlert();
+		GooglePlayManager.Get().Initialize();
 		GooglePlayManager.Get().Login(OnSNSLogined);
 	}
 

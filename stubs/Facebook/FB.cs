@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): initializes, but nobody is logged in; a login or a Graph call answers with an error.
+// Stand-in for the Facebook SDK (Facebook.Unity): a login signs in the user that FACEBOOK_USER_ID names (e-mail FACEBOOK_USER_EMAIL, when set) and
+// answers with an error when none is named; the Graph call "/me" answers that user's id and e-mail, any other an error.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,16 +34,33 @@ namespace Facebook.Unity
 		public Texture2D Texture { get { return null; } }
 	}
 
+	class UserResult : ILoginResult, IGraphResult
+	{
+		readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+		public UserResult(string id, string email)
+		{
+			_values["id"] = id;
+			if (!string.IsNullOrEmpty(email)) _values["email"] = email;
+		}
+
+		public string Error { get { return null; } }
+		public bool Cancelled { get { return false; } }
+		public string RawResult { get { return Newtonsoft.Json.JsonConvert.SerializeObject(_values); } }
+		public IDictionary<string, object> ResultDictionary { get { return _values; } }
+		public Texture2D Texture { get { return null; } }
+	}
+
 	public class AccessToken
 	{
-		public static AccessToken CurrentAccessToken { get { return null; } }
-		public string UserId { get; private set; }
+		public static AccessToken CurrentAccessToken { get; internal set; }
+		public string UserId { get; internal set; }
 	}
 
 	public static class FB
 	{
 		public static bool IsInitialized { get; private set; }
-		public static bool IsLoggedIn { get { return false; } }
+		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
 		public static void Init(InitDelegate onInitComplete = null)
 		{
@@ -52,12 +70,16 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			if (callback != null) callback(new RefusedResult());
+			string id = System.Environment.GetEnvironmentVariable("FACEBOOK_USER_ID");
+			AccessToken.CurrentAccessToken = string.IsNullOrEmpty(id) ? null : new AccessToken { UserId = id };
+			if (callback != null) callback(IsLoggedIn ? (ILoginResult)new UserResult(id, null) : new RefusedResult());
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
 		{
-			if (callback != null) callback(new RefusedResult());
+			if (callback == null) return;
+			if (IsLoggedIn && query == "/me") callback(new UserResult(AccessToken.CurrentAccessToken.UserId, System.Environment.GetEnvironmentVariable("FACEBOOK_USER_EMAIL")));
+			else callback(new RefusedResult());
 		}
 	}
 

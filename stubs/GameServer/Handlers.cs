@@ -160,7 +160,8 @@ public partial class Handlers
 
     private void OnCreateAccount(Connection c, CreateAccount request)
     {
-        string id = c.Decrypt(request.userID);
+        // An SNS sign-up names no ID: it is the account its query found unknown.
+        string id = string.IsNullOrEmpty(request.userID) ? _state.queriedAccount : c.Decrypt(request.userID);
         string name = !string.IsNullOrEmpty(request.name) ? request.name : _state.checkedName ?? id;
         c.Log("<- 121 CreateAccount userID=" + id + " name=" + name + " accountType=" + request.accountType);
         if (string.IsNullOrEmpty(id) || _state.accounts.ContainsKey(id))
@@ -191,7 +192,8 @@ public partial class Handlers
         if (request.type == (int)QueryPlayer.Type.ACCOUNT)
         {
             string id = c.Decrypt(request.value);
-            _state.accounts.TryGetValue(id ?? string.Empty, out account);
+            if (!_state.accounts.TryGetValue(id ?? string.Empty, out account))
+                _state.queriedAccount = id;
             c.Log("<- 127 QueryPlayer account=" + id);
         }
         else

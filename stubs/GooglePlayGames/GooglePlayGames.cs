@@ -1,26 +1,52 @@
-// Stand-in for the Google Play Games plug-in types the game names: nobody is signed in; clients are empty.
+// Stand-in for the Google Play Games plug-in types the game names: signs in the local user that GPGS_USER_ID names (e-mail GPGS_USER_EMAIL), refuses when none is named; clients are empty.
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-	public class PlayGamesPlatform
+	public class PlayGamesPlatform : ISocialPlatform
 	{
 		public static readonly PlayGamesPlatform Instance = new PlayGamesPlatform();
+		readonly PlayGamesLocalUser _user = new PlayGamesLocalUser();
 
-		public static PlayGamesPlatform Activate() { return Instance; }
+		public static PlayGamesPlatform Activate()
+		{
+			Social.Active = Instance;
+			return Instance;
+		}
 
-		public string GetUserId() { return null; }
+		public ILocalUser localUser { get { return _user; } }
 
-		public void SignOut() { }
+		public string GetUserId() { return _user.authenticated ? _user.id : null; }
+
+		public void SignOut() { _user.SignOut(); }
+
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
+
+		public void ShowAchievementsUI() { }
 	}
 
-	public class PlayGamesLocalUser
+	public class PlayGamesLocalUser : ILocalUser
 	{
-		public string Email { get { return null; } }
+		string _id;
+
+		public bool authenticated { get { return _id != null; } }
+		public string userName { get { return _id ?? ""; } }
+		public string id { get { return _id ?? "0"; } }
+		public string Email { get { return authenticated ? Environment.GetEnvironmentVariable("GPGS_USER_EMAIL") : null; } }
 		public string accessToken { get { return null; } }
 		public Texture2D image { get { return null; } }
+
+		public void Authenticate(Action<bool> callback)
+		{
+			_id = Environment.GetEnvironmentVariable("GPGS_USER_ID");
+			if (_id == "") _id = null;
+			callback?.Invoke(_id != null);
+		}
+
+		public void SignOut() { _id = null; }
 
 		public IEnumerator LoadImage() { yield break; }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's platform services: the Android bridge, Social, JsonUtility, WWW, Unity Ads, Profiler and GUI, all offline.
+// Stand-in for Unity's platform services: the Android bridge, Social, JsonUtility, WWW, Unity Ads, Profiler and GUI, all offline (sign-in and installed apps come from settings).
 using System;
 using System.Net;
 using Newtonsoft.Json;
@@ -12,12 +12,20 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { }
 		static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+		// The device grants every permission; the apps installed on it are the list in ANDROID_INSTALLED_APPS (comma-separated IDs);
+		// its ANDROID_ID is Unity's device identifier. A method asked for a string that returns an object fails, as through JNI.
+		public T Call<T>(string methodName, params object[] args)
+		{
+			if (methodName == "getContentResolver" && typeof(T) == typeof(string)) throw new Exception("java.lang.NoSuchMethodError: getContentResolver()Ljava/lang/String;");
+			if (methodName == "isPermitted") return (T)(object)true;
+			if (methodName == "isAppInstalled") return (T)(object)(Array.IndexOf((Environment.GetEnvironmentVariable("ANDROID_INSTALLED_APPS") ?? "").Split(','), (string)args[0]) >= 0);
+			return Blank<T>();
+		}
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args) { return methodName == "getString" && (string)args[1] == "android_id" ? (T)(object)SystemInfo.deviceUniqueIdentifier : Blank<T>(); }
 		public T Get<T>(string fieldName) { return Blank<T>(); }
 		public void Set<T>(string fieldName, T val) { }
-		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
+		public T GetStatic<T>(string fieldName) { return fieldName == "ANDROID_ID" ? (T)(object)"android_id" : Blank<T>(); }
 		public void SetStatic<T>(string fieldName, T val) { }
 		public void Dispose() { }
 	}
@@ -26,12 +34,19 @@ namespace UnityEngine
 
 	public static class Social
 	{
+		// Game Center signs in the local user that GAMECENTER_USER_ID names, and refuses when none is named.
 		sealed class LocalUser : ILocalUser
 		{
-			public bool authenticated { get { return false; } }
-			public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
-			public string userName { get { return ""; } }
-			public string id { get { return "0"; } }
+			string _id;
+			public bool authenticated { get { return _id != null; } }
+			public void Authenticate(Action<bool> callback)
+			{
+				_id = Environment.GetEnvironmentVariable("GAMECENTER_USER_ID");
+				if (_id == "") _id = null;
+				callback?.Invoke(_id != null);
+			}
+			public string userName { get { return _id ?? ""; } }
+			public string id { get { return _id ?? "0"; } }
 			public Texture2D image { get { return null; } }
 		}
 		sealed class Local : ISocialPlatform
