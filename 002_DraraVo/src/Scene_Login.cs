@@ -310,6 +310,8 @@ public class Scene_Login : Scene_Base
 
 	public void StartLoadChannelAsset()
 	{
+		// Signed up or logged in: the next link (a channel change) logs in.
+		funcType = FuncType.Login;
 		if (GameManager.Get().accountType == GUEST_ACCOUNT_TYPE)
 		{
 			PlayerPrefs.SetInt("JoinMember" + id + GUEST_ACCOUNT_TYPE, GUEST_ACCOUNT_TYPE);

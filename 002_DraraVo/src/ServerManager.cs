@@ -26,7 +26,7 @@ public class ServerManager
         }
     }
 
-    // The server list is a setting in Resources; a test may move every port with the variable.
+    // The server list is a setting in Resources; the variable moves every port by the same amount.
     private const string SERVER_LIST_FILE = "ServerList";
     private const string PORT_VARIABLE = "GAME_SERVER_PORT";
 
@@ -46,23 +46,24 @@ public class ServerManager
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(Utility.LoadResource(SERVER_LIST_FILE, typeof(string)) as string);
 
-        int port;
-        if (!int.TryParse(Environment.GetEnvironmentVariable(PORT_VARIABLE), out port))
-            port = -1;
-
+        // The variable is the first server's port; the others keep their distance from it.
         XmlNodeList nodes = doc.SelectNodes("/ServerList/Server");
+        int port, shift = 0;
+        if (nodes.Count > 0 && int.TryParse(Environment.GetEnvironmentVariable(PORT_VARIABLE), out port))
+            shift = port - Utility.GetAttributeInt(nodes[0], "port", port);
+
         for (int i = 0; i < nodes.Count; i++)
         {
-            Server server = Read(nodes[i], port);
+            Server server = Read(nodes[i], shift);
             ServerMap[server.id] = server;
         }
 
         XmlNode login = doc.SelectSingleNode("/ServerList/LoginServer");
         if (login != null)
-            _loginServer = Read(login, port);
+            _loginServer = Read(login, shift);
     }
 
-    private static Server Read(XmlNode n, int port)
+    private static Server Read(XmlNode n, int shift)
     {
         Server server = new Server();
         server.id = Utility.GetAttributeInt(n, "id", 0);
@@ -70,7 +71,9 @@ public class ServerManager
         server.name = Utility.GetAttributeText(n, "name");
         server.address = Utility.GetAttributeText(n, "address");
         server.domain = Utility.GetAttributeText(n, "domain");
-        server.port = port > 0 ? port : Utility.GetAttributeInt(n, "port", -1);
+        server.port = Utility.GetAttributeInt(n, "port", -1);
+        if (server.port > 0)
+            server.port += shift;
         server.useLoginServer = Utility.GetAttributeBool(n, "useLoginServer", false);
         server.userCount = Utility.GetAttributeInt(n, "userCount", 0);
         server.maxUserCount = Utility.GetAttributeInt(n, "maxUserCount", 1000);

@@ -27,6 +27,8 @@ public class Connection
     private readonly Handlers _handlers;
     private readonly byte[] _sessionKey = new byte[16];
     public Account account;
+    // The channel whose port the client connected to.
+    public int channel;
 
     public Connection(TcpClient client, Handlers handlers)
     {
@@ -36,7 +38,7 @@ public class Connection
 
     public void Run()
     {
-        Log("connected " + _client.Client.RemoteEndPoint);
+        Log("connected " + _client.Client.RemoteEndPoint + " to channel " + channel);
         _handlers.Opened(this);
         try
         {

@@ -238,8 +238,8 @@ public partial class Handlers
         var result = new LoginResult
         {
             player = account.player,
-            // As ServerList.xml names this server.
-            channel = new TChannel { serverID = 1, type = 0, name = "Channel 1" },
+            // As ServerList.xml names the channel.
+            channel = new TChannel { serverID = c.channel, type = 0, name = "Channel " + c.channel },
             dayContinued = account.dayContinued,
             addFriendOption = true,
             inviteRoomOption = true
@@ -254,7 +254,7 @@ public partial class Handlers
         }
         for (int i = 0; i < Modes.Length; i++)
             result.modes.Add(new TMode { modeId = Modes[i], sort = i });
-        c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued, true);
+        c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued + " channel=" + c.channel, true);
     }
 
     private static void SendLoginFailed(Connection c, int status, string message)

@@ -1,5 +1,5 @@
-// Stand-in for the game server: listens on 127.0.0.1 (port from the command line, 8283 by default), one thread per client;
-// the console takes the operator's lines (README).
+// Stand-in for the game server: listens on 127.0.0.1, channel N of the server list on the port PORT + N - 1 (PORT from the command
+// line, 8283 by default; CHANNELS after it, 2 by default), one thread per client; the console takes the operator's lines (README).
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -12,14 +12,29 @@ public static class Program
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8283;
-        var listener = new TcpListener(IPAddress.Loopback, port);
-        listener.Start();
-        Console.WriteLine("GameServer on 127.0.0.1:" + port);
+        int channels = args.Length > 1 ? int.Parse(args[1]) : 2;
+        var listeners = new TcpListener[channels];
+        for (int i = 0; i < channels; i++)
+        {
+            listeners[i] = new TcpListener(IPAddress.Loopback, port + i);
+            listeners[i].Start();
+            Console.WriteLine("GameServer channel " + (i + 1) + " on 127.0.0.1:" + (port + i));
+        }
         handlers = new Handlers(new State());
         new Thread(ReadConsole) { IsBackground = true }.Start();
+        for (int i = 1; i < channels; i++)
+        {
+            int channel = i + 1;
+            new Thread(() => Accept(listeners[channel - 1], channel)) { IsBackground = true }.Start();
+        }
+        Accept(listeners[0], 1);
+    }
+
+    private static void Accept(TcpListener listener, int channel)
+    {
         while (true)
         {
-            var connection = new Connection(listener.AcceptTcpClient(), handlers);
+            var connection = new Connection(listener.AcceptTcpClient(), handlers) { channel = channel };
             new Thread(connection.Run) { IsBackground = true }.Start();
         }
     }

@@ -78,8 +78,10 @@ static class Program
 
 	static void Call(string target, string[] args)
 	{
-		int dot = target.LastIndexOf('.');
-		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == target.Substring(0, dot));
+		// "Behaviour#N.Handler" taps the N-th active behaviour of that type (a list's cells), in the order they were made.
+		int dot = target.LastIndexOf('.'), hash = target.IndexOf('#'), nth = hash > 0 && hash < dot ? int.Parse(target.Substring(hash + 1, dot - hash - 1)) : 1;
+		string typeName = dot < 0 ? null : target.Substring(0, hash > 0 && hash < dot ? hash : dot);
+		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == typeName).ElementAtOrDefault(nth - 1);
 		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 		if (method == null) { Console.WriteLine("unknown handler: " + target + " with " + args.Length + " argument(s)"); return; }

@@ -175,13 +175,14 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
+		// Serialized fields shown in the inspector get blank objects carrying the component each names, and theirs in turn, three levels deep.
 		internal static void Fill(Component c, int depth)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
+					// A field hidden from the inspector can't be set in the scene: it keeps its default.
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
@@ -196,7 +197,14 @@ namespace UnityEngine.SceneManagement
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);
-							if (depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string parts)) AddComponents(child, parts);
+							// A listed template (Owner.field, or Owner.object.field for a field of a behaviour that Owner's field holds) is a prefab asset out of the scene.
+							string parts = null;
+							if (Prefabs.TryGetValue(t.Name + "." + f.Name, out parts) || (c.transform.parent != null && c.transform.parent.GetComponents<Component>().Any(o => Prefabs.TryGetValue(o.GetType().Name + "." + c.name + "." + f.Name, out parts))))
+							{
+								child.transform.SetParent(null, false);
+								AddComponents(child, parts);
+								foreach (Transform a in child.GetComponentsInChildren<Transform>(true)) { Engine.objects.Remove(a.gameObject); a.gameObject.isAsset = true; }
+							}
 							continue;
 						}
 						Component component = child.AddComponent(ft);

@@ -76,4 +76,42 @@ public class AccountTests
         Assert.True(RunUntil(InLobby, 30));
         Assert.Equal(Account(id).player.id, GameManager.Get().myPlayer.tplayer.id);
     }
+
+    // The lobby's channel button, a tap on the channel's cell, then the panel's login button.
+    static void ChangeChannel(int channel)
+    {
+        Find<Scene_Lobby>().OnClickChangeChannel();
+        UnityEngine.Object.FindObjectsOfType<ChannelCell>()[channel - 1].OnClickCell();
+        Find<Panel_ChangeChannel>().OnClickLogin();
+    }
+
+    static string Label(string name)
+    {
+        return Array.Find(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.name == name).text;
+    }
+
+    [Fact]
+    public void ChangingChannelLogsInOnTheOtherChannel()
+    {
+        Enter("accchannel");
+        Assert.True(RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0f));
+        ChangeChannel(2);
+        Assert.True(RunUntil(() => GameManager.Get().channel.serverID == 2));
+        Assert.Equal("Channel 2", Label("_channelLabel"));
+        lock (Lobby.Server) Assert.Equal(2, Program.handlers.ConnectionOf(Account("accchannel")).channel);
+    }
+
+    [Fact]
+    public void AChannelChangeDuringTheCoolDownIsRefused()
+    {
+        Enter("acccool");
+        Assert.True(RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0f));
+        ChangeChannel(2);
+        Assert.True(RunUntil(() => GameManager.Get().channel.serverID == 2));
+        ChangeChannel(1);
+        Run(0.5);
+        Assert.Equal(2, GameManager.Get().channel.serverID);
+        Assert.Equal("cannot_connect_server", Find<Panel_Alert>().messageLabel.text);
+        lock (Lobby.Server) Assert.Equal(2, Program.handlers.ConnectionOf(Account("acccool")).channel);
+    }
 }
