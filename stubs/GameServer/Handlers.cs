@@ -254,6 +254,7 @@ public partial class Handlers
         }
         for (int i = 0; i < Modes.Length; i++)
             result.modes.Add(new TMode { modeId = Modes[i], sort = i });
+        AddAccountLogin(c, account, result);
         c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued + " channel=" + c.channel, true);
     }
 

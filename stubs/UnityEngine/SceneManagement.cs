@@ -1,4 +1,4 @@
-// Stand-in for Unity's SceneManager: scenes come from Resources/SceneList.txt ("Name<TAB>RootType1,RootType2+ItsOtherComponent" per line).
+// Stand-in for Unity's SceneManager: scenes come from Resources/SceneList.txt ("Name<TAB>RootType1,RootType2+ItsOtherComponent[<TAB>closedField1,closedField2]" per line).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,13 +49,16 @@ namespace UnityEngine.SceneManagement
 					if (line.Length == 0 || line.StartsWith("#")) continue;
 					string[] parts = line.Split('\t');
 					string[] roots = parts.Length > 1 ? parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray() : new string[0];
+					if (parts.Length > 2) _closed[_list.Count] = parts[2].Split(',').Select(s => s.Trim()).ToArray();
 					_list.Add(new KeyValuePair<string, string[]>(parts[0].Trim(), roots));
 				}
 				return _list;
 			}
 		}
+		// The third column: the roots' fields whose objects the scene holds inactive (closed panels), by scene index.
+		static readonly Dictionary<int, string[]> _closed = new Dictionary<int, string[]>();
 
-		internal static void Reset() { activeHandle = 0; loaded.Clear(); _pending.Clear(); _list = null; _prefabs = null; }
+		internal static void Reset() { activeHandle = 0; loaded.Clear(); _pending.Clear(); _list = null; _closed.Clear(); _prefabs = null; }
 
 		public static int sceneCount { get { return loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(activeHandle); }
@@ -129,7 +132,14 @@ namespace UnityEngine.SceneManagement
 			int handle = _nextHandle++, previous = activeHandle;
 			loaded[handle] = index;
 			activeHandle = handle;
-			var roots = Engine.Quiet(() => List[index].Value.Select(Build).Where(g => g != null).ToList());
+			var roots = Engine.Quiet(() =>
+			{
+				var built = List[index].Value.Select(Build).Where(g => g != null).ToList();
+				if (_closed.TryGetValue(index, out string[] closed))
+					foreach (Transform child in built.SelectMany(g => g.GetComponentsInChildren<Transform>(true)).Where(t => t.parent != null && t.parent.parent == null && closed.Contains(t.name)).ToList())
+						child.gameObject.SetActive(false);
+				return built;
+			});
 			if (additive) activeHandle = previous;
 			Console.WriteLine("[Player] scene " + List[index].Key + (additive ? " added" : " loaded"));
 			foreach (GameObject g in roots) Engine.Refresh(g);
@@ -144,13 +154,13 @@ namespace UnityEngine.SceneManagement
 			return AddComponents(go, typeNames) ? go : null;
 		}
 
-		internal static bool AddComponents(GameObject go, string typeNames)
+		internal static bool AddComponents(GameObject go, string typeNames, int depth = 0)
 		{
 			foreach (string typeName in typeNames.Split('+'))
 			{
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
-				Fill(go.AddComponent(type), 0);
+				Fill(go.AddComponent(type), depth);
 			}
 			return true;
 		}
@@ -199,10 +209,10 @@ namespace UnityEngine.SceneManagement
 							f.SetValue(c, child);
 							// A listed template (Owner.field, or Owner.object.field for a field of a behaviour that Owner's field holds) is a prefab asset out of the scene.
 							string parts = null;
-							if (Prefabs.TryGetValue(t.Name + "." + f.Name, out parts) || (c.transform.parent != null && c.transform.parent.GetComponents<Component>().Any(o => Prefabs.TryGetValue(o.GetType().Name + "." + c.name + "." + f.Name, out parts))))
+							if (depth < 3 && (Prefabs.TryGetValue(t.Name + "." + f.Name, out parts) || (c.transform.parent != null && c.transform.parent.GetComponents<Component>().Any(o => Prefabs.TryGetValue(o.GetType().Name + "." + c.name + "." + f.Name, out parts)))))
 							{
 								child.transform.SetParent(null, false);
-								AddComponents(child, parts);
+								AddComponents(child, parts, depth + 1);
 								foreach (Transform a in child.GetComponentsInChildren<Transform>(true)) { Engine.objects.Remove(a.gameObject); a.gameObject.isAsset = true; }
 							}
 							continue;
@@ -210,6 +220,8 @@ namespace UnityEngine.SceneManagement
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
 						if (depth < 2) Fill(component, depth + 1);
+						// A listed component field (Owner.field): the other components its object carries.
+						if (depth < 3 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string others)) AddComponents(child, others, depth + 1);
 					}
 				}
 		}
