@@ -114,6 +114,7 @@ public partial class Handlers
     {
         string question;
         _state.questions.TryGetValue(answer.askID, out question);
+        _state.answers[answer.askID] = answer.answerButton;
         c.Log("<- 321 AnswerQuestion askID=" + answer.askID + " answerButton=" + answer.answerButton + " from " + (c.account == null ? "?" : c.account.player.@public.name) + " to \"" + question + "\"");
     }
 

@@ -33,8 +33,9 @@ public partial class State
     public int noticeEventReward = 30;
     // The emblems a player's progress unlocks: emblem ID -> the level it asks for (as Emblem.xml says).
     public readonly Dictionary<int, int> levelEmblems = new Dictionary<int, int> { { 200, 5 } };
-    // The anniversary draw's entries, by set; the questions asked, by their ID.
+    // The anniversary draw's entries, by set; the questions asked and the buttons answered, by the question's ID.
     public readonly int[] anniversaryTotals = new int[Account.AnniversarySets];
     public readonly Dictionary<int, string> questions = new Dictionary<int, string>();
+    public readonly Dictionary<int, int> answers = new Dictionary<int, int>();
     public long nextPostID = 1;
 }

@@ -202,6 +202,10 @@ namespace UnityEngine.SceneManagement
 						Component owner = null;
 						for (Transform a = c.transform; a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
 						if (owner != null) { f.SetValue(c, owner); continue; }
+						// Listed as Owner.object.field<TAB>=name: the field holds the component on the owner's object of that name (one object, two fields).
+						string shared = null;
+						Transform sibling = c.transform.parent == null || !c.transform.parent.GetComponents<Component>().Any(o => Prefabs.TryGetValue(o.GetType().Name + "." + c.name + "." + f.Name, out shared)) || !shared.StartsWith("=") ? null : c.transform.parent.Find(shared.Substring(1));
+						if (sibling != null && sibling.GetComponent(ft) != null) { f.SetValue(c, sibling.GetComponent(ft)); continue; }
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject))

@@ -1,7 +1,12 @@
 using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using lesiam;
 using UnityEngine;
 using Xunit;
 using static Lobby;
+using Object = UnityEngine.Object;
 
 // Jobs A2-A6, B1-B3, O1-O2, P1, Q1-Q2: the other ways in, channels, leaving, notices, prompts, posts, emblems and events.
 public class AccountTests
@@ -81,13 +86,13 @@ public class AccountTests
     static void ChangeChannel(int channel)
     {
         Find<Scene_Lobby>().OnClickChangeChannel();
-        UnityEngine.Object.FindObjectsOfType<ChannelCell>()[channel - 1].OnClickCell();
+        Object.FindObjectsOfType<ChannelCell>()[channel - 1].OnClickCell();
         Find<Panel_ChangeChannel>().OnClickLogin();
     }
 
     static string Label(string name)
     {
-        return Array.Find(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.name == name).text;
+        return Array.Find(Object.FindObjectsOfType<UILabel>(), l => l.name == name).text;
     }
 
     [Fact]
@@ -113,5 +118,205 @@ public class AccountTests
         Assert.Equal(2, GameManager.Get().channel.serverID);
         Assert.Equal("cannot_connect_server", Find<Panel_Alert>().messageLabel.text);
         lock (Lobby.Server) Assert.Equal(2, Program.handlers.ConnectionOf(Account("acccool")).channel);
+    }
+
+    static TPlayerPrivate Mine(string id)
+    {
+        lock (Lobby.Server) return Account(id).player.@private;
+    }
+
+    static Panel_Alert AlertSaying(string text)
+    {
+        return Object.FindObjectsOfType<Panel_Alert>().FirstOrDefault(a => a.messageLabel.text == text);
+    }
+
+    [Fact]
+    public void TheLobbyBackKeyLogsOutToTheLoginScene()
+    {
+        Enter("acclogout");
+        // Each back press closes the topmost popup first (the tutorial's dialog), then opens the exit alert.
+        Assert.True(RunUntil(() => { Find<Scene_Lobby>().OnBack(); return Find<Panel_Exit_Alert>() != null; }, 5));
+        Find<Panel_Exit_Alert>().onClickLogout();
+        Assert.True(RunUntil(() => Find<Popup_OneBtn>() != null));
+        Find<Popup_OneBtn>().OnClickButton();
+        Assert.True(RunUntil(() => Find<Scene_Login>() != null));
+        lock (Lobby.Server) Assert.Null(Program.handlers.ConnectionOf(Account("acclogout")));
+    }
+
+    [Fact]
+    public void ALoginOnAnotherDeviceSendsTheFirstToTheLoginScene()
+    {
+        Enter("accforced");
+        // The other device: a link the server takes like any other, whose session key is still blank.
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var device = new TcpClient();
+        device.Connect((IPEndPoint)listener.LocalEndpoint);
+        var other = new Connection(listener.AcceptTcpClient(), Program.handlers);
+        listener.Stop();
+        Program.handlers.Opened(other);
+        var login = new Packet(Packet.Type.Login);
+        login.AppendValue(new Login { userID = Utility.AESEncryptWithServer("accforced", new byte[16]), password = Utility.AESEncryptWithServer("pw1234", new byte[16]) });
+        Program.handlers.Handle(other, login);
+
+        Assert.True(RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "OVERLAP_LOGIN_TEXT")));
+        Find<Popup_OneBtn>().OnClickButton();
+        Assert.True(RunUntil(() => Find<Scene_Login>() != null));
+        lock (Lobby.Server) Assert.Same(other, Program.handlers.ConnectionOf(Account("accforced")));
+        device.Close();
+    }
+
+    [Fact]
+    public void TheNoticesAndTheAttendanceComeFromTheServer()
+    {
+        Enter("accnotice");
+        Program.handlers.Command("notice Maintenance at noon");
+        // A new start of the game shows the notices again.
+        GameManager.Get().skipNotice = false;
+        StartAtLogin("accnotice");
+        Type("_id", "accnotice"); Type("_password", "pw1234");
+        Find<Panel_ZHLogin>().OnClickLogin();
+        Assert.True(RunUntil(() => Find<Scene_Notice>() != null, 30));
+
+        int count;
+        lock (Lobby.Server) count = Lobby.Server.notices.Count;
+        Assert.Equal(count, Object.FindObjectsOfType<NoticeCell>().Length);
+        Assert.Equal("Maintenance at noon", Label("_textNoticeTitleLabel", count - 1));
+        Assert.Single(Object.FindObjectsOfType<Transform>().Where(t => t.name == "checkMarkPrefab(Clone)"));
+        Find<Scene_Notice>().MoveRight();
+        Assert.True(Object.FindObjectsOfType<Transform>().Any(t => t.name == "_leftArrow"));
+        Find<Scene_Notice>().OnEventConfirm();
+        Find<Scene_Notice>().OnSkipReward();
+        Find<Scene_Notice>().OnContinue();
+        Assert.True(RunUntil(() => Find<Scene_Notice>() == null));
+    }
+
+    static string Label(string name, int index)
+    {
+        return Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).ElementAt(index).text;
+    }
+
+    [Fact]
+    public void AnInstalledPartnerAppIsRewardedOnce()
+    {
+        Enter("accpromo");
+        Environment.SetEnvironmentVariable("ANDROID_INSTALLED_APPS", "com.partner.app");
+        try
+        {
+            Find<Scene_Lobby>().OnApplicationFocus(true);
+            Assert.True(RunUntil(() => AlertSaying("Thanks for installing our partner's app: 30 gas") != null));
+            Find<Scene_Lobby>().OnApplicationFocus(true);
+            Run(0.5);
+            Assert.Equal(30, Mine("accpromo").cashMoney);
+            Assert.Equal(30, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("ANDROID_INSTALLED_APPS", null);
+        }
+    }
+
+    [Fact]
+    public void TheOperatorsQuestionIsAnsweredAndItsAlertOpensTheShop()
+    {
+        Enter("accprompt");
+        Program.handlers.Command("ask Accprompt Ready for the event?");
+        Assert.True(RunUntil(() => AlertSaying("Ready for the event?") != null));
+        AlertSaying("Ready for the event?").onOK();
+        Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.answers.Count > 0 && Lobby.Server.answers[Lobby.Server.questions.Last(q => q.Value == "Ready for the event?").Key] == 1; }));
+
+        Program.handlers.Command("alert Accprompt 2 Out of gas: visit the shop?");
+        Assert.True(RunUntil(() => AlertSaying("Out of gas: visit the shop?") != null));
+        AlertSaying("Out of gas: visit the shop?").onOK();
+        Assert.True(RunUntil(() => Find<Scene_Shop>() != null, 30));
+    }
+
+    static PostBoxCell[] OpenPostBox(int cells)
+    {
+        Find<Scene_Lobby>().OnClickPostBox();
+        Assert.True(RunUntil(() => Object.FindObjectsOfType<PostBoxCell>().Length == cells));
+        return Object.FindObjectsOfType<PostBoxCell>();
+    }
+
+    [Fact]
+    public void TheWelcomeGiftsAreClaimedOneThenAll()
+    {
+        Enter("accposts");
+        // The first cell is the video ad's.
+        OpenPostBox(5)[1].OnGet();
+        Assert.True(RunUntil(() => AlertSaying("You got: Welcome gift: 50 gas") != null));
+        Find<Panel_PostBox>().OnGetAll();
+        Assert.True(RunUntil(() => Object.FindObjectsOfType<PostBoxCell>().Length == 2));
+        TPlayerPrivate mine = Mine("accposts");
+        Assert.Equal(50, mine.cashMoney);
+        Assert.Equal(1000, mine.gameMoney);
+        Assert.Equal(5, GameManager.Get().myPlayer.getItem(5016).count);
+        lock (Lobby.Server) Assert.Single(Account("accposts").posts);
+    }
+
+    [Fact]
+    public void APostClaimedTwiceIsRefused()
+    {
+        Enter("acctwice");
+        PostBoxCell gift = OpenPostBox(5)[1];
+        gift.OnGet();
+        gift.OnGet();
+        Assert.True(RunUntil(() => AlertSaying("This post is no longer in the box.") != null));
+        Assert.Equal(50, Mine("acctwice").cashMoney);
+    }
+
+    [Fact]
+    public void TheVideoAdNeverFillsAndNoHeartIsCounted()
+    {
+        Enter("accvideo");
+        int count = GameManager.Get().videoAdvCount;
+        OpenPostBox(5)[0].OnGet();
+        Run(1);
+        Assert.Equal(count, (int)GameManager.Get().videoAdvCount);
+        Assert.Null(AlertSaying("common.alert.get_heart"));
+    }
+
+    [Fact]
+    public void TheOperatorsEmblemIsShownThenWorn()
+    {
+        Enter("accemblem");
+        Find<Scene_Lobby>().OnClickChallenge();
+        Assert.True(RunUntil(() => Mine("accemblem").emblems.Any(e => e.dataID == 200 && e.createdAt < 0)));
+        Program.handlers.Command("emblem Accemblem 200");
+        Assert.True(RunUntil(() => Find<Panel_GetEmblemAnimation>() != null));
+        Assert.Equal("EMBLEM_NAME_200", Find<Panel_GetEmblemAnimation>().emblemName.text);
+        Find<Panel_GetEmblemAnimation>().OnClickOk();
+        Find<ChallengeCell>().OnClick();
+        Find<ChallengePanel>().OnClickEquip();
+        Assert.True(RunUntil(() => Find<Panel_Player>().myCurrentEmblem.spriteName == "emblem_200"));
+        Assert.Equal(200, Mine("accemblem").currentEmblem.dataID);
+    }
+
+    [Fact]
+    public void TheValentineStagesAreRewardedOnce()
+    {
+        Enter("accval");
+        Program.handlers.Command("valentine Accval 2500");
+        Find<Scene_Lobby>().OnClickValentineEvent();
+        Assert.True(RunUntil(() => GameManager.Get().valentineEventSuccessNumber == 2));
+        Find<Panel_ValentineEvent>().OnClose();
+        Find<Scene_Lobby>().OnClickValentineEvent();
+        Run(0.5);
+        Assert.Equal(20, Mine("accval").cashMoney);
+    }
+
+    [Fact]
+    public void AnniversaryTicketsAreEntered()
+    {
+        Enter("accanniv");
+        OpenPostBox(5);
+        Find<Panel_PostBox>().OnGetAll();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.getItem(5016) != null));
+        Find<Scene_Lobby>().OnClick3rdAnniv();
+        Find<Panel_3rdAnniv>().OpenEntryPopup(Panel_3rdAnniv.SetType.KIMJUNHO, "0", "0");
+        Object.FindObjectsOfType<UIInput>().First(i => i.name == "_input").value = "3";
+        Find<Panel_3rdAnniv>().OnEntry();
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.getItem(5016).count == 2));
+        lock (Lobby.Server) Assert.Equal(3, Account("accanniv").anniversaryEntries[(int)Panel_3rdAnniv.SetType.KIMJUNHO]);
     }
 }
