@@ -27,6 +27,8 @@ public class Connection
     private readonly Handlers _handlers;
     private readonly byte[] _sessionKey = new byte[16];
     public Account account;
+    // The channel whose port the client connected to.
+    public int channel;
 
     public Connection(TcpClient client, Handlers handlers)
     {
@@ -36,7 +38,7 @@ public class Connection
 
     public void Run()
     {
-        Log("connected " + _client.Client.RemoteEndPoint);
+        Log("connected " + _client.Client.RemoteEndPoint + " to channel " + channel);
         _handlers.Opened(this);
         try
         {
@@ -67,10 +69,18 @@ public class Connection
         var stream = new MemoryStream();
         model.Serialize(stream, packet);
         byte[] bytes = Xor(stream.ToArray());
-        var writer = new BinaryWriter(_client.GetStream());
-        writer.Write(IPAddress.HostToNetworkOrder(bytes.Length));
-        writer.Write(bytes);
-        writer.Flush();
+        try
+        {
+            var writer = new BinaryWriter(_client.GetStream());
+            writer.Write(IPAddress.HostToNetworkOrder(bytes.Length));
+            writer.Write(bytes);
+            writer.Flush();
+        }
+        catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+        {
+            // A link that is closing (another player's, written to from this thread): its own thread takes the player out.
+            return;
+        }
         Log("-> " + (int)type + " " + body.GetType().Name + " " + text);
     }
 

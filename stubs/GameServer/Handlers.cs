@@ -165,7 +165,8 @@ public partial class Handlers
 
     private void OnCreateAccount(Connection c, CreateAccount request)
     {
-        string id = c.Decrypt(request.userID);
+        // An SNS sign-up names no ID: it is the account its query found unknown.
+        string id = string.IsNullOrEmpty(request.userID) ? _state.queriedAccount : c.Decrypt(request.userID);
         string name = !string.IsNullOrEmpty(request.name) ? request.name : _state.checkedName ?? id;
         c.Log("<- 121 CreateAccount userID=" + id + " name=" + name + " accountType=" + request.accountType);
         if (string.IsNullOrEmpty(id) || _state.accounts.ContainsKey(id))
@@ -200,7 +201,8 @@ public partial class Handlers
         if (request.type == (int)QueryPlayer.Type.ACCOUNT)
         {
             string id = c.Decrypt(request.value);
-            _state.accounts.TryGetValue(id ?? string.Empty, out account);
+            if (!_state.accounts.TryGetValue(id ?? string.Empty, out account))
+                _state.queriedAccount = id;
             c.Log("<- 127 QueryPlayer account=" + id);
         }
         else
@@ -245,8 +247,8 @@ public partial class Handlers
         var result = new LoginResult
         {
             player = account.player,
-            // As ServerList.xml names this server.
-            channel = new TChannel { serverID = 1, type = 0, name = "Channel 1" },
+            // As ServerList.xml names the channel.
+            channel = new TChannel { serverID = c.channel, type = 0, name = "Channel " + c.channel },
             dayContinued = account.dayContinued,
             addFriendOption = true,
             inviteRoomOption = true
@@ -261,7 +263,8 @@ public partial class Handlers
         }
         for (int i = 0; i < Modes.Length; i++)
             result.modes.Add(new TMode { modeId = Modes[i], sort = i });
-        c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued, true);
+        AddAccountLogin(c, account, result);
+        c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued + " channel=" + c.channel, true);
     }
 
     private static void SendLoginFailed(Connection c, int status, string message)

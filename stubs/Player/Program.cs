@@ -79,14 +79,17 @@ static class Program
 	static void Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		// "Type(text).Handler" taps the newest of them that shows text (a cell in a list, a button on a popup); "Type.Handler"
-		// the newest of them (the popup on top), or one hidden until the handler shows it, as a button may be wired to it.
+		// "Type(text).Handler" taps the newest of them that shows text (a cell in a list, a button on a popup); "Type[N].Handler"
+		// the N-th of them in the order made, counted from 0 (a list's cells); "Type.Handler" the newest of them (the popup on
+		// top), or one hidden until the handler shows it, as a button may be wired to it.
 		string typeName = dot < 0 ? target : target.Substring(0, dot), shown = null;
-		int open = typeName.IndexOf('(');
+		int open = typeName.IndexOf('('), index = typeName.IndexOf('['), n = -1;
 		if (open > 0 && typeName.EndsWith(")")) { shown = typeName.Substring(open + 1, typeName.Length - open - 2); typeName = typeName.Substring(0, open); }
+		else if (index > 0 && typeName.EndsWith("]")) { n = int.Parse(typeName.Substring(index + 1, typeName.Length - index - 2)); typeName = typeName.Substring(0, index); }
 		var candidates = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == typeName);
 		Component behaviour = dot < 0 ? null : shown != null
 			? candidates.LastOrDefault(b => b.name == shown || b.GetComponentsInChildren<Component>().Any(c => Describe(c).EndsWith(" \"" + shown + "\"")))
+			: n >= 0 ? candidates.ElementAtOrDefault(n)
 			: candidates.LastOrDefault() ?? Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)).Cast<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == typeName && b.gameObject.scene.IsValid());
 		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);

@@ -146,8 +146,8 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// Components are filled once all are on, so that a field can point at a sibling and the object is what they make it;
-		// one the object already carries is not added twice.
-		internal static bool AddComponents(GameObject go, string typeNames)
+		// one the object already carries is not added twice. depth and holder as Fill's.
+		internal static bool AddComponents(GameObject go, string typeNames, int depth = 0, string holder = null)
 		{
 			var added = new List<Component>();
 			foreach (string typeName in typeNames.Split('+'))
@@ -156,12 +156,12 @@ namespace UnityEngine.SceneManagement
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
 				if (go.GetComponent(type) == null) added.Add(go.AddComponent(type));
 			}
-			foreach (Component c in added) Fill(c, 0);
+			foreach (Component c in added) Fill(c, depth, holder);
 			return true;
 		}
 
-		// Resources/PrefabList.txt ("Path<TAB>Type1+Type2" per line): the components a prefab carries, by its Resources
-		// path, or by Owner.field for the template object that a behaviour's serialized field holds.
+		// Resources/PrefabList.txt ("Key<TAB>Value" per line, its header tells the notation): the components a prefab carries,
+		// by its Resources path, and what a behaviour's serialized field holds, by Owner.field or Owner.field.field.
 		static Dictionary<string, string> _prefabs;
 		internal static Dictionary<string, string> Prefabs
 		{
@@ -180,22 +180,24 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
-		// A template's components (by "Owner.field", or "Root.field.field" for a field of a filled field) are added once
-		// the whole object is filled, so a template's field named and typed as a field of the scene's root points at it.
+		// Serialized fields shown in the inspector get blank objects carrying the component each names, and theirs in turn,
+		// three levels deep; deeper, only the fields the prefab list names. holder is "Owner.field" of the field that holds c,
+		// so that the list can name c's fields "Owner.field.field". Templates (listed GameObject fields) are made once the
+		// whole object is filled, so a template's field named and typed as a field of the scene's root points at it; then
+		// they are prefab assets, out of the scene.
 		static readonly List<Action> _templates = new List<Action>();
 		static int _filling;
-		internal static void Fill(Component c, int depth, string path = null)
+		internal static void Fill(Component c, int depth, string holder = null)
 		{
 			_filling++;
-			try { FillFields(c, depth, path); } finally { _filling--; }
+			try { FillFields(c, depth, holder); } finally { _filling--; }
 			if (_filling > 0) return;
 			Action[] templates = _templates.ToArray();
 			_templates.Clear();
 			foreach (Action template in templates) template();
 		}
 
-		static void FillFields(Component c, int depth, string path)
+		static void FillFields(Component c, int depth, string holder)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -203,79 +205,73 @@ namespace UnityEngine.SceneManagement
 					Type ft = f.FieldType;
 					// A field hidden from the inspector is set by no scene or prefab.
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null && !ft.IsArray && !ft.IsPrimitive) continue;
-					// A number, flag or text listed as "Owner.field<TAB>VALUE" (a scene root's, or "Root.field.field") holds that value.
+					if (holder == null || !Prefabs.TryGetValue(holder + "." + f.Name, out string listed)) Prefabs.TryGetValue(t.Name + "." + f.Name, out listed);
+					string key = t.Name + "." + f.Name;
+					if (depth > 2 && listed == null) continue;
 					if (ft.IsPrimitive || ft == typeof(string))
 					{
-						if (Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string value)) f.SetValue(c, Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
+						if (listed != null) f.SetValue(c, Convert.ChangeType(listed, ft, CultureInfo.InvariantCulture));
 					}
-					else if (ft.IsArray)
-					{
-						// An array listed as "Owner.field<TAB>N" holds N blank elements, one listed with its elements those
-						// (FillArray); one the code made holds blank ones where it has none.
-						Prefabs.TryGetValue(t.Name + "." + f.Name, out string list);
-						int n = 0;
-						Array array = (Array)f.GetValue(c);
-						if (array == null && list != null && !int.TryParse(list, out n)) { f.SetValue(c, FillArray(c, ft.GetElementType(), f.Name, depth < 2 ? list : null)); continue; }
-						array = array ?? Array.CreateInstance(ft.GetElementType(), n);
-						for (int i = 0; i < array.Length && typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract; i++)
-						{
-							if (array.GetValue(i) != null) continue;
-							var element = new GameObject(f.Name + i);
-							if (c.transform is RectTransform) element.AddComponent<RectTransform>();
-							element.transform.SetParent(c.transform, false);
-							array.SetValue(element.AddComponent(ft.GetElementType()), i);
-							if (depth < 2) Fill((Component)array.GetValue(i), depth + 1);
-						}
-						f.SetValue(c, array);
-					}
+					else if (ft.IsArray) f.SetValue(c, FillArray(c, ft.GetElementType(), (Array)f.GetValue(c), f.Name, listed, depth, key));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
-						// A field listed as "Owner.field<TAB>none" is left empty, as the scene leaves it; a component field listed
-						// otherwise has an object of its own: "inactive", a panel that waits hidden until the code shows it; "A+B",
-						// one that carries those components too.
-						Prefabs.TryGetValue((path ?? t.Name) + "." + f.Name, out string state);
-						if (state == "none") continue;
-						// A field naming a component that the object or one of its parents carries points at that one.
+						if (listed == "none") continue;
+						// An unlisted field naming a component that the object or one of its parents carries points at that one; one
+						// of a template's behaviours, at the same-named one of the scene's root.
 						Component owner = null;
-						for (Transform a = c.transform; state == null && a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
-						if (owner == null && state == null && depth == 0 && c.transform.parent != null)
+						for (Transform a = c.transform; listed == null && a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
+						if (owner == null && listed == null && depth == 0 && c.transform.parent != null)
 							owner = c.transform.root.GetComponents<Component>().Select(o => o.GetType().GetField(f.Name)?.GetValue(o)).OfType<Component>().FirstOrDefault(o => ft.IsInstanceOfType(o));
+						// "=name": the component on the nearest object of that name (one object held by two fields).
+						for (Transform a = c.transform; listed != null && listed.StartsWith("=") && a != null && owner == null && ft != typeof(GameObject); a = a.parent)
+							if (a.Find(listed.Substring(1)) != null) owner = a.Find(listed.Substring(1)).GetComponent(ft) ?? a.Find(listed.Substring(1)).gameObject.AddComponent(ft);
 						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
 						// A child of a UI object is a UI object.
 						if (c.transform is RectTransform) child.AddComponent<RectTransform>();
 						child.transform.SetParent(c.transform, false);
+						if (listed == "inactive") child.SetActive(false);
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);
-							if (path != null && Prefabs.TryGetValue(path + "." + f.Name, out string parts) || depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out parts)) _templates.Add(() => AddComponents(child, parts));
+							if (listed != null && listed != "inactive")
+								_templates.Add(() =>
+								{
+									AddComponents(child, listed);
+									child.transform.SetParent(null, false);
+									foreach (Transform a in child.GetComponentsInChildren<Transform>(true)) { Engine.objects.Remove(a.gameObject); a.gameObject.isAsset = true; }
+								});
 							continue;
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
-						if (state == "inactive") child.SetActive(false);
-						else if (state != null) AddComponents(child, state);
-						if (depth < 2) Fill(component, depth + 1, (path ?? t.Name) + "." + f.Name);
+						// The other components its object carries.
+						if (listed != null && listed != "inactive" && !listed.StartsWith("=")) AddComponents(child, listed, depth + 1, key);
+						Fill(component, depth + 1, key);
 					}
 				}
 		}
 
-		// An array field of objects is empty, but where the prefab list names its elements ("A+B,A+B:field=value;field=value"
-		// for two objects carrying A and B, the second with those values set on its first component).
-		static Array FillArray(Component c, Type elementType, string name, string list)
+		// An array's elements: a listed count of blank ones, or the listed ones ("A+B,C:field=value;field=value": two objects,
+		// carrying A and B, and C, each with the element's own component too, the second with those values set on it); one
+		// that the code made gets blank ones where it has none.
+		static Array FillArray(Component c, Type elementType, Array array, string name, string listed, int depth, string key)
 		{
-			bool objects = elementType == typeof(GameObject) || typeof(Component).IsAssignableFrom(elementType);
-			string[] entries = objects && list != null ? list.Split(',') : new string[0];
-			Array items = Array.CreateInstance(elementType, entries.Length);
-			for (int i = 0; i < entries.Length; i++)
+			string[] entries = listed == null ? new string[0] : int.TryParse(listed, out int n) ? new string[n] : listed.Split(',');
+			array = array ?? Array.CreateInstance(elementType, entries.Length);
+			bool objects = elementType == typeof(GameObject) || typeof(Component).IsAssignableFrom(elementType) && !elementType.IsAbstract;
+			for (int i = 0; i < array.Length && objects; i++)
 			{
-				string[] spec = entries[i].Split(':');
+				if (array.GetValue(i) != null) continue;
+				string[] spec = (i < entries.Length ? entries[i] ?? "" : "").Split(':');
 				var child = new GameObject(name + i);
 				if (c.transform is RectTransform) child.AddComponent<RectTransform>();
 				child.transform.SetParent(c.transform, false);
-				if (spec[0].Length > 0) AddComponents(child, spec[0]);
-				Object element = elementType == typeof(GameObject) ? child : (Object)child.GetComponent(elementType);
+				Component own = elementType == typeof(GameObject) ? null : child.AddComponent(elementType);
+				if (spec[0].Length > 0) AddComponents(child, spec[0], depth + 1, key);
+				if (own != null) Fill(own, depth + 1, key);
+				Object element = own != null ? own : (Object)child;
 				if (spec.Length > 1)
 					foreach (string pair in spec[1].Split(';'))
 					{
@@ -283,9 +279,9 @@ namespace UnityEngine.SceneManagement
 						FieldInfo value = element.GetType().GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 						value.SetValue(element, Convert.ChangeType(kv[1], value.FieldType, CultureInfo.InvariantCulture));
 					}
-				items.SetValue(element, i);
+				array.SetValue(element, i);
 			}
-			return items;
+			return array;
 		}
 
 		static Type FindType(string name)
