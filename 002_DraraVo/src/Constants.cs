@@ -49,15 +49,16 @@ public static class Constants
     public const string NECESSARY_ASSET_DEV_TOOL = "devtool.assets";
     public const string ADDITIONAL_HELL_SUFFIX = "_hell";
 
-    // The ranking pages are served next to the game server named by the server list setting.
+    // The ranking pages are served next to the game server named by the server list setting; a page's own
+    // suffix ("month_winner", "player{id}") is added after the last slash.
     public static string COUNTRY_PLAYERS_WEBSITE_JSON
     {
-        get { return ServerManager.Get().webRoot + "ranking/{0}/players_{1}_{2}.json"; }
+        get { return ServerManager.Get().webRoot + "ranking/{0}/players_{1}_{2}/"; }
     }
 
     public static string COUNTRY_CLANS_WEBSITE_JSON
     {
-        get { return ServerManager.Get().webRoot + "ranking/{0}/clans_{1}_{2}.json"; }
+        get { return ServerManager.Get().webRoot + "ranking/{0}/clans_{1}_{2}/"; }
     }
 
     public static readonly Color32[] ClanMarkColors = new Color32[]

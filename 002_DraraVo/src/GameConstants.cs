@@ -67,9 +67,10 @@ public enum Result
     YES = 1,
 }
 
+// The index of the difficulty toggle in the ranking: normal, then hard.
 public enum DifficultyMode
 {
-    HARD = 2,
+    HARD = 1,
 }
 
 public static class PrefsKey

@@ -12,6 +12,7 @@ public class ServerManager
         public string address;
         public string domain;
         public int port;
+        public int webPort;
         public bool useLoginServer;
         public int userCount;
         public int maxUserCount;
@@ -29,6 +30,7 @@ public class ServerManager
     // The server list is a setting in Resources; a test may move every port with the variable.
     private const string SERVER_LIST_FILE = "ServerList";
     private const string PORT_VARIABLE = "GAME_SERVER_PORT";
+    private const string WEB_PORT_VARIABLE = "GAME_WEB_PORT";
 
     private static ServerManager _singleton = new ServerManager();
 
@@ -46,14 +48,17 @@ public class ServerManager
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(Utility.LoadResource(SERVER_LIST_FILE, typeof(string)) as string);
 
-        int port;
+        int port, webPort;
         if (!int.TryParse(Environment.GetEnvironmentVariable(PORT_VARIABLE), out port))
             port = -1;
+        if (!int.TryParse(Environment.GetEnvironmentVariable(WEB_PORT_VARIABLE), out webPort))
+            webPort = -1;
 
         XmlNodeList nodes = doc.SelectNodes("/ServerList/Server");
         for (int i = 0; i < nodes.Count; i++)
         {
             Server server = Read(nodes[i], port);
+            server.webPort = webPort > 0 ? webPort : Utility.GetAttributeInt(nodes[i], "webPort", -1);
             ServerMap[server.id] = server;
         }
 
@@ -85,13 +90,13 @@ public class ServerManager
         return _loginServer;
     }
 
-    // Web pages (rankings) are asked of the first server's host.
+    // Web pages (rankings) are asked of the first server's host, on its web port.
     public string webRoot
     {
         get
         {
             foreach (Server server in ServerMap.Values)
-                return string.Format("http://{0}:{1}/", string.IsNullOrEmpty(server.domain) ? server.address : server.domain, server.port);
+                return string.Format("http://{0}:{1}/", string.IsNullOrEmpty(server.domain) ? server.address : server.domain, server.webPort);
             return string.Empty;
         }
     }

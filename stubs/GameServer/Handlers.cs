@@ -239,8 +239,9 @@ public partial class Handlers
             // As ServerList.xml names this server.
             channel = new TChannel { serverID = 1, type = 0, name = "Channel 1" },
             dayContinued = account.dayContinued,
-            addFriendOption = true,
-            inviteRoomOption = true
+            addFriendOption = account.addFriendOption,
+            inviteRoomOption = account.inviteRoomOption,
+            openLadderState = 1
         };
         TClan clan;
         if (_state.clans.TryGetValue(pub.clanID, out clan))
@@ -252,6 +253,7 @@ public partial class Handlers
         }
         for (int i = 0; i < Modes.Length; i++)
             result.modes.Add(new TMode { modeId = Modes[i], sort = i });
+        result.availableStoryModes.AddRange(StoryModes);
         c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued, true);
     }
 

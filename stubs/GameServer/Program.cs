@@ -1,4 +1,5 @@
-// Stand-in for the game server: listens on 127.0.0.1 (port from the command line, 8283 by default), one thread per client;
+// Stand-in for the game server: listens on 127.0.0.1 (port from the command line, 8283 by default), one thread per client,
+// and serves its web pages on the next argument's port (the port after it by default);
 // the console takes the operator's lines (README).
 using System;
 using System.Net;
@@ -12,11 +13,13 @@ public static class Program
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8283;
+        int webPort = args.Length > 1 ? int.Parse(args[1]) : port + 1;
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         Console.WriteLine("GameServer on 127.0.0.1:" + port);
         handlers = new Handlers(new State());
         new Thread(ReadConsole) { IsBackground = true }.Start();
+        new Thread(() => handlers.ServeWeb(webPort)) { IsBackground = true }.Start();
         while (true)
         {
             var connection = new Connection(listener.AcceptTcpClient(), handlers);

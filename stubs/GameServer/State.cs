@@ -30,7 +30,7 @@ public partial class State
         account.player = new TPlayer
         {
             id = _nextPlayerID++,
-            @public = new TPlayerPublic { name = name, level = 1, humanAvatarID = 1 },
+            @public = new TPlayerPublic { name = name, level = 1, humanAvatarID = 1, ladder = new TLadder() },
             @private = new TPlayerPrivate { maxEXP = 100, currentEmblem = new TEmblem(), humanAvatarID = 1, oniAvatarID = 2 },
             game = new TPlayerGame(),
             info = new TPlayerRPG()

@@ -1,6 +1,10 @@
-// Stand-in for Unity's platform services: the Android bridge, Social, JsonUtility, WWW, Unity Ads, Profiler and GUI, all offline.
+// Stand-in for Unity's platform services: the Android bridge, Social, JsonUtility, WWW (fetches for real), Unity Ads, Profiler and GUI, the rest offline.
 using System;
+using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using UnityEngine.SocialPlatforms;
 
@@ -55,17 +59,30 @@ namespace UnityEngine
 		public static string ToJson(object obj, bool prettyPrint) { return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None); }
 	}
 
-	// No network headless: every request finishes at once with an error.
+	// Fetches its URL for real, in the background (http, https, file); the coroutine that yields it waits until it is done.
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		public WWW(string url) { this.url = url; }
+		static readonly HttpClient client = new HttpClient();
+		readonly Task<byte[]> _fetch;
+		public WWW(string url) { this.url = url; _fetch = Fetch(url); }
+		static async Task<byte[]> Fetch(string url)
+		{
+			if (url.StartsWith("file://"))
+				return await File.ReadAllBytesAsync(url.Substring(7));
+			using (HttpResponseMessage response = await client.GetAsync(url))
+			{
+				if (!response.IsSuccessStatusCode)
+					throw new HttpRequestException((int)response.StatusCode + " " + response.ReasonPhrase);
+				return await response.Content.ReadAsByteArrayAsync();
+			}
+		}
 		public string url { get; private set; }
-		public bool isDone { get { return true; } }
-		public string error { get { return "Cannot resolve destination host"; } }
-		public byte[] bytes { get { return new byte[0]; } }
-		public string text { get { return ""; } }
+		public bool isDone { get { return _fetch.IsCompleted; } }
+		public string error { get { return !isDone || _fetch.Status == TaskStatus.RanToCompletion ? null : _fetch.Exception?.InnerException.Message ?? "Request timeout"; } }
+		public byte[] bytes { get { return _fetch.Status == TaskStatus.RanToCompletion ? _fetch.Result : new byte[0]; } }
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
-		public override bool keepWaiting { get { return false; } }
+		public override bool keepWaiting { get { return !isDone; } }
 		public void Dispose() { }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}

@@ -156,7 +156,7 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// Resources/PrefabList.txt ("Path<TAB>Type1+Type2" per line): the components a prefab carries, by its Resources
-		// path, or by Owner.field for the template object that a behaviour's serialized field holds.
+		// path, or by Owner.field for the object that a behaviour's serialized field holds (more components beside the one it names).
 		static Dictionary<string, string> _prefabs;
 		internal static Dictionary<string, string> Prefabs
 		{
@@ -201,6 +201,7 @@ namespace UnityEngine.SceneManagement
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
+						if (Prefabs.TryGetValue(t.Name + "." + f.Name, out string more)) AddComponents(child, more);
 						if (depth < 2) Fill(component, depth + 1);
 					}
 				}

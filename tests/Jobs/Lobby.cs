@@ -21,12 +21,13 @@ public static class Lobby
 
     static int StartServer()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int free = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        new Thread(() => Program.Main(new[] { free.ToString() })) { IsBackground = true }.Start();
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0), web = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start(); web.Start();
+        int free = ((IPEndPoint)listener.LocalEndpoint).Port, webPort = ((IPEndPoint)web.LocalEndpoint).Port;
+        listener.Stop(); web.Stop();
+        new Thread(() => Program.Main(new[] { free.ToString(), webPort.ToString() })) { IsBackground = true }.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", free.ToString());
+        Environment.SetEnvironmentVariable("GAME_WEB_PORT", webPort.ToString());
         Assert.True(SpinWait.SpinUntil(() => Program.handlers != null, 10000));
         return free;
     }

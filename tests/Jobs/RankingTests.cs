@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using lesiam;
+using Xunit;
+using static Lobby;
+
+public class RankingTests
+{
+    // The rows the ranking list shows (each cell's entry).
+    static List<RankingBase> Rows()
+    {
+        FieldInfo info = typeof(RankingCellBase).GetField("_rankingInfo", BindingFlags.NonPublic | BindingFlags.Instance);
+        return Find<FreeWidthGridLayout>().GetComponentsInChildren<RankingCellBase>().Select(c => (RankingBase)info.GetValue(c)).ToList();
+    }
+
+    [Fact]
+    public void TheLevelAndClanRankingsAreTheServersPlayersAndClansInOrder()
+    {
+        Enter("rankbob");
+        lock (Lobby.Server)
+        {
+            Account("rankbob").player.@public.level = 90;
+            Lobby.Server.clans[900] = new TClan { id = 900, name = "Rankers", score = 1234 };
+        }
+        Enter("rankann");
+        lock (Lobby.Server) Account("rankann").player.@public.level = 80;
+
+        AwesomeSceneManager.Get().Load("Scene_Ranking");
+        Assert.True(RunUntil(() => Find<FreeWidthGridLayout>() != null && Rows().Count >= 2));
+        List<string> names = Rows().Select(r => r.name).ToList();
+        Assert.True(names.IndexOf("Rankbob") < names.IndexOf("Rankann") && names.IndexOf("Rankann") >= 0);
+        Assert.Equal(80, ((LevelRanking)Rows()[names.IndexOf("Rankann")]).level);
+
+        Find<Scene_Ranking>().OnClickMenu((int)Scene_Ranking.Menu.CLAN_LADDER);
+        Assert.True(RunUntil(() => Rows().Any(r => r.name == "Rankers")));
+        Assert.Equal(1234, Rows().First(r => r.name == "Rankers").value);
+    }
+}
