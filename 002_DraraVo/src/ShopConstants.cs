@@ -41,12 +41,14 @@ public enum ItemUIType
     HAT = 121,
 }
 
+// The kinds of skin the lab researches and sells for good: a skin in its own colours, or an anomaly skin (drawn
+// twice as large, like ResourceType.ANOMALY_SKIN in the lab).
 public static class ItemManager
 {
     public static class Types
     {
-        public const int UNIT_AND_COLOR = 122;
-        public const int INFINITE_NORMAL_COLOR = 123;
+        public const int UNIT_AND_COLOR = ResourceType.ANOMALY_SKIN;
+        public const int INFINITE_NORMAL_COLOR = ResourceItem.Type.HUMAN_SKIN;
     }
 }
 

@@ -176,14 +176,26 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
-		internal static void Fill(Component c, int depth)
+		// holder is "Owner.field" of the field that holds c, so that the prefab list can name "Owner.field.field".
+		internal static void Fill(Component c, int depth, string holder = null)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					if (ft.IsArray)
+					{
+						// Empty, or as many blank objects as the prefab list's count for Owner.field.
+						Array array = Array.CreateInstance(ft.GetElementType(), Prefabs.TryGetValue(t.Name + "." + f.Name, out string count) ? int.Parse(count) : 0);
+						for (int i = 0; i < array.Length; i++)
+						{
+							var item = new GameObject(f.Name + i);
+							item.transform.SetParent(c.transform, false);
+							array.SetValue(ft.GetElementType() == typeof(GameObject) ? item : (object)item.AddComponent(ft.GetElementType()), i);
+						}
+						f.SetValue(c, array);
+					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
@@ -196,13 +208,13 @@ namespace UnityEngine.SceneManagement
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);
-							if (depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string parts)) AddComponents(child, parts);
+							if (depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string parts) || holder != null && Prefabs.TryGetValue(holder + "." + f.Name, out parts)) AddComponents(child, parts);
 							continue;
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
 						if (Prefabs.TryGetValue(t.Name + "." + f.Name, out string more)) AddComponents(child, more);
-						if (depth < 2) Fill(component, depth + 1);
+						if (depth < 2) Fill(component, depth + 1, t.Name + "." + f.Name);
 					}
 				}
 		}
