@@ -296,7 +296,7 @@ public class Scene_Collection : Scene_Base
     /// </summary>
     static bool IsNewComplete(int collectionId)
     {
-        string key = string.Format("{0}_{1}_{2}", PlayerPrefsKeys.DIRECTION_STATUS_KEYS, GameManager.Get().myPlayer.id, collectionId);
+        string key = string.Concat(PlayerPrefsKeys.DIRECTION_STATUS_KEYS, GameManager.Get().myPlayer.id, "_", collectionId);
 
         //0 is not complete
         //1 is complete

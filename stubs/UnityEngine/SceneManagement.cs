@@ -197,12 +197,21 @@ namespace UnityEngine.SceneManagement
 						f.SetValue(c, array);
 					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					// A text asset the scene names (the only ones are sprite sheets, in JSON): a blank one.
+					else if (ft == typeof(TextAsset)) f.SetValue(c, new TextAsset("{}"));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A field naming a component that the object or one of its parents carries points at that one.
 						Component owner = null;
 						for (Transform a = c.transform; a != null && owner == null && ft != typeof(GameObject) && ft != typeof(Transform); a = a.parent) owner = a.GetComponent(ft);
 						if (owner != null) { f.SetValue(c, owner); continue; }
+						// "=field" in the prefab list: the component sits on the object of an earlier field of the owner.
+						if (Prefabs.TryGetValue(t.Name + "." + f.Name, out string at) && at.StartsWith("=") && ft != typeof(GameObject))
+						{
+							GameObject other = ((Component)t.GetField(at.Substring(1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).gameObject;
+							f.SetValue(c, other.GetComponent(ft) ?? other.AddComponent(ft));
+							continue;
+						}
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
 						if (ft == typeof(GameObject))
