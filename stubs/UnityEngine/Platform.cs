@@ -10,12 +10,13 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	// No Java VM headless: calls do nothing and return default values (a Java object comes back as a blank one).
+	// No Java VM headless: calls return default values (a Java object comes back as a blank one); a call without a result
+	// prints what it would ask of Android (an app to open, an ad to show).
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
-		public void Call(string methodName, params object[] args) { }
+		public void Call(string methodName, params object[] args) { Debug.Log("Android: " + methodName + "(" + string.Join(", ", args) + ")"); }
 		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }

@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Lobby;
+using Object = UnityEngine.Object;
+
+public class SettingTests
+{
+    // From the lobby's top bar, or again from the settings themselves.
+    static Scene_Setting OpenSettings()
+    {
+        Scene_Setting open = Scene_Setting.Get();
+        if (open == null)
+            Find<Topbar>().OnClickSetting();
+        else
+            AwesomeSceneManager.Get().Load("SceneName_Setting");
+        Assert.True(RunUntil(() => Scene_Setting.Get() != null && Scene_Setting.Get() != open));
+        return Scene_Setting.Get();
+    }
+
+    static T Newest<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().Last();
+    }
+
+    static void RedeemCoupon(string code)
+    {
+        Scene_Setting.Get().OnClickCoupon();
+        Newest<Panel_Input_Alert>().text = code;
+        Newest<Panel_Input_Alert>().onOK();
+    }
+
+    [Fact]
+    public void LocalOptionsAreReadBackByASecondStartAndHighEndAsksToRestart()
+    {
+        Enter("optann");
+        Scene_Setting scene = OpenSettings();
+        Object.FindObjectsOfType<UISlider>().First(s => s.name == "_bgmSlider").value = 0.25f;
+        scene.ReleaseBgmSlider();
+        scene.OnFxMute();
+        scene.OnHideShadowOn();
+        scene.OnKeyboardChatOn();
+
+        Enter("optann");
+        // A second start reads the options again (GameManager's own construction, as the player's start makes it).
+        var again = (GameManager)Activator.CreateInstance(typeof(GameManager), true);
+        Assert.Equal(0.25f, again.bgmVolume);
+        Assert.False(again.fxEnabled);
+        Assert.True(again.HideShadow && again.KeyboardChat);
+
+        scene = OpenSettings();
+        scene.OnHighEndOff();
+        scene = OpenSettings();
+        scene.OnHighEndOn();
+        Newest<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(GameManager.Get().HighEnd);
+        Newest<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "Scene_Restart"));
+    }
+
+    [Fact]
+    public void PrivacyOptionsAreKeptByTheServerAndComeBackWithTheNextLogin()
+    {
+        Enter("optbob");
+        Scene_Setting scene = OpenSettings();
+        scene.OnInvitePushOff();
+        scene.OnFriendRequestAllowOff();
+        Assert.True(RunUntil(() => { lock (Lobby.Server) return !Account("optbob").inviteRoomOption && !Account("optbob").addFriendOption; }));
+
+        // As on another phone: the options kept here say otherwise.
+        GameManager.Get().inviteRoomEnabled = true;
+        GameManager.Get().friendRequestEnabled = true;
+        Enter("optbob");
+        Assert.False(GameManager.Get().inviteRoomEnabled);
+        Assert.False(GameManager.Get().friendRequestEnabled);
+    }
+
+    [Fact]
+    public void ACouponCreditsThePlayerOnce()
+    {
+        Enter("optcat");
+        OpenSettings();
+        RedeemCoupon("WELCOME100");
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.gameMoney == 100));
+        lock (Lobby.Server) Assert.Contains("WELCOME100", Account("optcat").coupons);
+    }
+
+    [Fact]
+    public void AUsedOrUnknownCouponIsRefused()
+    {
+        Enter("optdan");
+        lock (Lobby.Server) Account("optdan").coupons.Add("GAS50");
+        OpenSettings();
+        RedeemCoupon("GAS50");
+        Assert.True(RunUntil(() => Newest<Panel_Alert>().messageLabel.text == "This coupon was already used."));
+        RedeemCoupon("NOSUCH");
+        Assert.True(RunUntil(() => Newest<Panel_Alert>().messageLabel.text == "Unknown coupon."));
+        lock (Lobby.Server) Assert.Equal(0, Account("optdan").player.@private.cashMoney);
+    }
+
+    [Fact]
+    public void HelpLinksOpenTheSupportMailAndTheCommunityApps()
+    {
+        Enter("opteve");
+        Scene_Setting scene = OpenSettings();
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            scene.OnClickEmail();
+            scene.OnClickStory1();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("OpenURL: mailto:", printed.ToString());
+        Assert.Contains("Android: openApp(ui_story1_naver)", printed.ToString());
+    }
+
+    [Fact]
+    public void ChatMacrosAreSavedAndShownAgainAfterASecondStart()
+    {
+        Enter("optfay");
+        Scene_Setting scene = OpenSettings();
+        scene.OnClickMacroSetting();
+        scene.chatMacroSlotName.value = "Greetings";
+        for (int i = 0; i < 3; i++)
+            scene.chatMacros[i].value = "line " + i;
+        scene.OnClickSaveMacro();
+
+        Enter("optfay");
+        scene = OpenSettings();
+        scene.OnClickMacroSetting();
+        Assert.Equal("Greetings", scene.chatMacroSlotName.value);
+        Assert.Equal("line 2", scene.chatMacros[2].value);
+    }
+}
