@@ -80,7 +80,7 @@ static class Program
 	{
 		int dot = target.LastIndexOf('.');
 		// Of several, the tap reaches the newest (a popup opens over what was there).
-		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == target.Substring(0, dot));
+		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == target.Substring(0, dot));
 		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 		if (method == null) { Console.WriteLine("unknown handler: " + target + " with " + args.Length + " argument(s)"); return; }
