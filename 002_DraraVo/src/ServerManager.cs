@@ -12,6 +12,7 @@ public class ServerManager
         public string address;
         public string domain;
         public int port;
+        public int webPort;
         public bool useLoginServer;
         public int userCount;
         public int maxUserCount;
@@ -74,6 +75,9 @@ public class ServerManager
         server.port = Utility.GetAttributeInt(n, "port", -1);
         if (server.port > 0)
             server.port += shift;
+        server.webPort = Utility.GetAttributeInt(n, "webPort", -1);
+        if (server.webPort > 0)
+            server.webPort += shift;
         server.useLoginServer = Utility.GetAttributeBool(n, "useLoginServer", false);
         server.userCount = Utility.GetAttributeInt(n, "userCount", 0);
         server.maxUserCount = Utility.GetAttributeInt(n, "maxUserCount", 1000);
@@ -88,13 +92,13 @@ public class ServerManager
         return _loginServer;
     }
 
-    // Web pages (rankings) are asked of the first server's host.
+    // Web pages (rankings) are asked of the first server's host, on its web port.
     public string webRoot
     {
         get
         {
             foreach (Server server in ServerMap.Values)
-                return string.Format("http://{0}:{1}/", string.IsNullOrEmpty(server.domain) ? server.address : server.domain, server.port);
+                return string.Format("http://{0}:{1}/", string.IsNullOrEmpty(server.domain) ? server.address : server.domain, server.webPort);
             return string.Empty;
         }
     }

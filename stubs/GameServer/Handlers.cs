@@ -250,8 +250,9 @@ public partial class Handlers
             // As ServerList.xml names the channel.
             channel = new TChannel { serverID = c.channel, type = 0, name = "Channel " + c.channel },
             dayContinued = account.dayContinued,
-            addFriendOption = true,
-            inviteRoomOption = true
+            addFriendOption = account.addFriendOption,
+            inviteRoomOption = account.inviteRoomOption,
+            openLadderState = 1
         };
         TClan clan;
         if (_state.clans.TryGetValue(pub.clanID, out clan))
@@ -263,6 +264,7 @@ public partial class Handlers
         }
         for (int i = 0; i < Modes.Length; i++)
             result.modes.Add(new TMode { modeId = Modes[i], sort = i });
+        result.availableStoryModes.AddRange(StoryModes);
         AddAccountLogin(c, account, result);
         c.Send(Packet.Type.LoginResult, result, "status=0 playerID=" + account.player.id + " name=" + pub.name + " dayContinued=" + account.dayContinued + " channel=" + c.channel, true);
     }

@@ -1,5 +1,6 @@
 // Stand-in for the game server: listens on 127.0.0.1, channel N of the server list on the port PORT + N - 1 (PORT from the command
-// line, 8283 by default; CHANNELS after it, 2 by default), one thread per client; the console takes the operator's lines (README).
+// line, 8283 by default; CHANNELS after it, 2 by default), one thread per client, and serves its web pages on the port after the
+// channels' (PORT + CHANNELS, the server list's webPort); the console takes the operator's lines (README).
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -22,6 +23,7 @@ public static class Program
         }
         handlers = new Handlers(new State());
         new Thread(ReadConsole) { IsBackground = true }.Start();
+        new Thread(() => handlers.ServeWeb(port + channels)) { IsBackground = true }.Start();
         for (int i = 1; i < channels; i++)
         {
             int channel = i + 1;

@@ -214,6 +214,8 @@ namespace UnityEngine.SceneManagement
 					}
 					else if (ft.IsArray) f.SetValue(c, FillArray(c, ft.GetElementType(), (Array)f.GetValue(c), f.Name, listed, depth, key));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					// A text asset the scene names (the only ones are sprite sheets, in JSON): a blank one.
+					else if (ft == typeof(TextAsset)) f.SetValue(c, new TextAsset("{}"));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						if (listed == "none") continue;

@@ -21,14 +21,35 @@ public static class Lobby
 
     static int StartServer()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int free = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        // A free port with the two after it free too: the server's second channel and its web pages take them.
+        int free;
+        do
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            free = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+        }
+        while (!Free(free + 1) || !Free(free + 2));
         new Thread(() => Program.Main(new[] { free.ToString() })) { IsBackground = true }.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", free.ToString());
         Assert.True(SpinWait.SpinUntil(() => Program.handlers != null, 10000));
         return free;
+    }
+
+    static bool Free(int port)
+    {
+        try
+        {
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            listener.Stop();
+            return true;
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
     }
 
     // The server's state; read it under lock (Server) while the player runs.

@@ -56,7 +56,7 @@ public class ShopTests
         Assert.Contains(Cells<BannerShopCell>(), c => c.resItem.id == 2001);
 
         Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.SKIN));
-        Assert.Equal(new[] { 1, 101 }, Cells<BasicShopCell>().Select(c => c.resItem.id).OrderBy(i => i));
+        Assert.Equal(new[] { 1, 101, 301, 302 }, Cells<BasicShopCell>().Select(c => c.resItem.id).OrderBy(i => i));
         Tap(() => shop.OnClickTab((int)Scene_Shop.SkinTab.ZOMBIE));
         Assert.Equal(new[] { 2, 102 }, Cells<BasicShopCell>().Select(c => c.resItem.id).OrderBy(i => i));
         Tap(() => shop.OnClickTab((int)Scene_Shop.SkinTab.ACTION));
