@@ -222,9 +222,9 @@ public partial class Scene_Game : Scene_Base
 
 			if (tempSkill == oneshotSkill)
 			{
-				// A one-shot skill with no charges left skips the icon setup and MakePixelPerfect
-				// for this slot.
-				if (_oneshotSkillCount <= 0)
+				// A one-shot skill with no charges left, or none equipped, skips the icon setup and
+				// MakePixelPerfect for this slot.
+				if (_oneshotSkillCount <= 0 || oneshotSkill == null)
 				{
 					idx = idx + 1;
 					i = i + 1;

@@ -47,6 +47,7 @@ public partial class Handlers
     partial void AddOptionRoutes();
     partial void AddRoomRoutes();
     partial void AddModeRoutes();
+    partial void SceneChanged(Connection c, int scene);
 
     public State state
     {
@@ -135,7 +136,8 @@ public partial class Handlers
                 }
                 break;
             case SCENE_CHANGE:
-                c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");
+                c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene);
+                SceneChanged(c, p.GetExtensible<SceneChange>().scene);
                 break;
             default:
                 Action<Connection, Packet> route;

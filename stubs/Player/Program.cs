@@ -50,14 +50,20 @@ static class Program
 		}
 	}
 
-	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit".
+	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit";
+	// "press" is a call that leaves the finger on the screen, "release" a call that lifts it.
 	static void Command(string command)
 	{
 		string[] words = command.Split(' ');
 		string rest = words.Length > 1 ? command.Substring(words[0].Length + 1) : "";
 		if (command == "quit") Application.Quit();
 		else if (command == "screen") foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Print(root, "");
-		else if (words[0] == "call" && words.Length > 1) Call(words[1], words.Skip(2).ToArray());
+		else if ((words[0] == "call" || words[0] == "press" || words[0] == "release") && words.Length > 1)
+		{
+			if (words[0] == "press") Engine.touching = true;
+			Call(words[1], words.Skip(2).ToArray());
+			if (words[0] == "release") Engine.touching = false;
+		}
 		else if (words[0] == "type" && words.Length > 1) Type(words[1], rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : "");
 		else Console.WriteLine("unknown command: " + command);
 	}

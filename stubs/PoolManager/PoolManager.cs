@@ -81,6 +81,9 @@ namespace PathologicalGames
 				var blank = new GameObject(prefabName);
 				blank.SetActive(false);
 				blank.transform.SetParent(transform, false);
+				// The prefab list names the components of the prefab a scene's pool holds, as "PoolName/prefabName".
+				if (UnityEngine.SceneManagement.SceneManager.Prefabs.TryGetValue(poolName + "/" + prefabName, out string parts))
+					UnityEngine.SceneManagement.SceneManager.AddComponents(blank, parts);
 				AddPrefabPool(blank.transform);
 				pp = prefabPools[prefabName];
 			}

@@ -28,6 +28,9 @@ namespace UnityEngine
 		// True once Application.Quit was called.
 		public static bool quitRequested { get; internal set; }
 
+		// True while a finger (the mouse button) is held on the screen: the console's press and release.
+		public static bool touching;
+
 		// Queues an action (from any thread) to run on the main thread at the start of the next frame.
 		public static void Post(Action action) { posted.Enqueue(action); }
 
@@ -74,7 +77,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Where(g => g.transform.parentT == null).ToArray()) DestroyNow(g);
 			objects.Clear(); behaviours.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
 			while (posted.TryDequeue(out _)) { }
-			quitRequested = quitSent = false;
+			quitRequested = quitSent = touching = false;
 			Time.Reset();
 			Application.Reset();
 			SceneManagement.SceneManager.Reset();

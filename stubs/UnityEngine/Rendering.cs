@@ -57,6 +57,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> _props = new Dictionary<string, object>();
+		// A blank material (a material asset that is not there, or a renderer's default one).
+		internal Material() { }
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; foreach (var kv in source._props) _props[kv.Key] = kv.Value; }
 		public Shader shader { get; set; }
@@ -75,7 +77,8 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		Material[] _materials = new Material[1];
+		// Like Unity, a renderer starts with a default material.
+		Material[] _materials = { new Material { name = "Default-Material" } };
 		public bool enabled { get; set; } = true;
 		public bool receiveShadows { get; set; }
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; }

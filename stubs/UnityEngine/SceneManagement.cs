@@ -181,9 +181,28 @@ namespace UnityEngine.SceneManagement
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
+					// A field hidden from the inspector is never set in a scene.
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					Prefabs.TryGetValue(t.Name + "." + f.Name, out string listed);
+					// "-" first: the scene's object starts inactive.
+					bool inactive = listed != null && listed.StartsWith("-");
+					if (inactive) listed = listed.Length > 1 ? listed.Substring(1) : null;
+					if (ft.IsArray)
+					{
+						// "Type1+Type2*N" in the prefab list: the scene's N elements, each a blank object carrying those components.
+						Type et = ft.GetElementType();
+						int n = listed != null && listed.Contains('*') ? int.Parse(listed.Split('*')[1]) : 0;
+						Array array = Array.CreateInstance(et, n);
+						for (int i = 0; i < n; i++)
+						{
+							var element = new GameObject(f.Name + i);
+							element.transform.SetParent(c.transform, false);
+							AddComponents(element, listed.Split('*')[0]);
+							array.SetValue(et == typeof(GameObject) ? element : (object)element.GetComponent(et), i);
+						}
+						f.SetValue(c, array);
+					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
@@ -193,15 +212,18 @@ namespace UnityEngine.SceneManagement
 						if (owner != null) { f.SetValue(c, owner); continue; }
 						var child = new GameObject(f.Name);
 						child.transform.SetParent(c.transform, false);
+						if (inactive) child.SetActive(false);
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);
-							if (depth < 2 && Prefabs.TryGetValue(t.Name + "." + f.Name, out string parts)) AddComponents(child, parts);
+							if (depth < 2 && listed != null) AddComponents(child, listed);
 							continue;
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
 						if (depth < 2) Fill(component, depth + 1);
+						// The other components the scene's object carries.
+						if (depth < 2 && listed != null) AddComponents(child, listed);
 					}
 				}
 		}

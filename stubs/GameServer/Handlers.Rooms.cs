@@ -1,0 +1,324 @@
+// Stand-in for the game server: rooms, the waiting room and a round (issue 17). A join by mode finds or makes a waiting
+// room; in a round each move, attack, skill and touch is passed on to the room as the events the client waits for.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using lesiam;
+using ProtoBuf;
+
+public partial class Handlers
+{
+	private const Packet.Type SELF_ATTACKED = (Packet.Type)135, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263;
+	private const int GAME_SCENE = 4, KICK = 178, KICK_VOTE = 15;
+	// The result stays on screen this long before the room waits again; between rounds the room waits this long too.
+	private const double RESULT_SECONDS = 5;
+	private Timer _clock;
+
+	partial void AddRoomRoutes()
+	{
+		_routes[Packet.Type.JOIN_ROOM] = (c, p) => OnJoinRoom(c, p.GetExtensible<JoinRoom>());
+		_routes[Packet.Type.START_GAME] = (c, p) => OnStartGame(c);
+		_routes[Packet.Type.UnitMove] = (c, p) => OnMove(c, p.GetExtensible<UnitMove>().unit);
+		_routes[Packet.Type.SkillAttacked] = (c, p) => OnSkillAttacked(c, p.GetExtensible<SkillAttacked>());
+		_routes[SELF_ATTACKED] = (c, p) => OnSelfAttacked(c, p.GetExtensible<SelfAttacked>());
+		_routes[Packet.Type.ShotSkill] = (c, p) => OnShotSkill(c, p.GetExtensible<ShotSkill>());
+		_routes[Packet.Type.EventTouched] = (c, p) => OnEventTouched(c, p.GetExtensible<EventTouched>());
+		_routes[Packet.Type.LEAVE_GAME_READY] = (c, p) => OnLeave(c, "288 LeaveGameReady");
+		_routes[Packet.Type.MSG_LEAVE_ROOM] = (c, p) => OnLeave(c, "147 LeaveRoom");
+		_commands["playtime"] = words =>
+		{
+			_state.playTime = float.Parse(words[1]);
+			Console.WriteLine("rounds last " + (_state.playTime > 0 ? _state.playTime + " s" : "the mode's PlayTime"));
+		};
+		_commands["secret"] = words =>
+		{
+			GameRoom room = _state.FindRoom(long.Parse(words[1]));
+			room.troom.secret = words.Length > 2 ? words[2] : null;
+			Console.WriteLine("room " + room.troom.id + (room.troom.secret != null ? " takes the password " + room.troom.secret : " is open"));
+			SendRoomState(room);
+		};
+		_commands["rooms"] = words =>
+		{
+			foreach (GameRoom room in _state.gameRooms)
+				Console.WriteLine("room " + room.troom.id + " mode=" + room.troom.mode + " state=" + room.troom.state + " master=" + room.troom.masterPlayerID
+					+ " players=" + room.players.Count + " observers=" + room.observers.Count + " map=" + room.troom.selectedMap + (room.troom.secret != null ? " secret" : ""));
+		};
+		_clock = new Timer(state => { lock (_state) Tick(); }, null, 200, 200);
+	}
+
+	partial void SceneChanged(Connection c, int scene)
+	{
+		// The game scene is up: the room's field is sent to the player, and the player's unit to the others.
+		GameRoom room = c.account != null ? c.account.room : null;
+		if (scene != GAME_SCENE || room == null)
+			return;
+		if (room.players.Contains(c.account))
+		{
+			TUnit unit = room.MakeUnit(c.account, room.players.IndexOf(c.account));
+			room.units[c.account] = unit;
+			foreach (Account other in room.members)
+				if (other != c.account)
+					SendTo(other, Packet.Type.UNIT_JOINED, new UnitJoined { unit = unit }, "unit=" + unit.id);
+		}
+		SendWelcome(room, c.account);
+	}
+
+	private void OnJoinRoom(Connection c, JoinRoom request)
+	{
+		c.Log("<- 161 JoinRoom roomID=" + request.roomID + " mode=" + request.mode + " byInvite=" + request.byInvite + (request.secret != null ? " secret=" + request.secret : ""));
+		if (c.account == null)
+			return;
+		GameRoom room = request.roomID > 0 ? _state.FindRoom(request.roomID) : _state.RoomOfMode(request.mode, c.account);
+		string refused = null;
+		if (room == null)
+			refused = "The room is gone.";
+		else if (!string.IsNullOrEmpty(room.troom.secret) && room.troom.secret != request.secret && !(request.byInvite && room.invited.Contains(c.account.player.id)))
+			refused = "Wrong password.";
+		else if (room.players.Count >= room.troom.maxPlayers)
+			refused = "The room is full.";
+		if (refused != null)
+		{
+			c.Send(Packet.Type.JoinRoomResult, new JoinRoomResult { status = -1, message = refused }, "status=-1 " + refused, false);
+			return;
+		}
+		if (c.account.room != null)
+			Leave(c.account);
+		room.Add(c.account, false);
+		c.Send(Packet.Type.JoinRoomResult, new JoinRoomResult { status = 0, room = room.troom }, "status=0 room=" + room.troom.id + " mode=" + room.troom.mode + " master=" + room.troom.masterPlayerID, false);
+		SendRoomState(room, c.account);
+	}
+
+	private void OnStartGame(Connection c)
+	{
+		GameRoom room = c.account != null ? c.account.room : null;
+		c.Log("<- 148 StartGame");
+		if (room == null || room.troom.masterPlayerID != c.account.player.id || room.troom.state != GameRoom.WAITING)
+			return;
+		if (room.players.Count < GameData.MinPlayers(room.troom.mode))
+		{
+			c.Send(Packet.Type.SHOW_CENTER_LABEL, new ShowCenterLabel { text = "At least " + GameData.MinPlayers(room.troom.mode) + " players start a round." }, "too few players", false);
+			return;
+		}
+		room.troom.round = 0;
+		foreach (TPlayer player in room.troom.players)
+			player.game = new TPlayerGame();
+		StartRound(room);
+	}
+
+	// Each player gets a unit on the round's map and the field; the clock runs from the mode's play time.
+	private void StartRound(GameRoom room)
+	{
+		room.troom.round++;
+		room.troom.winnerTeam = -1;
+		room.troom.state = GameRoom.START;
+		room.troom.timer = _state.playTime > 0 ? _state.playTime : GameData.PlayTime(room.troom.mode);
+		room.next = DateTime.Now.AddSeconds(room.troom.timer);
+		room.units.Clear();
+		for (int i = 0; i < room.players.Count; i++)
+			room.units[room.players[i]] = room.MakeUnit(room.players[i], i);
+		SendRoomState(room);
+		foreach (Account member in room.members)
+			SendWelcome(room, member);
+		SendSummary(room);
+	}
+
+	private void SendWelcome(GameRoom room, Account account)
+	{
+		bool observer = !room.units.ContainsKey(account);
+		var welcome = new WelcomeField { field = new TField { dataID = room.field, name = "MAP_NAME_" + room.field }, level = 1, observation = observer };
+		// An observer is a unit out of sight.
+		welcome.me = observer ? new TUnit { id = -account.player.id, type = 1, playerID = account.player.id, state = 2, @base = new TUnitBase { dataID = 1 } } : room.units[account];
+		if (observer)
+		{
+			welcome.me.position.AddRange(new[] { 0f, 0f });
+			welcome.me.direction.AddRange(new[] { 0f, 1f });
+		}
+		foreach (TUnit unit in room.units.Values)
+			if (unit != welcome.me)
+				welcome.units.Add(unit);
+		SendTo(account, Packet.Type.WELCOME, welcome, "field=" + room.field + " me=" + welcome.me.id + " units=" + welcome.units.Count + " observation=" + observer);
+		if (room.troom.state == GameRoom.START)
+		{
+			var tiles = new PutMultiItemTiles();
+			tiles.itemTiles.Add(new TItemTile { x = 5, y = 5, tileID = GameData.SWITCH_TILE, scaleX = -1, scaleY = -1 });
+			SendTo(account, Packet.Type.PUT_MULTI_ITEM_TILES, tiles, "tiles=1");
+		}
+	}
+
+	private void OnMove(Connection c, TUnit move)
+	{
+		TUnit unit = UnitOf(c);
+		if (unit == null || move == null || move.position.Count < 2)
+			return;
+		unit.position.Clear();
+		unit.position.AddRange(move.position);
+		unit.direction.Clear();
+		unit.direction.AddRange(move.direction);
+		unit.state = (unit.state & GameRoom.DEAD) | move.state;
+		var moved = new TUnit { id = unit.id, fieldID = move.fieldID, state = unit.state, moveSpeed = move.moveSpeed, speed = unit.speed };
+		moved.position.AddRange(move.position);
+		moved.direction.AddRange(move.direction);
+		c.Log("<- 108 UnitMove unit=" + unit.id + " at " + move.position[0] + "," + move.position[1]);
+		SendToOthers(c.account, Packet.Type.UNIT_MOVE, new UnitMove { unit = moved }, "unit=" + unit.id);
+	}
+
+	private void OnSkillAttacked(Connection c, SkillAttacked attack)
+	{
+		c.Log("<- 134 SkillAttacked skill=" + attack.skillID + " units=" + string.Join(",", attack.unitIDs));
+		TUnit attacker = UnitOf(c);
+		if (attacker == null)
+			return;
+		foreach (long id in attack.unitIDs)
+			Attack(c.account.room, attacker, UnitByID(c.account.room, id), attack.skillID);
+	}
+
+	private void OnSelfAttacked(Connection c, SelfAttacked attack)
+	{
+		c.Log("<- 135 SelfAttacked attacker=" + attack.AttackerID + " skill=" + attack.skillID);
+		TUnit target = UnitOf(c);
+		if (target != null)
+			Attack(c.account.room, UnitByID(c.account.room, attack.AttackerID), target, attack.skillID);
+	}
+
+	// The skill table's damage comes off the target's life; everyone sees the hit, and the round ends once a side is out.
+	private void Attack(GameRoom room, TUnit attacker, TUnit target, int skillID)
+	{
+		if (target == null || room.troom.state != GameRoom.START || !room.Hit(attacker, target, skillID))
+			return;
+		var attacked = new UnitAttacked { attackerID = attacker != null ? attacker.id : -1, attackedID = target.id, skillID = skillID };
+		Broadcast(room, Packet.Type.UNIT_ATTACKED, attacked, "attacked=" + target.id + " skill=" + skillID);
+		Broadcast(room, Packet.Type.SHOW_DAMAGE, new ShowDamage { unitID = target.id, value = GameData.SkillDamage(skillID) }, "unit=" + target.id + " damage=" + GameData.SkillDamage(skillID));
+		Broadcast(room, Packet.Type.UNIT_UPDATED, new UnitUpdated { unit = target }, "unit=" + target.id + " hp=" + target.hp + ((target.state & GameRoom.DEAD) != 0 ? " out" : ""));
+		SendSummary(room);
+		if (room.Winner(false) >= 0)
+			EndRound(room, room.Winner(false));
+	}
+
+	private void OnShotSkill(Connection c, ShotSkill shot)
+	{
+		c.Log("<- 139 ShotSkill skill=" + shot.skillID);
+		TUnit unit = UnitOf(c);
+		if (unit == null)
+			return;
+		shot.unitID = unit.id;
+		SendToOthers(c.account, Packet.Type.SHOT_SKILL, shot, "unit=" + unit.id + " skill=" + shot.skillID);
+	}
+
+	// A touched item tile or map object: every client applies the touch at that place.
+	private void OnEventTouched(Connection c, EventTouched touch)
+	{
+		c.Log("<- 221 EventTouched " + touch.name + " at " + string.Join(",", touch.position));
+		if (UnitOf(c) != null)
+			Broadcast(c.account.room, Packet.Type.EVENT_TOUCHED, touch, touch.name);
+	}
+
+	private void OnLeave(Connection c, string request)
+	{
+		c.Log("<- " + request);
+		if (c.account != null && c.account.room != null)
+			Leave(c.account);
+	}
+
+	private void Leave(Account account)
+	{
+		GameRoom room = account.room;
+		TUnit unit;
+		bool hadUnit = room.units.TryGetValue(account, out unit);
+		room.Remove(account);
+		if (room.members.Count == 0)
+		{
+			_state.RemoveRoom(room);
+			return;
+		}
+		if (hadUnit)
+			Broadcast(room, Packet.Type.UNIT_LEFT, new UnitLeft { unit = unit }, "unit=" + unit.id);
+		SendRoomState(room);
+		if (room.troom.state == GameRoom.START && room.Winner(false) >= 0)
+			EndRound(room, room.Winner(false));
+	}
+
+	// The round is over: the summary goes out with the room, then after a while the next round or the waiting room.
+	private void EndRound(GameRoom room, int winner)
+	{
+		room.troom.winnerTeam = winner;
+		room.troom.timer = 0;
+		bool last = room.troom.round >= room.troom.maxRound;
+		if (last)
+			room.Rank(winner);
+		room.troom.state = last ? GameRoom.GAME_END : GameRoom.ROUND_END;
+		room.next = DateTime.Now.AddSeconds(RESULT_SECONDS);
+		SendRoomState(room);
+	}
+
+	private void Tick()
+	{
+		foreach (GameRoom room in _state.gameRooms.ToArray())
+		{
+			if (DateTime.Now < room.next)
+				continue;
+			room.next = DateTime.MaxValue;
+			if (room.troom.state == GameRoom.START)
+				EndRound(room, room.Winner(true));
+			else if (room.troom.state == GameRoom.ROUND_END)
+				StartRound(room);
+			else if (room.troom.state == GameRoom.GAME_END)
+			{
+				room.troom.state = GameRoom.WAITING;
+				room.units.Clear();
+				for (int i = 0; i < room.players.Count; i++)
+					room.units[room.players[i]] = room.MakeUnit(room.players[i], i);
+				SendRoomState(room);
+				foreach (Account member in room.members)
+					SendWelcome(room, member);
+			}
+		}
+	}
+
+	private void SendSummary(GameRoom room)
+	{
+		string summary = room.Summary();
+		Broadcast(room, Packet.Type.ROOM_SUMMARY_CHANGED, new RoomSummaryChanged { summary = summary }, summary);
+	}
+
+	// The room as it is now, to its members (but the one named, who has it already).
+	private void SendRoomState(GameRoom room, Account except = null)
+	{
+		foreach (Account member in room.members)
+			if (member != except)
+				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count);
+	}
+
+	private TUnit UnitOf(Connection c)
+	{
+		TUnit unit;
+		return c.account != null && c.account.room != null && c.account.room.units.TryGetValue(c.account, out unit) ? unit : null;
+	}
+
+	private static TUnit UnitByID(GameRoom room, long id)
+	{
+		foreach (TUnit unit in room.units.Values)
+			if (unit.id == id)
+				return unit;
+		return null;
+	}
+
+	private void SendTo(Account account, Packet.Type type, IExtensible body, string text)
+	{
+		Connection c = ConnectionOf(account);
+		if (c != null)
+			c.Send(type, body, text, false);
+	}
+
+	private void SendToOthers(Account account, Packet.Type type, IExtensible body, string text)
+	{
+		foreach (Account member in account.room.members)
+			if (member != account)
+				SendTo(member, type, body, text);
+	}
+
+	private void Broadcast(GameRoom room, Packet.Type type, IExtensible body, string text)
+	{
+		foreach (Account member in room.members)
+			SendTo(member, type, body, text);
+	}
+}

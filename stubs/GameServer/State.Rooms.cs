@@ -1,0 +1,312 @@
+// Stand-in for the game server: its rooms (players, observers, master, map, rounds, secret, state) and, in a round,
+// each player's unit; the game data it plays by is read from the game's own Resources/Data/Xml.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using lesiam;
+
+public partial class Account
+{
+	// The room this player is in, or null.
+	public GameRoom room;
+}
+
+public partial class State
+{
+	public readonly List<GameRoom> gameRooms = new List<GameRoom>();
+	// Seconds a round lasts when above 0 (the operator's "playtime" line); otherwise the mode's PlayTime.
+	public float playTime;
+	private long _nextRoomID = 1;
+	private long _nextUnitID = 1000;
+
+	public GameRoom FindRoom(long id)
+	{
+		return gameRooms.Find(r => r.troom.id == id);
+	}
+
+	// A waiting room of the mode with a free place and no password, or a new one with this player as its master.
+	public GameRoom RoomOfMode(int mode, Account master)
+	{
+		GameRoom room = gameRooms.Find(r => r.troom.mode == mode && r.troom.state == GameRoom.WAITING && string.IsNullOrEmpty(r.troom.secret) && r.players.Count < r.troom.maxPlayers);
+		return room ?? MakeRoom(mode, master.player.@public.name);
+	}
+
+	public GameRoom MakeRoom(int mode, string name)
+	{
+		Func<GameRoom> make;
+		GameRoom room = GameRoom.modes.TryGetValue(mode, out make) ? make() : new GameRoom();
+		room.state = this;
+		room.troom = new TRoom { id = _nextRoomID++, name = name, mode = mode, maxPlayers = GameData.MaxPlayers(mode), round = 0, maxRound = 1, allowObservation = true, enableItemTile = true };
+		room.troom.modeMaps.AddRange(GameData.PlayMaps());
+		room.troom.modeRounds.AddRange(new[] { 1, 2, 3 });
+		room.troom.selectedMap = room.troom.modeMaps[0];
+		gameRooms.Add(room);
+		rooms.Add(room.troom);
+		return room;
+	}
+
+	public void RemoveRoom(GameRoom room)
+	{
+		gameRooms.Remove(room);
+		rooms.Remove(room.troom);
+	}
+
+	public long NextUnitID()
+	{
+		return _nextUnitID++;
+	}
+}
+
+// One room: the TRoom the clients see, who is in it, and the round's units. The round's rules are the virtual members:
+// a mode with rules of its own subclasses this and registers itself in modes.
+public class GameRoom
+{
+	public const int WAITING = 0, ROUND_END = 4, START = 3, GAME_END = 6;
+	public const int HUMAN = 0, ONI = 1;
+	// TUnit.state bit of a unit that is out of the round (UnitState.UNIT_STATE_DEAD).
+	public const int DEAD = 4;
+
+	public static readonly Dictionary<int, Func<GameRoom>> modes = new Dictionary<int, Func<GameRoom>>();
+
+	public State state;
+	public TRoom troom;
+	public readonly List<Account> players = new List<Account>();
+	public readonly List<Account> observers = new List<Account>();
+	// Each player's unit on the field the room plays on now (the waiting field, or the round's map).
+	public readonly Dictionary<Account, TUnit> units = new Dictionary<Account, TUnit>();
+	// Players invited by a member: they may come in without the password.
+	public readonly List<long> invited = new List<long>();
+	// The open kick vote: its target and the answers so far.
+	public long voteTarget;
+	public readonly Dictionary<long, bool> votes = new Dictionary<long, bool>();
+	// When the state changes next on its own (the round's end, the next round, back to waiting).
+	public DateTime next = DateTime.MaxValue;
+
+	public List<Account> members
+	{
+		get
+		{
+			var all = new List<Account>(players);
+			all.AddRange(observers);
+			return all;
+		}
+	}
+
+	public int field
+	{
+		get { return troom.state == WAITING || troom.state == GAME_END ? GameData.WAITING_FIELD : troom.selectedMap; }
+	}
+
+	public TPlayer TPlayerOf(Account account)
+	{
+		return troom.players.Find(p => p.id == account.player.id) ?? troom.observers.Find(p => p.id == account.player.id);
+	}
+
+	public Account Member(long playerID)
+	{
+		return members.Find(a => a.player.id == playerID);
+	}
+
+	public void Add(Account account, bool observer)
+	{
+		var player = new TPlayer { id = account.player.id, @public = account.player.@public, game = new TPlayerGame(), gameResult = new TPlayerGameResult() };
+		(observer ? observers : players).Add(account);
+		(observer ? troom.observers : troom.players).Add(player);
+		account.room = this;
+		if (troom.masterPlayerID == 0)
+			troom.masterPlayerID = troom.creatorID = account.player.id;
+	}
+
+	// The next player in line becomes master when the master goes.
+	public void Remove(Account account)
+	{
+		players.Remove(account);
+		observers.Remove(account);
+		troom.players.RemoveAll(p => p.id == account.player.id);
+		troom.observers.RemoveAll(p => p.id == account.player.id);
+		units.Remove(account);
+		invited.Remove(account.player.id);
+		account.room = null;
+		if (troom.masterPlayerID == account.player.id)
+			troom.masterPlayerID = players.Count > 0 ? players[0].player.id : 0;
+	}
+
+	// A unit for the player on the field the room is on; in a round the player who came in last plays the oni, the others humans.
+	public virtual TUnit MakeUnit(Account account, int index)
+	{
+		bool oni = troom.state != WAITING && troom.state != GAME_END && players.Count > 1 && index == players.Count - 1;
+		int dataID = oni ? account.player.@private.oniAvatarID : account.player.@private.humanAvatarID;
+		int hp = GameData.UnitHP(dataID);
+		var unit = new TUnit
+		{
+			id = state.NextUnitID(), type = 1, playerID = account.player.id, name = account.player.@public.name, fieldID = field,
+			enemyTag = oni ? ONI : HUMAN, team = oni ? ONI : HUMAN, hp = hp, maxHP = hp, speed = 1f, moveSpeed = 128f,
+			@base = new TUnitBase { dataID = dataID }
+		};
+		// Side by side along the field's second row of cells.
+		unit.position.AddRange(new[] { 64f + 64f * index, 64f });
+		unit.direction.AddRange(new[] { 0f, 1f });
+		TPlayerOf(account).game.team = unit.team;
+		return unit;
+	}
+
+	// A hit takes the skill's damage off the unit's life; at zero it is out. True when the hit counted.
+	public virtual bool Hit(TUnit attacker, TUnit target, int skillID)
+	{
+		if ((target.state & DEAD) != 0 || (attacker != null && (attacker.state & DEAD) != 0) || (attacker != null && attacker.enemyTag == target.enemyTag))
+			return false;
+		target.hp = Math.Max(0, target.hp - GameData.SkillDamage(skillID));
+		if (target.hp == 0)
+		{
+			target.state |= DEAD;
+			if (attacker != null)
+			{
+				TPlayerGame game = troom.players.Find(p => p.id == attacker.playerID).game;
+				game.score++;
+				if (attacker.enemyTag == ONI)
+					game.oniKill++;
+				else
+					game.humanKill++;
+			}
+		}
+		return true;
+	}
+
+	// The winning side once one side is out (or the time is up: then the humans who are left), or -1 while it goes on.
+	public virtual int Winner(bool timeUp)
+	{
+		bool humans = false, onis = false;
+		foreach (TUnit unit in units.Values)
+		{
+			if ((unit.state & DEAD) != 0)
+				continue;
+			humans |= unit.enemyTag == HUMAN;
+			onis |= unit.enemyTag == ONI;
+		}
+		if (!humans)
+			return ONI;
+		if (!onis || timeUp)
+			return HUMAN;
+		return -1;
+	}
+
+	// The result panel's rows: the winners first, then by score; experience and gold by rank.
+	public virtual void Rank(int winner)
+	{
+		var ranked = new List<TPlayer>(troom.players);
+		ranked.Sort((a, b) => a.game.team == b.game.team ? b.game.score.CompareTo(a.game.score) : a.game.team == winner ? -1 : b.game.team == winner ? 1 : 0);
+		for (int i = 0; i < ranked.Count; i++)
+		{
+			TPlayer player = ranked[i];
+			Account account = Member(player.id);
+			TUnit unit;
+			if (account != null && units.TryGetValue(account, out unit) && (unit.state & DEAD) == 0)
+				player.game.survival++;
+			player.gameResult = new TPlayerGameResult { rank = i + 1, exp = (ranked.Count - i) * 10, gold = player.game.team == winner ? 20 : 5 };
+		}
+	}
+
+	// The line the room shows during a round.
+	public virtual string Summary()
+	{
+		int humans = 0, onis = 0;
+		foreach (TUnit unit in units.Values)
+			if ((unit.state & DEAD) == 0)
+			{
+				if (unit.enemyTag == HUMAN)
+					humans++;
+				else
+					onis++;
+			}
+		return "Humans " + humans + " : Oni " + onis;
+	}
+}
+
+// The game's data files that the server plays by (the same files the client reads).
+public static class GameData
+{
+	public const int WAITING_FIELD = 100;
+	// The item tile a round puts on its map: touched, it switches to the tile its effect names.
+	public const int SWITCH_TILE = 2;
+	private static readonly Dictionary<string, XmlDocument> _files = new Dictionary<string, XmlDocument>();
+
+	private static XmlNode Node(string file, string path)
+	{
+		XmlDocument doc;
+		if (!_files.TryGetValue(file, out doc))
+		{
+			doc = new XmlDocument();
+			doc.Load(Path.Combine(Folder(), file + ".xml"));
+			_files[file] = doc;
+		}
+		return doc.SelectSingleNode(path);
+	}
+
+	private static string Folder()
+	{
+		string env = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+		if (!string.IsNullOrEmpty(env))
+			return Path.Combine(env, "Data", "Xml");
+		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+			{
+				string folder = Path.Combine(d.FullName, "002_DraraVo", "Resources", "Data", "Xml");
+				if (Directory.Exists(folder))
+					return folder;
+			}
+		throw new DirectoryNotFoundException("002_DraraVo/Resources/Data/Xml");
+	}
+
+	private static int Int(XmlNode node, int otherwise)
+	{
+		int value;
+		return node != null && int.TryParse(node.InnerText.Trim(), out value) ? value : otherwise;
+	}
+
+	public static float PlayTime(int mode)
+	{
+		return Int(Node("GameMode", "//GameMode[@ID='" + mode + "']/PlayTime"), 180);
+	}
+
+	// ReqUserNum reads "least~most".
+	private static int UserNum(int mode, int index, int otherwise)
+	{
+		XmlNode node = Node("GameMode", "//GameMode[@ID='" + mode + "']/ReqUserNum");
+		int value;
+		return node != null && int.TryParse(node.InnerText.Split('~')[index], out value) ? value : otherwise;
+	}
+
+	public static int MinPlayers(int mode)
+	{
+		return UserNum(mode, 0, 2);
+	}
+
+	public static int MaxPlayers(int mode)
+	{
+		return UserNum(mode, 1, 8);
+	}
+
+	public static int SkillDamage(int skillID)
+	{
+		return Int(Node("Skill", "//Skill[@id='" + skillID + "']/damage"), 0);
+	}
+
+	public static int UnitHP(int unitID)
+	{
+		return Int(Node("Unit", "//Unit[@ID='" + unitID + "']/HP"), 100);
+	}
+
+	// The maps a round is played on: every map that is not a waiting field (ids 100 to 199).
+	public static List<int> PlayMaps()
+	{
+		var maps = new List<int>();
+		foreach (XmlNode map in Node("Map", "/Lesiam").SelectNodes("Map"))
+		{
+			int id = int.Parse(map.Attributes["id"].Value);
+			if (id < 100 || id >= 200)
+				maps.Add(id);
+		}
+		return maps;
+	}
+}
