@@ -140,7 +140,7 @@ public partial class Handlers
 		if (room.troom.state == GameRoom.START)
 		{
 			var tiles = new PutMultiItemTiles();
-			tiles.itemTiles.Add(new TItemTile { x = 5, y = 5, tileID = GameData.SWITCH_TILE, scaleX = -1, scaleY = -1 });
+			tiles.itemTiles.Add(new TItemTile { x = 2, y = 4, tileID = GameData.SWITCH_TILE, scaleX = -1, scaleY = -1 });
 			SendTo(account, Packet.Type.PUT_MULTI_ITEM_TILES, tiles, "tiles=1");
 		}
 	}

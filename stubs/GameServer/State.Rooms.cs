@@ -144,9 +144,9 @@ public class GameRoom
 			enemyTag = oni ? ONI : HUMAN, team = oni ? ONI : HUMAN, hp = hp, maxHP = hp, speed = 1f, moveSpeed = 128f,
 			@base = new TUnitBase { dataID = dataID }
 		};
-		// Side by side along the field's second row of cells.
-		unit.position.AddRange(new[] { 64f + 64f * index, 64f });
-		unit.direction.AddRange(new[] { 0f, 1f });
+		// In rows of five, three cells apart, facing right.
+		unit.position.AddRange(new[] { 64f + 96f * (index % 5), 64f + 64f * (index / 5) });
+		unit.direction.AddRange(new[] { 1f, 0f });
 		TPlayerOf(account).game.team = unit.team;
 		return unit;
 	}

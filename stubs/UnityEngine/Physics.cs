@@ -1,4 +1,7 @@
-// Stand-in for Unity's physics: colliders hold their settings; queries find nothing (no physics world headless).
+// Stand-in for Unity's physics: colliders hold their settings; 3D queries find nothing, 2D overlap queries look at the
+// boxes of the enabled 2D colliders on active objects (no physics world, no contacts or triggers).
+using System.Linq;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -34,7 +37,23 @@ namespace UnityEngine
 	}
 	public static class Physics2D
 	{
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return new Collider2D[0]; }
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB) { return new Collider2D[0]; }
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
+		{
+			return Colliders().Where(c =>
+			{
+				Vector2 min = Min(c), max = min + Size(c);
+				float dx = Mathf.Max(Mathf.Max(min.x - point.x, 0f), point.x - max.x), dy = Mathf.Max(Mathf.Max(min.y - point.y, 0f), point.y - max.y);
+				return dx * dx + dy * dy <= radius * radius;
+			}).ToArray();
+		}
+		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB)
+		{
+			Vector2 low = new Vector2(Mathf.Min(pointA.x, pointB.x), Mathf.Min(pointA.y, pointB.y)), high = new Vector2(Mathf.Max(pointA.x, pointB.x), Mathf.Max(pointA.y, pointB.y));
+			return Colliders().Where(c => Min(c).x <= high.x && Min(c).y <= high.y && Min(c).x + Size(c).x >= low.x && Min(c).y + Size(c).y >= low.y).ToArray();
+		}
+		static Collider2D[] Colliders() { return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray(); }
+		// A box collider's box is its size around its object's position plus its offset.
+		static Vector2 Size(Collider2D c) { return c is BoxCollider2D box ? box.size : Vector2.zero; }
+		static Vector2 Min(Collider2D c) { return (Vector2)c.transform.position + c.offset - Size(c) / 2f; }
 	}
 }

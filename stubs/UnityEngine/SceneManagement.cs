@@ -146,11 +146,19 @@ namespace UnityEngine.SceneManagement
 
 		internal static bool AddComponents(GameObject go, string typeNames)
 		{
-			foreach (string typeName in typeNames.Split('+'))
+			foreach (string part in typeNames.Split('+'))
 			{
+				// "Type(W,H)": a component whose size the prefab sets (a collider's box).
+				string typeName = part.Split('(')[0];
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
-				Fill(go.AddComponent(type), 0);
+				Component c = go.AddComponent(type);
+				if (part.Contains('('))
+				{
+					float[] size = part.Substring(typeName.Length + 1).TrimEnd(')').Split(',').Select(float.Parse).ToArray();
+					type.GetProperty("size").SetValue(c, new Vector2(size[0], size[1]));
+				}
+				Fill(c, 0);
 			}
 			return true;
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using lesiam;
 using UnityEngine;
@@ -6,13 +7,42 @@ using static Lobby;
 
 public class RoomTests
 {
-	// Ann joins a room of the mode from the lobby's mode list and stands in its waiting room.
+	static Scene_Game Game { get { return Scene_Game.Get(); } }
+
+	// The player joins a room of the mode from the lobby's mode list and stands in its waiting room.
 	static GameRoom JoinByMode(string id, int mode = 21)
 	{
 		Enter(id);
 		Scene_Lobby.Get().OnClickInfoCell(mode);
-		Assert.True(RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().player.id != 0, 20));
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
 		lock (Lobby.Server) return Account(id).room;
+	}
+
+	// The master and a second player in a round: the master plays a human, the second (who came last) the oni.
+	static Second StartRound(string master, string second)
+	{
+		GameRoom room = JoinByMode(master);
+		var bob = new Second(second);
+		bob.Join(room.troom.id);
+		Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
+		Game.OnClickStartGame();
+		Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(bob.id) != null));
+		return bob;
+	}
+
+	// Holds a way button until the condition holds.
+	static void Walk(int key, Func<bool> until)
+	{
+		Engine.touching = true;
+		Game.OnPressWayButton(key);
+		Assert.True(RunUntil(until));
+		Game.OnReleaseWayButton(key);
+		Engine.touching = false;
+	}
+
+	static TUnit ServerUnit(Second player)
+	{
+		lock (Lobby.Server) return player.account.room.units[player.account];
 	}
 
 	[Fact]
@@ -25,16 +55,26 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void D1_PlayARound()
+	public void D1_MoveShootAndTouchATile()
 	{
-		GameRoom room = JoinByMode("roomcid");
-		using (var bob = new Second("roombob"))
+		using (Second bob = StartRound("roomcid", "roombob"))
 		{
-			bob.Join(room.troom.id);
-			Assert.True(RunUntil(() => Scene_Game.Get().GetUnitByPlayerID(bob.id) != null));
-			Scene_Game.Get().OnClickStartGame();
-			Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Scene_Game.Get().terrain.dataID == 1));
-			Run(2);
+			MovableUnit oni = Game.GetUnitByPlayerID(bob.id);
+			// The shot is ready once its cool-down from the round's start is over.
+			Run(1.2);
+			Game.OnShotFirstSkill();
+			Assert.True(RunUntil(() => oni.unitInfo.hp == 80));
+			Assert.Equal(80, ServerUnit(bob).hp);
+
+			Walk(3, () => Game.player.gamePosition.y >= 128);
+			Assert.Equal(new[] { 64f, 128f }, bob.Wait<UnitMove>(Packet.Type.UNIT_MOVE, m => m.unit.position[1] == 128).unit.position);
+			Assert.True(RunUntil(() => Game.terrain.GetItemTile(new Vector2(64, 128)).data.id == 3));
+
+			var step = new TUnit { fieldID = 1, moveSpeed = 128, state = 1 };
+			step.position.AddRange(new[] { 192f, 64f });
+			step.direction.AddRange(new[] { 1f, 0f });
+			bob.Send(Packet.Type.UnitMove, new UnitMove { unit = step });
+			Assert.True(RunUntil(() => oni.gamePosition.x >= 224));
 		}
 	}
 }
