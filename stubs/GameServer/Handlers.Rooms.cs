@@ -63,6 +63,13 @@ public partial class Handlers
 		SendWelcome(room, c.account);
 	}
 
+	// A player whose last link closed leaves the room.
+	partial void LoggedOut(Account account)
+	{
+		if (account.room != null)
+			Leave(account);
+	}
+
 	private void OnJoinRoom(Connection c, JoinRoom request)
 	{
 		c.Log("<- 161 JoinRoom roomID=" + request.roomID + " mode=" + request.mode + " byInvite=" + request.byInvite + (request.secret != null ? " secret=" + request.secret : ""));
@@ -94,9 +101,9 @@ public partial class Handlers
 		c.Log("<- 148 StartGame");
 		if (room == null || room.troom.masterPlayerID != c.account.player.id || room.troom.state != GameRoom.WAITING)
 			return;
-		if (room.players.Count < GameData.MinPlayers(room.troom.mode))
+		if (room.players.Count < DataFiles.MinPlayers(room.troom.mode))
 		{
-			c.Send(Packet.Type.SHOW_CENTER_LABEL, new ShowCenterLabel { text = "At least " + GameData.MinPlayers(room.troom.mode) + " players start a round." }, "too few players", false);
+			c.Send(Packet.Type.SHOW_CENTER_LABEL, new ShowCenterLabel { text = "At least " + DataFiles.MinPlayers(room.troom.mode) + " players start a round." }, "too few players", false);
 			return;
 		}
 		room.troom.round = 0;
@@ -111,7 +118,7 @@ public partial class Handlers
 		room.troom.round++;
 		room.troom.winnerTeam = -1;
 		room.troom.state = GameRoom.START;
-		room.troom.timer = _state.playTime > 0 ? _state.playTime : GameData.PlayTime(room.troom.mode);
+		room.troom.timer = _state.playTime > 0 ? _state.playTime : DataFiles.PlayTime(room.troom.mode);
 		room.next = DateTime.Now.AddSeconds(room.troom.timer);
 		room.units.Clear();
 		for (int i = 0; i < room.players.Count; i++)
@@ -140,7 +147,7 @@ public partial class Handlers
 		if (room.troom.state == GameRoom.START)
 		{
 			var tiles = new PutMultiItemTiles();
-			tiles.itemTiles.Add(new TItemTile { x = 2, y = 4, tileID = GameData.SWITCH_TILE, scaleX = -1, scaleY = -1 });
+			tiles.itemTiles.Add(new TItemTile { x = 2, y = 4, tileID = DataFiles.SWITCH_TILE, scaleX = -1, scaleY = -1 });
 			SendTo(account, Packet.Type.PUT_MULTI_ITEM_TILES, tiles, "tiles=1");
 		}
 	}
@@ -187,7 +194,7 @@ public partial class Handlers
 			return;
 		var attacked = new UnitAttacked { attackerID = attacker != null ? attacker.id : -1, attackedID = target.id, skillID = skillID };
 		Broadcast(room, Packet.Type.UNIT_ATTACKED, attacked, "attacked=" + target.id + " skill=" + skillID);
-		Broadcast(room, Packet.Type.SHOW_DAMAGE, new ShowDamage { unitID = target.id, value = GameData.SkillDamage(skillID) }, "unit=" + target.id + " damage=" + GameData.SkillDamage(skillID));
+		Broadcast(room, Packet.Type.SHOW_DAMAGE, new ShowDamage { unitID = target.id, value = DataFiles.SkillDamage(skillID) }, "unit=" + target.id + " damage=" + DataFiles.SkillDamage(skillID));
 		Broadcast(room, Packet.Type.UNIT_UPDATED, new UnitUpdated { unit = target }, "unit=" + target.id + " hp=" + target.hp + ((target.state & GameRoom.DEAD) != 0 ? " out" : ""));
 		SendSummary(room);
 		if (room.Winner(false) >= 0)

@@ -48,6 +48,7 @@ public partial class Handlers
     partial void AddRoomRoutes();
     partial void AddModeRoutes();
     partial void SceneChanged(Connection c, int scene);
+    partial void LoggedOut(Account account);
 
     public State state
     {
@@ -156,7 +157,10 @@ public partial class Handlers
         {
             _connections.Remove(c);
             if (c.account != null && ConnectionOf(c.account) == null)
+            {
                 c.account.player.@public.nowAccess = false;
+                LoggedOut(c.account);
+            }
         }
     }
 

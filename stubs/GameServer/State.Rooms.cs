@@ -37,8 +37,8 @@ public partial class State
 		Func<GameRoom> make;
 		GameRoom room = GameRoom.modes.TryGetValue(mode, out make) ? make() : new GameRoom();
 		room.state = this;
-		room.troom = new TRoom { id = _nextRoomID++, name = name, mode = mode, maxPlayers = GameData.MaxPlayers(mode), round = 0, maxRound = 1, allowObservation = true, enableItemTile = true };
-		room.troom.modeMaps.AddRange(GameData.PlayMaps());
+		room.troom = new TRoom { id = _nextRoomID++, name = name, mode = mode, maxPlayers = DataFiles.MaxPlayers(mode), round = 0, maxRound = 1, allowObservation = true, enableItemTile = true };
+		room.troom.modeMaps.AddRange(DataFiles.PlayMaps());
 		room.troom.modeRounds.AddRange(new[] { 1, 2, 3 });
 		room.troom.selectedMap = room.troom.modeMaps[0];
 		gameRooms.Add(room);
@@ -95,7 +95,7 @@ public class GameRoom
 
 	public int field
 	{
-		get { return troom.state == WAITING || troom.state == GAME_END ? GameData.WAITING_FIELD : troom.selectedMap; }
+		get { return troom.state == WAITING || troom.state == GAME_END ? DataFiles.WAITING_FIELD : troom.selectedMap; }
 	}
 
 	public TPlayer TPlayerOf(Account account)
@@ -137,7 +137,7 @@ public class GameRoom
 	{
 		bool oni = troom.state != WAITING && troom.state != GAME_END && players.Count > 1 && index == players.Count - 1;
 		int dataID = oni ? account.player.@private.oniAvatarID : account.player.@private.humanAvatarID;
-		int hp = GameData.UnitHP(dataID);
+		int hp = DataFiles.UnitHP(dataID);
 		var unit = new TUnit
 		{
 			id = state.NextUnitID(), type = 1, playerID = account.player.id, name = account.player.@public.name, fieldID = field,
@@ -156,7 +156,7 @@ public class GameRoom
 	{
 		if ((target.state & DEAD) != 0 || (attacker != null && (attacker.state & DEAD) != 0) || (attacker != null && attacker.enemyTag == target.enemyTag))
 			return false;
-		target.hp = Math.Max(0, target.hp - GameData.SkillDamage(skillID));
+		target.hp = Math.Max(0, target.hp - DataFiles.SkillDamage(skillID));
 		if (target.hp == 0)
 		{
 			target.state |= DEAD;
@@ -191,9 +191,13 @@ public class GameRoom
 		return -1;
 	}
 
-	// The result panel's rows: the winners first, then by score; experience and gold by rank.
+	// The result panel's rows: the winners first, then by score; experience and gold by rank. Each side's score is the sum of its players'.
 	public virtual void Rank(int winner)
 	{
+		troom.scores.Clear();
+		troom.scores.AddRange(new[] { 0, 0 });
+		foreach (TPlayer player in troom.players)
+			troom.scores[player.game.team == ONI ? 1 : 0] += player.game.score;
 		var ranked = new List<TPlayer>(troom.players);
 		ranked.Sort((a, b) => a.game.team == b.game.team ? b.game.score.CompareTo(a.game.score) : a.game.team == winner ? -1 : b.game.team == winner ? 1 : 0);
 		for (int i = 0; i < ranked.Count; i++)
@@ -224,7 +228,7 @@ public class GameRoom
 }
 
 // The game's data files that the server plays by (the same files the client reads).
-public static class GameData
+public static class DataFiles
 {
 	public const int WAITING_FIELD = 100;
 	// The item tile a round puts on its map: touched, it switches to the tile its effect names.

@@ -19,14 +19,17 @@ public class RoomTests
 	}
 
 	// The master and a second player in a round: the master plays a human, the second (who came last) the oni.
-	static Second StartRound(string master, string second)
+	// A play time above 0 is the operator's setting for that round.
+	static Second StartRound(string master, string second, int playTime = 0)
 	{
 		GameRoom room = JoinByMode(master);
 		var bob = new Second(second);
 		bob.Join(room.troom.id);
 		Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
+		Program.handlers.Command("playtime " + playTime);
 		Game.OnClickStartGame();
 		Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(bob.id) != null));
+		Program.handlers.Command("playtime 0");
 		return bob;
 	}
 
@@ -75,6 +78,46 @@ public class RoomTests
 			step.direction.AddRange(new[] { 1f, 0f });
 			bob.Send(Packet.Type.UnitMove, new UnitMove { unit = step });
 			Assert.True(RunUntil(() => oni.gamePosition.x >= 224));
+		}
+	}
+
+	[Fact]
+	public void Rule_AUnitAtZeroIsOutAndTheRoundEndsWithItsSummary()
+	{
+		using (Second bob = StartRound("roomdee", "roomeve"))
+		{
+			long me = Game.player.id;
+			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { me } });
+			Assert.True(RunUntil(() => Game.player.unitInfo.hp == 40));
+			Assert.Equal(GameRoom.START, GameManager.Get().room.state);
+			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { me } });
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.GAME_END));
+			Assert.True(Game.player.Contains(UnitState.UNIT_STATE_DEAD, true));
+			Assert.True(Game.gameResultPanel.gameResultPersonalPanel.isActiveAndEnabled);
+			Cell_Result[] rows = Game.gameResultPanel.gameResultPersonalPanel.resultCells;
+			Assert.Equal(new[] { "Roomeve", "Roomdee" }, rows.Take(2).Select(r => r.tplayer.name).ToArray());
+			Assert.Equal(GameRoom.ONI, GameManager.Get().room.troom.winnerTeam);
+		}
+	}
+
+	// The round's time runs out (a setting shortens it): the humans who are left win; the result stays until continue,
+	// the room waits again, and leaving it goes back to the lobby and hands the room to the other player.
+	[Fact]
+	public void C7_FinishARoundAndLeave()
+	{
+		using (Second bob = StartRound("roomfay", "roomgus", 1))
+		{
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.GAME_END));
+			Assert.Equal(GameRoom.HUMAN, GameManager.Get().room.troom.winnerTeam);
+			Assert.True(Game.gameResultPanel.isActiveAndEnabled);
+			Game.OnClickResultContinue();
+			Assert.False(Game.gameResultPanel.isActiveAndEnabled);
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.WAITING && Game.terrain.dataID == DataFiles.WAITING_FIELD));
+
+			Game.OnClickLeaveRoom();
+			Assert.True(RunUntil(() => Find<Scene_Lobby>() != null));
+			Assert.Equal(bob.id, bob.Wait<RoomStateChanged>(Packet.Type.RoomStateChanged, r => r.room.players.Count == 1).room.masterPlayerID);
+			Assert.Null(Account("roomfay").room);
 		}
 	}
 }
