@@ -522,8 +522,9 @@ public class MyPlayerUnit : PlayerUnit
         if (!Contains(UnitState.UNIT_STATE_MOVING))
         {
             string actionName = _sprite.actionName;
-            // Actions ending in "_inv" are replayed from the start instead of stopped.
-            if (actionName.Length >= 4 && actionName.Substring(actionName.Length - 4, 4).Equals("_inv"))
+            // Actions ending in "_inv" are replayed from the start instead of stopped. A sprite
+            // with no actions has no action name.
+            if (actionName != null && actionName.Length >= 4 && actionName.Substring(actionName.Length - 4, 4).Equals("_inv"))
             {
                 if (_sprite != null)
                     _sprite.Play(-1);

@@ -25,6 +25,9 @@ public partial class Handlers
 		_routes[Packet.Type.EventTouched] = (c, p) => OnEventTouched(c, p.GetExtensible<EventTouched>());
 		_routes[Packet.Type.LEAVE_GAME_READY] = (c, p) => OnLeave(c, "288 LeaveGameReady");
 		_routes[Packet.Type.MSG_LEAVE_ROOM] = (c, p) => OnLeave(c, "147 LeaveRoom");
+		_routes[Packet.Type.SET_GAME_SETTING] = (c, p) => OnSetGameSetting(c, p.GetExtensible<SetGameSetting>());
+		_routes[Packet.Type.MAKE_PUBLIC] = (c, p) => OnMakePublic(c);
+		_routes[Packet.Type.FIRE_CUSTOM_EVENT] = (c, p) => OnCustomEvent(c, p.GetExtensible<FireCustomEvent>());
 		_commands["playtime"] = words =>
 		{
 			_state.playTime = float.Parse(words[1]);
@@ -93,6 +96,87 @@ public partial class Handlers
 		room.Add(c.account, false);
 		c.Send(Packet.Type.JoinRoomResult, new JoinRoomResult { status = 0, room = room.troom }, "status=0 room=" + room.troom.id + " mode=" + room.troom.mode + " master=" + room.troom.masterPlayerID, false);
 		SendRoomState(room, c.account);
+	}
+
+	// The master's map and rounds, from the room's own lists (-1: a map at random).
+	private void OnSetGameSetting(Connection c, SetGameSetting setting)
+	{
+		c.Log("<- 268 SetGameSetting round=" + setting.round + " map=" + setting.map);
+		GameRoom room = c.account != null ? c.account.room : null;
+		if (room == null)
+			return;
+		string refused = room.troom.masterPlayerID != c.account.player.id ? "Only the master changes the settings."
+			: room.troom.state != GameRoom.WAITING ? "The round has started."
+			: !room.troom.modeRounds.Contains(setting.round) || (setting.map != -1 && !room.troom.modeMaps.Contains(setting.map)) ? "No such setting." : null;
+		if (refused == null)
+		{
+			room.troom.maxRound = setting.round;
+			room.troom.selectedMap = setting.map;
+		}
+		c.Send(Packet.Type.SET_GAME_SETTING_RESULT, new SetGameSettingResult { status = refused == null ? 0 : -1, message = refused }, refused ?? "status=0", false);
+		if (refused == null)
+			SendRoomState(room);
+	}
+
+	// The master drops the room's password.
+	private void OnMakePublic(Connection c)
+	{
+		c.Log("<- 284 MakePublic");
+		GameRoom room = c.account != null ? c.account.room : null;
+		if (room == null || room.troom.masterPlayerID != c.account.player.id)
+			return;
+		room.troom.secret = null;
+		SendRoomState(room);
+	}
+
+	// The master's kick puts the player out; anyone else's starts a vote of the other players, which puts the player out
+	// once more than half of them (and at least two) say yes. Other events go to the room's rules.
+	private void OnCustomEvent(Connection c, FireCustomEvent e)
+	{
+		c.Log("<- 184 FireCustomEvent type=" + e.type + " params=" + string.Join(",", e.@params));
+		GameRoom room = c.account != null ? c.account.room : null;
+		if (room == null)
+			return;
+		if (e.type == KICK && e.@params.Count > 0)
+		{
+			Account target = room.Member(e.@params[0]);
+			if (target == null || target == c.account)
+				return;
+			if (room.troom.masterPlayerID == c.account.player.id)
+			{
+				Kick(room, target);
+				return;
+			}
+			room.voteTarget = target.player.id;
+			room.votes.Clear();
+			room.votes[c.account.player.id] = true;
+			var vote = new KickPlayerVoteStart { playerID = target.player.id, message = "Put " + target.player.@public.name + " out of the room?" };
+			foreach (Account member in room.players)
+				if (member != c.account && member != target)
+					SendTo(member, Packet.Type.KICK_PLAYER_VOTE_START, vote, "target=" + vote.playerID);
+		}
+		else if (e.type == KICK_VOTE && e.@params.Count > 0 && room.voteTarget != 0)
+		{
+			// The answer comes inverted: 0 is yes.
+			room.votes[c.account.player.id] = e.@params[0] == 0;
+			int yes = 0;
+			foreach (bool v in room.votes.Values)
+				yes += v ? 1 : 0;
+			Account target = room.Member(room.voteTarget);
+			if (target != null && yes >= 2 && yes * 2 > room.players.Count - 1)
+			{
+				room.voteTarget = 0;
+				Kick(room, target);
+			}
+		}
+		else
+			room.CustomEvent(c.account, e);
+	}
+
+	private void Kick(GameRoom room, Account target)
+	{
+		SendTo(target, Packet.Type.PLAYER_KICKED, new KickedByRoom(), "player=" + target.player.id);
+		Leave(target);
 	}
 
 	private void OnStartGame(Connection c)

@@ -115,7 +115,7 @@ public class GameRoom
 		(observer ? troom.observers : troom.players).Add(player);
 		account.room = this;
 		if (troom.masterPlayerID == 0)
-			troom.masterPlayerID = troom.creatorID = account.player.id;
+			troom.masterPlayerID = troom.hostID = troom.creatorID = account.player.id;
 	}
 
 	// The next player in line becomes master when the master goes.
@@ -129,7 +129,7 @@ public class GameRoom
 		invited.Remove(account.player.id);
 		account.room = null;
 		if (troom.masterPlayerID == account.player.id)
-			troom.masterPlayerID = players.Count > 0 ? players[0].player.id : 0;
+			troom.masterPlayerID = troom.hostID = players.Count > 0 ? players[0].player.id : 0;
 	}
 
 	// A unit for the player on the field the room is on; in a round the player who came in last plays the oni, the others humans.
@@ -209,6 +209,11 @@ public class GameRoom
 				player.game.survival++;
 			player.gameResult = new TPlayerGameResult { rank = i + 1, exp = (ranked.Count - i) * 10, gold = player.game.team == winner ? 20 : 5 };
 		}
+	}
+
+	// A custom event of the mode's own (a mute is the client's own business).
+	public virtual void CustomEvent(Account from, FireCustomEvent e)
+	{
 	}
 
 	// The line the room shows during a round.

@@ -51,7 +51,7 @@ static class Program
 	}
 
 	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit";
-	// "press" is a call that leaves the finger on the screen, "release" a call that lifts it.
+	// "press" is a call that leaves the finger on the screen, "release" a call that lifts it; "type" on a popup list picks an item.
 	static void Command(string command)
 	{
 		string[] words = command.Split(' ');
@@ -102,9 +102,11 @@ static class Program
 
 	static void Type(string name, string text)
 	{
-		GameObject field = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && (g.GetComponent<UIInput>() != null || g.GetComponent<UnityEngine.UI.InputField>() != null));
+		GameObject field = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && (g.GetComponent<UIInput>() != null || g.GetComponent<UnityEngine.UI.InputField>() != null || g.GetComponent<UIPopupList>() != null));
 		if (field == null) { Console.WriteLine("unknown input field: " + name); return; }
 		if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = text;
+		// On a popup list, the item picked.
+		else if (field.GetComponent<UIPopupList>() != null) field.GetComponent<UIPopupList>().value = text;
 		else field.GetComponent<UnityEngine.UI.InputField>().text = text;
 	}
 }

@@ -43,6 +43,23 @@ public class RoomTests
 		Engine.touching = false;
 	}
 
+	// A room made by a second player, its master.
+	static GameRoom RoomOf(Second master)
+	{
+		GameRoom room;
+		lock (Lobby.Server) room = Lobby.Server.MakeRoom(21, master.account.player.@public.name);
+		master.Join(room.troom.id);
+		return room;
+	}
+
+	// The newest alert of the type on screen.
+	static T Alert<T>(string message = null) where T : Panel_Alert
+	{
+		T alert = null;
+		Assert.True(RunUntil(() => (alert = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(a => a.isActiveAndEnabled && (message == null || a.messageLabel.text == message))) != null));
+		return alert;
+	}
+
 	static TUnit ServerUnit(Second player)
 	{
 		lock (Lobby.Server) return player.account.room.units[player.account];
@@ -118,6 +135,100 @@ public class RoomTests
 			Assert.True(RunUntil(() => Find<Scene_Lobby>() != null));
 			Assert.Equal(bob.id, bob.Wait<RoomStateChanged>(Packet.Type.RoomStateChanged, r => r.room.players.Count == 1).room.masterPlayerID);
 			Assert.Null(Account("roomfay").room);
+		}
+	}
+
+	// The room list of the tab shows a second player's room; its cell asks for the password, a wrong one is refused
+	// with the server's message, the right one lets the player in.
+	[Fact]
+	public void C1_ASecretRoomFromTheList()
+	{
+		using (var ivy = new Second("roomivy"))
+		{
+			GameRoom room = RoomOf(ivy);
+			Program.handlers.Command("secret " + room.troom.id + " pw42");
+			Enter("roomjon");
+			Scene_Lobby.Get().OnClickTab(0);
+			RoomCell cell = null;
+			Assert.True(RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+			Assert.True(cell.locked.gameObject.activeSelf);
+
+			cell.onClickCell();
+			Panel_Input_Alert ask = Alert<Panel_Input_Alert>();
+			ask.text = "nope";
+			ask.onOK();
+			Alert<Panel_Alert>("Wrong password.").onOK();
+			Assert.Null(Account("roomjon").room);
+
+			cell.onClickCell();
+			ask = Alert<Panel_Input_Alert>();
+			ask.text = "pw42";
+			ask.onOK();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(ivy.id) != null));
+			Assert.Same(room, Account("roomjon").room);
+		}
+	}
+
+	// The master picks the map and the rounds in the settings panel, and drops the room's password.
+	[Fact]
+	public void C5_SettingsAndMakePublic()
+	{
+		GameRoom room = JoinByMode("roomkim");
+		Game.OnClickGameSetting();
+		Panel_GameSetting settings = Find<Panel_GameSetting>();
+		UnityEngine.Object.FindObjectsOfType<UIPopupList>().First(p => p.name == "_mapList").value = "MAP_NAME_2";
+		settings.OnMapChange();
+		UnityEngine.Object.FindObjectsOfType<UIPopupList>().First(p => p.name == "_roundList").value = "3/라운드";
+		settings.OnRoundChange();
+		settings.OnClickOk();
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.selectedMap == 2));
+		lock (Lobby.Server) Assert.Equal(3, room.troom.maxRound);
+
+		Program.handlers.Command("secret " + room.troom.id + " pw");
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == "pw"));
+		Game.OnClickMakePublic();
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == null));
+	}
+
+	// A player who is not the master neither starts the round nor puts anyone out; the master's kick does.
+	[Fact]
+	public void Rule_OnlyTheMasterStartsOrKicks()
+	{
+		GameRoom room = JoinByMode("roomlea");
+		using (var max = new Second("roommax"))
+		{
+			max.Join(room.troom.id);
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.players.Count == 2));
+			max.Send(Packet.Type.START_GAME, new StartGame());
+			max.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = 178, @params = { (int)Account("roomlea").player.id } });
+			Run(0.5);
+			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, room.troom.state);
+			Assert.Same(room, Account("roomlea").room);
+
+			Game.OnClickPlayerKick(1);
+			Alert<Panel_Alert>().onOK();
+			max.Wait<KickedByRoom>(Packet.Type.PLAYER_KICKED);
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.players.Count == 1));
+			Assert.Null(max.account.room);
+		}
+	}
+
+	// A player who is not the master asks to put the master out; the other player agrees, and the master is out.
+	[Fact]
+	public void C5_KickVote()
+	{
+		using (var ned = new Second("roomned"))
+		using (var ola = new Second("roomola"))
+		{
+			GameRoom room = RoomOf(ned);
+			Enter("roompia");
+			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0));
+			ola.Join(room.troom.id);
+			ola.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = 178, @params = { (int)ned.id } });
+			Alert<Panel_Alert>().onOK();
+			ned.Wait<KickedByRoom>(Packet.Type.PLAYER_KICKED);
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.masterPlayerID == Account("roompia").player.id));
 		}
 	}
 }
