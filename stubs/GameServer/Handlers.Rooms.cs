@@ -28,6 +28,8 @@ public partial class Handlers
 		_routes[Packet.Type.SET_GAME_SETTING] = (c, p) => OnSetGameSetting(c, p.GetExtensible<SetGameSetting>());
 		_routes[Packet.Type.MAKE_PUBLIC] = (c, p) => OnMakePublic(c);
 		_routes[Packet.Type.FIRE_CUSTOM_EVENT] = (c, p) => OnCustomEvent(c, p.GetExtensible<FireCustomEvent>());
+		_routes[CHANGE_PLAYER_MODE] = (c, p) => OnChangePlayerMode(c, p.GetExtensible<ChangePlayerMode>().mode);
+		_routes[CHANGE_ALLOW_OBSERVATION] = (c, p) => OnChangeAllowObservation(c, p.GetExtensible<ChangeAllowObservation>().allow);
 		_commands["playtime"] = words =>
 		{
 			_state.playTime = float.Parse(words[1]);
@@ -171,6 +173,44 @@ public partial class Handlers
 		}
 		else
 			room.CustomEvent(c.account, e);
+	}
+
+	// In the waiting room a player turns observer (2), when the room allows it and the player is not its master, or
+	// player again (1) while there is a place; an observer watches the round without a unit.
+	private void OnChangePlayerMode(Connection c, int mode)
+	{
+		c.Log("<- 252 ChangePlayerMode mode=" + mode);
+		GameRoom room = c.account != null ? c.account.room : null;
+		if (room == null || room.troom.state != GameRoom.WAITING)
+			return;
+		bool observe = mode == 2;
+		string refused = observe && !room.players.Contains(c.account) || !observe && !room.observers.Contains(c.account) ? "" 
+			: observe && !room.troom.allowObservation ? "This room allows no observers."
+			: observe && room.troom.masterPlayerID == c.account.player.id ? "The master plays."
+			: !observe && room.players.Count >= room.troom.maxPlayers ? "The room is full." : null;
+		if (refused != null)
+		{
+			if (refused.Length > 0)
+				c.Send(Packet.Type.SHOW_CENTER_LABEL, new ShowCenterLabel { text = refused }, refused, false);
+			return;
+		}
+		TUnit unit;
+		if (room.units.TryGetValue(c.account, out unit))
+			SendToOthers(c.account, Packet.Type.UNIT_LEFT, new UnitLeft { unit = unit }, "unit=" + unit.id);
+		room.Remove(c.account);
+		room.Add(c.account, observe);
+		SendRoomState(room);
+		SceneChanged(c, GAME_SCENE);
+	}
+
+	private void OnChangeAllowObservation(Connection c, bool allow)
+	{
+		c.Log("<- 263 ChangeAllowObservation allow=" + allow);
+		GameRoom room = c.account != null ? c.account.room : null;
+		if (room == null || room.troom.masterPlayerID != c.account.player.id)
+			return;
+		room.troom.allowObservation = allow;
+		SendRoomState(room);
 	}
 
 	private void Kick(GameRoom room, Account target)
@@ -396,8 +436,15 @@ public partial class Handlers
 	private void SendTo(Account account, Packet.Type type, IExtensible body, string text)
 	{
 		Connection c = ConnectionOf(account);
-		if (c != null)
-			c.Send(type, body, text, false);
+		try
+		{
+			if (c != null)
+				c.Send(type, body, text, false);
+		}
+		catch (Exception e) when (e is System.IO.IOException || e is InvalidOperationException)
+		{
+			// A link that is closing: its own thread takes the player out.
+		}
 	}
 
 	private void SendToOthers(Account account, Packet.Type type, IExtensible body, string text)

@@ -16,7 +16,7 @@ public partial class Handlers
         "EVENT_RANKING_ENABLED=true", "VALENTINE_EVENT_ENABLED=true", "CAN_GIFT_CASH=true", "FAQ_LINK_ENABLED=false",
         "AUTOMOVE_ENABLED=false", "USE_DEFENSE2_SKIP=true", "USE_NEWDF2EP3STAGE1=true", "USE_DF2DIEEFFECT=true",
         "NEWMOVEPACKET_ENABLED=false", "NEWMOVEPACKET2_ENABLED=false", "SELF_ATTACKED_ENABLED=false",
-        "TIME_STAMP_CHECKING=false", "REDIS_RANKING_GET_ENABLED=false", "USE_UNIT_POOLING=true",
+        "TIME_STAMP_CHECKING=false", "REDIS_RANKING_GET_ENABLED=false", "USE_UNIT_POOLING=false",
         "FLIP_SPRITE_DIRECTION=false", "CURRENT_EVENT=-1", "CURRENT_ATTENDANCE=0", "GAS_EVENT=-1"
     };
     // The modes this server offers (Constants.GameMode, tutorials left out), in their list order.

@@ -231,4 +231,46 @@ public class RoomTests
 			Assert.True(RunUntil(() => GameManager.Get().room.troom.masterPlayerID == Account("roompia").player.id));
 		}
 	}
+
+	// A player turns observer in the waiting room and watches the master's round, from one player to the next.
+	[Fact]
+	public void C6_Spectate()
+	{
+		using (var quin = new Second("roomquin"))
+		using (var rex = new Second("roomrex"))
+		{
+			GameRoom room = RoomOf(quin);
+			Enter("roomsue");
+			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0));
+			rex.Join(room.troom.id);
+			Find<Panel_Observation>().OnClickToObserve();
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Any(p => p.id == Account("roomsue").player.id)));
+
+			quin.Send(Packet.Type.START_GAME, new StartGame());
+			Assert.True(RunUntil(() => Game.ObserverMode && Game.followCamera.target == Game.GetUnitByPlayerID(quin.id).gameObject, 5));
+			Game.OnClickNextObserve();
+			Assert.Same(Game.GetUnitByPlayerID(rex.id).gameObject, Game.followCamera.target);
+		}
+	}
+
+	// The master closes the room to observers: a player's request to observe is refused; opened again, it is granted.
+	[Fact]
+	public void C6_AllowObservation()
+	{
+		GameRoom room = JoinByMode("roomtom");
+		using (var uma = new Second("roomuma"))
+		{
+			uma.Join(room.troom.id);
+			Find<Panel_Observation>().OnClickToggleAllowObservation();
+			Assert.True(RunUntil(() => !GameManager.Get().room.troom.allowObservation));
+			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
+			Assert.Equal("This room allows no observers.", uma.Wait<ShowCenterLabel>(Packet.Type.SHOW_CENTER_LABEL).text);
+
+			Find<Panel_Observation>().OnClickToggleAllowObservation();
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.allowObservation));
+			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Count == 1));
+		}
+	}
 }
