@@ -8,7 +8,8 @@ using ProtoBuf;
 
 public partial class Handlers
 {
-	private const Packet.Type SELF_ATTACKED = (Packet.Type)135, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263;
+	private const Packet.Type SELF_ATTACKED = (Packet.Type)135, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263,
+		ROOM_ALERT = (Packet.Type)160, FOLLOW_FRIEND_RESULT = (Packet.Type)203, SEND_INVITE_ROOM_RESULT = (Packet.Type)210;
 	private const int GAME_SCENE = 4, KICK = 178, KICK_VOTE = 15;
 	// The result stays on screen this long before the room waits again; between rounds the room waits this long too.
 	private const double RESULT_SECONDS = 5;
@@ -30,6 +31,8 @@ public partial class Handlers
 		_routes[Packet.Type.FIRE_CUSTOM_EVENT] = (c, p) => OnCustomEvent(c, p.GetExtensible<FireCustomEvent>());
 		_routes[CHANGE_PLAYER_MODE] = (c, p) => OnChangePlayerMode(c, p.GetExtensible<ChangePlayerMode>().mode);
 		_routes[CHANGE_ALLOW_OBSERVATION] = (c, p) => OnChangeAllowObservation(c, p.GetExtensible<ChangeAllowObservation>().allow);
+		_routes[Packet.Type.FOLLOW_FRIEND] = (c, p) => OnFollowFriend(c, p.GetExtensible<FollowFriend>().playerID);
+		_routes[Packet.Type.SEND_ROOM_INVITATION] = (c, p) => OnInvite(c, p.GetExtensible<SendInviteRoom>().playerID);
 		_commands["playtime"] = words =>
 		{
 			_state.playTime = float.Parse(words[1]);
@@ -211,6 +214,41 @@ public partial class Handlers
 			return;
 		room.troom.allowObservation = allow;
 		SendRoomState(room);
+	}
+
+	// The room a friend (or a member of one's clan) is in: the player follows them there.
+	private void OnFollowFriend(Connection c, long playerID)
+	{
+		c.Log("<- 202 FollowFriend playerID=" + playerID);
+		Account friend = _state.FindByPlayerID(playerID);
+		if (c.account == null)
+			return;
+		string refused = friend == null || !(c.account.friends.Contains(playerID) || friend.player.@public.clanID != 0 && friend.player.@public.clanID == c.account.player.@public.clanID) ? "You can follow only your friends."
+			: friend.room == null ? friend.player.@public.name + " is not in a room." : null;
+		var result = refused != null ? new FollowFriendResult { status = -1, message = refused }
+			: new FollowFriendResult { roomID = friend.room.troom.id, mode = friend.room.troom.mode, hasSecret = !string.IsNullOrEmpty(friend.room.troom.secret) };
+		c.Send(FOLLOW_FRIEND_RESULT, result, refused ?? "room=" + result.roomID, false);
+	}
+
+	// A player in a room invites a friend who is on: the friend gets an alert to follow (type 3: this server, the room)
+	// and may come in without the room's password.
+	private void OnInvite(Connection c, long playerID)
+	{
+		c.Log("<- 209 SendInviteRoom playerID=" + playerID);
+		Account friend = _state.FindByPlayerID(playerID);
+		if (c.account == null)
+			return;
+		string refused = c.account.room == null ? "You are not in a room."
+			: friend == null || !c.account.friends.Contains(playerID) ? "You can invite only your friends."
+			: ConnectionOf(friend) == null ? friend.player.@public.name + " is not on." : null;
+		if (refused == null)
+		{
+			GameRoom room = c.account.room;
+			room.invited.Add(playerID);
+			var alert = new Alert { type = 3, text = c.account.player.@public.name + " invites you to the room " + room.troom.name + ".", param1 = 1, param2 = room.troom.id };
+			SendTo(friend, ROOM_ALERT, alert, alert.text);
+		}
+		c.Send(SEND_INVITE_ROOM_RESULT, new SendInviteRoomResult { status = refused == null ? 0 : -1, message = refused ?? "The invitation is sent." }, refused ?? "status=0", false);
 	}
 
 	private void Kick(GameRoom room, Account target)

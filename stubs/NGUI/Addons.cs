@@ -23,8 +23,12 @@ public class UIDraggablePanel2 : UIScrollView
 	{
 		RemoveAll();
 		mCallback = callback;
+		// The template stands for a prefab asset: its items are shown even when the scene object is not.
 		for (int i = 0; i < count; ++i)
+		{
 			mItems.Add(new UIListItem { Target = NGUITools.AddChild(gameObject, TemplatePrefab), Index = i });
+			mItems[i].Target.SetActive(true);
+		}
 		UpdatePosition();
 		if (resetPosition) ResetPosition();
 		UpdateCurrentPosition();

@@ -96,6 +96,8 @@ static class Program
 			System.Type type = parameters[i].ParameterType;
 			values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
 		}
+		// A tap selects the object tapped.
+		UICamera.selectedObject = UICamera.hoveredObject = behaviour.gameObject;
 		object result = method.Invoke(behaviour, values);
 		if (result is System.Collections.IEnumerator) ((MonoBehaviour)behaviour).StartCoroutine((System.Collections.IEnumerator)result);
 	}

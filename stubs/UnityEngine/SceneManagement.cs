@@ -184,7 +184,8 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
-		internal static void Fill(Component c, int depth)
+		// at: "OwnerType.field" of the field that holds c, so the prefab list can name c's fields by that path too.
+		internal static void Fill(Component c, int depth, string at = null)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -192,7 +193,7 @@ namespace UnityEngine.SceneManagement
 					// A field hidden from the inspector is never set in a scene.
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
-					Prefabs.TryGetValue(t.Name + "." + f.Name, out string listed);
+					if (at == null || !Prefabs.TryGetValue(at + "." + f.Name, out string listed)) Prefabs.TryGetValue(t.Name + "." + f.Name, out listed);
 					// "-" first: the scene's object starts inactive.
 					bool inactive = listed != null && listed.StartsWith("-");
 					if (inactive) listed = listed.Length > 1 ? listed.Substring(1) : null;
@@ -229,7 +230,7 @@ namespace UnityEngine.SceneManagement
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
-						if (depth < 2) Fill(component, depth + 1);
+						if (depth < 2) Fill(component, depth + 1, t.Name + "." + f.Name);
 						// The other components the scene's object carries.
 						if (depth < 2 && listed != null) AddComponents(child, listed);
 					}

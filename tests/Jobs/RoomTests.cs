@@ -52,6 +52,17 @@ public class RoomTests
 		return room;
 	}
 
+	// Two players who are friends both ways; the first is signed up here, so that the lobby finds the friend.
+	static void Friends(string id, Second friend)
+	{
+		lock (Lobby.Server)
+		{
+			Account account = Lobby.Server.accounts.ContainsKey(id) ? Lobby.Server.accounts[id] : Lobby.Server.Create(id, "pw1234", 0, char.ToUpper(id[0]) + id.Substring(1));
+			account.friends.Add(friend.id);
+			friend.account.friends.Add(account.player.id);
+		}
+	}
+
 	// The newest alert of the type on screen.
 	static T Alert<T>(string message = null) where T : Panel_Alert
 	{
@@ -271,6 +282,78 @@ public class RoomTests
 			Assert.True(RunUntil(() => GameManager.Get().room.troom.allowObservation));
 			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
 			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Count == 1));
+		}
+	}
+
+	// From the friend scene the player follows a friend into the friend's room.
+	[Fact]
+	public void C3_FollowAFriend()
+	{
+		using (var wes = new Second("roomwes"))
+		{
+			GameRoom room = RoomOf(wes);
+			Friends("roomxan", wes);
+			Enter("roomxan");
+			AwesomeSceneManager.Get().Load("Scene_Friend");
+			Assert.True(RunUntil(() => Find<Scene_Friend>() != null));
+			Find<Scene_Friend>().friendInfo.Player = new TPlayer { id = wes.id };
+			Find<Scene_Friend>().OnClickFollowFriend();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(wes.id) != null, 20));
+			Assert.Same(room, Account("roomxan").room);
+		}
+	}
+
+	// Following someone who is not a friend is refused with the server's message.
+	[Fact]
+	public void Rule_OnlyFriendsAreFollowed()
+	{
+		using (var yul = new Second("roomyul"))
+		{
+			RoomOf(yul);
+			Enter("roomzed");
+			AwesomeSceneManager.Get().Load("Scene_Friend");
+			Assert.True(RunUntil(() => Find<Scene_Friend>() != null));
+			Find<Scene_Friend>().friendInfo.Player = new TPlayer { id = yul.id };
+			Find<Scene_Friend>().OnClickFollowFriend();
+			Alert<Panel_Alert>("You can follow only your friends.");
+			Assert.Null(Account("roomzed").room);
+		}
+	}
+
+	// In the room, the player invites a friend from the invite panel; the friend gets the invitation.
+	[Fact]
+	public void C4_InviteAFriend()
+	{
+		using (var abe = new Second("roomabe"))
+		{
+			Friends("roombea", abe);
+			GameRoom room = JoinByMode("roombea");
+			Game.OnClickFriendInvite();
+			FriendInviteCell cell = null;
+			Assert.True(RunUntil(() => (cell = Find<FriendInviteCell>()) != null));
+			Assert.Equal("Roomabe", cell.name.text);
+			UICamera.selectedObject = cell.gameObject;
+			cell.onInvite();
+			Alert invitation = abe.Wait<Alert>((Packet.Type)160);
+			Assert.Equal(3, invitation.type);
+			Assert.Equal(room.troom.id, invitation.param2);
+		}
+	}
+
+	// Invited into a room with a password, the player accepts the alert and comes in without the password.
+	[Fact]
+	public void C3_FollowAnInvitation()
+	{
+		using (var cal = new Second("roomcal"))
+		{
+			GameRoom room = RoomOf(cal);
+			Program.handlers.Command("secret " + room.troom.id + " pw7");
+			Friends("roomdot", cal);
+			Enter("roomdot");
+			cal.Send(Packet.Type.SEND_ROOM_INVITATION, new SendInviteRoom { playerID = Account("roomdot").player.id });
+			Alert<Panel_Alert>("Roomcal invites you to the room Roomcal.").onOK();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(cal.id) != null, 20));
+			Assert.Same(room, Account("roomdot").room);
 		}
 	}
 }
