@@ -255,6 +255,8 @@ public class RoomTests
 			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
 			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0));
 			rex.Join(room.troom.id);
+			// The observe button has a cool-down of a second, from the scene's start.
+			RunUntil(() => Time.time > 1.1f);
 			Find<Panel_Observation>().OnClickToObserve();
 			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Any(p => p.id == Account("roomsue").player.id)));
 
