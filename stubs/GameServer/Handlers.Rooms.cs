@@ -10,7 +10,7 @@ public partial class Handlers
 {
 	private const Packet.Type SELF_ATTACKED = (Packet.Type)135, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263,
 		ROOM_ALERT = (Packet.Type)160, FOLLOW_FRIEND_RESULT = (Packet.Type)203, SEND_INVITE_ROOM_RESULT = (Packet.Type)210;
-	private const int GAME_SCENE = 4, KICK = 178, KICK_VOTE = 15;
+	private const int GAME_SCENE = 4, KICK = 178, KICK_VOTE = 15, CREDITS = 41, PLAY_ANIMATION = 60, DIALOG_CLOSED = 0;
 	// The result stays on screen this long before the room waits again; between rounds the room waits this long too.
 	private const double RESULT_SECONDS = 5;
 	private Timer _clock;
@@ -33,6 +33,9 @@ public partial class Handlers
 		_routes[CHANGE_ALLOW_OBSERVATION] = (c, p) => OnChangeAllowObservation(c, p.GetExtensible<ChangeAllowObservation>().allow);
 		_routes[Packet.Type.FOLLOW_FRIEND] = (c, p) => OnFollowFriend(c, p.GetExtensible<FollowFriend>().playerID);
 		_routes[Packet.Type.SEND_ROOM_INVITATION] = (c, p) => OnInvite(c, p.GetExtensible<SendInviteRoom>().playerID);
+		_routes[Packet.Type.SpecialActionRequest] = (c, p) => OnSpecialAction(c, p.GetExtensible<SpecialActionRequest>().actionItemID);
+		_routes[Packet.Type.DIALOG_ANSWER] = (c, p) => OnDialogAnswer(c, p.GetExtensible<DialogAnswer>());
+		_routes[Packet.Type.WEAPON_UPGRADE] = (c, p) => OnWeaponUpgrade(c);
 		_commands["playtime"] = words =>
 		{
 			_state.playTime = float.Parse(words[1]);
@@ -51,6 +54,9 @@ public partial class Handlers
 				Console.WriteLine("room " + room.troom.id + " mode=" + room.troom.mode + " state=" + room.troom.state + " master=" + room.troom.masterPlayerID
 					+ " players=" + room.players.Count + " observers=" + room.observers.Count + " map=" + room.troom.selectedMap + (room.troom.secret != null ? " secret" : ""));
 		};
+		// What only the server starts: the ending credits, or a cut-scene (Animation.xml), in a room.
+		_commands["credits"] = words => RoomEvent(long.Parse(words[1]), CREDITS, 0);
+		_commands["cutscene"] = words => RoomEvent(long.Parse(words[1]), PLAY_ANIMATION, int.Parse(words[2]));
 		_clock = new Timer(state => { lock (_state) Tick(); }, null, 200, 200);
 	}
 
@@ -251,6 +257,64 @@ public partial class Handlers
 		c.Send(SEND_INVITE_ROOM_RESULT, new SendInviteRoomResult { status = refused == null ? 0 : -1, message = refused ?? "The invitation is sent." }, refused ?? "status=0", false);
 	}
 
+	// A special action the player holds is played on the player's unit, for everyone in the room.
+	private void OnSpecialAction(Connection c, int itemID)
+	{
+		c.Log("<- 207 SpecialActionRequest item=" + itemID);
+		TUnit unit = UnitOf(c);
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		if (unit != null && c.account.player.@private.items.Exists(i => i.dataID == itemID && i.count > 0 && i.untilAt > now))
+			Broadcast(c.account.room, Packet.Type.SPECIAL_ACTION, new SpecialAction { unitID = unit.id, actionItemID = itemID }, "unit=" + unit.id + " item=" + itemID);
+	}
+
+	private void SendDialog(Connection c, int id)
+	{
+		List<int> next;
+		Dialog dialog = DataFiles.Dialog(id, out next);
+		dialog.targetID = DataFiles.NPC_UNIT;
+		c.account.dialog = id;
+		c.Send(Packet.Type.DIALOG, dialog, "dialog=" + id + " type=" + dialog.type, false);
+	}
+
+	// The answer (a selection, or -1: the text was read) leads to the next dialog, or closes it.
+	private void OnDialogAnswer(Connection c, DialogAnswer answer)
+	{
+		c.Log("<- 229 DialogAnswer answer=" + answer.answer + " selection=" + answer.selection);
+		if (c.account == null || c.account.dialog == 0)
+			return;
+		List<int> next;
+		DataFiles.Dialog(c.account.dialog, out next);
+		int to = answer.selection >= 0 && answer.selection < next.Count - 1 ? next[answer.selection] : next[next.Count - 1];
+		if (to > 0)
+			SendDialog(c, to);
+		else
+		{
+			c.account.dialog = 0;
+			c.Send(Packet.Type.DIALOG, new Dialog { type = DIALOG_CLOSED }, "closed", false);
+		}
+	}
+
+	// Talking to the NPC, the player raises the weapon a level, up to the highest (then the result is -1); that ends the talk.
+	private void OnWeaponUpgrade(Connection c)
+	{
+		c.Log("<- 292 WeaponUpgrade");
+		if (c.account == null || c.account.dialog == 0)
+			return;
+		int result = c.account.weaponLevel < DataFiles.MAX_WEAPON_LEVEL ? ++c.account.weaponLevel : -1;
+		c.Send(Packet.Type.WEAPON_UPGRADE_RESULT, new WeaponUpgradeResult { result = result }, "result=" + result, false);
+		// The upgrade ends the talk.
+		c.account.dialog = 0;
+		c.Send(Packet.Type.DIALOG, new Dialog { type = DIALOG_CLOSED }, "closed", false);
+	}
+
+	private void RoomEvent(long roomID, int type, int param)
+	{
+		GameRoom room = _state.FindRoom(roomID);
+		var e = new FireCustomEvent { type = type };
+		e.@params.Add(param);
+		Broadcast(room, Packet.Type.FIRE_CUSTOM_EVENT, e, "type=" + type + " param=" + param);
+	}
+
 	private void Kick(GameRoom room, Account target)
 	{
 		SendTo(target, Packet.Type.PLAYER_KICKED, new KickedByRoom(), "player=" + target.player.id);
@@ -305,6 +369,8 @@ public partial class Handlers
 		foreach (TUnit unit in room.units.Values)
 			if (unit != welcome.me)
 				welcome.units.Add(unit);
+		if (room.field == DataFiles.WAITING_FIELD)
+			welcome.units.Add(room.npc);
 		SendTo(account, Packet.Type.WELCOME, welcome, "field=" + room.field + " me=" + welcome.me.id + " units=" + welcome.units.Count + " observation=" + observer);
 		if (room.troom.state == GameRoom.START)
 		{
@@ -329,6 +395,10 @@ public partial class Handlers
 		moved.direction.AddRange(move.direction);
 		c.Log("<- 108 UnitMove unit=" + unit.id + " at " + move.position[0] + "," + move.position[1]);
 		SendToOthers(c.account, Packet.Type.UNIT_MOVE, new UnitMove { unit = moved }, "unit=" + unit.id);
+		// Stepping onto the waiting room's NPC starts its dialog.
+		GameRoom room = c.account.room;
+		if (room.field == DataFiles.WAITING_FIELD && c.account.dialog == 0 && (int)move.position[0] / 32 == (int)room.npc.position[0] / 32 && (int)move.position[1] / 32 == (int)room.npc.position[1] / 32)
+			SendDialog(c, DataFiles.NPC_DIALOG);
 	}
 
 	private void OnSkillAttacked(Connection c, SkillAttacked attack)

@@ -8,8 +8,10 @@ using lesiam;
 
 public partial class Account
 {
-	// The room this player is in, or null.
+	// The room this player is in, or null; the NPC dialog the player is in (0: none); the weapon's level.
 	public GameRoom room;
+	public int dialog;
+	public int weaponLevel;
 }
 
 public partial class State
@@ -40,7 +42,11 @@ public partial class State
 		room.troom = new TRoom { id = _nextRoomID++, name = name, mode = mode, maxPlayers = DataFiles.MaxPlayers(mode), round = 0, maxRound = 1, allowObservation = true, enableItemTile = true };
 		room.troom.modeMaps.AddRange(DataFiles.PlayMaps());
 		room.troom.modeRounds.AddRange(new[] { 1, 2, 3 });
+		room.troom.scores.AddRange(new[] { 0, 0 });
 		room.troom.selectedMap = room.troom.modeMaps[0];
+		room.npc = new TUnit { id = NextUnitID(), type = 2, name = "DIALOG_NPC_2", fieldID = DataFiles.WAITING_FIELD, hp = 100, maxHP = 100, @base = new TUnitBase { dataID = DataFiles.NPC_UNIT } };
+		room.npc.position.AddRange(new[] { 256f, 128f });
+		room.npc.direction.AddRange(new[] { 0f, 1f });
 		gameRooms.Add(room);
 		rooms.Add(room.troom);
 		return room;
@@ -75,6 +81,8 @@ public class GameRoom
 	public readonly List<Account> observers = new List<Account>();
 	// Each player's unit on the field the room plays on now (the waiting field, or the round's map).
 	public readonly Dictionary<Account, TUnit> units = new Dictionary<Account, TUnit>();
+	// The NPC who stands in the waiting room.
+	public TUnit npc;
 	// Players invited by a member: they may come in without the password.
 	public readonly List<long> invited = new List<long>();
 	// The open kick vote: its target and the answers so far.
@@ -238,6 +246,8 @@ public static class DataFiles
 	public const int WAITING_FIELD = 100;
 	// The item tile a round puts on its map: touched, it switches to the tile its effect names.
 	public const int SWITCH_TILE = 2;
+	// The waiting room's NPC, and the dialog it starts; the highest weapon level.
+	public const int NPC_UNIT = 3, NPC_DIALOG = 2, MAX_WEAPON_LEVEL = 5;
 	private static readonly Dictionary<string, XmlDocument> _files = new Dictionary<string, XmlDocument>();
 
 	private static XmlNode Node(string file, string path)
@@ -304,6 +314,22 @@ public static class DataFiles
 	public static int UnitHP(int unitID)
 	{
 		return Int(Node("Unit", "//Unit[@ID='" + unitID + "']/HP"), 100);
+	}
+
+	// A dialog of Dialog.xml as the client shows it (type 1 with its selections, 2 text only), and where each answer leads.
+	public static Dialog Dialog(int id, out List<int> next)
+	{
+		XmlNode node = Node("Dialog", "//Dialog[@ID='" + id + "']");
+		next = new List<int>();
+		var dialog = new Dialog { type = 2, name = node.SelectSingleNode("NPCName").InnerText, content = node.SelectSingleNode("Text_Contents").InnerText };
+		foreach (XmlNode selection in node.SelectNodes("InfoList"))
+		{
+			dialog.type = 1;
+			dialog.selections.Add(selection.SelectSingleNode("Text_Contents").InnerText);
+			next.Add(Int(selection.SelectSingleNode("Next_Dialog_ID"), 0));
+		}
+		next.Add(Int(node.SelectSingleNode("Next_Dialog_ID"), 0));
+		return dialog;
 	}
 
 	// The maps a round is played on: every map that is not a waiting field (ids 100 to 199).

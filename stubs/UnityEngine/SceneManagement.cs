@@ -225,14 +225,14 @@ namespace UnityEngine.SceneManagement
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);
-							if (depth < 2 && listed != null) AddComponents(child, listed);
+							if (listed != null) AddComponents(child, listed);
 							continue;
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
 						if (depth < 2) Fill(component, depth + 1, t.Name + "." + f.Name);
 						// The other components the scene's object carries.
-						if (depth < 2 && listed != null) AddComponents(child, listed);
+						if (listed != null) AddComponents(child, listed);
 					}
 				}
 		}

@@ -358,4 +358,63 @@ public class RoomTests
 			Assert.Same(room, Account("roomdot").room);
 		}
 	}
+
+	// From the action list the player plays an action held; everyone in the room sees it on the player's unit.
+	[Fact]
+	public void D2_SpecialAction()
+	{
+		lock (Lobby.Server)
+			(Lobby.Server.accounts.ContainsKey("roomflo") ? Lobby.Server.accounts["roomflo"] : Lobby.Server.Create("roomflo", "pw1234", 0, "Roomflo"))
+				.player.@private.items.Add(new TItem { dataID = 7000, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
+		GameRoom room = JoinByMode("roomflo");
+		using (var gil = new Second("roomgil"))
+		{
+			gil.Join(room.troom.id);
+			Game.OnClickOpenActionList();
+			SpecialActionCell cell = null;
+			Assert.True(RunUntil(() => (cell = Find<SpecialActionCell>()) != null));
+			cell.OnClick();
+			Assert.Equal(Game.player.id, gil.Wait<SpecialAction>(Packet.Type.SPECIAL_ACTION).unitID);
+			Assert.True(RunUntil(() => Game.player.duringSpecialAction));
+		}
+	}
+
+	// The player walks onto the waiting room's NPC: its dialog opens; a selection leads on, and the weapon upgrade
+	// raises the weapon a level and ends the talk.
+	[Fact]
+	public void D3_NpcDialogAndWeaponUpgrade()
+	{
+		JoinByMode("roomhan");
+		// A held button finishes the step it has begun: the player stops on (256, 64), then passes the NPC at (256, 128).
+		Walk(2, () => Game.player.gamePosition.x >= 224);
+		Walk(3, () => Game.player.gamePosition.y >= 128);
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled));
+		Game.npcDialog.DialogTouch();
+		Assert.Equal("DIALOG_TEXT_2", Game.npcDialog.npcDialogContent.text);
+		Assert.True(RunUntil(() => Game.npcDialog.npcDialogSelection[0].isActiveAndEnabled));
+		Game.npcDialog.DialogSelect(0);
+		Assert.True(RunUntil(() => Game.npcDialog.npcDialogContent.text.StartsWith("D") && Account("roomhan").dialog == 3));
+
+		Game.DoUpgrade();
+		Assert.True(RunUntil(() => Game.upgradePanel.gameObject.activeSelf && !Game.npcDialog.isActiveAndEnabled));
+		Assert.Equal(1, Account("roomhan").weaponLevel);
+	}
+
+	// The operator runs a cut-scene and the ending credits in the room: the cut-scene's end is reported, and skipping
+	// the credits shows the result.
+	[Fact]
+	public void D4_SkipACutSceneAndTheCredits()
+	{
+		GameRoom room = JoinByMode("roomida");
+		Program.handlers.Command("cutscene " + room.troom.id + " 2");
+		Assert.True(RunUntil(() => Game.isDuringEffect));
+		Game.EndAnimation();
+		Assert.False(Game.isDuringEffect);
+
+		Program.handlers.Command("credits " + room.troom.id);
+		Assert.True(RunUntil(() => Game.duringCredits));
+		Game.OnClickSkipCredits();
+		Assert.False(Game.duringCredits);
+		Assert.True(Game.gameResultPanel.isActiveAndEnabled);
+	}
 }
