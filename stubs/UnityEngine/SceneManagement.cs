@@ -183,7 +183,8 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep.
+		// Serialized fields get blank objects carrying the component each names, and theirs in turn, three levels deep
+		// (deeper, only the fields the prefab list names).
 		// at: "OwnerType.field" of the field that holds c, so the prefab list can name c's fields by that path too.
 		internal static void Fill(Component c, int depth, string at = null)
 		{
@@ -197,6 +198,7 @@ namespace UnityEngine.SceneManagement
 					// "-" first: the scene's object starts inactive.
 					bool inactive = listed != null && listed.StartsWith("-");
 					if (inactive) listed = listed.Length > 1 ? listed.Substring(1) : null;
+					if (depth > 2 && listed == null && !inactive) continue;
 					if (ft.IsArray)
 					{
 						// "Type1+Type2*N" in the prefab list: the scene's N elements, each a blank object carrying those components.
@@ -230,7 +232,7 @@ namespace UnityEngine.SceneManagement
 						}
 						Component component = child.AddComponent(ft);
 						f.SetValue(c, component);
-						if (depth < 2) Fill(component, depth + 1, t.Name + "." + f.Name);
+						Fill(component, depth + 1, t.Name + "." + f.Name);
 						// The other components the scene's object carries.
 						if (listed != null) AddComponents(child, listed);
 					}

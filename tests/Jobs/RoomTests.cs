@@ -417,4 +417,16 @@ public class RoomTests
 		Assert.False(Game.duringCredits);
 		Assert.True(Game.gameResultPanel.isActiveAndEnabled);
 	}
+
+	// Once the round runs, the same row button mutes the other player's chat.
+	[Fact]
+	public void C5_MuteInARound()
+	{
+		using (Second jay = StartRound("roomkai", "roomjay"))
+		{
+			Game.OnClickPlayerKick(1);
+			Assert.Equal("btn_mute_chat_off", Game.roomPlayerLabels[1].kickButtonSprite.spriteName);
+			Assert.Same(jay.account.room, Account("roomkai").room);
+		}
+	}
 }
