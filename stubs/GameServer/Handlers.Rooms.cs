@@ -9,7 +9,7 @@ using ProtoBuf;
 public partial class Handlers
 {
 	private const Packet.Type SELF_ATTACKED = (Packet.Type)135, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263,
-		ROOM_ALERT = (Packet.Type)160, FOLLOW_FRIEND_RESULT = (Packet.Type)203, SEND_INVITE_ROOM_RESULT = (Packet.Type)210;
+		ROOM_ALERT = (Packet.Type)160, PLAYER_UPDATED = (Packet.Type)151, FOLLOW_FRIEND_RESULT = (Packet.Type)203, SEND_INVITE_ROOM_RESULT = (Packet.Type)210;
 	private const int GAME_SCENE = 4, KICK = 178, KICK_VOTE = 15, CREDITS = 41, PLAY_ANIMATION = 60, DIALOG_CLOSED = 0;
 	// The result stays on screen this long before the room waits again; between rounds the room waits this long too.
 	private const double RESULT_SECONDS = 5;
@@ -54,6 +54,20 @@ public partial class Handlers
 				Console.WriteLine("room " + room.troom.id + " mode=" + room.troom.mode + " state=" + room.troom.state + " master=" + room.troom.masterPlayerID
 					+ " players=" + room.players.Count + " observers=" + room.observers.Count + " map=" + room.troom.selectedMap + (room.troom.secret != null ? " secret" : ""));
 		};
+		// Two players (by name) made friends both ways, and an item (a special action) put in a player's hands for a day.
+		_commands["friends"] = words =>
+		{
+			Account one = _state.FindByName(words[1]), other = _state.FindByName(words[2]);
+			one.friends.Add(other.player.id);
+			other.friends.Add(one.player.id);
+			Console.WriteLine(words[1] + " and " + words[2] + " are friends");
+		};
+		_commands["give"] = words =>
+		{
+			Account account = _state.FindByName(words[1]);
+			account.player.@private.items.Add(new TItem { dataID = int.Parse(words[2]), count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
+			SendTo(account, PLAYER_UPDATED, new PlayerUpdated { player = account.player }, words[1] + " holds item " + words[2]);
+		};
 		// What only the server starts: the ending credits, or a cut-scene (Animation.xml), in a room.
 		_commands["credits"] = words => RoomEvent(long.Parse(words[1]), CREDITS, 0);
 		_commands["cutscene"] = words => RoomEvent(long.Parse(words[1]), PLAY_ANIMATION, int.Parse(words[2]));
@@ -63,7 +77,7 @@ public partial class Handlers
 	partial void SceneChanged(Connection c, int scene)
 	{
 		// The game scene is up: the room's field is sent to the player, and the player's unit to the others.
-		GameRoom room = c.account != null ? c.account.room : null;
+		GameRoom room = RoomOf(c);
 		if (scene != GAME_SCENE || room == null)
 			return;
 		if (room.players.Contains(c.account))
@@ -113,7 +127,7 @@ public partial class Handlers
 	private void OnSetGameSetting(Connection c, SetGameSetting setting)
 	{
 		c.Log("<- 268 SetGameSetting round=" + setting.round + " map=" + setting.map);
-		GameRoom room = c.account != null ? c.account.room : null;
+		GameRoom room = RoomOf(c);
 		if (room == null)
 			return;
 		string refused = room.troom.masterPlayerID != c.account.player.id ? "Only the master changes the settings."
@@ -133,8 +147,8 @@ public partial class Handlers
 	private void OnMakePublic(Connection c)
 	{
 		c.Log("<- 284 MakePublic");
-		GameRoom room = c.account != null ? c.account.room : null;
-		if (room == null || room.troom.masterPlayerID != c.account.player.id)
+		GameRoom room = RoomOf(c);
+		if (!IsMaster(c, room))
 			return;
 		room.troom.secret = null;
 		SendRoomState(room);
@@ -144,8 +158,8 @@ public partial class Handlers
 	// once more than half of them (and at least two) say yes. Other events go to the room's rules.
 	private void OnCustomEvent(Connection c, FireCustomEvent e)
 	{
-		c.Log("<- 184 FireCustomEvent type=" + e.type + " params=" + string.Join(",", e.@params));
-		GameRoom room = c.account != null ? c.account.room : null;
+		c.Log("<- 184 FireCustomEvent type=" + e.type + " params=" + string.Join(",", e.@params) + (e.eventIndex.Count > 0 ? " " + e.eventType + " " + string.Join(",", e.eventIndex) : ""));
+		GameRoom room = RoomOf(c);
 		if (room == null)
 			return;
 		if (e.type == KICK && e.@params.Count > 0)
@@ -189,7 +203,7 @@ public partial class Handlers
 	private void OnChangePlayerMode(Connection c, int mode)
 	{
 		c.Log("<- 252 ChangePlayerMode mode=" + mode);
-		GameRoom room = c.account != null ? c.account.room : null;
+		GameRoom room = RoomOf(c);
 		if (room == null || room.troom.state != GameRoom.WAITING)
 			return;
 		bool observe = mode == 2;
@@ -215,8 +229,8 @@ public partial class Handlers
 	private void OnChangeAllowObservation(Connection c, bool allow)
 	{
 		c.Log("<- 263 ChangeAllowObservation allow=" + allow);
-		GameRoom room = c.account != null ? c.account.room : null;
-		if (room == null || room.troom.masterPlayerID != c.account.player.id)
+		GameRoom room = RoomOf(c);
+		if (!IsMaster(c, room))
 			return;
 		room.troom.allowObservation = allow;
 		SendRoomState(room);
@@ -323,9 +337,9 @@ public partial class Handlers
 
 	private void OnStartGame(Connection c)
 	{
-		GameRoom room = c.account != null ? c.account.room : null;
+		GameRoom room = RoomOf(c);
 		c.Log("<- 148 StartGame");
-		if (room == null || room.troom.masterPlayerID != c.account.player.id || room.troom.state != GameRoom.WAITING)
+		if (!IsMaster(c, room) || room.troom.state != GameRoom.WAITING)
 			return;
 		if (room.players.Count < DataFiles.MinPlayers(room.troom.mode))
 		{
@@ -525,6 +539,16 @@ public partial class Handlers
 		foreach (Account member in room.members)
 			if (member != except)
 				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count);
+	}
+
+	private static GameRoom RoomOf(Connection c)
+	{
+		return c.account != null ? c.account.room : null;
+	}
+
+	private static bool IsMaster(Connection c, GameRoom room)
+	{
+		return room != null && room.troom.masterPlayerID == c.account.player.id;
 	}
 
 	private TUnit UnitOf(Connection c)

@@ -51,7 +51,7 @@ static class Program
 	}
 
 	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit";
-	// "press" is a call that leaves the finger on the screen, "release" a call that lifts it; "type" on a popup list picks an item.
+	// "call Behaviour[N].Handler" taps the Nth of several; "press" is a call that leaves the finger on the screen, "release" a call that lifts it; "type" on a popup list picks an item.
 	static void Command(string command)
 	{
 		string[] words = command.Split(' ');
@@ -84,8 +84,10 @@ static class Program
 
 	static void Call(string target, string[] args)
 	{
-		int dot = target.LastIndexOf('.');
-		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == target.Substring(0, dot));
+		// "Behaviour[N].Handler" taps the Nth active one of that type (a list's cells), counted from 0.
+		int dot = target.LastIndexOf('.'), open = target.IndexOf('['), n = open > 0 && dot > open ? int.Parse(target.Substring(open + 1, target.IndexOf(']') - open - 1)) : 0;
+		string typeName = dot < 0 ? null : target.Substring(0, open > 0 && dot > open ? open : dot);
+		Component behaviour = dot < 0 ? null : Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == typeName).Skip(n).FirstOrDefault();
 		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 		if (method == null) { Console.WriteLine("unknown handler: " + target + " with " + args.Length + " argument(s)"); return; }
