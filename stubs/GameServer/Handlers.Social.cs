@@ -401,7 +401,7 @@ public partial class Handlers
             SceneChanged(ConnectionOf(invited), LobbyScene);
     }
 
-    partial void SceneChanged(Connection c, int scene)
+    private void SendWaitingAlerts(Connection c, int scene)
     {
         if (scene != LobbyScene || c.account == null)
             return;

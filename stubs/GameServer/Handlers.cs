@@ -16,7 +16,7 @@ public partial class Handlers
         "EVENT_RANKING_ENABLED=true", "VALENTINE_EVENT_ENABLED=true", "CAN_GIFT_CASH=true", "FAQ_LINK_ENABLED=false",
         "AUTOMOVE_ENABLED=false", "USE_DEFENSE2_SKIP=true", "USE_NEWDF2EP3STAGE1=true", "USE_DF2DIEEFFECT=true",
         "NEWMOVEPACKET_ENABLED=false", "NEWMOVEPACKET2_ENABLED=false", "SELF_ATTACKED_ENABLED=false",
-        "TIME_STAMP_CHECKING=false", "REDIS_RANKING_GET_ENABLED=false", "USE_UNIT_POOLING=true",
+        "TIME_STAMP_CHECKING=false", "REDIS_RANKING_GET_ENABLED=false", "USE_UNIT_POOLING=false",
         "FLIP_SPRITE_DIRECTION=false", "CURRENT_EVENT=1", "CURRENT_ATTENDANCE=0", "GAS_EVENT=-1"
     };
     // The modes this server offers (Constants.GameMode, tutorials left out), in their list order.
@@ -47,8 +47,15 @@ public partial class Handlers
     partial void AddOptionRoutes();
     partial void AddRoomRoutes();
     partial void AddModeRoutes();
-    // What waits for a player in a scene (SceneChange.scene).
-    partial void SceneChanged(Connection c, int scene);
+    // A player whose last link closed.
+    partial void LoggedOut(Account account);
+
+    // What waits for a player in a scene (SceneChange.scene): the alerts kept for the lobby, the room in the game scene.
+    private void SceneChanged(Connection c, int scene)
+    {
+        SendWaitingAlerts(c, scene);
+        EnterGameScene(c, scene);
+    }
 
     public State state
     {
@@ -139,7 +146,7 @@ public partial class Handlers
             case SCENE_CHANGE:
                 if (c.account != null)
                     c.account.scene = p.GetExtensible<SceneChange>().scene;
-                c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene + " (no answer)");
+                c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene);
                 SceneChanged(c, p.GetExtensible<SceneChange>().scene);
                 break;
             default:
@@ -159,7 +166,10 @@ public partial class Handlers
         {
             _connections.Remove(c);
             if (c.account != null && ConnectionOf(c.account) == null)
+            {
                 c.account.player.@public.nowAccess = false;
+                LoggedOut(c.account);
+            }
         }
     }
 

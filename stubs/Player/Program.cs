@@ -50,14 +50,20 @@ static class Program
 		}
 	}
 
-	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit".
+	// The console stands for the touch screen: "call Behaviour.Handler args...", "type Object text", "screen", "quit";
+	// "call Behaviour(text).Handler" and "call Behaviour[N].Handler" pick one of several (Call); "press" is a call that leaves the finger on the screen, "release" a call that lifts it; "type" on a popup list picks an item.
 	static void Command(string command)
 	{
 		string[] words = command.Split(' ');
 		string rest = words.Length > 1 ? command.Substring(words[0].Length + 1) : "";
 		if (command == "quit") Application.Quit();
 		else if (command == "screen") foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Print(root, "");
-		else if (words[0] == "call" && words.Length > 1) Call(words[1], words.Skip(2).ToArray());
+		else if ((words[0] == "call" || words[0] == "press" || words[0] == "release") && words.Length > 1)
+		{
+			if (words[0] == "press") Engine.touching = true;
+			Call(words[1], words.Skip(2).ToArray());
+			if (words[0] == "release") Engine.touching = false;
+		}
 		else if (words[0] == "type" && words.Length > 1) Type(words[1], rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : "");
 		else Console.WriteLine("unknown command: " + command);
 	}
@@ -101,15 +107,19 @@ static class Program
 			System.Type type = parameters[i].ParameterType;
 			values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
 		}
+		// A tap selects the object tapped.
+		UICamera.selectedObject = UICamera.hoveredObject = behaviour.gameObject;
 		object result = method.Invoke(behaviour, values);
 		if (result is System.Collections.IEnumerator) ((MonoBehaviour)behaviour).StartCoroutine((System.Collections.IEnumerator)result);
 	}
 
 	static void Type(string name, string text)
 	{
-		GameObject field = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && (g.GetComponent<UIInput>() != null || g.GetComponent<UnityEngine.UI.InputField>() != null));
+		GameObject field = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && (g.GetComponent<UIInput>() != null || g.GetComponent<UnityEngine.UI.InputField>() != null || g.GetComponent<UIPopupList>() != null));
 		if (field == null) { Console.WriteLine("unknown input field: " + name); return; }
 		if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = text;
+		// On a popup list, the item picked.
+		else if (field.GetComponent<UIPopupList>() != null) field.GetComponent<UIPopupList>().value = text;
 		else field.GetComponent<UnityEngine.UI.InputField>().text = text;
 	}
 }

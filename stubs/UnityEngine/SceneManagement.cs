@@ -150,11 +150,20 @@ namespace UnityEngine.SceneManagement
 		internal static bool AddComponents(GameObject go, string typeNames, int depth = 0, string holder = null)
 		{
 			var added = new List<Component>();
-			foreach (string typeName in typeNames.Split('+'))
+			foreach (string part in typeNames.Split('+'))
 			{
+				// "Type(W,H)": a component whose size the prefab sets (a collider's box).
+				string typeName = part.Split('(')[0];
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
-				if (go.GetComponent(type) == null) added.Add(go.AddComponent(type));
+				if (go.GetComponent(type) != null) continue;
+				Component c = go.AddComponent(type);
+				if (part.Contains('('))
+				{
+					float[] size = part.Substring(typeName.Length + 1).TrimEnd(')').Split(',').Select(float.Parse).ToArray();
+					type.GetProperty("size").SetValue(c, new Vector2(size[0], size[1]));
+				}
+				added.Add(c);
 			}
 			foreach (Component c in added) Fill(c, depth, holder);
 			return true;
@@ -256,8 +265,8 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// An array's elements: a listed count of blank ones, or the listed ones ("A+B,C:field=value;field=value": two objects,
-		// carrying A and B, and C, each with the element's own component too, the second with those values set on it); one
-		// that the code made gets blank ones where it has none.
+		// carrying A and B, and C, each with the element's own component too, the second with those values set on it), each
+		// filled as a prefab is; one that the code made gets blank ones where it has none.
 		static Array FillArray(Component c, Type elementType, Array array, string name, string listed, int depth, string key)
 		{
 			string[] entries = listed == null ? new string[0] : int.TryParse(listed, out int n) ? new string[n] : listed.Split(',');
@@ -271,8 +280,8 @@ namespace UnityEngine.SceneManagement
 				if (c.transform is RectTransform) child.AddComponent<RectTransform>();
 				child.transform.SetParent(c.transform, false);
 				Component own = elementType == typeof(GameObject) ? null : child.AddComponent(elementType);
-				if (spec[0].Length > 0) AddComponents(child, spec[0], depth + 1, key);
-				if (own != null) Fill(own, depth + 1, key);
+				if (spec[0].Length > 0) AddComponents(child, spec[0], listed != null ? 0 : depth + 1, key);
+				if (own != null) Fill(own, listed != null ? 0 : depth + 1, key);
 				Object element = own != null ? own : (Object)child;
 				if (spec.Length > 1)
 					foreach (string pair in spec[1].Split(';'))

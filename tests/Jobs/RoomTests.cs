@@ -1,0 +1,432 @@
+using System;
+using System.Linq;
+using lesiam;
+using UnityEngine;
+using Xunit;
+using static Lobby;
+
+public class RoomTests
+{
+	static Scene_Game Game { get { return Scene_Game.Get(); } }
+
+	// The player joins a room of the mode from the lobby's mode list and stands in its waiting room.
+	static GameRoom JoinByMode(string id, int mode = 21)
+	{
+		Enter(id);
+		Scene_Lobby.Get().OnClickInfoCell(mode);
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
+		lock (Lobby.Server) return Account(id).room;
+	}
+
+	// The master and a second player in a round: the master plays a human, the second (who came last) the oni.
+	// A play time above 0 is the operator's setting for that round.
+	static Second StartRound(string master, string second, int playTime = 0)
+	{
+		GameRoom room = JoinByMode(master);
+		var bob = new Second(second);
+		bob.Join(room.troom.id);
+		Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
+		Program.handlers.Command("playtime " + playTime);
+		Game.OnClickStartGame();
+		Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(bob.id) != null));
+		Program.handlers.Command("playtime 0");
+		return bob;
+	}
+
+	// Holds a way button until the condition holds.
+	static void Walk(int key, Func<bool> until)
+	{
+		Engine.touching = true;
+		Game.OnPressWayButton(key);
+		Assert.True(RunUntil(until));
+		Game.OnReleaseWayButton(key);
+		Engine.touching = false;
+	}
+
+	// A room made by a second player, its master.
+	static GameRoom RoomOf(Second master)
+	{
+		GameRoom room;
+		lock (Lobby.Server) room = Lobby.Server.MakeRoom(21, master.account.player.@public.name);
+		master.Join(room.troom.id);
+		return room;
+	}
+
+	// Two players who are friends both ways; the first is signed up here, so that the lobby finds the friend.
+	static void Friends(string id, Second friend)
+	{
+		lock (Lobby.Server)
+		{
+			Account account = Lobby.Server.accounts.ContainsKey(id) ? Lobby.Server.accounts[id] : Lobby.Server.Create(id, "pw1234", 0, char.ToUpper(id[0]) + id.Substring(1));
+			account.friends.Add(friend.id);
+			friend.account.friends.Add(account.player.id);
+		}
+	}
+
+	// The newest alert of the type on screen.
+	static T Alert<T>(string message = null) where T : Panel_Alert
+	{
+		T alert = null;
+		Assert.True(RunUntil(() => (alert = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(a => a.isActiveAndEnabled && (message == null || a.messageLabel.text == message))) != null));
+		return alert;
+	}
+
+	static TUnit ServerUnit(Second player)
+	{
+		lock (Lobby.Server) return player.account.room.units[player.account];
+	}
+
+	[Fact]
+	public void C1_JoinByMode()
+	{
+		GameRoom room = JoinByMode("roomann");
+		Assert.Equal(21, GameManager.Get().room.mode);
+		Assert.Equal(room.troom.id, GameManager.Get().room.id);
+		Assert.Equal(Account("roomann").player.id, GameManager.Get().room.troom.masterPlayerID);
+	}
+
+	[Fact]
+	public void D1_MoveShootAndTouchATile()
+	{
+		using (Second bob = StartRound("roomcid", "roombob"))
+		{
+			MovableUnit oni = Game.GetUnitByPlayerID(bob.id);
+			// The shot is ready once its cool-down from the round's start is over.
+			Run(1.2);
+			Game.OnShotFirstSkill();
+			Assert.True(RunUntil(() => oni.unitInfo.hp == 80));
+			Assert.Equal(80, ServerUnit(bob).hp);
+
+			Walk(3, () => Game.player.gamePosition.y >= 128);
+			Assert.Equal(new[] { 64f, 128f }, bob.Wait<UnitMove>(Packet.Type.UNIT_MOVE, m => m.unit.position[1] == 128).unit.position);
+			Assert.True(RunUntil(() => Game.terrain.GetItemTile(new Vector2(64, 128)).data.id == 3));
+
+			var step = new TUnit { fieldID = 1, moveSpeed = 128, state = 1 };
+			step.position.AddRange(new[] { 192f, 64f });
+			step.direction.AddRange(new[] { 1f, 0f });
+			bob.Send(Packet.Type.UnitMove, new UnitMove { unit = step });
+			Assert.True(RunUntil(() => oni.gamePosition.x >= 224));
+		}
+	}
+
+	[Fact]
+	public void Rule_AUnitAtZeroIsOutAndTheRoundEndsWithItsSummary()
+	{
+		using (Second bob = StartRound("roomdee", "roomeve"))
+		{
+			long me = Game.player.id;
+			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { me } });
+			Assert.True(RunUntil(() => Game.player.unitInfo.hp == 40));
+			Assert.Equal(GameRoom.START, GameManager.Get().room.state);
+			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { me } });
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.GAME_END));
+			Assert.True(Game.player.Contains(UnitState.UNIT_STATE_DEAD, true));
+			Assert.True(Game.gameResultPanel.gameResultPersonalPanel.isActiveAndEnabled);
+			Cell_Result[] rows = Game.gameResultPanel.gameResultPersonalPanel.resultCells;
+			Assert.Equal(new[] { "Roomeve", "Roomdee" }, rows.Take(2).Select(r => r.tplayer.name).ToArray());
+			Assert.Equal(GameRoom.ONI, GameManager.Get().room.troom.winnerTeam);
+		}
+	}
+
+	// The round's time runs out (a setting shortens it): the humans who are left win; the result stays until continue,
+	// the room waits again, and leaving it goes back to the lobby and hands the room to the other player.
+	[Fact]
+	public void C7_FinishARoundAndLeave()
+	{
+		using (Second bob = StartRound("roomfay", "roomgus", 1))
+		{
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.GAME_END));
+			Assert.Equal(GameRoom.HUMAN, GameManager.Get().room.troom.winnerTeam);
+			Assert.True(Game.gameResultPanel.isActiveAndEnabled);
+			Game.OnClickResultContinue();
+			Assert.False(Game.gameResultPanel.isActiveAndEnabled);
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.WAITING && Game.terrain.dataID == DataFiles.WAITING_FIELD));
+
+			Game.OnClickLeaveRoom();
+			Assert.True(RunUntil(() => Find<Scene_Lobby>() != null));
+			Assert.Equal(bob.id, bob.Wait<RoomStateChanged>(Packet.Type.RoomStateChanged, r => r.room.players.Count == 1).room.masterPlayerID);
+			Assert.Null(Account("roomfay").room);
+		}
+	}
+
+	// The room list of the tab shows a second player's room; its cell asks for the password, a wrong one is refused
+	// with the server's message, the right one lets the player in.
+	[Fact]
+	public void C1_ASecretRoomFromTheList()
+	{
+		using (var ivy = new Second("roomivy"))
+		{
+			GameRoom room = RoomOf(ivy);
+			Program.handlers.Command("secret " + room.troom.id + " pw42");
+			Enter("roomjon");
+			Scene_Lobby.Get().OnClickTab(0);
+			RoomCell cell = null;
+			Assert.True(RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+			Assert.True(cell.locked.gameObject.activeSelf);
+
+			cell.onClickCell();
+			Panel_Input_Alert ask = Alert<Panel_Input_Alert>();
+			ask.text = "nope";
+			ask.onOK();
+			Alert<Panel_Alert>("Wrong password.").onOK();
+			Assert.Null(Account("roomjon").room);
+
+			cell.onClickCell();
+			ask = Alert<Panel_Input_Alert>();
+			ask.text = "pw42";
+			ask.onOK();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(ivy.id) != null));
+			Assert.Same(room, Account("roomjon").room);
+		}
+	}
+
+	// The master picks the map and the rounds in the settings panel, and drops the room's password.
+	[Fact]
+	public void C5_SettingsAndMakePublic()
+	{
+		GameRoom room = JoinByMode("roomkim");
+		Game.OnClickGameSetting();
+		Panel_GameSetting settings = Find<Panel_GameSetting>();
+		UnityEngine.Object.FindObjectsOfType<UIPopupList>().First(p => p.name == "_mapList").value = "MAP_NAME_2";
+		settings.OnMapChange();
+		UnityEngine.Object.FindObjectsOfType<UIPopupList>().First(p => p.name == "_roundList").value = "3/라운드";
+		settings.OnRoundChange();
+		settings.OnClickOk();
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.selectedMap == 2));
+		lock (Lobby.Server) Assert.Equal(3, room.troom.maxRound);
+
+		Program.handlers.Command("secret " + room.troom.id + " pw");
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == "pw"));
+		Game.OnClickMakePublic();
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == null));
+	}
+
+	// A player who is not the master neither starts the round nor puts anyone out; the master's kick does.
+	[Fact]
+	public void Rule_OnlyTheMasterStartsOrKicks()
+	{
+		GameRoom room = JoinByMode("roomlea");
+		using (var max = new Second("roommax"))
+		{
+			max.Join(room.troom.id);
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.players.Count == 2));
+			max.Send(Packet.Type.START_GAME, new StartGame());
+			max.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = 178, @params = { (int)Account("roomlea").player.id } });
+			Run(0.5);
+			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, room.troom.state);
+			Assert.Same(room, Account("roomlea").room);
+
+			Game.OnClickPlayerKick(1);
+			Alert<Panel_Alert>().onOK();
+			max.Wait<KickedByRoom>(Packet.Type.PLAYER_KICKED);
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.players.Count == 1));
+			Assert.Null(max.account.room);
+		}
+	}
+
+	// A player who is not the master asks to put the master out; the other player agrees, and the master is out.
+	[Fact]
+	public void C5_KickVote()
+	{
+		using (var ned = new Second("roomned"))
+		using (var ola = new Second("roomola"))
+		{
+			GameRoom room = RoomOf(ned);
+			Enter("roompia");
+			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0));
+			ola.Join(room.troom.id);
+			ola.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = 178, @params = { (int)ned.id } });
+			Alert<Panel_Alert>().onOK();
+			ned.Wait<KickedByRoom>(Packet.Type.PLAYER_KICKED);
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.masterPlayerID == Account("roompia").player.id));
+		}
+	}
+
+	// A player turns observer in the waiting room and watches the master's round, from one player to the next.
+	[Fact]
+	public void C6_Spectate()
+	{
+		using (var quin = new Second("roomquin"))
+		using (var rex = new Second("roomrex"))
+		{
+			GameRoom room = RoomOf(quin);
+			Enter("roomsue");
+			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0));
+			rex.Join(room.troom.id);
+			// The observe button has a cool-down of a second, from the scene's start.
+			RunUntil(() => Time.time > 1.1f);
+			Find<Panel_Observation>().OnClickToObserve();
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Any(p => p.id == Account("roomsue").player.id)));
+
+			quin.Send(Packet.Type.START_GAME, new StartGame());
+			Assert.True(RunUntil(() => Game.ObserverMode && Game.followCamera.target == Game.GetUnitByPlayerID(quin.id).gameObject, 5));
+			Game.OnClickNextObserve();
+			Assert.Same(Game.GetUnitByPlayerID(rex.id).gameObject, Game.followCamera.target);
+		}
+	}
+
+	// The master closes the room to observers: a player's request to observe is refused; opened again, it is granted.
+	[Fact]
+	public void C6_AllowObservation()
+	{
+		GameRoom room = JoinByMode("roomtom");
+		using (var uma = new Second("roomuma"))
+		{
+			uma.Join(room.troom.id);
+			Find<Panel_Observation>().OnClickToggleAllowObservation();
+			Assert.True(RunUntil(() => !GameManager.Get().room.troom.allowObservation));
+			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
+			Assert.Equal("This room allows no observers.", uma.Wait<ShowCenterLabel>(Packet.Type.SHOW_CENTER_LABEL).text);
+
+			Find<Panel_Observation>().OnClickToggleAllowObservation();
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.allowObservation));
+			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Count == 1));
+		}
+	}
+
+	// From the friend scene the player follows a friend into the friend's room.
+	[Fact]
+	public void C3_FollowAFriend()
+	{
+		using (var wes = new Second("roomwes"))
+		{
+			GameRoom room = RoomOf(wes);
+			Friends("roomxan", wes);
+			Enter("roomxan");
+			AwesomeSceneManager.Get().Load("Scene_Friend");
+			Assert.True(RunUntil(() => Find<Scene_Friend>() != null));
+			Find<Scene_Friend>().friendInfo.Player = new TPlayer { id = wes.id };
+			Find<Scene_Friend>().OnClickFollowFriend();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(wes.id) != null, 20));
+			Assert.Same(room, Account("roomxan").room);
+		}
+	}
+
+	// Following someone who is not a friend is refused with the server's message.
+	[Fact]
+	public void Rule_OnlyFriendsAreFollowed()
+	{
+		using (var yul = new Second("roomyul"))
+		{
+			RoomOf(yul);
+			Enter("roomzed");
+			AwesomeSceneManager.Get().Load("Scene_Friend");
+			Assert.True(RunUntil(() => Find<Scene_Friend>() != null));
+			Find<Scene_Friend>().friendInfo.Player = new TPlayer { id = yul.id };
+			Find<Scene_Friend>().OnClickFollowFriend();
+			Alert<Panel_Alert>("You can follow only your friends.");
+			Assert.Null(Account("roomzed").room);
+		}
+	}
+
+	// In the room, the player invites a friend from the invite panel; the friend gets the invitation.
+	[Fact]
+	public void C4_InviteAFriend()
+	{
+		using (var abe = new Second("roomabe"))
+		{
+			Friends("roombea", abe);
+			GameRoom room = JoinByMode("roombea");
+			Game.OnClickFriendInvite();
+			FriendInviteCell cell = null;
+			Assert.True(RunUntil(() => (cell = Find<FriendInviteCell>()) != null));
+			Assert.Equal("Roomabe", cell.name.text);
+			UICamera.selectedObject = cell.gameObject;
+			cell.onInvite();
+			Alert invitation = abe.Wait<Alert>((Packet.Type)160);
+			Assert.Equal(3, invitation.type);
+			Assert.Equal(room.troom.id, invitation.param2);
+		}
+	}
+
+	// Invited into a room with a password, the player accepts the alert and comes in without the password.
+	[Fact]
+	public void C3_FollowAnInvitation()
+	{
+		using (var cal = new Second("roomcal"))
+		{
+			GameRoom room = RoomOf(cal);
+			Program.handlers.Command("secret " + room.troom.id + " pw7");
+			Friends("roomdot", cal);
+			Enter("roomdot");
+			cal.Send(Packet.Type.SEND_ROOM_INVITATION, new SendInviteRoom { playerID = Account("roomdot").player.id });
+			Alert<Panel_Alert>("Roomcal invites you to the room Roomcal.").onOK();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(cal.id) != null, 20));
+			Assert.Same(room, Account("roomdot").room);
+		}
+	}
+
+	// From the action list the player plays an action held; everyone in the room sees it on the player's unit.
+	[Fact]
+	public void D2_SpecialAction()
+	{
+		lock (Lobby.Server)
+			(Lobby.Server.accounts.ContainsKey("roomflo") ? Lobby.Server.accounts["roomflo"] : Lobby.Server.Create("roomflo", "pw1234", 0, "Roomflo"))
+				.player.@private.items.Add(new TItem { dataID = 7000, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
+		GameRoom room = JoinByMode("roomflo");
+		using (var gil = new Second("roomgil"))
+		{
+			gil.Join(room.troom.id);
+			Game.OnClickOpenActionList();
+			SpecialActionCell cell = null;
+			Assert.True(RunUntil(() => (cell = Find<SpecialActionCell>()) != null));
+			cell.OnClick();
+			Assert.Equal(Game.player.id, gil.Wait<SpecialAction>(Packet.Type.SPECIAL_ACTION).unitID);
+			Assert.True(RunUntil(() => Game.player.duringSpecialAction));
+		}
+	}
+
+	// The player walks onto the waiting room's NPC: its dialog opens; a selection leads on, and the weapon upgrade
+	// raises the weapon a level and ends the talk.
+	[Fact]
+	public void D3_NpcDialogAndWeaponUpgrade()
+	{
+		JoinByMode("roomhan");
+		// A held button finishes the step it has begun: the player stops on (256, 64), then passes the NPC at (256, 128).
+		Walk(2, () => Game.player.gamePosition.x >= 224);
+		Walk(3, () => Game.player.gamePosition.y >= 128);
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled));
+		Game.npcDialog.DialogTouch();
+		Assert.Equal("DIALOG_TEXT_2", Game.npcDialog.npcDialogContent.text);
+		Assert.True(RunUntil(() => Game.npcDialog.npcDialogSelection[0].isActiveAndEnabled));
+		Game.npcDialog.DialogSelect(0);
+		Assert.True(RunUntil(() => Game.npcDialog.npcDialogContent.text.StartsWith("D") && Account("roomhan").dialog == 3));
+
+		Game.DoUpgrade();
+		Assert.True(RunUntil(() => Game.upgradePanel.gameObject.activeSelf && !Game.npcDialog.isActiveAndEnabled));
+		Assert.Equal(1, Account("roomhan").weaponLevel);
+	}
+
+	// The operator runs a cut-scene and the ending credits in the room: the cut-scene's end is reported, and skipping
+	// the credits shows the result.
+	[Fact]
+	public void D4_SkipACutSceneAndTheCredits()
+	{
+		GameRoom room = JoinByMode("roomida");
+		Program.handlers.Command("cutscene " + room.troom.id + " 2");
+		Assert.True(RunUntil(() => Game.isDuringEffect));
+		Game.EndAnimation();
+		Assert.False(Game.isDuringEffect);
+
+		Program.handlers.Command("credits " + room.troom.id);
+		Assert.True(RunUntil(() => Game.duringCredits));
+		Game.OnClickSkipCredits();
+		Assert.False(Game.duringCredits);
+		Assert.True(Game.gameResultPanel.isActiveAndEnabled);
+	}
+
+	// Once the round runs, the same row button mutes the other player's chat.
+	[Fact]
+	public void C5_MuteInARound()
+	{
+		using (Second jay = StartRound("roomkai", "roomjay"))
+		{
+			Game.OnClickPlayerKick(1);
+			Assert.Equal("btn_mute_chat_off", Game.roomPlayerLabels[1].kickButtonSprite.spriteName);
+			Assert.Same(jay.account.room, Account("roomkai").room);
+		}
+	}
+}
