@@ -69,12 +69,16 @@ public class Connection
         var stream = new MemoryStream();
         model.Serialize(stream, packet);
         byte[] bytes = Xor(stream.ToArray());
+        // A frame goes out in one write. Written as its length, then its bytes, a frame's length could end the client's
+        // first read on its own; GameClient.connect resets the length it keeps after that read has begun, and the client
+        // then reads every later frame from the wrong place.
+        var frame = new MemoryStream();
+        var writer = new BinaryWriter(frame);
+        writer.Write(IPAddress.HostToNetworkOrder(bytes.Length));
+        writer.Write(bytes);
         try
         {
-            var writer = new BinaryWriter(_client.GetStream());
-            writer.Write(IPAddress.HostToNetworkOrder(bytes.Length));
-            writer.Write(bytes);
-            writer.Flush();
+            _client.GetStream().Write(frame.ToArray());
         }
         catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
         {
