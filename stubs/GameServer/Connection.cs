@@ -26,6 +26,8 @@ public class Connection
     private readonly TcpClient _client;
     private readonly Handlers _handlers;
     private readonly byte[] _sessionKey = new byte[16];
+    // The frames not written yet (Flush).
+    private readonly MemoryStream _out = new MemoryStream();
     public Account account;
     // The channel whose port the client connected to.
     public int channel;
@@ -69,23 +71,37 @@ public class Connection
         var stream = new MemoryStream();
         model.Serialize(stream, packet);
         byte[] bytes = Xor(stream.ToArray());
-        // A frame goes out in one write. Written as its length, then its bytes, a frame's length could end the client's
-        // first read on its own; GameClient.connect resets the length it keeps after that read has begun, and the client
-        // then reads every later frame from the wrong place.
-        var frame = new MemoryStream();
-        var writer = new BinaryWriter(frame);
-        writer.Write(IPAddress.HostToNetworkOrder(bytes.Length));
-        writer.Write(bytes);
-        try
+        lock (_out)
         {
-            _client.GetStream().Write(frame.ToArray());
-        }
-        catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
-        {
-            // A link that is closing (another player's, written to from this thread): its own thread takes the player out.
-            return;
+            var writer = new BinaryWriter(_out);
+            writer.Write(IPAddress.HostToNetworkOrder(bytes.Length));
+            writer.Write(bytes);
+            if (!_handlers.answering)
+                Flush();
         }
         Log("-> " + (int)type + " " + body.GetType().Name + " " + text);
+    }
+
+    // Writes the frames waiting in one write: what the server sends while it answers a request goes out together, once
+    // it has answered (Handlers.Handle). A frame written as its length, then its bytes, could leave a length alone at the
+    // end of the client's first read; GameClient.connect resets the length it keeps after that read has begun, and the
+    // client then read every later frame from the wrong place.
+    public void Flush()
+    {
+        lock (_out)
+        {
+            byte[] frames = _out.ToArray();
+            _out.SetLength(0);
+            try
+            {
+                if (frames.Length > 0)
+                    _client.GetStream().Write(frames);
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                // A link that is closing (another player's, written to from this thread): its own thread takes the player out.
+            }
+        }
     }
 
     public void Log(string text)

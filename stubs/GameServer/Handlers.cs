@@ -27,6 +27,8 @@ public partial class Handlers
     // The links open now, and each area's requests (by packet type) and operator lines (by their first word),
     // added by the Add*Routes of the area's own file.
     private readonly List<Connection> _connections = new List<Connection>();
+    // True while a request is answered: what is sent meanwhile goes out once it is answered (Connection.Flush).
+    public bool answering;
     private readonly Dictionary<Packet.Type, Action<Connection, Packet>> _routes = new Dictionary<Packet.Type, Action<Connection, Packet>>();
     private readonly Dictionary<string, Action<string[]>> _commands = new Dictionary<string, Action<string[]>>();
 
@@ -94,69 +96,85 @@ public partial class Handlers
     {
         lock (_state)
         {
-            switch (p.type)
+            answering = true;
+            try
             {
-            case Packet.Type.PING:
-                // The client closes the link after 30 s without a PING from the server.
-                c.Log("<- 146 Ping");
-                c.Send(Packet.Type.PING, new Ping { time = (float)(DateTime.Now - _started).TotalSeconds }, string.Empty, false);
-                break;
-            case Packet.Type.CREATE_SIGNUP_REQ:
-                OnCreateAccount(c, p.GetExtensible<CreateAccount>());
-                break;
-            case NAME_CHECK:
-                OnNameCheck(c, p.GetExtensible<NameCheck>());
-                break;
-            case Packet.Type.QUERY_PLAYER_REQ:
-                OnQueryPlayer(c, p.GetExtensible<QueryPlayer>());
-                break;
-            case Packet.Type.Login:
-                OnLogin(c, p.GetExtensible<Login>());
-                break;
-            case Packet.Type.LoginGame:
-                // Answered like Login, for the player it names (the client never sets the game token it carries).
-                LoginGame loginGame = p.GetExtensible<LoginGame>();
-                c.Log("<- 131 LoginGame playerID=" + loginGame.playerID + " roomID=" + loginGame.roomID);
-                Account player = _state.FindByPlayerID(loginGame.playerID);
-                if (player == null)
-                    SendLoginFailed(c, -7, "Unknown player.");
-                else
-                    SendLogined(c, player);
-                break;
-            case Packet.Type.GET_FRIENDS:
-                c.Log("<- 188 GetFriends");
-                if (c.account != null)
-                    SendFriends(c);
-                break;
-            case Packet.Type.GET_ROOMS:
-                c.Log("<- 158 GetRooms");
-                var rooms = new GetRoomsResult();
-                rooms.rooms.AddRange(_state.rooms);
-                c.Send(Packet.Type.GET_ROOMS_RESULT, rooms, "rooms=" + rooms.rooms.Count, false);
-                break;
-            case Packet.Type.REQUEST_POSTBOX:
-                c.Log("<- 255 RequestPostbox");
-                if (c.account != null)
-                {
-                    var postbox = new RequestPostboxResult();
-                    postbox.posts.AddRange(c.account.posts);
-                    c.Send(Packet.Type.REQUEST_POSTBOX_RESULT, postbox, "posts=" + postbox.posts.Count, false);
-                }
-                break;
-            case SCENE_CHANGE:
-                if (c.account != null)
-                    c.account.scene = p.GetExtensible<SceneChange>().scene;
-                c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene);
-                SceneChanged(c, p.GetExtensible<SceneChange>().scene);
-                break;
-            default:
-                Action<Connection, Packet> route;
-                if (_routes.TryGetValue(p.type, out route))
-                    route(c, p);
-                else
-                    c.Log("<- " + (int)p.type + " " + p.type + " (no answer)");
-                break;
+                HandleRequest(c, p);
             }
+            finally
+            {
+                answering = false;
+                c.Flush();
+                foreach (Connection other in _connections)
+                    other.Flush();
+            }
+        }
+    }
+
+    private void HandleRequest(Connection c, Packet p)
+    {
+        switch (p.type)
+        {
+        case Packet.Type.PING:
+            // The client closes the link after 30 s without a PING from the server.
+            c.Log("<- 146 Ping");
+            c.Send(Packet.Type.PING, new Ping { time = (float)(DateTime.Now - _started).TotalSeconds }, string.Empty, false);
+            break;
+        case Packet.Type.CREATE_SIGNUP_REQ:
+            OnCreateAccount(c, p.GetExtensible<CreateAccount>());
+            break;
+        case NAME_CHECK:
+            OnNameCheck(c, p.GetExtensible<NameCheck>());
+            break;
+        case Packet.Type.QUERY_PLAYER_REQ:
+            OnQueryPlayer(c, p.GetExtensible<QueryPlayer>());
+            break;
+        case Packet.Type.Login:
+            OnLogin(c, p.GetExtensible<Login>());
+            break;
+        case Packet.Type.LoginGame:
+            // Answered like Login, for the player it names (the client never sets the game token it carries).
+            LoginGame loginGame = p.GetExtensible<LoginGame>();
+            c.Log("<- 131 LoginGame playerID=" + loginGame.playerID + " roomID=" + loginGame.roomID);
+            Account player = _state.FindByPlayerID(loginGame.playerID);
+            if (player == null)
+                SendLoginFailed(c, -7, "Unknown player.");
+            else
+                SendLogined(c, player);
+            break;
+        case Packet.Type.GET_FRIENDS:
+            c.Log("<- 188 GetFriends");
+            if (c.account != null)
+                SendFriends(c);
+            break;
+        case Packet.Type.GET_ROOMS:
+            c.Log("<- 158 GetRooms");
+            var rooms = new GetRoomsResult();
+            rooms.rooms.AddRange(_state.rooms);
+            c.Send(Packet.Type.GET_ROOMS_RESULT, rooms, "rooms=" + rooms.rooms.Count, false);
+            break;
+        case Packet.Type.REQUEST_POSTBOX:
+            c.Log("<- 255 RequestPostbox");
+            if (c.account != null)
+            {
+                var postbox = new RequestPostboxResult();
+                postbox.posts.AddRange(c.account.posts);
+                c.Send(Packet.Type.REQUEST_POSTBOX_RESULT, postbox, "posts=" + postbox.posts.Count, false);
+            }
+            break;
+        case SCENE_CHANGE:
+            if (c.account != null)
+                c.account.scene = p.GetExtensible<SceneChange>().scene;
+            c.Log("<- 285 SceneChange scene=" + p.GetExtensible<SceneChange>().scene);
+            SceneChanged(c, p.GetExtensible<SceneChange>().scene);
+            break;
+        default:
+            Action<Connection, Packet> route;
+            if (_routes.TryGetValue(p.type, out route))
+                route(c, p);
+            else
+                c.Log("<- " + (int)p.type + " " + p.type + " (no answer)");
+            break;
         }
     }
 

@@ -185,6 +185,9 @@ public class ClanTests
         scene.OnClickBanPlayerFromInfo();
         Yes();
         Assert.True(RunUntil(() => ClanOf("clansid") == null));
+        // The ban's answer is shown before the next tap.
+        Assert.True(RunUntil(() => Shown().Contains("Clansid is banned.")));
+        Yes();
         scene.OnClickDestroyClan();
         Yes();
         Assert.True(RunUntil(() => !GameManager.Get().myPlayer.hasClan));

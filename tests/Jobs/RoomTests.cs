@@ -373,6 +373,8 @@ public class RoomTests
 			Game.OnClickOpenActionList();
 			SpecialActionCell cell = null;
 			Assert.True(RunUntil(() => (cell = Find<SpecialActionCell>()) != null));
+			// A unit takes a special action a second after its last, counted from the game clock's start.
+			RunUntil(() => Time.time > 1.1f);
 			cell.OnClick();
 			Assert.Equal(Game.player.id, gil.Wait<SpecialAction>(Packet.Type.SPECIAL_ACTION).unitID);
 			Assert.True(RunUntil(() => Game.player.duringSpecialAction));
