@@ -1,4 +1,4 @@
-// Stand-in for the game server: rooms, the waiting room and a round (issue 17). A join by mode finds or makes a waiting
+// Stand-in for the game server: rooms, the waiting room and a round. A join by mode finds or makes a waiting
 // room; in a round each move, attack, skill and touch is passed on to the room as the events the client waits for.
 using System;
 using System.Collections.Generic;
