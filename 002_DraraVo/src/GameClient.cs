@@ -183,8 +183,8 @@ public class GameClient : EventDispatcher
 
             handleConnected();
 
-            client.GetStream().BeginRead(tempBuffer, 0, READ_BUFFER_SIZE, DoRead, null);
             lastPacketLength = -1;
+            client.GetStream().BeginRead(tempBuffer, 0, READ_BUFFER_SIZE, DoRead, null);
         }
         catch (Exception ex)
         {
