@@ -145,7 +145,6 @@ public class Panel_Alert : MonoBehaviour {
 	{
 		_buttonClicked = true;
 
-		Utility.SetActive (this, false);
 		TweenScale.Begin (
 			gameObject, 0.3f, Vector3.zero);
 		TweenAlpha.Begin (gameObject, 0.15f, 0f).onFinished.Add (new EventDelegate(this, "onHideFinished"));

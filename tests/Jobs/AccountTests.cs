@@ -144,6 +144,19 @@ public class AccountTests
     }
 
     [Fact]
+    public void AfterAnAlertIsClosedTheLobbyBackKeyQuits()
+    {
+        Enter("accquit");
+        Program.handlers.Command("alert Accquit 0 Hello");
+        Assert.True(RunUntil(() => AlertSaying("Hello") != null));
+        AlertSaying("Hello").onOK();
+        // A press each half second: the closed alert is gone by the next, then the tutorial's dialog closes.
+        Assert.True(RunUntil(() => { Find<Scene_Lobby>().OnBack(); Run(0.5); return Find<Panel_Exit_Alert>() != null; }, 5));
+        Find<Panel_Exit_Alert>().onClickExit();
+        Assert.True(Engine.quitRequested);
+    }
+
+    [Fact]
     public void ALoginOnAnotherDeviceSendsTheFirstToTheLoginScene()
     {
         Enter("accforced");

@@ -13,7 +13,10 @@ public static class Alerts
         Assert.True(RunUntil(() => open() != null));
         if (text != null)
             ((Panel_Input_Alert)open()).text = text;
-        open().onOK();
+        Panel_Alert alert = open();
+        alert.onOK();
+        // It closes with its tweens: the next answer is for another alert.
+        Assert.True(RunUntil(() => alert == null));
     }
 
     // The text of every open alert.
