@@ -23,6 +23,7 @@ public partial class Handlers
         _commands["notice"] = words => AddNotice(words);
         _commands["emblem"] = words => GiveEmblem(words);
         _commands["valentine"] = words => AddValentineMineral(words);
+        _commands["gift"] = words => GiveGift(words);
     }
 
     // Called by SendLogined: the account's earlier link hears it logged in elsewhere (314); a new account gets its welcome
@@ -196,6 +197,17 @@ public partial class Handlers
         SendPlayer(c);
         if (unlocked.emblemIDs.Count > 0)
             c.Send(GET_EMBLEM_ALERT, unlocked, "emblems=" + string.Join(",", unlocked.emblemIDs), false);
+    }
+
+    // gift NAME TYPE GAS: a reward post of that type (1 the video ad's box, 2 a mini pack, 8 a wing box) holding GAS gas.
+    private void GiveGift(string[] words)
+    {
+        int type = 0, gas = 0;
+        Account account = words.Length < 4 || !int.TryParse(words[2], out type) || !int.TryParse(words[3], out gas) ? null : _state.FindByName(words[1]);
+        if (account == null)
+            return;
+        AddPost(account, new TPost { type = type, message = "Gift: " + gas + " gas", cash = gas });
+        Console.WriteLine(words[1] + " has a gift post of type " + type);
     }
 
     // emblem NAME ID: the player gets the emblem (239).

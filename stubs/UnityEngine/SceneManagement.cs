@@ -288,7 +288,7 @@ namespace UnityEngine.SceneManagement
 					{
 						string[] kv = pair.Split('=');
 						FieldInfo value = element.GetType().GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-						value.SetValue(element, Convert.ChangeType(kv[1], value.FieldType, CultureInfo.InvariantCulture));
+						value.SetValue(element, value.FieldType.IsEnum ? Enum.Parse(value.FieldType, kv[1]) : Convert.ChangeType(kv[1], value.FieldType, CultureInfo.InvariantCulture));
 					}
 				array.SetValue(element, i);
 			}

@@ -312,6 +312,7 @@ public class AccountTests
         Program.handlers.Command("valentine Accval 2500");
         Find<Scene_Lobby>().OnClickValentineEvent();
         Assert.True(RunUntil(() => GameManager.Get().valentineEventSuccessNumber == 2));
+        Assert.Equal(2, Find<Panel_ValentineEvent>().marks.Count(m => m.activeSelf));
         Find<Panel_ValentineEvent>().OnClose();
         Find<Scene_Lobby>().OnClickValentineEvent();
         Run(0.5);
@@ -326,10 +327,29 @@ public class AccountTests
         Find<Panel_PostBox>().OnGetAll();
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.getItem(5016) != null));
         Find<Scene_Lobby>().OnClick3rdAnniv();
-        Find<Panel_3rdAnniv>().OpenEntryPopup(Panel_3rdAnniv.SetType.KIMJUNHO, "0", "0");
+        // The third set's cell (KIMJUNHO), and its count of my entries.
+        Cell_3rdAnniv cell = Object.FindObjectsOfType<Cell_3rdAnniv>()[2];
+        UILabel mine = cell.transform.Find("_myCount").GetComponent<UILabel>();
+        cell.OnClick();
         Object.FindObjectsOfType<UIInput>().First(i => i.name == "_input").value = "3";
         Find<Panel_3rdAnniv>().OnEntry();
-        Assert.True(RunUntil(() => GameManager.Get().myPlayer.getItem(5016).count == 2));
+        Assert.True(RunUntil(() => GameManager.Get().myPlayer.getItem(5016).count == 2 && mine.text == "3"));
         lock (Lobby.Server) Assert.Equal(3, Account("accanniv").anniversaryEntries[(int)Panel_3rdAnniv.SetType.KIMJUNHO]);
+    }
+
+    [Fact]
+    public void AGiftPostOpensTheRewardBox()
+    {
+        Enter("accbox");
+        Program.handlers.Command("gift Accbox 1 30");
+        OpenPostBox(6).First(c => c.content.text == "Gift: 30 gas").OnGet();
+        Assert.True(RunUntil(() => Find<VideoAdvResult>() != null));
+        VideoAdvResult box = Find<VideoAdvResult>();
+        UILabel giftName = box.transform.Find("_giftName").GetComponent<UILabel>();
+        // The box opens once its eight gifts have flown in, and closes once it has shown what it held.
+        Assert.True(RunUntil(() => { box.OnClickBox(); return giftName.gameObject.activeSelf; }));
+        Assert.StartsWith("x30", giftName.text);
+        Assert.True(RunUntil(() => { box.OnClickClose(); return !box.gameObject.activeSelf; }));
+        Assert.Equal(State.StartGas + 30, Mine("accbox").cashMoney);
     }
 }
