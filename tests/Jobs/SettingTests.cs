@@ -139,4 +139,33 @@ public class SettingTests
         Assert.Equal("Greetings", scene.chatMacroSlotName.value);
         Assert.Equal("line 2", scene.chatMacros[2].value);
     }
+
+    [Fact]
+    public void InARoomAMacroSendsItsLineOnceInTwoSecondsFromTheSlotShown()
+    {
+        Enter("optmac");
+        lock (Lobby.Server) Account("optmac").player.@private.chatMacroSlotLevel = 1;
+        Enter("optmac");
+        Scene_Setting scene = OpenSettings();
+        scene.OnClickMacroSetting();
+        scene.chatMacros[0].value = "hello all";
+        scene.OnClickNextMacroSlot();
+        scene.chatMacros[0].value = "go left";
+        scene.OnClickSaveMacro();
+        AwesomeSceneManager.Get().LoadLobby(false);
+        Assert.True(RunUntil(() => Scene_Lobby.Get() != null && Find<Scene_Lobby>() != null));
+        Scene_Lobby.Get().OnClickInfoCell(21);
+        Assert.True(RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().player.id != 0, 20));
+        Scene_Game game = Scene_Game.Get();
+        // The room's chat mode, as its button picks it (the game scene's chat starts in the lobby's mode: README); and two
+        // seconds since the player started, as the buttons count from 0.
+        ChattingManager.Get().SetChattingMode(ChattingManager.Type.Room);
+        Assert.True(RunUntil(() => Time.time > 2));
+        game.onClickMacro1();
+        game.onClickMacro1();
+        game.OnClickNextMacroSlot();
+        game.onClickMacro1();
+        Run(1);
+        lock (Lobby.Server) Assert.Equal(new[] { "hello all", "go left" }, Lobby.Server.chats.Where(l => l.playerID == Account("optmac").player.id).Select(l => l.text));
+    }
 }
