@@ -89,7 +89,14 @@ public partial class Handlers
 					SendTo(other, Packet.Type.UNIT_JOINED, new UnitJoined { unit = unit }, "unit=" + unit.id);
 		}
 		SendWelcome(room, c.account);
+		Entered(room, c.account);
 	}
+
+	// The modes' own rules (Handlers.Modes.cs): a player in the game scene, a round begun, a hit counted, a touch.
+	partial void Entered(GameRoom room, Account account);
+	partial void RoundStarted(GameRoom room);
+	partial void Hit(GameRoom room, TUnit attacker, TUnit target);
+	partial void Touched(GameRoom room, Account account, EventTouched touch);
 
 	// A player whose last link closed leaves the room.
 	partial void LoggedOut(Account account)
@@ -346,6 +353,11 @@ public partial class Handlers
 			c.Send(Packet.Type.SHOW_CENTER_LABEL, new ShowCenterLabel { text = "At least " + DataFiles.MinPlayers(room.troom.mode) + " players start a round." }, "too few players", false);
 			return;
 		}
+		BeginGame(room);
+	}
+
+	private void BeginGame(GameRoom room)
+	{
 		room.troom.round = 0;
 		foreach (TPlayer player in room.troom.players)
 			player.game = new TPlayerGame();
@@ -363,10 +375,12 @@ public partial class Handlers
 		room.units.Clear();
 		for (int i = 0; i < room.players.Count; i++)
 			room.units[room.players[i]] = room.MakeUnit(room.players[i], i);
+		room.Started();
 		SendRoomState(room);
 		foreach (Account member in room.members)
 			SendWelcome(room, member);
 		SendSummary(room);
+		RoundStarted(room);
 	}
 
 	private void SendWelcome(GameRoom room, Account account)
@@ -385,12 +399,14 @@ public partial class Handlers
 				welcome.units.Add(unit);
 		if (room.field == DataFiles.WAITING_FIELD)
 			welcome.units.Add(room.npc);
+		else
+			welcome.units.AddRange(room.mapUnits);
 		SendTo(account, Packet.Type.WELCOME, welcome, "field=" + room.field + " me=" + welcome.me.id + " units=" + welcome.units.Count + " observation=" + observer);
 		if (room.troom.state == GameRoom.START)
 		{
 			var tiles = new PutMultiItemTiles();
-			tiles.itemTiles.Add(new TItemTile { x = 2, y = 4, tileID = DataFiles.SWITCH_TILE, scaleX = -1, scaleY = -1 });
-			SendTo(account, Packet.Type.PUT_MULTI_ITEM_TILES, tiles, "tiles=1");
+			tiles.itemTiles.AddRange(room.Tiles());
+			SendTo(account, Packet.Type.PUT_MULTI_ITEM_TILES, tiles, "tiles=" + tiles.itemTiles.Count);
 		}
 	}
 
@@ -442,6 +458,7 @@ public partial class Handlers
 		Broadcast(room, Packet.Type.UNIT_ATTACKED, attacked, "attacked=" + target.id + " skill=" + skillID);
 		Broadcast(room, Packet.Type.SHOW_DAMAGE, new ShowDamage { unitID = target.id, value = DataFiles.SkillDamage(skillID) }, "unit=" + target.id + " damage=" + DataFiles.SkillDamage(skillID));
 		Broadcast(room, Packet.Type.UNIT_UPDATED, new UnitUpdated { unit = target }, "unit=" + target.id + " hp=" + target.hp + ((target.state & GameRoom.DEAD) != 0 ? " out" : ""));
+		Hit(room, attacker, target);
 		SendSummary(room);
 		if (room.Winner(false) >= 0)
 			EndRound(room, room.Winner(false));
@@ -461,8 +478,10 @@ public partial class Handlers
 	private void OnEventTouched(Connection c, EventTouched touch)
 	{
 		c.Log("<- 221 EventTouched " + touch.name + " at " + string.Join(",", touch.position));
-		if (UnitOf(c) != null)
-			Broadcast(c.account.room, Packet.Type.EVENT_TOUCHED, touch, touch.name);
+		if (UnitOf(c) == null)
+			return;
+		Broadcast(c.account.room, Packet.Type.EVENT_TOUCHED, touch, touch.name);
+		Touched(c.account.room, c.account, touch);
 	}
 
 	private void OnLeave(Connection c, string request)
@@ -510,13 +529,20 @@ public partial class Handlers
 			if (DateTime.Now < room.next)
 				continue;
 			room.next = DateTime.MaxValue;
-			if (room.troom.state == GameRoom.START)
+			if (room.startsItself && !room.playing && room.troom.state != GameRoom.GAME_END)
+			{
+				if (room.players.Count >= DataFiles.MinPlayers(room.troom.mode))
+					BeginGame(room);
+			}
+			else if (room.troom.state == GameRoom.START)
 				EndRound(room, room.Winner(true));
 			else if (room.troom.state == GameRoom.ROUND_END)
 				StartRound(room);
 			else if (room.troom.state == GameRoom.GAME_END)
 			{
 				room.troom.state = GameRoom.WAITING;
+				if (room.startsItself)
+					room.next = DateTime.Now.AddSeconds(RESULT_SECONDS);
 				room.units.Clear();
 				for (int i = 0; i < room.players.Count; i++)
 					room.units[room.players[i]] = room.MakeUnit(room.players[i], i);
@@ -562,7 +588,7 @@ public partial class Handlers
 		foreach (TUnit unit in room.units.Values)
 			if (unit.id == id)
 				return unit;
-		return null;
+		return room.mapUnits.Find(u => u.id == id);
 	}
 
 	private void SendTo(Account account, Packet.Type type, IExtensible body, string text)

@@ -30,7 +30,7 @@ public partial class State
 	// A waiting room of the mode with a free place and no password, or a new one with this player as its master.
 	public GameRoom RoomOfMode(int mode, Account master)
 	{
-		GameRoom room = gameRooms.Find(r => r.troom.mode == mode && r.troom.state == GameRoom.WAITING && string.IsNullOrEmpty(r.troom.secret) && r.players.Count < r.troom.maxPlayers);
+		GameRoom room = gameRooms.Find(r => r.troom.mode == mode && (r.troom.state == GameRoom.WAITING || r.troom.state == GameRoom.IN_QUEUE) && string.IsNullOrEmpty(r.troom.secret) && r.players.Count < r.troom.maxPlayers);
 		return room ?? MakeRoom(mode, master.player.@public.name);
 	}
 
@@ -40,7 +40,7 @@ public partial class State
 		GameRoom room = GameRoom.modes.TryGetValue(mode, out make) ? make() : new GameRoom();
 		room.state = this;
 		room.troom = new TRoom { id = _nextRoomID++, name = name, mode = mode, maxPlayers = DataFiles.MaxPlayers(mode), round = 0, maxRound = 1, allowObservation = true, enableItemTile = true };
-		room.troom.modeMaps.AddRange(DataFiles.PlayMaps());
+		room.troom.modeMaps.AddRange(DataFiles.PlayMaps(mode));
 		room.troom.modeRounds.AddRange(new[] { 1, 2, 3 });
 		room.troom.scores.AddRange(new[] { 0, 0 });
 		room.troom.selectedMap = room.troom.modeMaps[0];
@@ -49,6 +49,7 @@ public partial class State
 		room.npc.direction.AddRange(new[] { 0f, 1f });
 		gameRooms.Add(room);
 		rooms.Add(room.troom);
+		room.Opened();
 		return room;
 	}
 
@@ -68,7 +69,7 @@ public partial class State
 // a mode with rules of its own subclasses this and registers itself in modes.
 public class GameRoom
 {
-	public const int WAITING = 0, ROUND_END = 4, START = 3, GAME_END = 6;
+	public const int WAITING = 0, ROUND_END = 4, START = 3, GAME_END = 6, IN_QUEUE = 7, IN_QUEUE_SOON = 11;
 	public const int HUMAN = 0, ONI = 1;
 	// TUnit.state bit of a unit that is out of the round (UnitState.UNIT_STATE_DEAD).
 	public const int DEAD = 4;
@@ -81,6 +82,8 @@ public class GameRoom
 	public readonly List<Account> observers = new List<Account>();
 	// Each player's unit on the field the room plays on now (the waiting field, or the round's map).
 	public readonly Dictionary<Account, TUnit> units = new Dictionary<Account, TUnit>();
+	// Units of the round's map that no player plays (a mode's switches, flags).
+	public readonly List<TUnit> mapUnits = new List<TUnit>();
 	// The NPC who stands in the waiting room.
 	public TUnit npc;
 	// Players invited by a member: they may come in without the password.
@@ -101,9 +104,21 @@ public class GameRoom
 		}
 	}
 
+	// A round is on (or between two rounds): the room is on the round's map.
+	public bool playing
+	{
+		get { return troom.state == START || troom.state == ROUND_END; }
+	}
+
 	public int field
 	{
-		get { return troom.state == WAITING || troom.state == GAME_END ? DataFiles.WAITING_FIELD : troom.selectedMap; }
+		get { return playing ? troom.selectedMap : DataFiles.WAITING_FIELD; }
+	}
+
+	// The round starts without the master (matchmaking): once the mode's least players are in.
+	public virtual bool startsItself
+	{
+		get { return false; }
 	}
 
 	public TPlayer TPlayerOf(Account account)
@@ -143,7 +158,7 @@ public class GameRoom
 	// A unit for the player on the field the room is on; in a round the player who came in last plays the oni, the others humans.
 	public virtual TUnit MakeUnit(Account account, int index)
 	{
-		bool oni = troom.state != WAITING && troom.state != GAME_END && players.Count > 1 && index == players.Count - 1;
+		bool oni = playing && players.Count > 1 && index == players.Count - 1;
 		int dataID = oni ? account.player.@private.oniAvatarID : account.player.@private.humanAvatarID;
 		int hp = DataFiles.UnitHP(dataID);
 		var unit = new TUnit
@@ -217,6 +232,34 @@ public class GameRoom
 				player.game.survival++;
 			player.gameResult = new TPlayerGameResult { rank = i + 1, exp = (ranked.Count - i) * 10, gold = player.game.team == winner ? 20 : 5 };
 		}
+	}
+
+	// The room is made (before anyone is in).
+	public virtual void Opened()
+	{
+	}
+
+	// The round's units are made: the mode puts its own on the map, gives roles.
+	public virtual void Started()
+	{
+		mapUnits.Clear();
+	}
+
+	// The item tiles the round puts on its map: a tile that switches when touched, on cell (2,4).
+	public virtual List<TItemTile> Tiles()
+	{
+		return new List<TItemTile> { new TItemTile { x = 2, y = 4, tileID = DataFiles.SWITCH_TILE, scaleX = -1, scaleY = -1 } };
+	}
+
+	// A map unit of the mode's own (no player's), on the round's map.
+	public TUnit MapUnit(int dataID, int tag, int enemyTag, float x, float y)
+	{
+		int hp = DataFiles.UnitHP(dataID);
+		var unit = new TUnit { id = state.NextUnitID(), type = 2, tag = tag, fieldID = field, enemyTag = enemyTag, team = enemyTag, hp = hp, maxHP = hp, @base = new TUnitBase { dataID = dataID } };
+		unit.position.AddRange(new[] { x, y });
+		unit.direction.AddRange(new[] { 0f, 1f });
+		mapUnits.Add(unit);
+		return unit;
 	}
 
 	// A custom event of the mode's own (a mute is the client's own business).
@@ -332,11 +375,16 @@ public static class DataFiles
 		return dialog;
 	}
 
-	// The maps a round is played on: every map that is not a waiting field (ids 100 to 199).
-	public static List<int> PlayMaps()
+	// The maps a round of the mode is played on: the maps of the mode's own (Map.xml's mode), or else every map of no
+	// mode that is not a waiting field (ids 100 to 199).
+	public static List<int> PlayMaps(int mode)
 	{
 		var maps = new List<int>();
-		foreach (XmlNode map in Node("Map", "/Lesiam").SelectNodes("Map"))
+		foreach (XmlNode map in Node("Map", "/Lesiam").SelectNodes("Map[mode='" + mode + "']"))
+			maps.Add(int.Parse(map.Attributes["id"].Value));
+		if (maps.Count > 0)
+			return maps;
+		foreach (XmlNode map in Node("Map", "/Lesiam").SelectNodes("Map[not(mode)]"))
 		{
 			int id = int.Parse(map.Attributes["id"].Value);
 			if (id < 100 || id >= 200)

@@ -1,0 +1,236 @@
+// Stand-in for the game server: the rules of the classic modes that the client waits for (issue 18), each a GameRoom
+// of its own, registered by mode in GameRoom.modes (Handlers.Modes.cs).
+using System;
+using System.Collections.Generic;
+using lesiam;
+
+public partial class Account
+{
+	// Mode 37: the player holds the secret key, and has got out by the exit.
+	public bool hasKey, escaped;
+}
+
+// The ladder (3, 33): the room queues until the mode's least players are in, then the round starts on its own; each
+// player's ladder score (winners +10, the others -5) is kept with the player and shown in the result.
+public class LadderRoom : GameRoom
+{
+	public const int WIN = 10, LOSS = -5;
+
+	public override bool startsItself
+	{
+		get { return true; }
+	}
+
+	public override void Opened()
+	{
+		troom.state = IN_QUEUE_SOON;
+	}
+
+	public override void Rank(int winner)
+	{
+		base.Rank(winner);
+		foreach (TPlayer player in troom.players)
+		{
+			Account account = Member(player.id);
+			player.gameResult.ladderScore = player.game.team == winner ? WIN : LOSS;
+			TLadder ladder = account.player.@public.ladder ?? (account.player.@public.ladder = new TLadder());
+			ladder.currentLadderScore = Math.Max(0, ladder.currentLadderScore + player.gameResult.ladderScore);
+		}
+	}
+}
+
+// The king (6): five switches (units tagged 1000 to 1004) that the humans keep; the oni wins by breaking them all (or
+// by catching every human), the humans by holding out. The result is the team's record.
+public class KingRoom : GameRoom
+{
+	public const int SWITCHES = 5, SWITCH_TAG = 1000, SWITCH_UNIT = 4;
+	private DateTime _start;
+
+	public override void Started()
+	{
+		base.Started();
+		_start = DateTime.Now;
+		for (int i = 0; i < SWITCHES; i++)
+			MapUnit(SWITCH_UNIT, SWITCH_TAG + i, HUMAN, 64f + 96f * i, 256f);
+	}
+
+	public override int Winner(bool timeUp)
+	{
+		if (mapUnits.TrueForAll(u => (u.state & DEAD) != 0))
+			return ONI;
+		return base.Winner(timeUp);
+	}
+
+	// The humans' record: their names, the round reached and how long the switches held.
+	public override void Rank(int winner)
+	{
+		base.Rank(winner);
+		var humans = troom.players.FindAll(p => p.game.team == HUMAN).ConvertAll(p => p.@public.name);
+		troom.defenseRecords.Clear();
+		troom.defenseRecords.Add(new TDefenseRecord { rank = winner == HUMAN ? 1 : -1, members = string.Join(", ", humans), round = troom.round, time = (float)(DateTime.Now - _start).TotalSeconds, score = mapUnits.FindAll(u => (u.state & DEAD) == 0).Count, mine = true });
+	}
+}
+
+// Survival (10): the humans hold a one-shot weapon from the round's start.
+public class SurvivalRoom : GameRoom
+{
+	public const int ONE_SHOT_SKILL = 300;
+}
+
+// Zombie (11): the round starts on its own; a human caught turns zombie (the oni's side) and plays on.
+public class ZombieRoom : GameRoom
+{
+	public override bool startsItself
+	{
+		get { return true; }
+	}
+
+	public override bool Hit(TUnit attacker, TUnit target, int skillID)
+	{
+		if (!base.Hit(attacker, target, skillID))
+			return false;
+		if ((target.state & DEAD) != 0 && target.enemyTag == HUMAN)
+		{
+			target.state &= ~DEAD;
+			target.enemyTag = target.team = ONI;
+			target.hp = target.maxHP;
+			troom.players.Find(p => p.id == target.playerID).game.team = ONI;
+		}
+		return true;
+	}
+}
+
+// Gunfight (23): two teams of snowmen, red (0) and blue (1), each with its flag unit that grows with the team's score
+// (10 a hit); at the end of time the higher score wins.
+public class GunfightRoom : GameRoom
+{
+	public const int RED_FLAG = 1200, BLUE_FLAG = 1201, HIT_SCORE = 10;
+	// UnitState.UNIT_STATE_SNOWMAN
+	public const int SNOWMAN = 16384;
+
+	public override TUnit MakeUnit(Account account, int index)
+	{
+		TUnit unit = base.MakeUnit(account, index);
+		if (playing)
+		{
+			unit.enemyTag = unit.team = index % 2;
+			unit.state |= SNOWMAN;
+			TPlayerOf(account).game.team = unit.team;
+		}
+		return unit;
+	}
+
+	public override void Started()
+	{
+		base.Started();
+		troom.scores.Clear();
+		troom.scores.AddRange(new[] { 0, 0 });
+		MapUnit(RED_FLAG, 0, HUMAN, 32f, 320f);
+		MapUnit(BLUE_FLAG, 0, ONI, 576f, 320f);
+	}
+
+	public override bool Hit(TUnit attacker, TUnit target, int skillID)
+	{
+		if (attacker == null || target.type != 1 || !base.Hit(attacker, target, skillID))
+			return false;
+		troom.scores[attacker.team] += HIT_SCORE;
+		return true;
+	}
+
+	public override int Winner(bool timeUp)
+	{
+		int winner = base.Winner(false);
+		if (winner >= 0 || !timeUp)
+			return winner;
+		return troom.scores[1] > troom.scores[0] ? ONI : HUMAN;
+	}
+
+	// The scores are the hits counted in the round.
+	public override void Rank(int winner)
+	{
+		var scores = new List<int>(troom.scores);
+		base.Rank(winner);
+		troom.scores.Clear();
+		troom.scores.AddRange(scores);
+	}
+}
+
+// The king's team (25): each player plays a role (1 to 10, in the order they came in), which gives the role's skills.
+public class KingTeamRoom : GameRoom
+{
+	public const int ROLES = 10;
+
+	public override void Started()
+	{
+		base.Started();
+		for (int i = 0; i < troom.players.Count; i++)
+			troom.players[i].game.role = 1 + i % ROLES;
+	}
+}
+
+// The prey and the hunter (36): at the round's start the oni learns which human is the prey (custom event 43).
+public class PreyRoom : GameRoom
+{
+	public const int PREY_EVENT = 43;
+
+	public long prey, predator;
+
+	public override void Started()
+	{
+		base.Started();
+		prey = predator = 0;
+		foreach (KeyValuePair<Account, TUnit> unit in units)
+			if (unit.Value.enemyTag == HUMAN && prey == 0)
+				prey = unit.Key.player.id;
+			else if (unit.Value.enemyTag == ONI)
+				predator = unit.Key.player.id;
+	}
+}
+
+// The disciple's escape (37): the humans look for the secret key (its tile on the map) and get out by the exit tile,
+// which lets only a key holder through; the humans win once one is out. Custom event 50 tells each side its state.
+public class EscapeRoom : GameRoom
+{
+	public const int ESCAPE_EVENT = 50, KEY_TILE = 6410, EXIT_TILE = 6411;
+	// Escape event's first parameter: the side; the second, for a human: looking for the key, or on the way out.
+	public const int FIND_KEY = 3, FIND_EXIT = 2;
+
+	public override void Started()
+	{
+		base.Started();
+		foreach (Account player in players)
+			player.hasKey = player.escaped = false;
+	}
+
+	// The key on cell (2,4), the exit two cells further down.
+	public override List<TItemTile> Tiles()
+	{
+		return new List<TItemTile>
+		{
+			new TItemTile { x = 2, y = 4, tileID = KEY_TILE, scaleX = -1, scaleY = -1 },
+			new TItemTile { x = 2, y = 6, tileID = EXIT_TILE, scaleX = -1, scaleY = -1 }
+		};
+	}
+
+	public override int Winner(bool timeUp)
+	{
+		if (players.Exists(p => p.escaped))
+			return HUMAN;
+		return base.Winner(timeUp);
+	}
+
+	// What the player's escape panel shows: a human, the key or the exit; an oni, the humans left of all.
+	public List<int> EscapeState(Account account)
+	{
+		if (units[account].enemyTag == HUMAN)
+			return new List<int> { HUMAN, account.hasKey ? FIND_EXIT : FIND_KEY };
+		int humans = 0, left = 0;
+		foreach (TUnit unit in units.Values)
+			if (unit.enemyTag == HUMAN)
+			{
+				humans++;
+				left += (unit.state & DEAD) == 0 ? 1 : 0;
+			}
+		return new List<int> { ONI, left, humans };
+	}
+}

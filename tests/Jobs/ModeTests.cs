@@ -1,0 +1,297 @@
+using System;
+using System.Linq;
+using lesiam;
+using UnityEngine;
+using Xunit;
+using static Lobby;
+
+public class ModeTests
+{
+	static Scene_Game Game { get { return Scene_Game.Get(); } }
+	static Room Room { get { return GameManager.Get().room; } }
+
+	// The player joins a room of the mode from the lobby's mode list (its master, when it is new).
+	static GameRoom Join(string id, int mode)
+	{
+		Enter(id);
+		Scene_Lobby.Get().OnClickInfoCell(mode);
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
+		lock (Lobby.Server) return Account(id).room;
+	}
+
+	// The player's round as a human: the others join the player's room after (the last plays the oni), and the master
+	// starts the round (a room that starts itself needs no start).
+	static void Round(string id, int mode, params Second[] others)
+	{
+		GameRoom room = Join(id, mode);
+		foreach (Second other in others)
+			other.Join(room.troom.id);
+		Assert.True(RunUntil(() => others.All(o => Game.GetUnitByPlayerID(o.id) != null)));
+		if (!room.startsItself)
+			Game.OnClickStartGame();
+		Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 300 + mode && others.All(o => Game.GetUnitByPlayerID(o.id) != null)));
+	}
+
+	// The player's round as the oni: the master's room of the mode, joined last; the master starts.
+	static void RoundAsOni(string id, int mode, Second master)
+	{
+		GameRoom room;
+		lock (Lobby.Server) room = Lobby.Server.MakeRoom(mode, master.account.player.@public.name);
+		master.Join(room.troom.id);
+		Enter(id);
+		Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(master.id) != null, 20));
+		master.Send(Packet.Type.START_GAME, new StartGame());
+		Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 300 + mode && Game.GetUnitByPlayerID(master.id) != null));
+	}
+
+	static void Attack(Second attacker, long unitID, int times = 1)
+	{
+		for (int i = 0; i < times; i++)
+			attacker.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { unitID } });
+	}
+
+	static int[] Skills()
+	{
+		return Room.modeManager.GetSkills().Select(s => s == null ? 0 : s.id).ToArray();
+	}
+
+	static string Music()
+	{
+		AudioObject music = null;
+		RunUntil(() => (music = AudioController.GetCurrentMusic()) != null);
+		return music.audioID;
+	}
+
+	// Holds a way button until the condition holds.
+	static void Walk(int key, Func<bool> until)
+	{
+		Engine.touching = true;
+		Game.OnPressWayButton(key);
+		Assert.True(RunUntil(until));
+		Game.OnReleaseWayButton(key);
+		Engine.touching = false;
+	}
+
+	// The ladder queues (its matching timer runs) until a second player is in, then starts itself; the humans' skills
+	// are the ladder's; at the result the players leave the room, the ladder score is kept, continue goes to the lobby.
+	[Fact]
+	public void E1_Ladder()
+	{
+		Join("modelia", 3);
+		Assert.True(RunUntil(() => Room.state == GameRoom.IN_QUEUE));
+		Assert.True(Game.matchingTimer.gameObject.activeSelf);
+		Assert.False(Game.startGameButton.activeSelf);
+		using (var bob = new Second("modelib"))
+		{
+			Program.handlers.Command("playtime 1");
+			bob.Join(Account("modelia").room.troom.id);
+			Assert.True(RunUntil(() => Room.state == GameRoom.START));
+			Program.handlers.Command("playtime 0");
+			Assert.IsType<ModeManager2>(Room.modeManager);
+			Assert.Equal(new[] { 100, 202 }, Skills());
+
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END && Account("modelia").room == null));
+			Assert.Equal(LadderRoom.WIN, Room.myTPlayer.gameResult.ladderScore);
+			lock (Lobby.Server) Assert.Equal(LadderRoom.WIN, Account("modelia").player.@public.ladder.currentLadderScore);
+			Game.OnClickResultContinue();
+			Assert.True(RunUntil(() => Find<Scene_Lobby>() != null));
+		}
+	}
+
+	// The king: five switches with their life always shown and no vision range; the oni breaks them all and wins; the
+	// result is the humans' team record.
+	[Fact]
+	public void E1_TheKing()
+	{
+		using (var bob = new Second("modekib"))
+		{
+			Round("modekia", 6, bob);
+			MovableUnit[] switches = Enumerable.Range(1000, 5).Select(t => Game.GetUnitByTag(t)).ToArray();
+			Assert.All(switches, s => Assert.True(s != null && s.showHPBarAlways));
+			Assert.Equal(-1f, Game.circleMask.range);
+
+			Attack(bob, switches[0].id);
+			Assert.True(RunUntil(() => switches[0].unitInfo.hp == 40));
+			foreach (MovableUnit s in switches)
+				Attack(bob, s.id, 2);
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+			Assert.Equal(GameRoom.ONI, Room.troom.winnerTeam);
+			Assert.True(Game.gameResultPanel.gameResultTeamPanel.isActiveAndEnabled);
+			Assert.Equal("X", Game.gameResultPanel.gameResultTeamPanel.cells[0].rank.text);
+			Assert.Equal("Modekia", Game.gameResultPanel.gameResultTeamPanel.cells[0].members.text);
+		}
+	}
+
+	// Survival: the oni sees only a limited view; the humans hold the one-shot weapon; a human hidden in a box shows the
+	// mode's box skin.
+	[Fact]
+	public void E1_Survival()
+	{
+		using (var bob = new Second("modesub"))
+		{
+			RoundAsOni("modesua", 10, bob);
+			Assert.Equal(1, Game.player.unitInfo.enemyTag);
+			Assert.True(RunUntil(() => Game.circleMask.type == CircleMask.Type.LIMTED_VIEW));
+			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, bob.Wait<EquipOneShotSkill>(Packet.Type.EQUIP_ONESHOT_SKILL).skillID);
+
+			var hide = new TUnit { fieldID = 310, moveSpeed = 128, state = 1 | 16 };
+			hide.position.AddRange(new[] { 64f, 64f });
+			hide.direction.AddRange(new[] { 1f, 0f });
+			bob.Send(Packet.Type.UnitMove, new UnitMove { unit = hide });
+			MovableUnit box = Game.GetUnitByPlayerID(bob.id);
+			Assert.True(RunUntil(() => box.Contains(UnitState.UNIT_STATE_BOX, false)));
+			Assert.Equal(1007, Room.boxSkinUnitID);
+		}
+	}
+
+	// Zombie: the round starts itself, there is no vision mask; a caught human turns zombie and plays on.
+	[Fact]
+	public void E1_Zombie()
+	{
+		using (var bob = new Second("modezob"))
+		{
+			Round("modezoa", 11, bob);
+			Assert.False(Game.startGameButton.activeSelf);
+			Assert.False(Game.circleMask.gameObject.activeSelf);
+			Attack(bob, Game.player.id, 2);
+			Assert.True(RunUntil(() => Game.player.unitInfo.enemyTag == GameRoom.ONI));
+			Assert.False(Game.player.Contains(UnitState.UNIT_STATE_DEAD, true));
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+			Assert.Equal(GameRoom.ONI, Room.troom.winnerTeam);
+		}
+	}
+
+	// Night: the human's ice skill and smell panel, the mode's music.
+	[Fact]
+	public void E1_Night()
+	{
+		using (var bob = new Second("modenib"))
+		{
+			Round("modenia", 19, bob);
+			Assert.Equal(new[] { 800, 0 }, Skills());
+			Assert.True(RunUntil(() => Game.panelIceSmell.gameObject.activeSelf));
+			Assert.Equal("cotton", Music());
+		}
+	}
+
+	// Village: the mode's own music.
+	[Fact]
+	public void E1_Village()
+	{
+		using (var bob = new Second("modevib"))
+		{
+			GameRoom room = Join("modevia", 21);
+			bob.Join(room.troom.id);
+			Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
+			Game.OnClickStartGame();
+			Assert.True(RunUntil(() => Room.state == GameRoom.START));
+			Assert.Equal("egg", Music());
+		}
+	}
+
+	// Gunfight: snowmen's skills; a hit scores for the hitter's team, whose flag grows with the score.
+	[Fact]
+	public void E1_Gunfight()
+	{
+		using (var bob = new Second("modegub"))
+		{
+			Round("modegua", 23, bob);
+			Assert.True(RunUntil(() => Game.player.Contains(UnitState.UNIT_STATE_SNOWMAN, true)));
+			Assert.Equal(new[] { 801, 803 }, Skills());
+			MovableUnit blueFlag = Game.GetUnitByDataID(GunfightRoom.BLUE_FLAG);
+			Attack(bob, Game.player.id);
+			Assert.True(RunUntil(() => Room.troom.scores[1] == GunfightRoom.HIT_SCORE));
+			Assert.True(RunUntil(() => Math.Abs(blueFlag.addScale - 0.01f) < 0.0001f));
+			lock (Lobby.Server) Assert.Equal(new[] { 0, GunfightRoom.HIT_SCORE }, Account("modegua").room.troom.scores);
+		}
+	}
+
+	// The king's team: the player's role gives its skills; a narrower view.
+	[Fact]
+	public void E1_KingTeam()
+	{
+		using (var bob = new Second("modektb"))
+		{
+			Round("modekta", 25, bob);
+			Assert.Equal(1, Room.myTPlayer.game.role);
+			Assert.Equal(new[] { 2000, 0 }, Skills());
+			Assert.True(RunUntil(() => Game.circleMask.range == 0.8f));
+		}
+	}
+
+	// Military: the live ranking of the search round, no mask, the search music.
+	[Fact]
+	public void E1_Military()
+	{
+		using (var bob = new Second("modemib"))
+		{
+			Round("modemia", 26, bob);
+			Assert.True(RunUntil(() => Game.rankingPanel.activeSelf));
+			Assert.False(Game.circleMask.gameObject.activeSelf);
+			Assert.Equal("Game_Main_HS_search", Music());
+		}
+	}
+
+	// Body parts: the round's skill; a human out watches the round go on.
+	[Fact]
+	public void E1_BodyPart()
+	{
+		using (var bob = new Second("modebob"))
+		using (var cal = new Second("modeboc"))
+		{
+			Round("modeboa", 34, bob, cal);
+			Assert.Equal(600, Skills()[0]);
+			Attack(cal, Game.player.id, 2);
+			Assert.True(RunUntil(() => Game._observeAtDead));
+			Assert.True(RunUntil(() => !Game.controller.activeSelf));
+			Assert.Equal(GameRoom.START, Room.state);
+		}
+	}
+
+	// The prey and the hunter: the round tells who is the prey and who hunts.
+	[Fact]
+	public void E1_Prey()
+	{
+		using (var bob = new Second("modeprb"))
+		{
+			Round("modepra", 36, bob);
+			var manager = (ModeManager36)Room.modeManager;
+			Assert.True(RunUntil(() => manager.preyId == Game.player.unitInfo.playerID));
+			Assert.Equal(bob.id, manager.predatorId);
+			Assert.False(Game.panelSmell.gameObject.activeSelf);
+		}
+	}
+
+	// The escape: the human takes the secret key (the exit's mark and music), then gets out by the exit: the humans win.
+	[Fact]
+	public void E1_Escape()
+	{
+		using (var bob = new Second("modeesb"))
+		{
+			Round("modeesa", 37, bob);
+			var manager = (ModeManager37)Room.modeManager;
+			Assert.True(Game.escapePanel.gameObject.activeSelf);
+			Run(0.5);
+			Walk(3, () => manager.playerHasKey);
+			Assert.Equal("Game_Main_HS_exit", Music());
+			Walk(3, () => Room.state == GameRoom.GAME_END);
+			Assert.Equal(GameRoom.HUMAN, Room.troom.winnerTeam);
+			lock (Lobby.Server) Assert.True(Account("modeesa").escaped);
+		}
+	}
+
+	// The master and the pets: a pet walks only left and right, cannot hit the master, and has the pets' mission.
+	[Fact]
+	public void E1_Master()
+	{
+		using (var bob = new Second("modemab"))
+		{
+			RoundAsOni("modemaa", 38, bob);
+			Assert.Equal(new[] { 0, 2 }, Room.modeManager.GetAvailableMove());
+			Assert.False(Room.modeManager.IsAttackable(Game.player, Game.GetUnitByPlayerID(bob.id)));
+			Assert.True(RunUntil(() => Game.defense2Mission.GetCurMission() == LocalizerUtility.Localized("Mode38PetMission")));
+			Assert.Equal("Game_Main_HS_master", Music());
+		}
+	}
+}
