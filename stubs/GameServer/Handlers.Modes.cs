@@ -6,7 +6,7 @@ using lesiam;
 
 public partial class Handlers
 {
-	private const int REFRESH = 33;
+	private const int REFRESH = 33, TIME_BONUS = 47, CLOSET_EFFECT = 57;
 
 	partial void AddModeRoutes()
 	{
@@ -18,6 +18,52 @@ public partial class Handlers
 		GameRoom.modes[25] = () => new KingTeamRoom();
 		GameRoom.modes[36] = () => new PreyRoom();
 		GameRoom.modes[37] = () => new EscapeRoom();
+		GameRoom.modes[18] = () => new PlazaRoom();
+		// The operator's time bonus: a room's clock gets the seconds, and its players see the stamp.
+		_commands["timebonus"] = words =>
+		{
+			GameRoom room = _state.FindRoom(long.Parse(words[1]));
+			int seconds = int.Parse(words[2]);
+			room.troom.timer += seconds;
+			var e = new FireCustomEvent { type = TIME_BONUS };
+			e.@params.AddRange(new[] { seconds, seconds });
+			Broadcast(room, Packet.Type.FIRE_CUSTOM_EVENT, e, "time bonus " + seconds + " s");
+		};
+		_routes[Packet.Type.USE_CLOSET_EFFECT] = (c, p) => OnUseClosetEffect(c, p.GetExtensible<UseClosetEffect>().use);
+	}
+
+	// The closet is open (1) or closed (0): the others see its effect on the player's unit.
+	private void OnUseClosetEffect(Connection c, int use)
+	{
+		c.Log("<- 296 UseClosetEffect use=" + use);
+		TUnit unit = UnitOf(c);
+		if (unit == null)
+			return;
+		var e = new FireCustomEvent { type = CLOSET_EFFECT };
+		e.@params.AddRange(new[] { (int)unit.id, use });
+		Broadcast(c.account.room, Packet.Type.FIRE_CUSTOM_EVENT, e, "closet effect unit=" + unit.id + " use=" + use);
+	}
+
+	// In a room the player's unit shows a pet summoned or sent back, a ride got on or off, a closet worn.
+	private void UnitChanged(Account account)
+	{
+		TUnit unit;
+		if (account.room == null || !account.room.units.TryGetValue(account, out unit))
+			return;
+		account.room.Outfit(account, unit);
+		Broadcast(account.room, Packet.Type.UNIT_UPDATED, new UnitUpdated { unit = unit }, "unit=" + unit.id + " skin=" + unit.@base.dataID
+			+ " pet=" + (unit.pet != null ? unit.pet.unitID : 0) + " ride=" + (unit.ride != null ? unit.ride.unitID : 0));
+	}
+
+	// The player's pet, fed (its closeness) or showing an emotion, as the room sees it.
+	private void PetChanged(Account account, TPet pet, int action)
+	{
+		TUnit unit;
+		if (account.room == null || !account.room.units.TryGetValue(account, out unit))
+			return;
+		// The room knows the pet by its master's unit.
+		var shown = new TPet { petId = pet.petId, unitID = pet.unitID, name = pet.name, state = pet.state, closenessLevel = pet.closenessLevel, master = unit.id };
+		Broadcast(account.room, Packet.Type.PET_UPDATED, new PetUpdated { pet = shown, action = action }, "pet=" + pet.unitID + " closeness=" + pet.closenessLevel + " action=" + action);
 	}
 
 	// In a room that starts itself, a player who comes in may make the round start; a ladder room queues from then on.

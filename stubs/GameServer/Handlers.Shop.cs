@@ -310,7 +310,7 @@ public partial class Handlers
             owned.untilAt = Math.Max(owned.untilAt, now) + days * 86400L;
         }
         if (Text(item, "ITEM_TYPE") == "ride" && !me.rides.Exists(ride => ride.unitID == id))
-            me.rides.Add(new TRide { unitID = id, masterID = account.player.id });
+            me.rides.Add(new TRide { unitID = id, masterID = account.player.id, rideCode = id });
     }
 
     // An item of the running event (CURRENT_EVENT): its event price, the event's allowance, or a free pass.
@@ -499,6 +499,8 @@ public partial class Handlers
         c.Send(Packet.Type.CLOSET_RESULT, result, "status=" + result.status + " " + refusal
             + (closet == null ? string.Empty : " closet " + closet.closetID + " '" + closet.name + "' skin=" + closet.skinID + " wing=" + closet.wingID) + " human=" + me.humanAvatarID, false);
         SendShopPlayerUpdated(c);
+        if (refusal == null && request.type == 4)
+            UnitChanged(c.account);
     }
 
     // Summons a pet (1, by its unit) or sends every pet back (3).
@@ -509,15 +511,31 @@ public partial class Handlers
             return;
         List<TPet> pets = c.account.player.@private.pets;
         string refusal = null;
+        TPet summoned = pets.Find(pet => pet.state == 1);
         if (request.type == 1 && pets.Exists(pet => pet.unitID == request.param1))
             pets.ForEach(pet => pet.state = pet.unitID == request.param1 ? 1 : 0);
         else if (request.type == 3)
             pets.ForEach(pet => pet.state = 0);
+        else if ((request.type == 2 || request.type == 4) && summoned == null)
+            refusal = "No pet is out.";
+        else if (request.type == 2)
+            summoned.closenessLevel++;
+        else if (request.type == 4)
+        {
+            // An emotion shows on the pet for the others in the room; it is no request with an answer.
+            PetChanged(c.account, summoned, request.param1);
+            return;
+        }
         else
             refusal = request.type == 1 ? "You don't have this pet." : "Unknown pet request.";
         var result = new PetResult { status = refusal == null ? 0 : -1, message = refusal ?? string.Empty, type = request.type, player = c.account.player };
-        c.Send(Packet.Type.PET_RESULT, result, "status=" + result.status + " " + refusal + " summoned=" + string.Join(",", pets.FindAll(pet => pet.state == 1).ConvertAll(pet => pet.name)), false);
+        c.Send(Packet.Type.PET_RESULT, result, "status=" + result.status + " " + refusal + " summoned=" + string.Join(",", pets.FindAll(pet => pet.state == 1).ConvertAll(pet => pet.name))
+            + (request.type == 2 && summoned != null ? " closeness=" + summoned.closenessLevel : ""), false);
         SendShopPlayerUpdated(c);
+        if (refusal == null && request.type == 2)
+            PetChanged(c.account, summoned, -1);
+        else if (refusal == null)
+            UnitChanged(c.account);
     }
 
     // Gets on a ride the player owns (1), or off it (2).
@@ -528,15 +546,19 @@ public partial class Handlers
             return;
         List<TRide> rides = c.account.player.@private.rides;
         string refusal = null;
-        if (!rides.Exists(ride => ride.unitID == request.itemID))
+        // Getting off names the ride, or (off the ride one is on) its code.
+        TRide named = rides.Find(ride => ride.unitID == request.itemID || request.rideCode != 0 && ride.rideCode == request.rideCode);
+        if (named == null)
             refusal = "You don't have this ride.";
         else if (request.type == 1)
-            rides.ForEach(ride => ride.state = ride.unitID == request.itemID ? 1 : 0);
+            rides.ForEach(ride => ride.state = ride == named ? 1 : 0);
         else if (request.type == 2)
-            rides.Find(ride => ride.unitID == request.itemID).state = 0;
+            named.state = 0;
         else
             refusal = "Unknown ride request.";
         var result = new RideResult { result = refusal == null ? 0 : -1, message = refusal ?? string.Empty, player = c.account.player };
         c.Send(Packet.Type.RIDE_RESULT, result, "result=" + result.result + " " + refusal + " riding=" + string.Join(",", rides.FindAll(ride => ride.state == 1).ConvertAll(ride => ride.unitID)), false);
+        if (refusal == null)
+            UnitChanged(c.account);
     }
 }

@@ -258,7 +258,7 @@ public partial class Handlers
         {
             player = account.player,
             // As ServerList.xml names the channel.
-            channel = new TChannel { serverID = c.channel, type = 0, name = "Channel " + c.channel },
+            channel = new TChannel { serverID = c.channel, type = DataFiles.ChannelType(c.channel), name = "Channel " + c.channel },
             dayContinued = account.dayContinued,
             addFriendOption = account.addFriendOption,
             inviteRoomOption = account.inviteRoomOption,

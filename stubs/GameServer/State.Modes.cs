@@ -39,6 +39,15 @@ public class LadderRoom : GameRoom
 	}
 }
 
+// The plaza (18): the players meet on the plaza's map; no round is played there.
+public class PlazaRoom : GameRoom
+{
+	public override int field
+	{
+		get { return DataFiles.PlayMaps(troom.mode)[0]; }
+	}
+}
+
 // The king (6): five switches (units tagged 1000 to 1004) that the humans keep; the oni wins by breaking them all (or
 // by catching every human), the humans by holding out. The result is the team's record.
 public class KingRoom : GameRoom

@@ -110,7 +110,7 @@ public class GameRoom
 		get { return troom.state == START || troom.state == ROUND_END; }
 	}
 
-	public int field
+	public virtual int field
 	{
 		get { return playing ? troom.selectedMap : DataFiles.WAITING_FIELD; }
 	}
@@ -167,11 +167,24 @@ public class GameRoom
 			enemyTag = oni ? ONI : HUMAN, team = oni ? ONI : HUMAN, hp = hp, maxHP = hp, speed = 1f, moveSpeed = 128f,
 			@base = new TUnitBase { dataID = dataID }
 		};
+		Outfit(account, unit);
 		// In rows of five, three cells apart, facing right.
 		unit.position.AddRange(new[] { 64f + 96f * (index % 5), 64f + 64f * (index / 5) });
 		unit.direction.AddRange(new[] { 1f, 0f });
 		TPlayerOf(account).game.team = unit.team;
 		return unit;
+	}
+
+	// Out of a round the unit shows the skin the player wears, and the pet and the ride the player has out (the ride
+	// is also the one the player gets off).
+	public void Outfit(Account account, TUnit unit)
+	{
+		TPlayerPrivate me = account.player.@private;
+		if (playing)
+			return;
+		unit.@base.dataID = me.humanAvatarID;
+		unit.pet = me.pets.Find(p => p.state == 1);
+		unit.ride = unit.landingTent = me.rides.Find(r => r.state == 1);
 	}
 
 	// A hit takes the skill's damage off the unit's life; at zero it is out. True when the hit counted.
@@ -347,6 +360,15 @@ public static class DataFiles
 	public static int MaxPlayers(int mode)
 	{
 		return UserNum(mode, 1, 8);
+	}
+
+	// A channel's type, as the server list (Resources/ServerList.xml) gives it.
+	public static int ChannelType(int serverID)
+	{
+		var list = new XmlDocument();
+		list.Load(Path.Combine(Folder(), "..", "..", "ServerList.xml"));
+		var server = (XmlElement)list.SelectSingleNode("/ServerList/Server[@id='" + serverID + "']");
+		return server != null && server.HasAttribute("type") ? int.Parse(server.GetAttribute("type")) : 0;
 	}
 
 	public static int SkillDamage(int skillID)
