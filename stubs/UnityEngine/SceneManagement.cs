@@ -183,7 +183,8 @@ namespace UnityEngine.SceneManagement
 					foreach (string raw in File.ReadAllLines(file))
 					{
 						string[] parts = raw.Trim().Split('\t');
-						if (parts.Length == 2 && !parts[0].StartsWith("#")) _prefabs[parts[0].Trim()] = parts[1].Trim();
+						// "" stands for the empty path.
+						if (parts.Length == 2 && !parts[0].StartsWith("#")) _prefabs[parts[0].Trim() == "\"\"" ? "" : parts[0].Trim()] = parts[1].Trim();
 					}
 				return _prefabs;
 			}

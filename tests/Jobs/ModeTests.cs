@@ -294,4 +294,59 @@ public class ModeTests
 			Assert.Equal("Game_Main_HS_master", Music());
 		}
 	}
+
+	// The lobby's guide (an NPC dialog) shows on the player's first lobby only.
+	[Fact]
+	public void E7_LobbyTutorialShownOnce()
+	{
+		Enter("tutolia");
+		NPCDialog guide = null;
+		Assert.True(RunUntil(() => (guide = UnityEngine.Object.FindObjectsOfType<NPCDialog>().FirstOrDefault(d => d.isActiveAndEnabled)) != null && guide.npcDialogContent.text == "DIALOG_TEXT_1"));
+		Enter("tutolia");
+		Run(0.5);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<NPCDialog>(), d => d.isActiveAndEnabled);
+	}
+
+	// The infection mode's first pick offers its tutorial: played offline (the server hears of no room), its intro ends
+	// in its first dialog, which leads to the first walk; skipping goes back to the lobby. The next pick joins a room.
+	[Fact]
+	public void E7_InfectionTutorial()
+	{
+		Enter("tutoinf");
+		Scene_Lobby.Get().OnClickInfoCell(20);
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
+		ask.onOK();
+		Assert.True(RunUntil(() => Game != null && Room.mode == 100 && Game.terrain.dataID == 6000, 20));
+		Assert.IsType<ModeManager_Tutorial_Infection>(Room.modeManager);
+		Assert.Equal(1301, Game.player.resourceUnit);
+		lock (Lobby.Server) Assert.Null(Account("tutoinf").room);
+
+		Find<ClientGameEventSender>().AnimationEnd("0");
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1016"));
+		Assert.False(Game.controller.activeSelf);
+		Game.npcDialog.DialogTouch();
+		Assert.True(RunUntil(() => Game.controller.activeSelf));
+
+		Game.OnClickSkipCredits();
+		Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Scene_Lobby.Get() != null));
+		Scene_Lobby.Get().OnClickInfoCell(20);
+		Assert.True(RunUntil(() => Account("tutoinf").room != null));
+	}
+
+	// The co-op story's tutorial: offline, its opening dialog and mission, the player's controls.
+	[Fact]
+	public void E7_StoryTutorial()
+	{
+		Enter("tutosto");
+		Scene_Lobby.Get().OnClickInfoCell(22);
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
+		ask.onOK();
+		Assert.True(RunUntil(() => Game != null && Room.mode == 101 && Game.terrain.dataID == 6001, 20));
+		Assert.IsType<ModeManager_Tutorial_Story>(Room.modeManager);
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1100"));
+		Assert.True(Game.controller.activeSelf);
+		Assert.Equal("DISPLAY_BOX_RUN_TO_DEFENSE_FACILITY", Game.defense2Mission.GetCurMission());
+	}
 }
