@@ -2,6 +2,7 @@
 // queue, the king's switches, the survivors' weapon, the zombies, the gunfight's score, the roles, the prey, the key.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using lesiam;
 
 public partial class Handlers
@@ -29,7 +30,121 @@ public partial class Handlers
 			e.@params.AddRange(new[] { seconds, seconds });
 			Broadcast(room, Packet.Type.FIRE_CUSTOM_EVENT, e, "time bonus " + seconds + " s");
 		};
+		GameRoom.modes[CustomRoom.BUILD] = GameRoom.modes[CustomRoom.PUBLISHED] = () => new CustomRoom();
+		_routes[Packet.Type.ADMIN_SET_CUSTOM_SETTING] = (c, p) => OnCustomSetting(c, p.GetExtensible<SetCustomSetting>());
+		_routes[Packet.Type.SELECT_CUSTOM_MAP] = (c, p) => OnSelectCustomMap(c, p.GetExtensible<SelectCustomMap>().value);
+		_routes[Packet.Type.SET_CUSTOM_MAP_MODIFICATION] = (c, p) => OnCustomMapSize(c, p.GetExtensible<IncreaseCustomMapSize>().increase);
+		_routes[Packet.Type.PUT_ITEM_TILE] = (c, p) => OnPutItemTile(c, p.GetExtensible<PutItemTile>());
+		_routes[Packet.Type.CLEAR_ITEM_TILES] = (c, p) => OnClearItemTiles(c);
+		_routes[Packet.Type.CMD_VOTE_CUSTOM_MAP] = (c, p) => OnVoteCustomMap(c, p.GetExtensible<VoteCustomMap>().value);
+		// A build room's start publishes it by the name given.
+		Action<Connection, Packet> start = _routes[Packet.Type.START_GAME];
+		_routes[Packet.Type.START_GAME] = (c, p) =>
+		{
+			var custom = RoomOf(c) as CustomRoom;
+			if (custom != null && custom.troom.mode == CustomRoom.BUILD)
+				Publish(c, custom, p.GetExtensible<StartGame>().roomName);
+			else
+				start(c, p);
+		};
 		_routes[Packet.Type.USE_CLOSET_EFFECT] = (c, p) => OnUseClosetEffect(c, p.GetExtensible<UseClosetEffect>().use);
+	}
+
+	// The master of a custom room (in the build room, or waiting) sets its settings: the room's size follows.
+	private CustomRoom MasterCustomRoom(Connection c)
+	{
+		var custom = RoomOf(c) as CustomRoom;
+		return custom != null && IsMaster(c, custom) && !custom.playing ? custom : null;
+	}
+
+	private void OnCustomSetting(Connection c, SetCustomSetting setting)
+	{
+		c.Log("<- 273 SetCustomSetting desc=" + setting.customDesc + " players=" + setting.customMaxPlayer + " sight=" + setting.customHumanSight + " arrow=" + setting.customAllowArrow
+			+ " mode=" + setting.customGameMode + " minutes=" + setting.customGameTime);
+		CustomRoom room = MasterCustomRoom(c);
+		if (room == null)
+			return;
+		room.troom.custom = new TRoomCustom { desc = setting.customDesc, maxPlayers = setting.customMaxPlayer, humanSight = setting.customHumanSight, allowArrow = setting.customAllowArrow, gameMode = setting.customGameMode, gameTime = setting.customGameTime };
+		room.troom.maxPlayers = Math.Max(room.players.Count, setting.customMaxPlayer);
+		SendRoomState(room);
+	}
+
+	// One of the master's three custom maps: the room's field is sent again with its tiles.
+	private void OnSelectCustomMap(Connection c, int index)
+	{
+		c.Log("<- 272 SelectCustomMap value=" + index);
+		CustomRoom room = MasterCustomRoom(c);
+		if (room == null || index < 0 || index >= c.account.customMaps.Length)
+			return;
+		room.Select(c.account, index);
+		foreach (Account member in room.members)
+			SendWelcome(room, member);
+	}
+
+	// The map's size: the next bigger (or smaller) of the mode's maps.
+	private void OnCustomMapSize(Connection c, bool increase)
+	{
+		c.Log("<- 274 IncreaseCustomMapSize increase=" + increase);
+		CustomRoom room = MasterCustomRoom(c);
+		if (room == null)
+			return;
+		int index = room.troom.modeMaps.IndexOf(room.troom.selectedMap) + (increase ? 1 : -1);
+		if (index < 0 || index >= room.troom.modeMaps.Count)
+			return;
+		room.troom.selectedMap = room.troom.modeMaps[index];
+		SendRoomState(room);
+		foreach (Account member in room.members)
+			SendWelcome(room, member);
+	}
+
+	private void OnPutItemTile(Connection c, PutItemTile put)
+	{
+		c.Log("<- 224 PutItemTile tile=" + put.tileID + " at " + put.x + "," + put.y);
+		CustomRoom room = MasterCustomRoom(c);
+		if (room == null)
+			return;
+		var tile = new TItemTile { x = put.x, y = put.y, tileID = put.tileID, scaleX = -1, scaleY = -1 };
+		room.Put(c.account, tile);
+		SendToOthers(c.account, Packet.Type.PUT_ITEM_TILE, new PutItemTile { x = tile.x, y = tile.y, tileID = tile.tileID, scaleX = -1, scaleY = -1 }, "tile=" + tile.tileID + " at " + tile.x + "," + tile.y);
+	}
+
+	// The master's reset empties the map; the others get the field again.
+	private void OnClearItemTiles(Connection c)
+	{
+		c.Log("<- 226 ClearItemTiles");
+		CustomRoom room = MasterCustomRoom(c);
+		if (room == null)
+			return;
+		room.tiles.Clear();
+		c.account.customMaps[room.slot].Clear();
+		foreach (Account member in room.members)
+			if (member != c.account)
+				SendWelcome(room, member);
+	}
+
+	// The build room goes public as a mode-13 room by the name given, on the map built.
+	private void Publish(Connection c, CustomRoom room, string name)
+	{
+		c.Log("<- 148 StartGame roomName=" + name);
+		if (!IsMaster(c, room) || string.IsNullOrEmpty(name))
+			return;
+		room.troom.mode = CustomRoom.PUBLISHED;
+		room.troom.name = name;
+		room.troom.creatorID = c.account.player.id;
+		SendRoomState(room);
+		foreach (Account member in room.members)
+			SendWelcome(room, member);
+	}
+
+	// After a round of a published room, each player but its creator says whether the map was good, once.
+	private void OnVoteCustomMap(Connection c, bool good)
+	{
+		c.Log("<- 281 VoteCustomMap value=" + good);
+		var room = RoomOf(c) as CustomRoom;
+		if (room == null || room.troom.creatorID == c.account.player.id || room.votes.ContainsKey(c.account.player.id))
+			return;
+		room.votes[c.account.player.id] = good;
+		c.Log("room " + room.troom.id + " likes=" + room.votes.Values.Count(v => v));
 	}
 
 	// The closet is open (1) or closed (0): the others see its effect on the player's unit.

@@ -370,7 +370,7 @@ public partial class Handlers
 		room.troom.round++;
 		room.troom.winnerTeam = -1;
 		room.troom.state = GameRoom.START;
-		room.troom.timer = _state.playTime > 0 ? _state.playTime : DataFiles.PlayTime(room.troom.mode);
+		room.troom.timer = _state.playTime > 0 ? _state.playTime : room.PlayTime();
 		room.next = DateTime.Now.AddSeconds(room.troom.timer);
 		room.units.Clear();
 		for (int i = 0; i < room.players.Count; i++)
@@ -402,7 +402,7 @@ public partial class Handlers
 		else
 			welcome.units.AddRange(room.mapUnits);
 		SendTo(account, Packet.Type.WELCOME, welcome, "field=" + room.field + " me=" + welcome.me.id + " units=" + welcome.units.Count + " observation=" + observer);
-		if (room.troom.state == GameRoom.START)
+		if (room.field != DataFiles.WAITING_FIELD)
 		{
 			var tiles = new PutMultiItemTiles();
 			tiles.itemTiles.AddRange(room.Tiles());

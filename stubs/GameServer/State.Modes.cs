@@ -8,6 +8,58 @@ public partial class Account
 {
 	// Mode 37: the player holds the secret key, and has got out by the exit.
 	public bool hasKey, escaped;
+	// Modes 12 and 13: the player's three custom maps (the item tiles built on each).
+	public readonly List<TItemTile>[] customMaps = { new List<TItemTile>(), new List<TItemTile>(), new List<TItemTile>() };
+}
+
+// A custom room: built in mode 12 (its master puts item tiles on one of the master's three custom maps, on the map size
+// picked, with the room's own settings), then published by name as a mode-13 room whose rounds are played on that map
+// by the custom settings (play time; sight and arrows are the client's); after a round the others vote for the map.
+public class CustomRoom : GameRoom
+{
+	public const int BUILD = 12, PUBLISHED = 13;
+	public int slot;
+	public readonly List<TItemTile> tiles = new List<TItemTile>();
+	public readonly Dictionary<long, bool> votes = new Dictionary<long, bool>();
+
+	public override void Opened()
+	{
+		troom.custom = new TRoomCustom { desc = string.Empty, maxPlayers = troom.maxPlayers, humanSight = 0, allowArrow = true, gameMode = 0, gameTime = 2 };
+	}
+
+	// The builder builds on the room's map while it waits.
+	public override int field
+	{
+		get { return troom.mode == BUILD ? troom.selectedMap : base.field; }
+	}
+
+	public override float PlayTime()
+	{
+		return troom.custom.gameTime * 60f;
+	}
+
+	public override List<TItemTile> Tiles()
+	{
+		return new List<TItemTile>(tiles);
+	}
+
+	// The master's custom map of the slot (0 to 2) is the room's.
+	public void Select(Account master, int index)
+	{
+		slot = index;
+		tiles.Clear();
+		tiles.AddRange(master.customMaps[slot]);
+	}
+
+	// A tile put on a cell replaces the one there, on the room's map and the master's custom map alike.
+	public void Put(Account master, TItemTile tile)
+	{
+		foreach (List<TItemTile> list in new[] { tiles, master.customMaps[slot] })
+		{
+			list.RemoveAll(t => t.x == tile.x && t.y == tile.y);
+			list.Add(tile);
+		}
+	}
 }
 
 // The ladder (3, 33): the room queues until the mode's least players are in, then the round starts on its own; each
@@ -45,6 +97,11 @@ public class PlazaRoom : GameRoom
 	public override int field
 	{
 		get { return DataFiles.PlayMaps(troom.mode)[0]; }
+	}
+
+	public override List<TItemTile> Tiles()
+	{
+		return new List<TItemTile>();
 	}
 }
 

@@ -258,6 +258,12 @@ public class GameRoom
 		mapUnits.Clear();
 	}
 
+	// Seconds a round lasts.
+	public virtual float PlayTime()
+	{
+		return DataFiles.PlayTime(troom.mode);
+	}
+
 	// The item tiles the round puts on its map: a tile that switches when touched, on cell (2,4).
 	public virtual List<TItemTile> Tiles()
 	{

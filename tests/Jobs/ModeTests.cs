@@ -349,4 +349,92 @@ public class ModeTests
 		Assert.True(Game.controller.activeSelf);
 		Assert.Equal("DISPLAY_BOX_RUN_TO_DEFENSE_FACILITY", Game.defense2Mission.GetCurMission());
 	}
+
+	// A custom map built in mode 12: the master's settings (kept by the room), the second of the three maps, a bigger
+	// size, a block picked from the palette and put where the player stands, then the reset that empties the map.
+	[Fact]
+	public void E5_BuildACustomMap()
+	{
+		GameRoom room = Join("custann", 12);
+		Assert.IsType<ModeManagerCustom>(Room.modeManager);
+		Assert.True(RunUntil(() => Game.terrain.dataID == 312));
+		Game.OnClickCustomSetting();
+		Game.customMaxPlayers.value = "4 players";
+		Game.customHumanSight.value = "middle";
+		Game.customAllowArrow.Value = false;
+		Game.customGameTime.value = "5 min";
+		Game.OnClickSaveCustomSetting();
+		Assert.True(RunUntil(() => Room.customHumanSight == 1 && !Room.customAllowArrow && Room.customGameTime == 5));
+		lock (Lobby.Server) Assert.Equal(4, room.troom.custom.maxPlayers);
+
+		Game.onClickCustom2();
+		Game.OnCustomSizeIncrease();
+		Assert.True(RunUntil(() => Game.terrain.dataID == 316));
+		Assert.Equal(new[] { 500, 501 }, Skills());
+		Run(0.6);
+		Game.OnShotFirstSkill();
+		Panel_SelectBlock_Alert palette = null;
+		Assert.True(RunUntil(() => (palette = Find<Panel_SelectBlock_Alert>()) != null));
+		palette.onClickCell(null, ResourceManager.Get().itemTiles[3]);
+		palette.onOK();
+		Assert.Equal(3, Game.createItemTileID);
+		Run(0.6);
+		Game.OnShotSecondSkill();
+		Assert.True(RunUntil(() => ((CustomRoom)Account("custann").room).tiles.Count == 1));
+		lock (Lobby.Server) Assert.Equal(3, Account("custann").customMaps[1].Single().tileID);
+		Assert.Equal(3, Game.terrain.GetItemTile(Game.player.gamePosition).data.id);
+
+		palette.onReset();
+		Panel_Alert sure = null;
+		Assert.True(RunUntil(() => (sure = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled && !(a is Panel_SelectBlock_Alert))) != null));
+		sure.onOK();
+		Assert.True(RunUntil(() => Account("custann").customMaps[1].Count == 0));
+	}
+
+	// A built map published by name becomes a custom room in the lobby's list: entered through its panel, its round is
+	// played by the builder's settings (no arrows, a short sight), and after it the player votes for the map.
+	[Fact]
+	public void E5_PlayAPublishedCustomRoomAndVote()
+	{
+		using (var bob = new Second("custbob"))
+		{
+			GameRoom room;
+			lock (Lobby.Server) room = Lobby.Server.MakeRoom(12, "Custbob");
+			bob.Join(room.troom.id);
+			bob.Send(Packet.Type.ADMIN_SET_CUSTOM_SETTING, new SetCustomSetting { customMaxPlayer = 8, customHumanSight = 1, customAllowArrow = false, customGameTime = 2 });
+			bob.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { x = 5, y = 5, tileID = 3 });
+			bob.Send(Packet.Type.START_GAME, new StartGame { roomName = "bobs maze" });
+			Assert.True(RunUntil(() => room.troom.mode == 13));
+
+			Enter("custcid");
+			Scene_Lobby.Get().OnClickTab(0);
+			RoomCell cell = null;
+			Assert.True(RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+			Assert.True(cell.isCustom);
+			cell.onClickCell();
+			Find<Panel_CustomRoomEnter>().OnClickOK();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(bob.id) != null, 20));
+			Assert.Equal(13, Room.mode);
+
+			// A third player comes in last and plays the oni.
+			using (var dee = new Second("custdee"))
+			{
+				dee.Join(room.troom.id);
+				Program.handlers.Command("playtime 3");
+				bob.Send(Packet.Type.START_GAME, new StartGame());
+				Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 312));
+				Program.handlers.Command("playtime 0");
+				Assert.Equal(0, Skills()[0]);
+				Assert.True(RunUntil(() => Math.Abs(Game.circleMask.range - 0.1f) < 0.001f));
+				Assert.Equal(3, Game.terrain.GetItemTile(new Vector2(160, 160)).data.id);
+
+				Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+				Panel_Alert vote = null;
+				Assert.True(RunUntil(() => (vote = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
+				vote.onOK();
+				Assert.True(RunUntil(() => ((CustomRoom)room).votes.ContainsKey(Account("custcid").player.id)));
+				Assert.True(((CustomRoom)room).votes[Account("custcid").player.id]);
+			}
+		}
+	}
 }
