@@ -37,15 +37,47 @@ public partial class Handlers
 		_routes[Packet.Type.PUT_ITEM_TILE] = (c, p) => OnPutItemTile(c, p.GetExtensible<PutItemTile>());
 		_routes[Packet.Type.CLEAR_ITEM_TILES] = (c, p) => OnClearItemTiles(c);
 		_routes[Packet.Type.CMD_VOTE_CUSTOM_MAP] = (c, p) => OnVoteCustomMap(c, p.GetExtensible<VoteCustomMap>().value);
-		// A build room's start publishes it by the name given.
+		// A build room's start publishes it by the name given; a story's starts a new run or loads the save.
 		Action<Connection, Packet> start = _routes[Packet.Type.START_GAME];
 		_routes[Packet.Type.START_GAME] = (c, p) =>
 		{
 			var custom = RoomOf(c) as CustomRoom;
 			if (custom != null && custom.troom.mode == CustomRoom.BUILD)
 				Publish(c, custom, p.GetExtensible<StartGame>().roomName);
+			else if (RoomOf(c) is SingleRoom)
+				StartSingle(c, (SingleRoom)RoomOf(c), p.GetExtensible<StartGame>().isSingleStart);
 			else
 				start(c, p);
+		};
+		GameRoom.modes[39] = () => new SingleRoom();
+		_routes[Packet.Type.GIVE_ASK] = (c, p) => OnGiveAsk(c, p.GetExtensible<GiveAsk>().askType);
+		// The answer to a story's question acts on its save; any answer is kept as before.
+		Action<Connection, Packet> answer = _routes[ANSWER_QUESTION];
+		_routes[ANSWER_QUESTION] = (c, p) =>
+		{
+			AnswerQuestion a = p.GetExtensible<AnswerQuestion>();
+			answer(c, p);
+			if (c.account != null && a.askID == c.account.singleAsk && RoomOf(c) is SingleRoom)
+				AnsweredSingle(c, (SingleRoom)RoomOf(c), a.answerButton == 1);
+		};
+		Action<Connection, Packet> customEvent = _routes[Packet.Type.FIRE_CUSTOM_EVENT];
+		_routes[Packet.Type.FIRE_CUSTOM_EVENT] = (c, p) =>
+		{
+			if (RoomOf(c) is SingleRoom && p.GetExtensible<FireCustomEvent>().type == SingleRoom.TO_WAITING_ROOM)
+			{
+				c.Log("<- 184 FireCustomEvent type=" + SingleRoom.TO_WAITING_ROOM);
+				ToWaitingRoom((SingleRoom)RoomOf(c), c.account);
+			}
+			else
+				customEvent(c, p);
+		};
+		// A monster's hit on the player's unit (the client's own AI): no attacker.
+		_routes[Packet.Type.UnitAttacked] = (c, p) =>
+		{
+			UnitAttacked hit = p.GetExtensible<UnitAttacked>();
+			c.Log("<- 119 UnitAttacked attacker=" + hit.attackerID + " skill=" + hit.skillID);
+			if (UnitOf(c) != null && hit.attackerID == -1)
+				Attack(c.account.room, null, UnitOf(c), hit.skillID);
 		};
 		_routes[Packet.Type.USE_CLOSET_EFFECT] = (c, p) => OnUseClosetEffect(c, p.GetExtensible<UseClosetEffect>().use);
 	}
@@ -147,6 +179,87 @@ public partial class Handlers
 		c.Log("room " + room.troom.id + " likes=" + room.votes.Values.Count(v => v));
 	}
 
+	private void SendSingleInfo(SingleRoom room, Account account)
+	{
+		TSingleModeInfo info = room.Info(account);
+		SendTo(account, Packet.Type.SEND_SINGLE_MODE_INFO, new SendSingleModeInfo { singleModeInfo = info }, "save=" + info.hasSaveData + " normalQuit=" + info.normalQuit);
+	}
+
+	// A new run makes a new save; a load starts the saved run only after the player's own way back (else it is a retry).
+	private void StartSingle(Connection c, SingleRoom room, bool newRun)
+	{
+		c.Log("<- 148 StartGame isSingleStart=" + newRun);
+		if (room.troom.state != GameRoom.WAITING || !newRun && (c.account.single == null || !c.account.single.normalQuit))
+			return;
+		if (newRun)
+			c.account.single = new SingleSave();
+		c.account.single.normalQuit = false;
+		BeginGame(room);
+	}
+
+	// Retry (0) a fallen run, for gas, or quit (1) the save: the server asks the player first (320).
+	private void OnGiveAsk(Connection c, int type)
+	{
+		c.Log("<- 291 GiveAsk askType=" + type);
+		var room = RoomOf(c) as SingleRoom;
+		if (room == null || c.account.single == null)
+			return;
+		string question = type == SingleRoom.QUIT ? "Quit the story? Its save is lost."
+			: c.account.single.revives > 0 ? "Retry with a revive item?"
+			: c.account.player.@private.cashMoney < SingleRoom.NEED_GAS ? "Not enough gas to retry."
+			: "Retry for " + SingleRoom.NEED_GAS + " gas?";
+		c.account.singleAsk = _state.questions.Count + 1;
+		c.account.singleAskType = type;
+		_state.questions[c.account.singleAsk] = question;
+		c.Send(ASK_QUESTION, new AskQuestion { askID = c.account.singleAsk, message = question }, "askID=" + c.account.singleAsk + " " + question, false);
+	}
+
+	private void AnsweredSingle(Connection c, SingleRoom room, bool yes)
+	{
+		Account account = c.account;
+		account.singleAsk = 0;
+		if (!yes || account.single == null || room.troom.state != GameRoom.WAITING)
+			return;
+		if (account.singleAskType == SingleRoom.QUIT)
+			account.single = null;
+		else if (account.single.revives > 0)
+		{
+			account.single.revives--;
+			BeginGame(room);
+			return;
+		}
+		else if (account.player.@private.cashMoney >= SingleRoom.NEED_GAS)
+		{
+			account.player.@private.cashMoney -= SingleRoom.NEED_GAS;
+			SendTo(account, PLAYER_UPDATED, new PlayerUpdated { player = account.player }, "gas=" + account.player.@private.cashMoney);
+			BeginGame(room);
+			return;
+		}
+		SendSingleInfo(room, account);
+	}
+
+	// The player's own way back to the waiting room (custom event 65) ends the run with the save kept for a free load.
+	private void ToWaitingRoom(SingleRoom room, Account account)
+	{
+		if (!room.playing || account.single == null)
+			return;
+		account.single.normalQuit = true;
+		room.troom.state = GameRoom.WAITING;
+		room.next = DateTime.MaxValue;
+		room.units.Clear();
+		room.units[account] = room.MakeUnit(account, 0);
+		SendRoomState(room);
+		SendWelcome(room, account);
+		SendSingleInfo(room, account);
+	}
+
+	partial void Waiting(GameRoom room)
+	{
+		if (room is SingleRoom)
+			foreach (Account player in room.players)
+				SendSingleInfo((SingleRoom)room, player);
+	}
+
 	// The closet is open (1) or closed (0): the others see its effect on the player's unit.
 	private void OnUseClosetEffect(Connection c, int use)
 	{
@@ -182,8 +295,11 @@ public partial class Handlers
 	}
 
 	// In a room that starts itself, a player who comes in may make the round start; a ladder room queues from then on.
+	// A story's player gets the save.
 	partial void Entered(GameRoom room, Account account)
 	{
+		if (room is SingleRoom)
+			SendSingleInfo((SingleRoom)room, account);
 		if (!room.startsItself || room.playing)
 			return;
 		if (room.troom.state == GameRoom.IN_QUEUE_SOON)

@@ -97,6 +97,7 @@ public partial class Handlers
 	partial void RoundStarted(GameRoom room);
 	partial void Hit(GameRoom room, TUnit attacker, TUnit target);
 	partial void Touched(GameRoom room, Account account, EventTouched touch);
+	partial void Waiting(GameRoom room);
 
 	// A player whose last link closed leaves the room.
 	partial void LoggedOut(Account account)
@@ -543,6 +544,7 @@ public partial class Handlers
 				room.troom.state = GameRoom.WAITING;
 				if (room.startsItself)
 					room.next = DateTime.Now.AddSeconds(RESULT_SECONDS);
+				Waiting(room);
 				room.units.Clear();
 				for (int i = 0; i < room.players.Count; i++)
 					room.units[room.players[i]] = room.MakeUnit(room.players[i], i);

@@ -10,6 +10,42 @@ public partial class Account
 	public bool hasKey, escaped;
 	// Modes 12 and 13: the player's three custom maps (the item tiles built on each).
 	public readonly List<TItemTile>[] customMaps = { new List<TItemTile>(), new List<TItemTile>(), new List<TItemTile>() };
+	// Mode 39: the story's save (null: none), and the question asked about it (its ID and the ask's type).
+	public SingleSave single;
+	public int singleAsk, singleAskType;
+}
+
+public class SingleSave
+{
+	// The last run ended by the player's own way back to the waiting room (a load is free), not by the player's fall.
+	public bool normalQuit;
+	public int trophy;
+	// Revive items held (the episode's revive item): a fallen run's retry takes one before it takes gas.
+	public int revives;
+}
+
+// Single story (39): one player's own room. A new start makes a save; a run ends when the player falls (the save stays,
+// and loading it costs gas), goes back to the waiting room (a load is free) or clears the stage at the end of its time.
+public class SingleRoom : GameRoom
+{
+	public const int EPISODE = 1, NEED_GAS = 10, MAX_TROPHY = 3, TO_WAITING_ROOM = 65, RETRY = 0, QUIT = 1, REVIVE_ITEM = 3901;
+
+	public TSingleModeInfo Info(Account account)
+	{
+		SingleSave save = account.single;
+		var info = new TSingleModeInfo { episode = EPISODE, hasSaveData = save != null, normalQuit = save != null && save.normalQuit, needGasAmount = NEED_GAS, trophy = save != null ? save.trophy : 0,
+			maxTrophy = MAX_TROPHY, startMap = troom.selectedMap, waitingField = DataFiles.WAITING_FIELD };
+		if (save != null && save.revives > 0)
+			info.inventory.Add(new TSingleItem { itemID = REVIVE_ITEM, amount = save.revives });
+		return info;
+	}
+
+	public override int Winner(bool timeUp)
+	{
+		if (units.Count > 0 && new List<TUnit>(units.Values).TrueForAll(u => (u.state & DEAD) != 0))
+			return ONI;
+		return timeUp ? HUMAN : -1;
+	}
 }
 
 // A custom room: built in mode 12 (its master puts item tiles on one of the master's three custom maps, on the map size

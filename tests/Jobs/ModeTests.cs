@@ -437,4 +437,92 @@ public class ModeTests
 			}
 		}
 	}
+
+	static ModeManager39.ModeInfo Save { get { return ((ModeManager39)Room.modeManager).GetModeInfo(); } }
+
+	// The answer to the question on screen.
+	static void Answer(string question)
+	{
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled && a.messageLabel.text == question)) != null));
+		ask.onOK();
+	}
+
+	// The single story: a first start makes a save and plays the stage; the player's own way back to the waiting room
+	// keeps it for a free load; a fall leaves a save that only a paid retry reloads; quitting drops it.
+	[Fact]
+	public void E4_SingleStory()
+	{
+		Join("storyann", 39);
+		Assert.IsType<ModeManager39>(Room.modeManager);
+		Game.OnClickSingleMenu();
+		Assert.True(RunUntil(() => Game.SingleGamePanelPanel.isActiveAndEnabled));
+		Game.SingleGamePanelPanel.OnClose();
+		Game.OnClickSingleStartGame();
+		Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 339));
+		lock (Lobby.Server) Assert.NotNull(Account("storyann").single);
+
+		Game.OnClickSingleMenu();
+		Assert.True(RunUntil(() => Game.SingleGamePanelPanel.isActiveAndEnabled));
+		Find<SinglePanelObject>().OnClickGoToWaitingRoom();
+		Answer("Story_Mode_message_event");
+		Assert.True(RunUntil(() => Room.state == GameRoom.WAITING && Save.hasSaveData && Save.normalQuit));
+		Game.OnClickSingleLoadGame();
+		SinglePanelObject load = null;
+		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
+		load.OnClickNormalQuitLoadStart();
+		Assert.True(RunUntil(() => Room.state == GameRoom.START));
+
+		Game.player.SendUnitAttacked(200, false);
+		Game.player.SendUnitAttacked(200, false);
+		Assert.True(RunUntil(() => Room.state == GameRoom.WAITING && Save.hasSaveData && !Save.normalQuit, 20));
+		int gas;
+		lock (Lobby.Server) gas = Account("storyann").player.@private.cashMoney;
+		Game.OnClickSingleLoadGame();
+		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
+		load.OnClickLoadPanelRetry();
+		Answer("Retry for 10 gas?");
+		Assert.True(RunUntil(() => Room.state == GameRoom.START));
+		lock (Lobby.Server) Assert.Equal(gas - SingleRoom.NEED_GAS, Account("storyann").player.@private.cashMoney);
+	}
+
+	// Without gas for it, a fallen run's retry is refused by the client (the gas popup, nothing sent) and by the server
+	// (its question says so, and a yes starts nothing); quitting drops the save.
+	[Fact]
+	public void Rule_ARetryWithoutGasIsRefused()
+	{
+		lock (Lobby.Server)
+		{
+			Account me = Lobby.Server.accounts.ContainsKey("storybob") ? Lobby.Server.accounts["storybob"] : Lobby.Server.Create("storybob", "pw1234", 0, "Storybob");
+			me.single = new SingleSave();
+			me.player.@private.cashMoney = 0;
+		}
+		Join("storybob", 39);
+		Assert.True(RunUntil(() => Save.hasSaveData && !Save.normalQuit));
+		Game.OnClickSingleLoadGame();
+		SinglePanelObject load = null;
+		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
+		load.OnClickLoadPanelRetry();
+		Assert.True(RunUntil(() => Find<Popup_Gas>() != null));
+		lock (Lobby.Server) Assert.Equal(0, Account("storybob").singleAsk);
+
+		load.OnClickLoadPanelQuit();
+		Answer("Quit the story? Its save is lost.");
+		Assert.True(RunUntil(() => !Save.hasSaveData));
+		lock (Lobby.Server)
+		{
+			Assert.Null(Account("storybob").single);
+			Account("storybob").single = new SingleSave();
+		}
+		// The same player from another device asks the server itself.
+		using (var other = new Second("storybob"))
+		{
+			other.Send(Packet.Type.GIVE_ASK, new GiveAsk { askType = SingleRoom.RETRY });
+			AskQuestion ask = other.Wait<AskQuestion>((Packet.Type)320);
+			Assert.Equal("Not enough gas to retry.", ask.message);
+			other.Send((Packet.Type)321, new AnswerQuestion { askID = ask.askID, answerButton = 1 });
+			Run(0.5);
+			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, Account("storybob").room.troom.state);
+		}
+	}
 }

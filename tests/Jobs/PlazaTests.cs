@@ -54,12 +54,13 @@ public class PlazaTests
 		Game.OnScreenShot();
 		Assert.True(RunUntil(() => Directory.Exists(folder) && Directory.GetFiles(folder).Length == before + 1));
 
-		float timer = GameManager.Get().room.timer;
-		long roomID;
-		lock (Lobby.Server) roomID = Account("plazaann").room.troom.id;
-		Program.handlers.Command("timebonus " + roomID + " 30");
+		GameRoom room;
+		float timer;
+		lock (Lobby.Server) { room = Account("plazaann").room; timer = room.troom.timer; }
+		Program.handlers.Command("timebonus " + room.troom.id + " 30");
 		Assert.True(RunUntil(() => Game.timerBonus.activeSelf));
-		Assert.True(GameManager.Get().room.timer > timer + 20);
+		Assert.True(GameManager.Get().room.timer > 20);
+		lock (Lobby.Server) Assert.Equal(timer + 30, room.troom.timer);
 	}
 
 	// A closet preset worn in a room: the closet panel opens (the others see its effect), the preset's skin goes on the
