@@ -63,13 +63,41 @@ public partial class Handlers
 		Action<Connection, Packet> customEvent = _routes[Packet.Type.FIRE_CUSTOM_EVENT];
 		_routes[Packet.Type.FIRE_CUSTOM_EVENT] = (c, p) =>
 		{
-			if (RoomOf(c) is SingleRoom && p.GetExtensible<FireCustomEvent>().type == SingleRoom.TO_WAITING_ROOM)
+			int type = p.GetExtensible<FireCustomEvent>().type;
+			GameRoom room = RoomOf(c);
+			if (room is SingleRoom && type == SingleRoom.TO_WAITING_ROOM)
 			{
-				c.Log("<- 184 FireCustomEvent type=" + SingleRoom.TO_WAITING_ROOM);
-				ToWaitingRoom((SingleRoom)RoomOf(c), c.account);
+				c.Log("<- 184 FireCustomEvent type=" + type);
+				ToWaitingRoom((SingleRoom)room, c.account);
+			}
+			else if (room is KindergartenRoom && (type == KindergartenRoom.HERO_SELECT_INFO || type == KindergartenRoom.PLAYTIME_SKIP))
+			{
+				c.Log("<- 184 FireCustomEvent type=" + type);
+				// The heroes picked go to the asking player; the master's skip ends the round's play time.
+				if (type == KindergartenRoom.HERO_SELECT_INFO)
+					SendTo(c.account, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "roles=" + string.Join(",", room.troom.players.ConvertAll(pl => pl.game.role)));
+				else if (IsMaster(c, room) && room.troom.state == GameRoom.START)
+					EndRound(room, GameRoom.HUMAN);
 			}
 			else
 				customEvent(c, p);
+		};
+		GameRoom.modes[41] = () => new KindergartenRoom();
+		// In the kindergarten's waiting room a command attack on a hero picks it.
+		Action<Connection, Packet> skillAttacked = _routes[Packet.Type.SkillAttacked];
+		_routes[Packet.Type.SkillAttacked] = (c, p) =>
+		{
+			var room = RoomOf(c) as KindergartenRoom;
+			SkillAttacked attack = p.GetExtensible<SkillAttacked>();
+			int role = room != null && room.troom.state == GameRoom.WAITING && attack.unitIDs.Count > 0 ? room.Role(attack.unitIDs[0]) : 0;
+			if (role == 0)
+			{
+				skillAttacked(c, p);
+				return;
+			}
+			c.Log("<- 134 SkillAttacked skill=" + attack.skillID + " hero=" + role);
+			room.TPlayerOf(c.account).game.role = role;
+			SendRoomState(room);
 		};
 		// A monster's hit on the player's unit (the client's own AI): no attacker.
 		_routes[Packet.Type.UnitAttacked] = (c, p) =>

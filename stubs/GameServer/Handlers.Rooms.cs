@@ -360,8 +360,9 @@ public partial class Handlers
 	private void BeginGame(GameRoom room)
 	{
 		room.troom.round = 0;
+		// The role picked in the waiting room stays.
 		foreach (TPlayer player in room.troom.players)
-			player.game = new TPlayerGame();
+			player.game = new TPlayerGame { role = player.game.role };
 		StartRound(room);
 	}
 
@@ -399,7 +400,7 @@ public partial class Handlers
 			if (unit != welcome.me)
 				welcome.units.Add(unit);
 		if (room.field == DataFiles.WAITING_FIELD)
-			welcome.units.Add(room.npc);
+			welcome.units.AddRange(room.WaitingUnits());
 		else
 			welcome.units.AddRange(room.mapUnits);
 		SendTo(account, Packet.Type.WELCOME, welcome, "field=" + room.field + " me=" + welcome.me.id + " units=" + welcome.units.Count + " observation=" + observer);

@@ -24,6 +24,38 @@ public class SingleSave
 	public int revives;
 }
 
+// The kindergarten class (41): in the waiting room each player picks a hero by hitting one of the five hero units (data
+// 4101 to 4105) with the command attack; the role comes back in the room's players. The master's skip of the play time
+// (custom event 72) ends the round.
+public class KindergartenRoom : GameRoom
+{
+	public const int FIRST_HERO = 4101, HEROES = 5, HERO_SELECT_INFO = 71, PLAYTIME_SKIP = 72, NEUTRAL = 2;
+	private readonly List<TUnit> _heroes = new List<TUnit>();
+
+	// The heroes stand in a row right of the players' first place, on its line.
+	public override List<TUnit> WaitingUnits()
+	{
+		if (_heroes.Count == 0)
+			for (int i = 0; i < HEROES; i++)
+			{
+				var hero = new TUnit { id = state.NextUnitID(), type = 1, name = "HERO_" + (i + 1), fieldID = DataFiles.WAITING_FIELD, enemyTag = NEUTRAL, team = NEUTRAL, hp = 100, maxHP = 100, @base = new TUnitBase { dataID = FIRST_HERO + i } };
+				hero.position.AddRange(new[] { 160f + 96f * i, 64f });
+				hero.direction.AddRange(new[] { 0f, 1f });
+				_heroes.Add(hero);
+			}
+		var all = base.WaitingUnits();
+		all.AddRange(_heroes);
+		return all;
+	}
+
+	// The hero a hit unit stands for (0: none).
+	public int Role(long unitID)
+	{
+		TUnit hero = _heroes.Find(h => h.id == unitID);
+		return hero != null ? hero.@base.dataID - FIRST_HERO + 1 : 0;
+	}
+}
+
 // Single story (39): one player's own room. A new start makes a save; a run ends when the player falls (the save stays,
 // and loading it costs gas), goes back to the waiting room (a load is free) or clears the stage at the end of its time.
 public class SingleRoom : GameRoom

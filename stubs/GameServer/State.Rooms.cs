@@ -270,6 +270,12 @@ public class GameRoom
 		return new List<TItemTile> { new TItemTile { x = 2, y = 4, tileID = DataFiles.SWITCH_TILE, scaleX = -1, scaleY = -1 } };
 	}
 
+	// The units of the waiting room besides the players': its NPC.
+	public virtual List<TUnit> WaitingUnits()
+	{
+		return new List<TUnit> { npc };
+	}
+
 	// A map unit of the mode's own (no player's), on the round's map.
 	public TUnit MapUnit(int dataID, int tag, int enemyTag, float x, float y)
 	{

@@ -525,4 +525,32 @@ public class ModeTests
 			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, Account("storybob").room.troom.state);
 		}
 	}
+
+	// The kindergarten class: the command attack on a hero in the waiting room picks it (the room's players carry the
+	// role); the round gives the hero's skill; the master's skip of a cut-scene ends the play time.
+	[Fact]
+	public void E3_Kindergarten()
+	{
+		using (var bob = new Second("kinderbob"))
+		{
+			GameRoom room = Join("kinderann", 41);
+			Assert.IsType<ModeManager41>(Room.modeManager);
+			bob.Join(room.troom.id);
+			Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == KindergartenRoom.FIRST_HERO) && Game.GetUnitByPlayerID(bob.id) != null));
+			Assert.Equal(new[] { 4100, 0 }, Skills());
+			Run(1.2);
+			Game.OnShotFirstSkill();
+			Assert.True(RunUntil(() => Room.myTPlayer.game.role > 0));
+			int role = Room.myTPlayer.game.role;
+			lock (Lobby.Server) Assert.Equal(role, room.TPlayerOf(Account("kinderann")).game.role);
+
+			Game.OnClickStartGame();
+			Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 341));
+			Assert.Equal(new[] { 4100 + role, 0 }, Skills());
+			Program.handlers.Command("cutscene " + room.troom.id + " 2");
+			Assert.True(RunUntil(() => Game.isDuringEffect));
+			Game.OnClickSkipCredits();
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+		}
+	}
 }
