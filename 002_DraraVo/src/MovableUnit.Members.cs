@@ -114,10 +114,10 @@ public partial class MovableUnit : UnitBase, EventListener
 		return unit.enemyTag;
 	}
 
-	// The aooni side (not human) respawns by itself.
+	// A unit that gets up by the revive's taps: the aooni side (not human), or a human where a medic revives.
 	private static bool IsAooni(MovableUnit unit)
 	{
-		return !Constants.EnemyTag.IsHuman(GetUnitTag(unit.unitInfo));
+		return !Constants.EnemyTag.IsHuman(GetUnitTag(unit.unitInfo)) || Constants.Mode.IsMedicRespawnMode(GameManager.Get().room.mode);
 	}
 
 	private static TUnitBase GetUserData(TUnit unit)

@@ -70,6 +70,20 @@ public partial class Handlers
 				c.Log("<- 184 FireCustomEvent type=" + type);
 				ToWaitingRoom((SingleRoom)room, c.account);
 			}
+			else if (room is CoopRoom && (type == CoopRoom.RESPAWN || type == CoopRoom.SKIP))
+			{
+				FireCustomEvent e = p.GetExtensible<FireCustomEvent>();
+				c.Log("<- 184 FireCustomEvent type=" + type + " params=" + string.Join(",", e.@params));
+				if (type == CoopRoom.RESPAWN && e.@params.Count > 0)
+					Respawn(room, UnitByID(room, e.@params[0]));
+				else if (type == CoopRoom.SKIP)
+				{
+					// The skip ends the room's cut-scene for everyone (an animation of no ID ends the one playing).
+					var end = new FireCustomEvent { type = CoopRoom.PLAY_ANIMATION };
+					end.@params.Add(0);
+					Broadcast(room, Packet.Type.FIRE_CUSTOM_EVENT, end, "cut-scene skipped");
+				}
+			}
 			else if (room is KindergartenRoom && (type == KindergartenRoom.HERO_SELECT_INFO || type == KindergartenRoom.PLAYTIME_SKIP))
 			{
 				c.Log("<- 184 FireCustomEvent type=" + type);
@@ -83,13 +97,16 @@ public partial class Handlers
 				customEvent(c, p);
 		};
 		GameRoom.modes[41] = () => new KindergartenRoom();
+		GameRoom.modes[22] = () => new CoopRoom();
 		// In the kindergarten's waiting room a command attack on a hero picks it.
 		Action<Connection, Packet> skillAttacked = _routes[Packet.Type.SkillAttacked];
 		_routes[Packet.Type.SkillAttacked] = (c, p) =>
 		{
-			var room = RoomOf(c) as KindergartenRoom;
+			GameRoom room = RoomOf(c);
 			SkillAttacked attack = p.GetExtensible<SkillAttacked>();
-			int role = room != null && room.troom.state == GameRoom.WAITING && attack.unitIDs.Count > 0 ? room.Role(attack.unitIDs[0]) : 0;
+			int role = room == null || room.troom.state != GameRoom.WAITING || attack.unitIDs.Count == 0 ? 0
+				: room is KindergartenRoom ? ((KindergartenRoom)room).Role(attack.unitIDs[0])
+				: room is CoopRoom ? ((CoopRoom)room).Role(c.account, attack.unitIDs[0]) : 0;
 			if (role == 0)
 			{
 				skillAttacked(c, p);
@@ -356,14 +373,42 @@ public partial class Handlers
 		else if (room is EscapeRoom)
 			foreach (Account player in room.players)
 				SendEscapeState((EscapeRoom)room, player);
+		else if (room is CoopRoom)
+		{
+			TUnit boss = ((CoopRoom)room).Boss();
+			Broadcast(room, Packet.Type.UNIT_JOINED, new UnitJoined { unit = boss }, "boss=" + boss.id + " hp=" + boss.hp);
+		}
+	}
+
+	// A fallen player of the co-op story gets up with full life.
+	private void Respawn(GameRoom room, TUnit unit)
+	{
+		if (unit == null || (unit.state & GameRoom.DEAD) == 0 || room.troom.state != GameRoom.START)
+			return;
+		unit.state &= ~GameRoom.DEAD;
+		unit.hp = unit.maxHP;
+		var e = new FireCustomEvent { type = CoopRoom.RESPAWN };
+		e.@params.Add((int)unit.id);
+		Broadcast(room, Packet.Type.FIRE_CUSTOM_EVENT, e, "respawn unit=" + unit.id);
+		Broadcast(room, Packet.Type.UNIT_UPDATED, new UnitUpdated { unit = unit }, "unit=" + unit.id + " hp=" + unit.hp);
+		SendSummary(room);
 	}
 
 	partial void Hit(GameRoom room, TUnit attacker, TUnit target)
 	{
-		// A player out of the round has the game scene's controls redrawn (in modes 34 and 37 the player watches on).
+		// A player out of the round has the game scene's controls redrawn (in modes 34 and 37 the player watches on); in
+		// the co-op story the fallen player tries to get up.
 		Account outPlayer = room.Member(target.playerID);
 		if ((target.state & GameRoom.DEAD) != 0 && outPlayer != null)
+		{
 			SendTo(outPlayer, Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = REFRESH }, "refresh");
+			if (room is CoopRoom)
+			{
+				var e = new FireCustomEvent { type = CoopRoom.TRY_RESPAWN };
+				e.@params.Add((int)target.id);
+				Broadcast(room, Packet.Type.FIRE_CUSTOM_EVENT, e, "try respawn unit=" + target.id);
+			}
+		}
 		// The gunfight's scores, and the escape's humans left, change with a hit.
 		if (room is GunfightRoom)
 			SendRoomState(room);

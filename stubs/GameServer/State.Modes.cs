@@ -56,6 +56,73 @@ public class KindergartenRoom : GameRoom
 	}
 }
 
+// The co-op story (22): the players pick their roles at the ten role units of the waiting room (data 1101 to 1110) with
+// a shot; in a room of four a role is one player's. In the round all play together against the stage's boss, who comes
+// in after the start; a fallen player gets up again once the revive is done (custom event 19, then 16); the players win
+// by bringing the boss down and lose when all are down.
+public class CoopRoom : GameRoom
+{
+	public const int FIRST_ROLE_UNIT = 1101, ROLES = 10, BOSS = 2201, TRY_RESPAWN = 19, RESPAWN = 16, SKIP = 69, PLAY_ANIMATION = 60, NEUTRAL = 2;
+	private readonly List<TUnit> _roleUnits = new List<TUnit>();
+
+	// The role units stand in two rows of five below the players' places.
+	public override List<TUnit> WaitingUnits()
+	{
+		if (_roleUnits.Count == 0)
+			for (int i = 0; i < ROLES; i++)
+			{
+				var unit = new TUnit { id = state.NextUnitID(), type = 1, name = "ROLE_" + (i + 1), fieldID = DataFiles.WAITING_FIELD, enemyTag = NEUTRAL, team = NEUTRAL, hp = 100, maxHP = 100, @base = new TUnitBase { dataID = FIRST_ROLE_UNIT + i } };
+				unit.position.AddRange(new[] { 160f + 96f * (i % 5), 64f + 160f * (i / 5) });
+				unit.direction.AddRange(new[] { 0f, 1f });
+				_roleUnits.Add(unit);
+			}
+		var all = base.WaitingUnits();
+		all.AddRange(_roleUnits);
+		return all;
+	}
+
+	// The role a hit unit stands for (0: none), if the player may take it: in a room of four, one that no other has.
+	public int Role(Account account, long unitID)
+	{
+		TUnit unit = _roleUnits.Find(u => u.id == unitID);
+		int role = unit != null ? unit.@base.dataID - FIRST_ROLE_UNIT + 1 : 0;
+		bool taken = troom.maxPlayers == 4 && troom.players.Exists(p => p.id != account.player.id && p.game.role == role);
+		return taken ? 0 : role;
+	}
+
+	// All the players are humans.
+	public override TUnit MakeUnit(Account account, int index)
+	{
+		TUnit unit = base.MakeUnit(account, index);
+		unit.enemyTag = unit.team = HUMAN;
+		TPlayerOf(account).game.team = HUMAN;
+		return unit;
+	}
+
+	public TUnit Boss()
+	{
+		return MapUnit(BOSS, 0, ONI, 448f, 224f);
+	}
+
+	public override int Winner(bool timeUp)
+	{
+		if (mapUnits.Exists(u => u.@base.dataID == BOSS && (u.state & DEAD) != 0))
+			return HUMAN;
+		if (units.Count > 0 && new List<TUnit>(units.Values).TrueForAll(u => (u.state & DEAD) != 0))
+			return ONI;
+		return timeUp ? ONI : -1;
+	}
+
+	// The players' record: the stage reached and the boss's damage as the score.
+	public override void Rank(int winner)
+	{
+		base.Rank(winner);
+		TUnit boss = mapUnits.Find(u => u.@base.dataID == BOSS);
+		troom.defenseRecords.Clear();
+		troom.defenseRecords.Add(new TDefenseRecord { rank = winner == HUMAN ? 1 : -1, members = string.Join(", ", troom.players.ConvertAll(p => p.@public.name)), round = troom.round, score = boss != null ? boss.maxHP - boss.hp : 0, mine = true });
+	}
+}
+
 // Single story (39): one player's own room. A new start makes a save; a run ends when the player falls (the save stays,
 // and loading it costs gas), goes back to the waiting room (a load is free) or clears the stage at the end of its time.
 public class SingleRoom : GameRoom

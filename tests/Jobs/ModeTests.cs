@@ -553,4 +553,52 @@ public class ModeTests
 			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
 		}
 	}
+
+	// The co-op story: the first pick declines the tutorial and joins; a shot at a role unit picks the role (in a room
+	// of four one player's only); the round gives the role's skills and brings the boss in with its life shown; a
+	// fallen player gets up by the revive's taps; a skip ends the cut-scene.
+	[Fact]
+	public void E2_CoopStory()
+	{
+		Enter("coopann");
+		Scene_Lobby.Get().OnClickInfoCell(22);
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
+		ask.onCancel();
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0 && Room.mode == 22, 20));
+		Assert.IsType<ModeManager22>(Room.modeManager);
+		Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == CoopRoom.FIRST_ROLE_UNIT)));
+		Run(1.2);
+		Game.OnShotFirstSkill();
+		Assert.True(RunUntil(() => Room.myTPlayer.game.role == 1));
+		GameRoom room;
+		lock (Lobby.Server) room = Account("coopann").room;
+
+		using (var bob = new Second("coopbob"))
+		{
+			bob.Join(room.troom.id);
+			long roleUnit = Game.units.First(u => u != null && u.resourceUnit == CoopRoom.FIRST_ROLE_UNIT).id;
+			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 100, unitIDs = { roleUnit } });
+			Run(0.5);
+			lock (Lobby.Server) Assert.Equal(0, room.TPlayerOf(bob.account).game.role);
+
+			Game.OnClickStartGame();
+			Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 322));
+			Assert.Equal(new[] { 1000, 0 }, Skills());
+			Assert.True(RunUntil(() => Game.defense2BossHP.isActiveAndEnabled));
+
+			Game.player.SendUnitAttacked(200, false);
+			Game.player.SendUnitAttacked(200, false);
+			Assert.True(RunUntil(() => Game.respawnAooni.isPlaying));
+			for (int i = 0; i < 5; i++)
+				Game.respawnAooni.OnTouchUI();
+			Assert.True(RunUntil(() => !Game.player.Contains(UnitState.UNIT_STATE_DEAD, true) && Game.player.unitInfo.hp == 100));
+			lock (Lobby.Server) Assert.Equal(100, room.units[Account("coopann")].hp);
+
+			Program.handlers.Command("cutscene " + room.troom.id + " 2");
+			Assert.True(RunUntil(() => Game.isDuringEffect));
+			Game.OnClickSkipCredits();
+			Assert.True(RunUntil(() => !Game.isDuringEffect));
+		}
+	}
 }
