@@ -112,7 +112,7 @@ public partial class Handlers
 				skillAttacked(c, p);
 				return;
 			}
-			c.Log("<- 134 SkillAttacked skill=" + attack.skillID + " hero=" + role);
+			c.Log("<- 134 SkillAttacked skill=" + attack.skillID + " role=" + role);
 			room.TPlayerOf(c.account).game.role = role;
 			SendRoomState(room);
 		};

@@ -63,14 +63,12 @@ public class ModeTests
 		return music.audioID;
 	}
 
-	// Holds a way button until the condition holds.
-	static void Walk(int key, Func<bool> until)
+	// The newest alert on screen (a question to answer).
+	static Panel_Alert NewestAlert()
 	{
-		Engine.touching = true;
-		Game.OnPressWayButton(key);
-		Assert.True(RunUntil(until));
-		Game.OnReleaseWayButton(key);
-		Engine.touching = false;
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
+		return ask;
 	}
 
 	// The ladder queues (its matching timer runs) until a second player is in, then starts itself; the humans' skills
@@ -273,9 +271,9 @@ public class ModeTests
 			var manager = (ModeManager37)Room.modeManager;
 			Assert.True(Game.escapePanel.gameObject.activeSelf);
 			Run(0.5);
-			Walk(3, () => manager.playerHasKey);
+			RoomTests.Walk(3, () => manager.playerHasKey);
 			Assert.Equal("Game_Main_HS_exit", Music());
-			Walk(3, () => Room.state == GameRoom.GAME_END);
+			RoomTests.Walk(3, () => Room.state == GameRoom.GAME_END);
 			Assert.Equal(GameRoom.HUMAN, Room.troom.winnerTeam);
 			lock (Lobby.Server) Assert.True(Account("modeesa").escaped);
 		}
@@ -314,9 +312,7 @@ public class ModeTests
 	{
 		Enter("tutoinf");
 		Scene_Lobby.Get().OnClickInfoCell(20);
-		Panel_Alert ask = null;
-		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
-		ask.onOK();
+		NewestAlert().onOK();
 		Assert.True(RunUntil(() => Game != null && Room.mode == 100 && Game.terrain.dataID == 6000, 20));
 		Assert.IsType<ModeManager_Tutorial_Infection>(Room.modeManager);
 		Assert.Equal(1301, Game.player.resourceUnit);
@@ -340,9 +336,7 @@ public class ModeTests
 	{
 		Enter("tutosto");
 		Scene_Lobby.Get().OnClickInfoCell(22);
-		Panel_Alert ask = null;
-		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
-		ask.onOK();
+		NewestAlert().onOK();
 		Assert.True(RunUntil(() => Game != null && Room.mode == 101 && Game.terrain.dataID == 6001, 20));
 		Assert.IsType<ModeManager_Tutorial_Story>(Room.modeManager);
 		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1100"));
@@ -429,9 +423,7 @@ public class ModeTests
 				Assert.Equal(3, Game.terrain.GetItemTile(new Vector2(160, 160)).data.id);
 
 				Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
-				Panel_Alert vote = null;
-				Assert.True(RunUntil(() => (vote = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
-				vote.onOK();
+				NewestAlert().onOK();
 				Assert.True(RunUntil(() => ((CustomRoom)room).votes.ContainsKey(Account("custcid").player.id)));
 				Assert.True(((CustomRoom)room).votes[Account("custcid").player.id]);
 			}
@@ -562,9 +554,7 @@ public class ModeTests
 	{
 		Enter("coopann");
 		Scene_Lobby.Get().OnClickInfoCell(22);
-		Panel_Alert ask = null;
-		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
-		ask.onCancel();
+		NewestAlert().onCancel();
 		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0 && Room.mode == 22, 20));
 		Assert.IsType<ModeManager22>(Room.modeManager);
 		Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == CoopRoom.FIRST_ROLE_UNIT)));

@@ -34,7 +34,7 @@ public class RoomTests
 	}
 
 	// Holds a way button until the condition holds.
-	static void Walk(int key, Func<bool> until)
+	internal static void Walk(int key, Func<bool> until)
 	{
 		Engine.touching = true;
 		Game.OnPressWayButton(key);
