@@ -1,0 +1,594 @@
+using System;
+using System.Linq;
+using lesiam;
+using UnityEngine;
+using Xunit;
+using static Lobby;
+
+public class ModeTests
+{
+	static Scene_Game Game { get { return Scene_Game.Get(); } }
+	static Room Room { get { return GameManager.Get().room; } }
+
+	// The player joins a room of the mode from the lobby's mode list (its master, when it is new).
+	static GameRoom Join(string id, int mode)
+	{
+		Enter(id);
+		Scene_Lobby.Get().OnClickInfoCell(mode);
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
+		lock (Lobby.Server) return Account(id).room;
+	}
+
+	// The player's round as a human: the others join the player's room after (the last plays the oni), and the master
+	// starts the round (a room that starts itself needs no start).
+	static void Round(string id, int mode, params Second[] others)
+	{
+		GameRoom room = Join(id, mode);
+		foreach (Second other in others)
+			other.Join(room.troom.id);
+		Assert.True(RunUntil(() => others.All(o => Game.GetUnitByPlayerID(o.id) != null)));
+		if (!room.startsItself)
+			Game.OnClickStartGame();
+		Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 300 + mode && others.All(o => Game.GetUnitByPlayerID(o.id) != null)));
+	}
+
+	// The player's round as the oni: the master's room of the mode, joined last; the master starts.
+	static void RoundAsOni(string id, int mode, Second master)
+	{
+		GameRoom room;
+		lock (Lobby.Server) room = Lobby.Server.MakeRoom(mode, master.account.player.@public.name);
+		master.Join(room.troom.id);
+		Enter(id);
+		Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(master.id) != null, 20));
+		master.Send(Packet.Type.START_GAME, new StartGame());
+		Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 300 + mode && Game.GetUnitByPlayerID(master.id) != null));
+	}
+
+	static void Attack(Second attacker, long unitID, int times = 1)
+	{
+		for (int i = 0; i < times; i++)
+			attacker.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { unitID } });
+	}
+
+	static int[] Skills()
+	{
+		return Room.modeManager.GetSkills().Select(s => s == null ? 0 : s.id).ToArray();
+	}
+
+	static string Music()
+	{
+		AudioObject music = null;
+		RunUntil(() => (music = AudioController.GetCurrentMusic()) != null);
+		return music.audioID;
+	}
+
+	// The newest alert on screen (a question to answer).
+	static Panel_Alert NewestAlert()
+	{
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
+		return ask;
+	}
+
+	// The ladder queues (its matching timer runs) until a second player is in, then starts itself; the humans' skills
+	// are the ladder's; at the result the players leave the room, the ladder score is kept, continue goes to the lobby.
+	[Fact]
+	public void E1_Ladder()
+	{
+		Join("modelia", 3);
+		Assert.True(RunUntil(() => Room.state == GameRoom.IN_QUEUE));
+		Assert.True(Game.matchingTimer.gameObject.activeSelf);
+		Assert.False(Game.startGameButton.activeSelf);
+		using (var bob = new Second("modelib"))
+		{
+			Program.handlers.Command("playtime 1");
+			bob.Join(Account("modelia").room.troom.id);
+			Assert.True(RunUntil(() => Room.state == GameRoom.START));
+			Program.handlers.Command("playtime 0");
+			Assert.IsType<ModeManager2>(Room.modeManager);
+			Assert.Equal(new[] { 100, 202 }, Skills());
+
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END && Account("modelia").room == null));
+			Assert.Equal(LadderRoom.WIN, Room.myTPlayer.gameResult.ladderScore);
+			lock (Lobby.Server) Assert.Equal(LadderRoom.WIN, Account("modelia").player.@public.ladder.currentLadderScore);
+			Game.OnClickResultContinue();
+			Assert.True(RunUntil(() => Find<Scene_Lobby>() != null));
+		}
+	}
+
+	// The king: five switches with their life always shown and no vision range; the oni breaks them all and wins; the
+	// result is the humans' team record.
+	[Fact]
+	public void E1_TheKing()
+	{
+		using (var bob = new Second("modekib"))
+		{
+			Round("modekia", 6, bob);
+			MovableUnit[] switches = Enumerable.Range(1000, 5).Select(t => Game.GetUnitByTag(t)).ToArray();
+			Assert.All(switches, s => Assert.True(s != null && s.showHPBarAlways));
+			Assert.Equal(-1f, Game.circleMask.range);
+
+			Attack(bob, switches[0].id);
+			Assert.True(RunUntil(() => switches[0].unitInfo.hp == 40));
+			foreach (MovableUnit s in switches)
+				Attack(bob, s.id, 2);
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+			Assert.Equal(GameRoom.ONI, Room.troom.winnerTeam);
+			Assert.True(Game.gameResultPanel.gameResultTeamPanel.isActiveAndEnabled);
+			Assert.Equal("X", Game.gameResultPanel.gameResultTeamPanel.cells[0].rank.text);
+			Assert.Equal("Modekia", Game.gameResultPanel.gameResultTeamPanel.cells[0].members.text);
+		}
+	}
+
+	// Survival: the oni sees only a limited view; the humans hold the one-shot weapon; a human hidden in a box shows the
+	// mode's box skin.
+	[Fact]
+	public void E1_Survival()
+	{
+		using (var bob = new Second("modesub"))
+		{
+			RoundAsOni("modesua", 10, bob);
+			Assert.Equal(1, Game.player.unitInfo.enemyTag);
+			Assert.True(RunUntil(() => Game.circleMask.type == CircleMask.Type.LIMTED_VIEW));
+			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, bob.Wait<EquipOneShotSkill>(Packet.Type.EQUIP_ONESHOT_SKILL).skillID);
+
+			var hide = new TUnit { fieldID = 310, moveSpeed = 128, state = 1 | 16 };
+			hide.position.AddRange(new[] { 64f, 64f });
+			hide.direction.AddRange(new[] { 1f, 0f });
+			bob.Send(Packet.Type.UnitMove, new UnitMove { unit = hide });
+			MovableUnit box = Game.GetUnitByPlayerID(bob.id);
+			Assert.True(RunUntil(() => box.Contains(UnitState.UNIT_STATE_BOX, false)));
+			Assert.Equal(1007, Room.boxSkinUnitID);
+		}
+	}
+
+	// Zombie: the round starts itself, there is no vision mask; a caught human turns zombie and plays on.
+	[Fact]
+	public void E1_Zombie()
+	{
+		using (var bob = new Second("modezob"))
+		{
+			Round("modezoa", 11, bob);
+			Assert.False(Game.startGameButton.activeSelf);
+			Assert.False(Game.circleMask.gameObject.activeSelf);
+			Attack(bob, Game.player.id, 2);
+			Assert.True(RunUntil(() => Game.player.unitInfo.enemyTag == GameRoom.ONI));
+			Assert.False(Game.player.Contains(UnitState.UNIT_STATE_DEAD, true));
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+			Assert.Equal(GameRoom.ONI, Room.troom.winnerTeam);
+		}
+	}
+
+	// Night: the human's ice skill and smell panel, the mode's music.
+	[Fact]
+	public void E1_Night()
+	{
+		using (var bob = new Second("modenib"))
+		{
+			Round("modenia", 19, bob);
+			Assert.Equal(new[] { 800, 0 }, Skills());
+			Assert.True(RunUntil(() => Game.panelIceSmell.gameObject.activeSelf));
+			Assert.Equal("cotton", Music());
+		}
+	}
+
+	// Village: the mode's own music.
+	[Fact]
+	public void E1_Village()
+	{
+		using (var bob = new Second("modevib"))
+		{
+			GameRoom room = Join("modevia", 21);
+			bob.Join(room.troom.id);
+			Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
+			Game.OnClickStartGame();
+			Assert.True(RunUntil(() => Room.state == GameRoom.START));
+			Assert.Equal("egg", Music());
+		}
+	}
+
+	// Gunfight: snowmen's skills; a hit scores for the hitter's team, whose flag grows with the score.
+	[Fact]
+	public void E1_Gunfight()
+	{
+		using (var bob = new Second("modegub"))
+		{
+			Round("modegua", 23, bob);
+			Assert.True(RunUntil(() => Game.player.Contains(UnitState.UNIT_STATE_SNOWMAN, true)));
+			Assert.Equal(new[] { 801, 803 }, Skills());
+			MovableUnit blueFlag = Game.GetUnitByDataID(GunfightRoom.BLUE_FLAG);
+			Attack(bob, Game.player.id);
+			Assert.True(RunUntil(() => Room.troom.scores[1] == GunfightRoom.HIT_SCORE));
+			Assert.True(RunUntil(() => Math.Abs(blueFlag.addScale - 0.01f) < 0.0001f));
+			lock (Lobby.Server) Assert.Equal(new[] { 0, GunfightRoom.HIT_SCORE }, Account("modegua").room.troom.scores);
+		}
+	}
+
+	// The king's team: the player's role gives its skills; a narrower view.
+	[Fact]
+	public void E1_KingTeam()
+	{
+		using (var bob = new Second("modektb"))
+		{
+			Round("modekta", 25, bob);
+			Assert.Equal(1, Room.myTPlayer.game.role);
+			Assert.Equal(new[] { 2000, 0 }, Skills());
+			Assert.True(RunUntil(() => Game.circleMask.range == 0.8f));
+		}
+	}
+
+	// Military: the live ranking of the search round, no mask, the search music.
+	[Fact]
+	public void E1_Military()
+	{
+		using (var bob = new Second("modemib"))
+		{
+			Round("modemia", 26, bob);
+			Assert.True(RunUntil(() => Game.rankingPanel.activeSelf));
+			Assert.False(Game.circleMask.gameObject.activeSelf);
+			Assert.Equal("Game_Main_HS_search", Music());
+		}
+	}
+
+	// Body parts: the round's skill; a human out watches the round go on.
+	[Fact]
+	public void E1_BodyPart()
+	{
+		using (var bob = new Second("modebob"))
+		using (var cal = new Second("modeboc"))
+		{
+			Round("modeboa", 34, bob, cal);
+			Assert.Equal(600, Skills()[0]);
+			Attack(cal, Game.player.id, 2);
+			Assert.True(RunUntil(() => Game._observeAtDead));
+			Assert.True(RunUntil(() => !Game.controller.activeSelf));
+			Assert.Equal(GameRoom.START, Room.state);
+		}
+	}
+
+	// The prey and the hunter: the round tells who is the prey and who hunts.
+	[Fact]
+	public void E1_Prey()
+	{
+		using (var bob = new Second("modeprb"))
+		{
+			Round("modepra", 36, bob);
+			var manager = (ModeManager36)Room.modeManager;
+			Assert.True(RunUntil(() => manager.preyId == Game.player.unitInfo.playerID));
+			Assert.Equal(bob.id, manager.predatorId);
+			Assert.False(Game.panelSmell.gameObject.activeSelf);
+		}
+	}
+
+	// The escape: the human takes the secret key (the exit's mark and music), then gets out by the exit: the humans win.
+	[Fact]
+	public void E1_Escape()
+	{
+		using (var bob = new Second("modeesb"))
+		{
+			Round("modeesa", 37, bob);
+			var manager = (ModeManager37)Room.modeManager;
+			Assert.True(Game.escapePanel.gameObject.activeSelf);
+			Run(0.5);
+			RoomTests.Walk(3, () => manager.playerHasKey);
+			Assert.Equal("Game_Main_HS_exit", Music());
+			RoomTests.Walk(3, () => Room.state == GameRoom.GAME_END);
+			Assert.Equal(GameRoom.HUMAN, Room.troom.winnerTeam);
+			lock (Lobby.Server) Assert.True(Account("modeesa").escaped);
+		}
+	}
+
+	// The master and the pets: a pet walks only left and right, cannot hit the master, and has the pets' mission.
+	[Fact]
+	public void E1_Master()
+	{
+		using (var bob = new Second("modemab"))
+		{
+			RoundAsOni("modemaa", 38, bob);
+			Assert.Equal(new[] { 0, 2 }, Room.modeManager.GetAvailableMove());
+			Assert.False(Room.modeManager.IsAttackable(Game.player, Game.GetUnitByPlayerID(bob.id)));
+			Assert.True(RunUntil(() => Game.defense2Mission.GetCurMission() == LocalizerUtility.Localized("Mode38PetMission")));
+			Assert.Equal("Game_Main_HS_master", Music());
+		}
+	}
+
+	// The lobby's guide (an NPC dialog) shows on the player's first lobby only.
+	[Fact]
+	public void E7_LobbyTutorialShownOnce()
+	{
+		Enter("tutolia");
+		NPCDialog guide = null;
+		Assert.True(RunUntil(() => (guide = UnityEngine.Object.FindObjectsOfType<NPCDialog>().FirstOrDefault(d => d.isActiveAndEnabled)) != null && guide.npcDialogContent.text == "DIALOG_TEXT_1"));
+		Enter("tutolia");
+		Run(0.5);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<NPCDialog>(), d => d.isActiveAndEnabled);
+	}
+
+	// The infection mode's first pick offers its tutorial: played offline (the server hears of no room), its intro ends
+	// in its first dialog, which leads to the first walk; skipping goes back to the lobby. The next pick joins a room.
+	[Fact]
+	public void E7_InfectionTutorial()
+	{
+		Enter("tutoinf");
+		Scene_Lobby.Get().OnClickInfoCell(20);
+		NewestAlert().onOK();
+		Assert.True(RunUntil(() => Game != null && Room.mode == 100 && Game.terrain.dataID == 6000, 20));
+		Assert.IsType<ModeManager_Tutorial_Infection>(Room.modeManager);
+		Assert.Equal(1301, Game.player.resourceUnit);
+		lock (Lobby.Server) Assert.Null(Account("tutoinf").room);
+
+		Find<ClientGameEventSender>().AnimationEnd("0");
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1016"));
+		Assert.False(Game.controller.activeSelf);
+		Game.npcDialog.DialogTouch();
+		Assert.True(RunUntil(() => Game.controller.activeSelf));
+
+		Game.OnClickSkipCredits();
+		Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Scene_Lobby.Get() != null));
+		Scene_Lobby.Get().OnClickInfoCell(20);
+		Assert.True(RunUntil(() => Account("tutoinf").room != null));
+	}
+
+	// The co-op story's tutorial: offline, its opening dialog and mission, the player's controls.
+	[Fact]
+	public void E7_StoryTutorial()
+	{
+		Enter("tutosto");
+		Scene_Lobby.Get().OnClickInfoCell(22);
+		NewestAlert().onOK();
+		Assert.True(RunUntil(() => Game != null && Room.mode == 101 && Game.terrain.dataID == 6001, 20));
+		Assert.IsType<ModeManager_Tutorial_Story>(Room.modeManager);
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1100"));
+		Assert.True(Game.controller.activeSelf);
+		Assert.Equal("DISPLAY_BOX_RUN_TO_DEFENSE_FACILITY", Game.defense2Mission.GetCurMission());
+	}
+
+	// A custom map built in mode 12: the master's settings (kept by the room), the second of the three maps, a bigger
+	// size, a block picked from the palette and put where the player stands, then the reset that empties the map.
+	[Fact]
+	public void E5_BuildACustomMap()
+	{
+		GameRoom room = Join("custann", 12);
+		Assert.IsType<ModeManagerCustom>(Room.modeManager);
+		Assert.True(RunUntil(() => Game.terrain.dataID == 312));
+		Game.OnClickCustomSetting();
+		Game.customMaxPlayers.value = "4 players";
+		Game.customHumanSight.value = "middle";
+		Game.customAllowArrow.Value = false;
+		Game.customGameTime.value = "5 min";
+		Game.OnClickSaveCustomSetting();
+		Assert.True(RunUntil(() => Room.customHumanSight == 1 && !Room.customAllowArrow && Room.customGameTime == 5));
+		lock (Lobby.Server) Assert.Equal(4, room.troom.custom.maxPlayers);
+
+		Game.onClickCustom2();
+		Game.OnCustomSizeIncrease();
+		Assert.True(RunUntil(() => Game.terrain.dataID == 316));
+		Assert.Equal(new[] { 500, 501 }, Skills());
+		Run(0.6);
+		Game.OnShotFirstSkill();
+		Panel_SelectBlock_Alert palette = null;
+		Assert.True(RunUntil(() => (palette = Find<Panel_SelectBlock_Alert>()) != null));
+		palette.onClickCell(null, ResourceManager.Get().itemTiles[3]);
+		palette.onOK();
+		Assert.Equal(3, Game.createItemTileID);
+		Run(0.6);
+		Game.OnShotSecondSkill();
+		Assert.True(RunUntil(() => ((CustomRoom)Account("custann").room).tiles.Count == 1));
+		lock (Lobby.Server) Assert.Equal(3, Account("custann").customMaps[1].Single().tileID);
+		Assert.Equal(3, Game.terrain.GetItemTile(Game.player.gamePosition).data.id);
+
+		palette.onReset();
+		Panel_Alert sure = null;
+		Assert.True(RunUntil(() => (sure = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled && !(a is Panel_SelectBlock_Alert))) != null));
+		sure.onOK();
+		Assert.True(RunUntil(() => Account("custann").customMaps[1].Count == 0));
+	}
+
+	// A built map published by name becomes a custom room in the lobby's list: entered through its panel, its round is
+	// played by the builder's settings (no arrows, a short sight), and after it the player votes for the map.
+	[Fact]
+	public void E5_PlayAPublishedCustomRoomAndVote()
+	{
+		using (var bob = new Second("custbob"))
+		{
+			GameRoom room;
+			lock (Lobby.Server) room = Lobby.Server.MakeRoom(12, "Custbob");
+			bob.Join(room.troom.id);
+			bob.Send(Packet.Type.ADMIN_SET_CUSTOM_SETTING, new SetCustomSetting { customMaxPlayer = 8, customHumanSight = 1, customAllowArrow = false, customGameTime = 2 });
+			bob.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { x = 5, y = 5, tileID = 3 });
+			bob.Send(Packet.Type.START_GAME, new StartGame { roomName = "bobs maze" });
+			Assert.True(RunUntil(() => room.troom.mode == 13));
+
+			Enter("custcid");
+			Scene_Lobby.Get().OnClickTab(0);
+			RoomCell cell = null;
+			Assert.True(RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+			Assert.True(cell.isCustom);
+			cell.onClickCell();
+			Find<Panel_CustomRoomEnter>().OnClickOK();
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(bob.id) != null, 20));
+			Assert.Equal(13, Room.mode);
+
+			// A third player comes in last and plays the oni.
+			using (var dee = new Second("custdee"))
+			{
+				dee.Join(room.troom.id);
+				Program.handlers.Command("playtime 3");
+				bob.Send(Packet.Type.START_GAME, new StartGame());
+				Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 312));
+				Program.handlers.Command("playtime 0");
+				Assert.Equal(0, Skills()[0]);
+				Assert.True(RunUntil(() => Math.Abs(Game.circleMask.range - 0.1f) < 0.001f));
+				Assert.Equal(3, Game.terrain.GetItemTile(new Vector2(160, 160)).data.id);
+
+				Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+				NewestAlert().onOK();
+				Assert.True(RunUntil(() => ((CustomRoom)room).votes.ContainsKey(Account("custcid").player.id)));
+				Assert.True(((CustomRoom)room).votes[Account("custcid").player.id]);
+			}
+		}
+	}
+
+	static ModeManager39.ModeInfo Save { get { return ((ModeManager39)Room.modeManager).GetModeInfo(); } }
+
+	// The answer to the question on screen.
+	static void Answer(string question)
+	{
+		Panel_Alert ask = null;
+		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled && a.messageLabel.text == question)) != null));
+		ask.onOK();
+	}
+
+	// The single story: a first start makes a save and plays the stage; the player's own way back to the waiting room
+	// keeps it for a free load; a fall leaves a save that only a paid retry reloads; quitting drops it.
+	[Fact]
+	public void E4_SingleStory()
+	{
+		Join("storyann", 39);
+		Assert.IsType<ModeManager39>(Room.modeManager);
+		Game.OnClickSingleMenu();
+		Assert.True(RunUntil(() => Game.SingleGamePanelPanel.isActiveAndEnabled));
+		Game.SingleGamePanelPanel.OnClose();
+		Game.OnClickSingleStartGame();
+		Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 339));
+		lock (Lobby.Server) Assert.NotNull(Account("storyann").single);
+
+		Game.OnClickSingleMenu();
+		Assert.True(RunUntil(() => Game.SingleGamePanelPanel.isActiveAndEnabled));
+		Find<SinglePanelObject>().OnClickGoToWaitingRoom();
+		Answer("Story_Mode_message_event");
+		Assert.True(RunUntil(() => Room.state == GameRoom.WAITING && Save.hasSaveData && Save.normalQuit));
+		Game.OnClickSingleLoadGame();
+		SinglePanelObject load = null;
+		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
+		load.OnClickNormalQuitLoadStart();
+		Assert.True(RunUntil(() => Room.state == GameRoom.START));
+
+		Game.player.SendUnitAttacked(200, false);
+		Game.player.SendUnitAttacked(200, false);
+		Assert.True(RunUntil(() => Room.state == GameRoom.WAITING && Save.hasSaveData && !Save.normalQuit, 20));
+		int gas;
+		lock (Lobby.Server) gas = Account("storyann").player.@private.cashMoney;
+		Game.OnClickSingleLoadGame();
+		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
+		load.OnClickLoadPanelRetry();
+		Answer("Retry for 10 gas?");
+		Assert.True(RunUntil(() => Room.state == GameRoom.START));
+		lock (Lobby.Server) Assert.Equal(gas - SingleRoom.NEED_GAS, Account("storyann").player.@private.cashMoney);
+	}
+
+	// Without gas for it, a fallen run's retry is refused by the client (the gas popup, nothing sent) and by the server
+	// (its question says so, and a yes starts nothing); quitting drops the save.
+	[Fact]
+	public void Rule_ARetryWithoutGasIsRefused()
+	{
+		lock (Lobby.Server)
+		{
+			Account me = Lobby.Server.accounts.ContainsKey("storybob") ? Lobby.Server.accounts["storybob"] : Lobby.Server.Create("storybob", "pw1234", 0, "Storybob");
+			me.single = new SingleSave();
+			me.player.@private.cashMoney = 0;
+		}
+		Join("storybob", 39);
+		Assert.True(RunUntil(() => Save.hasSaveData && !Save.normalQuit));
+		Game.OnClickSingleLoadGame();
+		SinglePanelObject load = null;
+		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
+		load.OnClickLoadPanelRetry();
+		Assert.True(RunUntil(() => Find<Popup_Gas>() != null));
+		lock (Lobby.Server) Assert.Equal(0, Account("storybob").singleAsk);
+
+		load.OnClickLoadPanelQuit();
+		Answer("Quit the story? Its save is lost.");
+		Assert.True(RunUntil(() => !Save.hasSaveData));
+		lock (Lobby.Server)
+		{
+			Assert.Null(Account("storybob").single);
+			Account("storybob").single = new SingleSave();
+		}
+		// The same player from another device asks the server itself.
+		using (var other = new Second("storybob"))
+		{
+			other.Send(Packet.Type.GIVE_ASK, new GiveAsk { askType = SingleRoom.RETRY });
+			AskQuestion ask = other.Wait<AskQuestion>((Packet.Type)320);
+			Assert.Equal("Not enough gas to retry.", ask.message);
+			other.Send((Packet.Type)321, new AnswerQuestion { askID = ask.askID, answerButton = 1 });
+			Run(0.5);
+			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, Account("storybob").room.troom.state);
+		}
+	}
+
+	// The kindergarten class: the command attack on a hero in the waiting room picks it (the room's players carry the
+	// role); the round gives the hero's skill; the master's skip of a cut-scene ends the play time.
+	[Fact]
+	public void E3_Kindergarten()
+	{
+		using (var bob = new Second("kinderbob"))
+		{
+			GameRoom room = Join("kinderann", 41);
+			Assert.IsType<ModeManager41>(Room.modeManager);
+			bob.Join(room.troom.id);
+			Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == KindergartenRoom.FIRST_HERO) && Game.GetUnitByPlayerID(bob.id) != null));
+			Assert.Equal(new[] { 4100, 0 }, Skills());
+			Run(1.2);
+			Game.OnShotFirstSkill();
+			Assert.True(RunUntil(() => Room.myTPlayer.game.role > 0));
+			int role = Room.myTPlayer.game.role;
+			lock (Lobby.Server) Assert.Equal(role, room.TPlayerOf(Account("kinderann")).game.role);
+
+			Game.OnClickStartGame();
+			Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 341));
+			Assert.Equal(new[] { 4100 + role, 0 }, Skills());
+			Program.handlers.Command("cutscene " + room.troom.id + " 2");
+			Assert.True(RunUntil(() => Game.isDuringEffect));
+			Game.OnClickSkipCredits();
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+		}
+	}
+
+	// The co-op story: the first pick declines the tutorial and joins; a shot at a role unit picks the role (in a room
+	// of four one player's only); the round gives the role's skills and brings the boss in with its life shown; a
+	// fallen player gets up by the revive's taps; a skip ends the cut-scene.
+	[Fact]
+	public void E2_CoopStory()
+	{
+		Enter("coopann");
+		Scene_Lobby.Get().OnClickInfoCell(22);
+		NewestAlert().onCancel();
+		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0 && Room.mode == 22, 20));
+		Assert.IsType<ModeManager22>(Room.modeManager);
+		Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == CoopRoom.FIRST_ROLE_UNIT)));
+		Run(1.2);
+		Game.OnShotFirstSkill();
+		Assert.True(RunUntil(() => Room.myTPlayer.game.role == 1));
+		GameRoom room;
+		lock (Lobby.Server) room = Account("coopann").room;
+
+		using (var bob = new Second("coopbob"))
+		{
+			bob.Join(room.troom.id);
+			long roleUnit = Game.units.First(u => u != null && u.resourceUnit == CoopRoom.FIRST_ROLE_UNIT).id;
+			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 100, unitIDs = { roleUnit } });
+			Run(0.5);
+			lock (Lobby.Server) Assert.Equal(0, room.TPlayerOf(bob.account).game.role);
+
+			Game.OnClickStartGame();
+			Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 322));
+			Assert.Equal(new[] { 1000, 0 }, Skills());
+			Assert.True(RunUntil(() => Game.defense2BossHP.isActiveAndEnabled));
+
+			Game.player.SendUnitAttacked(200, false);
+			Game.player.SendUnitAttacked(200, false);
+			Assert.True(RunUntil(() => Game.respawnAooni.isPlaying));
+			for (int i = 0; i < 5; i++)
+				Game.respawnAooni.OnTouchUI();
+			Assert.True(RunUntil(() => !Game.player.Contains(UnitState.UNIT_STATE_DEAD, true) && Game.player.unitInfo.hp == 100));
+			lock (Lobby.Server) Assert.Equal(100, room.units[Account("coopann")].hp);
+
+			Program.handlers.Command("cutscene " + room.troom.id + " 2");
+			Assert.True(RunUntil(() => Game.isDuringEffect));
+			Game.OnClickSkipCredits();
+			Assert.True(RunUntil(() => !Game.isDuringEffect));
+		}
+	}
+}
