@@ -447,8 +447,9 @@ public partial class Handlers
 	{
 		c.Log("<- 135 SelfAttacked attacker=" + attack.AttackerID + " skill=" + attack.skillID);
 		TUnit target = UnitOf(c);
+		// A hit of the player's own doing (a barrel bumped into) has no attacker.
 		if (target != null)
-			Attack(c.account.room, UnitByID(c.account.room, attack.AttackerID), target, attack.skillID);
+			Attack(c.account.room, attack.AttackerID == target.id ? null : UnitByID(c.account.room, attack.AttackerID), target, attack.skillID);
 	}
 
 	// The skill table's damage comes off the target's life; everyone sees the hit, and the round ends once a side is out.
@@ -476,13 +477,15 @@ public partial class Handlers
 		SendToOthers(c.account, Packet.Type.SHOT_SKILL, shot, "unit=" + unit.id + " skill=" + shot.skillID);
 	}
 
-	// A touched item tile or map object: every client applies the touch at that place.
+	// A touched item tile or map object: every client applies an item tile's touch at that place (a map object's is the
+	// toucher's own).
 	private void OnEventTouched(Connection c, EventTouched touch)
 	{
 		c.Log("<- 221 EventTouched " + touch.name + " at " + string.Join(",", touch.position));
 		if (UnitOf(c) == null)
 			return;
-		Broadcast(c.account.room, Packet.Type.EVENT_TOUCHED, touch, touch.name);
+		if (touch.name.StartsWith("itemtile_"))
+			Broadcast(c.account.room, Packet.Type.EVENT_TOUCHED, touch, touch.name);
 		Touched(c.account.room, c.account, touch);
 	}
 

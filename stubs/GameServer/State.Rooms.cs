@@ -164,7 +164,7 @@ public class GameRoom
 		var unit = new TUnit
 		{
 			id = state.NextUnitID(), type = 1, playerID = account.player.id, name = account.player.@public.name, fieldID = field,
-			enemyTag = oni ? ONI : HUMAN, team = oni ? ONI : HUMAN, hp = hp, maxHP = hp, speed = 1f, moveSpeed = 128f,
+			enemyTag = oni ? ONI : HUMAN, team = oni ? ONI : HUMAN, visibleEnemyTag = -1, hp = hp, maxHP = hp, speed = 1f, moveSpeed = 128f,
 			@base = new TUnitBase { dataID = dataID }
 		};
 		Outfit(account, unit);
@@ -280,7 +280,7 @@ public class GameRoom
 	public TUnit MapUnit(int dataID, int tag, int enemyTag, float x, float y)
 	{
 		int hp = DataFiles.UnitHP(dataID);
-		var unit = new TUnit { id = state.NextUnitID(), type = 2, tag = tag, fieldID = field, enemyTag = enemyTag, team = enemyTag, hp = hp, maxHP = hp, @base = new TUnitBase { dataID = dataID } };
+		var unit = new TUnit { id = state.NextUnitID(), type = 2, tag = tag, fieldID = field, enemyTag = enemyTag, team = enemyTag, visibleEnemyTag = -1, hp = hp, maxHP = hp, @base = new TUnitBase { dataID = dataID } };
 		unit.position.AddRange(new[] { x, y });
 		unit.direction.AddRange(new[] { 0f, 1f });
 		mapUnits.Add(unit);

@@ -37,7 +37,7 @@ namespace UnityEngine
 		// Loads the first scene of the scene list.
 		public static void Boot() { SceneManagement.SceneManager.LoadNow(0, false); }
 
-		// Runs one frame: posted actions, scene loads, Start, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy.
+		// Runs one frame: posted actions, scene loads, Start, Update, Invoke, coroutines, LateUpdate, triggers, end of frame, Destroy.
 		public static void Step(float deltaTime = 1f / 60f)
 		{
 			Time.Advance(deltaTime);
@@ -56,6 +56,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray()) if (!(c.wait is WaitForEndOfFrame) && Ready(c)) Advance(c);
 			RunStarts();
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.started && b.live) Call(b, Msgs(b).LateUpdate);
+			Physics2D.Simulate();
 			foreach (Coroutine c in coroutines.ToArray()) if (c.wait is WaitForEndOfFrame && !c.done) Advance(c);
 			foreach (var d in doomed.ToArray()) if (d.Value <= Time.time) { doomed.Remove(d); DestroyNow(d.Key); }
 			coroutines.RemoveAll(c => c.done);

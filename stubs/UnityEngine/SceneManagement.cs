@@ -152,7 +152,8 @@ namespace UnityEngine.SceneManagement
 			var added = new List<Component>();
 			foreach (string part in typeNames.Split('+'))
 			{
-				// "Type(W,H)": a component whose size the prefab sets (a collider's box).
+				// "Type(W,H)": a component whose size the prefab sets (a collider's box), "Type(W,H,X,Y)" its offset too, and a last
+				// word "trigger" makes it a trigger.
 				string typeName = part.Split('(')[0];
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
@@ -160,8 +161,10 @@ namespace UnityEngine.SceneManagement
 				Component c = go.AddComponent(type);
 				if (part.Contains('('))
 				{
-					float[] size = part.Substring(typeName.Length + 1).TrimEnd(')').Split(',').Select(float.Parse).ToArray();
-					type.GetProperty("size").SetValue(c, new Vector2(size[0], size[1]));
+					string[] size = part.Substring(typeName.Length + 1).TrimEnd(')').Split(',');
+					type.GetProperty("size").SetValue(c, new Vector2(float.Parse(size[0]), float.Parse(size[1])));
+					if (size.Length > 3) type.GetProperty("offset").SetValue(c, new Vector2(float.Parse(size[2]), float.Parse(size[3])));
+					if (size.Last() == "trigger") type.GetProperty("isTrigger").SetValue(c, true);
 				}
 				added.Add(c);
 			}

@@ -86,7 +86,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void D1_MoveShootAndTouchATile()
+	public void D1_MoveShootAndTouchABarrelAndATile()
 	{
 		using (Second bob = StartRound("roomcid", "roombob"))
 		{
@@ -97,6 +97,10 @@ public class RoomTests
 			Assert.True(RunUntil(() => oni.unitInfo.hp == 80));
 			Assert.Equal(80, ServerUnit(bob).hp);
 
+			// The map's barrel, above, hurts whoever bumps into it.
+			Walk(1, () => Game.player.gamePosition.y <= 32);
+			Assert.True(RunUntil(() => Game.player.unitInfo.hp == 40));
+			lock (Lobby.Server) Assert.Equal(40, Account("roomcid").room.units[Account("roomcid")].hp);
 			Walk(3, () => Game.player.gamePosition.y >= 128);
 			Assert.Equal(new[] { 64f, 128f }, bob.Wait<UnitMove>(Packet.Type.UNIT_MOVE, m => m.unit.position[1] == 128).unit.position);
 			Assert.True(RunUntil(() => Game.terrain.GetItemTile(new Vector2(64, 128)).data.id == 3));
@@ -106,6 +110,24 @@ public class RoomTests
 			step.direction.AddRange(new[] { 1f, 0f });
 			bob.Send(Packet.Type.UnitMove, new UnitMove { unit = step });
 			Assert.True(RunUntil(() => oni.gamePosition.x >= 224));
+		}
+	}
+
+	// The oni (who came in last) walks onto the human: its touch attacks, each taking the touch's damage, put the human out.
+	[Fact]
+	public void D1_TheOnisTouch()
+	{
+		using (var ann = new Second("roomkim"))
+		{
+			GameRoom room = RoomOf(ann);
+			Enter("roomlee");
+			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
+			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(ann.id) != null, 20));
+			ann.Send(Packet.Type.START_GAME, new StartGame());
+			Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(ann.id) != null));
+			Walk(0, () => Game.player.gamePosition.x <= 64);
+			Assert.Equal(200, ann.Wait<UnitAttacked>(Packet.Type.UNIT_ATTACKED).skillID);
+			Assert.True(RunUntil(() => ServerUnit(ann).hp == 0 && GameManager.Get().room.state == GameRoom.GAME_END));
 		}
 	}
 
