@@ -215,6 +215,15 @@ public class ModeManager_Offline : ModeManagerBase
 
         Scene_Game.Get().UpdateSkillButtons();
     }
+
+    // The skill buttons show what EquipSkill put in the player's quick slots (-1 leaves a slot empty).
+    public override ResourceSkill[] GetSkills()
+    {
+        TUnitSettings settings = Scene_Game.Get().player.unitInfo.settings;
+        if (settings == null)
+            return base.GetSkills();
+        return settings.quickSkillIDs.ConvertAll(ResourceManager.Get().getSkillByID).ToArray();
+    }
     
     public override void HandleMapObjectTouched(MapData.MapObject mapObject)
     {

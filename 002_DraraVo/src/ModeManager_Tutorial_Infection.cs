@@ -75,8 +75,8 @@ public class ModeManager_Tutorial_Infection : ModeManager_Offline {
 	public override void HandleMapObjectTouched(MapData.MapObject mapObject)
 	{
 		// Touches on trigger objects only drive the tutorial while the player is on the human side
-		// (enemyTag 1); otherwise the base handling applies.
-		if(Scene_Game.Get().player.unitInfo.enemyTag == 1)
+		// (not the monsters' enemyTag 1); otherwise the base handling applies.
+		if(Constants.EnemyTag.IsHuman(Scene_Game.Get().player.unitInfo.enemyTag))
 		{//인간진영
 			if(mapObject.name.StartsWith(TRIGGER_OBJECT_PREF) == false)
 				return;

@@ -305,8 +305,10 @@ public class ModeTests
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<NPCDialog>(), d => d.isActiveAndEnabled);
 	}
 
-	// The infection mode's first pick offers its tutorial: played offline (the server hears of no room), its intro ends
-	// in its first dialog, which leads to the first walk; skipping goes back to the lobby. The next pick joins a room.
+	// The infection mode's first pick offers its tutorial, played offline (the server hears of no room) to its end: each
+	// animation's end (its event, the console's AnimationEnd) and each dialog read leads on; each walk onto a trigger stops
+	// the player and plays its animation; the fake arrow's shot; the zombie's turn; back to the lobby. The next pick joins
+	// a room.
 	[Fact]
 	public void E7_InfectionTutorial()
 	{
@@ -318,13 +320,50 @@ public class ModeTests
 		Assert.Equal(1301, Game.player.resourceUnit);
 		lock (Lobby.Server) Assert.Null(Account("tutoinf").room);
 
-		Find<ClientGameEventSender>().AnimationEnd("0");
-		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1016"));
+		// An animation's end; the steps that move the player to a marker of a hidden name stop there (logged).
+		void AnimationEnd() { PlazaTests.Tap(() => Find<ClientGameEventSender>().AnimationEnd("0")); }
+		void Read(int dialog)
+		{
+			Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + dialog));
+			Game.npcDialog.DialogTouch();
+		}
+		// The walk stops on the trigger (the controller goes), and the step comes once the player stands.
+		void WalkOntoATrigger(int key, Func<bool> step)
+		{
+			Assert.True(RunUntil(() => Game.controller.activeSelf));
+			RoomTests.Walk(key, () => !Game.controller.activeSelf);
+			Assert.True(RunUntil(step));
+		}
+		AnimationEnd();
 		Assert.False(Game.controller.activeSelf);
-		Game.npcDialog.DialogTouch();
-		Assert.True(RunUntil(() => Game.controller.activeSelf));
-
-		Game.OnClickSkipCredits();
+		Read(1016);
+		WalkOntoATrigger(2, () => !Game.player.gameObject.activeSelf);
+		AnimationEnd();
+		Read(1017);
+		AnimationEnd();
+		Read(1018);
+		WalkOntoATrigger(3, () => !Game.player.gameObject.activeSelf);
+		AnimationEnd();
+		Assert.True(RunUntil(() => Game.skillButtons[0].gameObject.activeSelf));
+		Game.OnShotFirstSkill();
+		Assert.True(RunUntil(() => !Game.skillButtons[0].gameObject.activeSelf));
+		AnimationEnd();
+		Read(1019);
+		AnimationEnd();
+		Read(1020);
+		WalkOntoATrigger(0, () => !Game.skillButtons[0].gameObject.activeSelf);
+		AnimationEnd();
+		Read(1021);
+		AnimationEnd();
+		Read(1022);
+		AnimationEnd();
+		Read(1023);
+		AnimationEnd();
+		Assert.Equal(179, Game.player.resourceUnit);
+		Assert.Equal(1, Game.player.unitInfo.enemyTag);
+		AnimationEnd();
+		Assert.True(Game.controller.activeSelf);
+		AnimationEnd();
 		Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Scene_Lobby.Get() != null));
 		Scene_Lobby.Get().OnClickInfoCell(20);
 		Assert.True(RunUntil(() => Account("tutoinf").room != null));

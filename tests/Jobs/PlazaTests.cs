@@ -24,7 +24,7 @@ public class PlazaTests
 	}
 
 	// A tap on a button: as in Unity, what its handler throws is logged, and the frame goes on.
-	static void Tap(Action handler)
+	internal static void Tap(Action handler)
 	{
 		try { handler(); }
 		catch (Exception e) { Debug.LogException(e); }
@@ -61,6 +61,15 @@ public class PlazaTests
 		Assert.True(RunUntil(() => Game.timerBonus.activeSelf));
 		Assert.True(GameManager.Get().room.timer > 20);
 		lock (Lobby.Server) Assert.Equal(timer + 30, room.troom.timer);
+
+		// The tent area is a map object on the left: the player is in it while standing there. Its tent panel loads by a
+		// hidden name, which does not resolve (the tap logs its exception).
+		Assert.False(Game.player.inTentArea);
+		RoomTests.Walk(0, () => Game.player.gamePosition.x <= 32);
+		Assert.True(RunUntil(() => Game.player.inTentArea));
+		Tap(Game.OnClickCreateTent);
+		RoomTests.Walk(2, () => Game.player.gamePosition.x >= 64);
+		Assert.True(RunUntil(() => !Game.player.inTentArea));
 	}
 
 	// A closet preset worn in a room: the closet panel opens (the others see its effect), the preset's skin goes on the
