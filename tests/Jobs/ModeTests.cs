@@ -369,7 +369,9 @@ public class ModeTests
 		Assert.True(RunUntil(() => Account("tutoinf").room != null));
 	}
 
-	// The co-op story's tutorial: offline, its opening dialog and mission, the player's controls.
+	// The co-op story's tutorial: offline, its opening dialog and mission; a shot at each of the four switches around the
+	// start opens that role's stage (the role's skill, its mission and enemies, the player at the stage's start), its
+	// goal's dialog sends the player home; all four cleared, the closing dialog leaves for the lobby.
 	[Fact]
 	public void E7_StoryTutorial()
 	{
@@ -381,6 +383,30 @@ public class ModeTests
 		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1100"));
 		Assert.True(Game.controller.activeSelf);
 		Assert.Equal("DISPLAY_BOX_RUN_TO_DEFENSE_FACILITY", Game.defense2Mission.GetCurMission());
+		Game.npcDialog.DialogTouch();
+
+		// Each stage: the way to face its switch, its skill, its first dialog, its mission and its goal's dialog.
+		foreach (var (key, skill, dialog, mission, goal) in new[] { (3, 1000, 1110, 1, 1113), (2, 1010, 1130, 2, 1134), (0, 1020, 1140, 3, 1145), (1, 1030, 1120, 4, 1124) })
+		{
+			Assert.True(RunUntil(() => Game.controller.activeSelf));
+			Vector2 way = new[] { Vector2.left, Vector2.up, Vector2.right, Vector2.down }[key];
+			RoomTests.Walk(key, () => Game.player.gameDirection == new Vector2(way.x, -way.y));
+			Run(1.2);
+			Game.OnShotFirstSkill();
+			Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + dialog));
+			Assert.Equal(skill, Room.modeManager.GetSkills()[0].id);
+			Assert.Equal("DISPLAY_BOX_CLEAR_" + mission, Game.defense2Mission.GetCurMission());
+			Assert.Contains(Game.units, u => u != null && u.resourceUnit == 1301 + mission);
+			Game.npcDialog.DialogTouch();
+			RoomTests.Walk(2, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + goal);
+			// The medic's way passes a fallen unit, up again at the touch.
+			if (mission == 4) Assert.Contains(Game.units, u => u != null && u.resourceUnit == 1306 && !u.isDefense2Die);
+			Game.npcDialog.DialogTouch();
+			Assert.False(Game.controller.activeSelf);
+		}
+		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1103"));
+		Game.npcDialog.DialogTouch();
+		Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Scene_Lobby.Get() != null));
 	}
 
 	// A custom map built in mode 12: the master's settings (kept by the room), the second of the three maps, a bigger
