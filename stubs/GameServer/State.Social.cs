@@ -81,11 +81,7 @@ public partial class State
 
     public TPost Post(Account to, int type, Account from, string message)
     {
-        long id = 0;
-        foreach (Account account in accounts.Values)
-            foreach (TPost p in account.posts)
-                id = System.Math.Max(id, p.postID);
-        var post = new TPost { postID = id + 1, type = type, fromPlayerID = from.player.id, fromPlayerName = from.player.@public.name, message = message };
+        var post = new TPost { postID = nextPostID++, type = type, fromPlayerID = from.player.id, fromPlayerName = from.player.@public.name, message = message, untilAt = System.DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds() };
         to.posts.Add(post);
         return post;
     }

@@ -85,19 +85,36 @@ public class FriendTests
         lock (Lobby.Server) Assert.Empty(Account("frimo").friends);
     }
 
+    // The other side answers the pick's post: no (the pick is dropped), then yes to a second pick (both are linked).
     [Fact]
-    public void PickingABestFriendSendsThemAPost()
+    public void APickedBestFriendAnswersNoThenYes()
     {
         MakeFriends("fribea", "fricy", true);
+        foreach (bool yes in new[] { false, true })
+        {
+            Enter("fribea");
+            // The picker offers the friend list as the friend scene fetched it.
+            OpenFriends();
+            AwesomeSceneManager.Get().LoadLobby(false);
+            Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Find<Panel_BestFriend>() != null));
+            Find<Panel_BestFriend>().ShowSelectBestFriend();
+            Assert.True(RunUntil(() => Cell<SelectBestFriendTargetCell>() != null));
+            Assert.Equal("Fricy", Cell<SelectBestFriendTargetCell>().name.text);
+            Cell<SelectBestFriendTargetCell>().PostSelect();
+            Assert.True(RunUntil(() => { lock (Lobby.Server) return Account("fricy").posts.Any(p => p.type == 7 && p.fromPlayerName == "Fribea"); }));
+
+            Enter("fricy");
+            Find<Scene_Lobby>().OnClickPostBox();
+            Assert.True(RunUntil(() => Object.FindObjectsOfType<PostBoxCell>().Any(c => c.post?.type == 7)));
+            Object.FindObjectsOfType<PostBoxCell>().First(c => c.post?.type == 7).OnGet();
+            Assert.True(RunUntil(() => Shown() == "common.alert.get_heart"));
+            if (yes) Yes(); else Object.FindObjectsOfType<Panel_Alert>().Single(a => a.name.EndsWith("(Clone)")).onCancel();
+            Assert.True(RunUntil(() => { lock (Lobby.Server) return !Account("fricy").posts.Any(p => p.type == 7); }));
+        }
+        Assert.True(RunUntil(() => Find<Scene_Lobby>().bestFriendState == Constants.BestFriendState.Registered));
+        Assert.Equal("Fribea", GameManager.Get().myPlayer.tplayer.@private.bestFriendName);
         Enter("fribea");
-        OpenFriends();
-        AwesomeSceneManager.Get().LoadLobby(false);
-        Assert.True(RunUntil(() => Find<Scene_Lobby>() != null && Find<Panel_BestFriend>() != null));
-        Find<Panel_BestFriend>().ShowSelectBestFriend();
-        Assert.True(RunUntil(() => Cell<SelectBestFriendTargetCell>() != null));
-        Assert.Equal("Fricy", Cell<SelectBestFriendTargetCell>().name.text);
-        Cell<SelectBestFriendTargetCell>().PostSelect();
-        Assert.True(RunUntil(() => Find<Panel_SelectBestFriendTarget>() == null || !Find<Panel_SelectBestFriendTarget>().gameObject.activeInHierarchy));
-        lock (Lobby.Server) Assert.Contains(Account("fricy").posts, p => p.type == 7 && p.fromPlayerName == "Fribea");
+        Assert.Equal(Constants.BestFriendState.Registered, Find<Scene_Lobby>().bestFriendState);
+        Assert.Equal("Fricy", GameManager.Get().myPlayer.tplayer.@private.bestFriendName);
     }
 }
