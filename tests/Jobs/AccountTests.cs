@@ -236,7 +236,7 @@ public class AccountTests
         Program.handlers.Command("ask Accprompt Ready for the event?");
         Assert.True(RunUntil(() => AlertSaying("Ready for the event?") != null));
         AlertSaying("Ready for the event?").onOK();
-        Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.answers.Count > 0 && Lobby.Server.answers[Lobby.Server.questions.Last(q => q.Value == "Ready for the event?").Key] == 1; }));
+        Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.answers.TryGetValue(Lobby.Server.questions.Last(q => q.Value == "Ready for the event?").Key, out int answer) && answer == 1; }));
 
         Program.handlers.Command("alert Accprompt 2 Out of gas: visit the shop?");
         Assert.True(RunUntil(() => AlertSaying("Out of gas: visit the shop?") != null));

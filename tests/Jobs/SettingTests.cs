@@ -157,9 +157,7 @@ public class SettingTests
         Scene_Lobby.Get().OnClickInfoCell(21);
         Assert.True(RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().player.id != 0, 20));
         Scene_Game game = Scene_Game.Get();
-        // The room's chat mode, as its button picks it (the game scene's chat starts in the lobby's mode: README); and two
-        // seconds since the player started, as the buttons count from 0.
-        ChattingManager.Get().SetChattingMode(ChattingManager.Type.Room);
+        // Two seconds since the player started, as the buttons count from 0.
         Assert.True(RunUntil(() => Time.time > 2));
         game.onClickMacro1();
         game.onClickMacro1();
