@@ -49,6 +49,14 @@ public partial class Handlers
 			else
 				start(c, p);
 		};
+		// The story's waiting room shows the difficulty of the map the master picked: its clients redraw.
+		Action<Connection, Packet> setting = _routes[Packet.Type.SET_GAME_SETTING];
+		_routes[Packet.Type.SET_GAME_SETTING] = (c, p) =>
+		{
+			setting(c, p);
+			if (RoomOf(c) is CoopRoom)
+				Broadcast(RoomOf(c), Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = REFRESH }, "refresh");
+		};
 		GameRoom.modes[39] = () => new SingleRoom();
 		_routes[Packet.Type.GIVE_ASK] = (c, p) => OnGiveAsk(c, p.GetExtensible<GiveAsk>().askType);
 		// The answer to a story's question acts on its save; any answer is kept as before.

@@ -65,6 +65,13 @@ public class CoopRoom : GameRoom
 	public const int FIRST_ROLE_UNIT = 1101, ROLES = 10, BOSS = 2201, TRY_RESPAWN = 19, RESPAWN = 16, SKIP = 69, PLAY_ANIMATION = 60, NEUTRAL = 2;
 	private readonly List<TUnit> _roleUnits = new List<TUnit>();
 
+	// The master picks a stage's difficulty as the room's map; the client sends round 0 with it.
+	public override void Opened()
+	{
+		troom.modeRounds.Clear();
+		troom.modeRounds.Add(0);
+	}
+
 	// The role units stand in two rows of five below the players' places.
 	public override List<TUnit> WaitingUnits()
 	{

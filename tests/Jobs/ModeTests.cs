@@ -628,6 +628,11 @@ public class ModeTests
 		Assert.True(RunUntil(() => Room.myTPlayer.game.role == 1));
 		GameRoom room;
 		lock (Lobby.Server) room = Account("coopann").room;
+		Game.OnClickGameSetting();
+		UnityEngine.Object.FindObjectsOfType<UIPopupList>().First(p => p.name == "_roundList").value = "lb_DF9";
+		Find<Panel_GameSetting>().OnClickOk();
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<UISprite>().First(s => s.name == "_mapDifficulty").spriteName == "cche_9"));
+		lock (Lobby.Server) Assert.Equal(914, room.troom.selectedMap);
 
 		using (var bob = new Second("coopbob"))
 		{
@@ -638,7 +643,7 @@ public class ModeTests
 			lock (Lobby.Server) Assert.Equal(0, room.TPlayerOf(bob.account).game.role);
 
 			Game.OnClickStartGame();
-			Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 322));
+			Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 914));
 			Assert.Equal(new[] { 1000, 0 }, Skills());
 			Assert.True(RunUntil(() => Game.defense2BossHP.isActiveAndEnabled));
 
