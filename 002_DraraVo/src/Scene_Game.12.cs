@@ -338,7 +338,7 @@ public partial class Scene_Game : Scene_Base
         }
 
         bool inMedicPanel;
-        TPlayer tplayerByID = room.GetTPlayerByID(this.player.unitInfo.id);
+        TPlayer tplayerByID = room.GetTPlayerByID(this.player.unitInfo.playerID);
         // A dead player never sees the medic panel. Otherwise it is shown for role 2, for Heroes
         // story terrain, or in modes where all players respawn.
         if (this.player.Contains(UnitState.UNIT_STATE_DEAD, true))
