@@ -428,7 +428,7 @@ public static class Constants
 
         public static bool IsSelfAttackMode(int mode)
         {
-            return !IsPVEMode(mode) && !IsPlazaContentsMode(mode) && !IsOfflineMode(mode);
+            return !IsPVEMode(mode) && !IsPlazaContentsMode(mode);
         }
 
         public static bool ArrowSkinForce(int mode)

@@ -398,6 +398,19 @@ public class ModeTests
 			Assert.Equal("DISPLAY_BOX_CLEAR_" + mission, Game.defense2Mission.GetCurMission());
 			Assert.Contains(Game.units, u => u != null && u.resourceUnit == 1301 + mission);
 			Game.npcDialog.DialogTouch();
+			// The archer's enemy stands a cell right and two up from the start: a step down and right, then up into it is
+			// a fall (its dialog), and reading it brings the player back to the start.
+			if (mission == 1)
+			{
+				RoomTests.Walk(3, () => Game.player.isMoving);
+				Run(0.5);
+				RoomTests.Walk(2, () => Game.player.isMoving);
+				Run(0.5);
+				RoomTests.Walk(1, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1112");
+				Assert.Equal(40, Game.player.unitInfo.hp);
+				Game.npcDialog.DialogTouch();
+				Assert.True(RunUntil(() => Game.player.gamePosition == new Vector2(64, 384) && !Game.player.Contains(UnitState.UNIT_STATE_INVINCIBLE, true)));
+			}
 			RoomTests.Walk(2, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + goal);
 			// The medic's way passes a fallen unit, up again at the touch.
 			if (mission == 4) Assert.Contains(Game.units, u => u != null && u.resourceUnit == 1306 && !u.isDefense2Die);
