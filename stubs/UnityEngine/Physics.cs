@@ -63,15 +63,13 @@ namespace UnityEngine
 		internal static void Simulate()
 		{
 			Collider2D[] colliders = Colliders();
+			Rigidbody2D[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
 			var touching = new Dictionary<long, Collider2D[]>();
-			foreach (Collider2D a in colliders)
-			{
-				Rigidbody2D body = a.attachedRigidbody;
-				if (body != null)
-					foreach (Collider2D b in colliders)
-						if ((a.isTrigger || b.isTrigger) && b.attachedRigidbody != body && Overlap(a, b))
-							touching[Key(a, b)] = new[] { a, b };
-			}
+			for (int i = 0; i < colliders.Length; i++)
+				if (bodies[i] != null)
+					for (int j = 0; j < colliders.Length; j++)
+						if ((colliders[i].isTrigger || colliders[j].isTrigger) && bodies[j] != bodies[i] && Overlap(colliders[i], colliders[j]))
+							touching[Key(colliders[i], colliders[j])] = new[] { colliders[i], colliders[j] };
 			foreach (var pair in touching) Send(pair.Value, _touching.ContainsKey(pair.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
 			foreach (var pair in _touching) if (!touching.ContainsKey(pair.Key)) Send(pair.Value, "OnTriggerExit2D");
 			_touching = touching;
