@@ -726,7 +726,7 @@ public sealed partial class LesiaMSerializer : global::ProtoBuf.Meta.TypeModel
                 return Read((WelcomeRoom)origValue, source);
             case 304:
                 return Read((LeaveGameReady)origValue, source);
-            // Any index outside 0 to 303 returns null instead of throwing. Callers therefore see
+            // Any index outside 0 to 304 returns null instead of throwing. Callers therefore see
             // null for a type this model does not know, and must treat null as "not handled"
             // rather than as an empty message.
             default:

@@ -8,7 +8,7 @@ public sealed partial class LesiaMSerializer : global::ProtoBuf.Meta.TypeModel {
     /// neighbouring type and the cast fails at run time.
     /// </summary>
     protected override void Serialize(int key, object value, global::ProtoBuf.ProtoWriter dest) {
-        // There is no default branch. A key outside 0 to 303 falls through without writing
+        // There is no default branch. A key outside 0 to 304 falls through without writing
         // anything or throwing, so the caller gets an empty payload for that value rather than an
         // error.
         switch(key) {
@@ -342,10 +342,10 @@ public sealed partial class LesiaMSerializer : global::ProtoBuf.Meta.TypeModel {
             case 300: Write((lesiam.WeaponUpgrade)value, dest); break;
             case 301: Write((lesiam.WeaponUpgradeResult)value, dest); break;
             case 302: Write((lesiam.WelcomeField)value, dest); break;
-            // This is the highest key in use, so the registered type count is 304. A new type
-            // appended after WelcomeRoom in name order would take key 304 and needs a matching
-            // case here, or it hits the silent fall-through described above.
             case 303: Write((lesiam.WelcomeRoom)value, dest); break;
+            // This is the highest key in use, so the registered type count is 305. A new type
+            // would take key 305 and needs a matching case here, or it hits the silent
+            // fall-through described above.
             case 304: Write((lesiam.LeaveGameReady)value, dest); break;
         }
     }

@@ -11,10 +11,10 @@ public sealed partial class LesiaMSerializer : ProtoBuf.Meta.TypeModel
     /// </summary>
     static LesiaMSerializer()
     {
-        // The capacity of 304 equals the number of entries added below (indices 0 to 303), so the
+        // The capacity of 305 equals the number of entries added below (indices 0 to 304), so the
         // dictionary is filled without resizing. Adding a type without raising this number still
         // works, but it costs one internal resize.
-        knownTypes = new Dictionary<Type, int>(304);
+        knownTypes = new Dictionary<Type, int>(305);
         knownTypes.Add(typeof(lesiam.AcceptClanInvite), 0);
         knownTypes.Add(typeof(lesiam.AcceptClanInviteResult), 1);
         knownTypes.Add(typeof(lesiam.AddFriend), 2);
@@ -324,7 +324,7 @@ public sealed partial class LesiaMSerializer : ProtoBuf.Meta.TypeModel
         knownTypes.Add(typeof(lesiam.UnitSpawned), 287);
         knownTypes.Add(typeof(lesiam.UnitUpdated), 288);
         knownTypes.Add(typeof(lesiam.UnregisterClan), 289);
-        // WelcomeRoom takes the last index, 303. A new type added after it would get index 304,
+        // LeaveGameReady takes the last index, 304. A new type added after it would get index 305,
         // and the capacity above would then be one short.
         knownTypes.Add(typeof(lesiam.UnregisterClanResult), 290);
         knownTypes.Add(typeof(lesiam.UpdatedGameOptions), 291);

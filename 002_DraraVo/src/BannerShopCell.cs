@@ -51,7 +51,7 @@ public class BannerShopCell : ShopCellBase
         _desc.text = _resItem.desc;
 
         // Either the item type or its UI type can select the behaviour, so an item typed otherwise
-        // can still be laid out as a character or package.
+        // can still be laid out as a movable or purchasable banner.
         if ((int)_resItem.type == (int)ResourceItem.Type.MOVABLE_BANNER ||
             (int)_resItem.uiType == (int)ResourceItem.Type.MOVABLE_BANNER)
             _behaviour = new MovableBehaviour();

@@ -340,7 +340,6 @@ public static class Constants
         public const int DEATHMATCH = 51;
         public const int WIZARD = 52;
         public const int LIVE_SURVIVAROVE = 53;
-        public const int CHAOSHOCKING = 54;
         public const int ZOMBIEBOMB = 55;
 
         public static bool IsOfflineMode(int mode)

@@ -1173,16 +1173,16 @@ public class GameManager : EventDispatcher
             this.videoAdvCount = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Get().videoAdvMaxReward;
     }
 
-    /// <summary>
-    /// Only one loading alert exists at a time. A second call replaces its text instead of opening
-    /// another. With no UI root, showAlert returns null and the next call tries again.
-    /// </summary>
     // Real-money purchases are reported to Tapjoy in won; realPrice is kept in thousands.
     public void TapjoyTrackPurchase(ResourceItem item)
     {
         TapjoyUnity.Tapjoy.TrackPurchase(item.googleItemID, "KRW", (float)item.realPrice * 1000.0, null);
     }
 
+    /// <summary>
+    /// Only one loading alert exists at a time. A second call replaces its text instead of opening
+    /// another. With no UI root, showAlert returns null and the next call tries again.
+    /// </summary>
     public void ShowLoadingAlert(string text = null)
     {
         text = text ?? LocalizerUtility.Localized("default_loading");

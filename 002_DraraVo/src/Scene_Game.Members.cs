@@ -17,42 +17,12 @@ public partial class Scene_Game : Scene_Base
 	[SerializeField]
 	private GameObject defense2;
 	[SerializeField]
-	private GameObject defense2ObjAni;
-	[SerializeField]
-	private GameObject defense2ObjAni2;
-	public GameObject defense2AniOutro;
-	public GameObject defense2AniOutro2;
-	public GameObject defense2AniOutro3;
-	[SerializeField]
-	private GameObject boss;
-	[SerializeField]
 	private Transform bossEffect;
-	[SerializeField]
-	private UISprite burstSpr;
-	[SerializeField]
-	private GameObject leg_left;
-	[SerializeField]
-	private GameObject leg_right;
-	[SerializeField]
-	private GameObject chocite;
-	[SerializeField]
-	private GameObject chocite2;
-	[SerializeField]
-	private GameObject chocite_back;
-	[SerializeField]
-	private GameObject chocite_front;
-	[SerializeField]
-	private Transform ControllKnob;
 	[SerializeField]
 	private Camera worldUiCamera;
 	[SerializeField]
 	private Transform EffectByBomb;
-	// Where the control knob rests.
-	[SerializeField]
-	private Vector3 bak_position_knob;
 
-	private Vector3 old_camera_pos;
-	private string wid;
 	private MovableUnit _archWizard;
 	private bool _dialogReceived;
 	private const string npcName = "surprise";

@@ -31,9 +31,7 @@ public partial class Scene_Shop : Scene_Base
                 item.id,
                 1,
                 null, null, null, -1, 0);
-            // The inventory is refreshed at once from the locally held item, without waiting for
-            // the server reply, so the screen shows the current count.
-            var itemObj = myPlayer.getItem(item.id);
+            // The shop is redrawn at once, without waiting for the server reply.
             RefreshOnHandlePacket();
         }));
     }

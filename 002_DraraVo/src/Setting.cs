@@ -1,7 +1,6 @@
 // Pools, prefabs and effect names of the skill effects.
 public static class Setting
 {
-    public const int GRID_SIZE = 32;
     public const string PREFAB_ROOT = "Prefabs/";
     public const string OBJ_WARNING = "Prefabs/Game/Warning";
     public const string POOL_WITCH = "Witch";
@@ -16,9 +15,3 @@ public static class Setting
     public const string EP2_BOSS_DAIKAI_ATTENTION_EFFECT = "ep2boss_daikai_attention";
 }
 
-// Skills that the witch effects treat by id.
-public static class Skill
-{
-    public const int MASOSHI = 1600;
-    public const int KURAGARI = 1601;
-}

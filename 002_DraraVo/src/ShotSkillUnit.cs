@@ -232,7 +232,7 @@ public class ShotSkillUnit : UnitBase
 		Scene_Game.Get().shotSkills.Add(sender.id, this);
 		_hitList.Clear ();
 
-		// NORMAL and BUFF check hits at once, so a target already at the spawn point is counted
+		// DIRECT and BUFF check hits at once, so a target already at the spawn point is counted
 		// before the first Update.
 		if (skill.effectType == ResourceSkill.EffectType.DIRECT)
 		{
@@ -659,7 +659,7 @@ public class ShotSkillUnit : UnitBase
 		}
 		else if (skill.effectType == ResourceSkill.EffectType.DIRECT)
 		{
-			// The NORMAL area is a grid of tiles ahead of the sender. Example: start 1 and height
+			// The DIRECT area is a grid of tiles ahead of the sender. Example: start 1 and height
 			// 3 cover tiles 1..3; width 3 gives halfWidth 1, covering -1..1 across.
 			int startPos = (int)skill.shotAreaStartPos;
 			int endPos = startPos + (int)skill.shotAreaHeight - 1;

@@ -45,29 +45,3 @@ public class GameStringForPopup
         return LocalizerUtility.Localized(key);
     }
 }
-
-// Runs an action a skill event names once the frame that asked for it is over.
-public static class JSRunner
-{
-    public static void AddAction(string eventName, Action action)
-    {
-        Utility.StartCoroutine(RunAction(action));
-    }
-
-    private static IEnumerator RunAction(Action action)
-    {
-        yield return null;
-        action();
-    }
-}
-
-public static class VibrationManager
-{
-    public static void Vibration(long milliseconds)
-    {
-#if UNITY_ANDROID && !UNITY_EDITOR
-        AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-        activity.Call<AndroidJavaObject>("getSystemService", "vibrator").Call("vibrate", milliseconds);
-#endif
-    }
-}

@@ -617,12 +617,6 @@ public static class Utility
         return -200f - 100f * (height - clientY) / height;
     }
 
-    public static float AngleBetweenTwoPointsWithAxis(Vector3 from, Vector3 to, Vector3 axis)
-    {
-        Vector3 d = to - from;
-        return Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg - Mathf.Atan2(axis.y, axis.x) * Mathf.Rad2Deg;
-    }
-
     public static int getPingQuality(float ping)
     {
         if (ping < 100f)

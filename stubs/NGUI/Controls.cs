@@ -37,7 +37,7 @@ public class EventDelegate
 	public static bool Remove (List<EventDelegate> list, Callback callback) { return list.RemoveAll(d => d.mCallback == callback) > 0; }
 }
 
-// No input is read: a click or press reaches an object through Notify, as NGUI sends it.
+// No input is read.
 public class UICamera : MonoBehaviour
 {
 	public static Camera currentCamera;
@@ -51,11 +51,6 @@ public class UICamera : MonoBehaviour
 	protected void Awake ()
 	{
 		if (currentCamera == null) currentCamera = GetComponent<Camera>();
-	}
-
-	public static void Notify (GameObject go, string funcName, object obj)
-	{
-		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
@@ -117,7 +112,6 @@ public class UIInput : MonoBehaviour
 {
 	public UILabel label;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onSelect = new List<EventDelegate>();
 	public List<EventDelegate> onDeselect = new List<EventDelegate>();
 	string mValue = "";
@@ -140,8 +134,6 @@ public class UIInput : MonoBehaviour
 
 	void UpdateLabel () { if (label != null) label.text = mValue.Length == 0 ? mDefaultText : mValue; }
 
-	public void Submit () { EventDelegate.Execute(onSubmit); }
-	protected void OnSelect (bool isSelected) { EventDelegate.Execute(isSelected ? onSelect : onDeselect); }
 }
 
 public class UIPopupList : MonoBehaviour

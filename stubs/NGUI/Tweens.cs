@@ -17,7 +17,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDirection = 1f;
 	float mFactor;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	protected void Update ()
 	{
@@ -47,7 +46,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward () { Play(true); }
-	public void PlayReverse () { Play(false); }
 
 	public void Play (bool forward)
 	{

@@ -80,7 +80,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return parentT == null ? _localPosition : parentT.TransformPoint(_localPosition); }
@@ -205,14 +204,6 @@ namespace UnityEngine
 			Vector2 s = _sizeDelta;
 			s[(int)axis] = size - (rect.size[(int)axis] - s[(int)axis]);
 			_sizeDelta = s;
-		}
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			Rect r = rect;
-			fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-			fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-			fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
 	}
 }

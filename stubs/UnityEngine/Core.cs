@@ -8,14 +8,12 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static readonly Stopwatch _clock = Stopwatch.StartNew();
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get { return time; } }
-		public static float realtimeSinceStartup { get { return (float)_clock.Elapsed.TotalSeconds; } }
 
 		internal static void Advance(float dt)
 		{
@@ -36,7 +34,6 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { Write("", message); }
 		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }

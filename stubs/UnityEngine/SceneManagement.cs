@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 		readonly int _handle;
 		internal Scene(int handle) { _handle = handle; }
 		int Index { get { return SceneManager.loaded.TryGetValue(_handle, out int i) ? i : -1; } }
-		public int buildIndex { get { return Index; } }
 		public string name { get { return _handle == SceneManager.DontDestroyHandle ? "DontDestroyOnLoad" : Index < 0 ? "" : SceneManager.List[Index].Key; } }
 		public bool isLoaded { get { return Index >= 0; } }
 		public bool IsValid() { return Index >= 0; }
@@ -84,10 +83,6 @@ namespace UnityEngine.SceneManagement
 			return Queue(() => LoadNow(sceneBuildIndex, mode == LoadSceneMode.Additive));
 		}
 		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
-		public static AsyncOperation UnloadSceneAsync(string sceneName)
-		{
-			return loaded.Values.Any(i => List[i].Key == sceneName) ? Queue(() => Unload(sceneName)) : null;
-		}
 
 		static AsyncOperation Queue(Action action)
 		{

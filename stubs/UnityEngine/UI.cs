@@ -103,26 +103,23 @@ namespace UnityEngine.UI
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		[SerializeField] bool m_IsOn;
 		public ToggleEvent onValueChanged = new ToggleEvent();
-		public Graphic graphic;
 		public bool isOn { get { return m_IsOn; } set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
 	}
 
 	public class Slider : Selectable
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
-		[SerializeField] float m_Value, m_MinValue, m_MaxValue = 1f;
+		[SerializeField] float m_Value;
 		[SerializeField] RectTransform m_FillRect;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; } }
 		public float value
 		{
 			get { return m_Value; }
 			set
 			{
-				float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+				float v = Mathf.Clamp01(value);
 				if (v == m_Value) return;
 				m_Value = v;
 				m_OnValueChanged.Invoke(v);
@@ -143,12 +140,9 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
-		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[SerializeField] string m_Text = "";
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public Text textComponent { get; set; }
 		public string text
 		{
@@ -168,13 +162,12 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-		[SerializeField] RectTransform m_Content, m_Viewport;
+		[SerializeField] RectTransform m_Content;
 		[SerializeField] bool m_Horizontal = true, m_Vertical = true;
 		[SerializeField] Scrollbar m_HorizontalScrollbar, m_VerticalScrollbar;
 		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		Vector2 _normalized = new Vector2(0f, 1f);
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
 		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 		public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
@@ -187,7 +180,6 @@ namespace UnityEngine.UI
 			set { if (value == _normalized) return; _normalized = value; m_OnValueChanged.Invoke(value); }
 		}
 		public float verticalNormalizedPosition { get { return _normalized.y; } set { normalizedPosition = new Vector2(_normalized.x, value); } }
-		public void StopMovement() { velocity = Vector2.zero; }
 		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnDrag(PointerEventData eventData) { }

@@ -37,14 +37,6 @@ public class iTween : MonoBehaviour
 		t.oncomplete = args["oncomplete"] as string;
 	}
 
-	public static void ValueTo(GameObject target, Hashtable args)
-	{
-		Vector3 from = (Vector3)args["from"], to = (Vector3)args["to"];
-		GameObject updateTarget = args["onupdatetarget"] as GameObject ?? target;
-		string onupdate = args["onupdate"] as string;
-		Launch(target, args, f => { if (onupdate != null) updateTarget.SendMessage(onupdate, Vector3.LerpUnclamped(from, to, f), SendMessageOptions.DontRequireReceiver); });
-	}
-
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		Transform tr = target.transform;
