@@ -2,6 +2,10 @@
 // and rides), answered from each player's state and the game's item table.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
 using System.Xml;
 using lesiam;
 
@@ -14,6 +18,8 @@ public partial class Handlers
     private const int RENAME_ITEM = 1017, PET_RENAME_ITEM = 5201, PET_COLOR_ITEM = 5202, FREE_PASS_ITEM = 5020;
     // The upgrades 2001-2005 as Scene_Shop.Buy names them: the table and the level each raises.
     private static readonly string[] UpgradeKinds = { "Exp", "Gold", "Critical", "ChatMacro", "Closet" };
+    // The store's public key (StorePublicKey.txt): a receipt pays only when the store's signature over it verifies.
+    private static readonly RSA storeKey = StoreKey();
 
     // What buying an item does, by item ID, where its kind alone does not say (other areas add theirs): the player's
     // state is changed, or the refusal is returned.
@@ -121,12 +127,10 @@ public partial class Handlers
         if (IsGas(item))
         {
             // Gas is bought with money: a store receipt, once.
-            if (string.IsNullOrEmpty(request.signedData) || string.IsNullOrEmpty(request.signature))
-                return "The purchase was not paid.";
-            if (!_state.receipts.Add(request.signedData))
-                return "This receipt was credited already.";
-            me.cashMoney += Int(item, "PARAM1_SET", 0);
-            return null;
+            string unpaid = Unpaid(item, request.signedData, request.signature);
+            if (unpaid == null)
+                me.cashMoney += Int(item, "PARAM1_SET", 0);
+            return unpaid;
         }
         if (request.eventBuy == 1)
             return BuyEventItem(account, item, request);
@@ -355,6 +359,39 @@ public partial class Handlers
         return null;
     }
 
+    private static RSA StoreKey()
+    {
+        RSA key = RSA.Create();
+        key.ImportSubjectPublicKeyInfo(Convert.FromBase64String(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "StorePublicKey.txt"))[1]), out _);
+        return key;
+    }
+
+    // A store receipt pays for the item when the store signed it (SHA1withRSA over signedData, the signature in
+    // Base64), it names the item's product and its order was not credited before; null then (the order is kept), else
+    // why not.
+    private string Unpaid(XmlElement item, string signedData, string signature)
+    {
+        string product = null, order = null;
+        try
+        {
+            if (!storeKey.VerifyData(Encoding.UTF8.GetBytes(signedData), Convert.FromBase64String(signature), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1))
+                return "The purchase was not paid.";
+            using (JsonDocument receipt = JsonDocument.Parse(signedData))
+            {
+                product = receipt.RootElement.GetProperty("productId").GetString();
+                order = receipt.RootElement.GetProperty("orderId").GetString();
+            }
+        }
+        catch (Exception)
+        {
+            // No receipt, or not one the store made.
+            return "The purchase was not paid.";
+        }
+        if (product != Text(item, "GOOGLE_ITEM_ID") || string.IsNullOrEmpty(order))
+            return "The receipt is for another product.";
+        return _state.receipts.Add(order) ? null : "This receipt was credited already.";
+    }
+
     private void OnGiftItem(Connection c, GiftItem request)
     {
         c.Log("<- 253 GiftItem dataID=" + request.dataID + " targetID=" + request.targetID + (string.IsNullOrEmpty(request.signedData) ? string.Empty : " with receipt"));
@@ -364,8 +401,7 @@ public partial class Handlers
         Account target = _state.FindByPlayerID(request.targetID);
         string refusal = item == null || !IsGas(item) ? "This item can't be given."
             : target == null ? "No such player."
-            : string.IsNullOrEmpty(request.signedData) || string.IsNullOrEmpty(request.signature) ? "The purchase was not paid."
-            : !_state.receipts.Add(request.signedData) ? "This receipt was credited already." : null;
+            : Unpaid(item, request.signedData, request.signature);
         if (refusal == null)
             target.player.@private.cashMoney += Int(item, "PARAM1_SET", 0);
         var result = new GiftItemResult { status = refusal == null ? 0 : -1, message = refusal ?? string.Empty, itemID = request.dataID };

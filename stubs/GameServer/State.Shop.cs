@@ -19,7 +19,7 @@ public partial class State
     // The days an item lasts that is bought for good.
     public const int InfiniteDays = 3650;
 
-    // Store receipts already credited: each credits once.
+    // The store orders already credited: each credits once.
     public readonly HashSet<string> receipts = new HashSet<string>();
     public readonly Random random = new Random();
     private Dictionary<int, XmlElement> _items;

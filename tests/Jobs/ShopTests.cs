@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using lesiam;
 using Xunit;
 using static Lobby;
@@ -286,12 +289,24 @@ public class ShopTests
         lock (Lobby.Server) return Account(id).player.@private.cashMoney;
     }
 
+    // The store's answer to a paid purchase: its receipt, signed with the store's private key (StoreKey.txt).
+    static void Paid(string sku, string order)
+    {
+        string receipt = "{\"orderId\":\"" + order + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0}";
+        using (RSA key = RSA.Create())
+        {
+            key.ImportPkcs8PrivateKey(Convert.FromBase64String(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "StoreKey.txt"))[1]), out _);
+            string signature = Convert.ToBase64String(key.SignData(Encoding.UTF8.GetBytes(receipt), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
+            AndroidInAppPurchaseManager.Client.TestSetPaid(sku, receipt, signature);
+        }
+    }
+
     [Fact]
     public void BuyGasWithMoneyOnceItIsPaid()
     {
         OpenShop("shopkim");
         Tap(() => Find<Topbar>().OnClickCashCharge());
-        AndroidInAppPurchaseManager.Client.TestSetPaid("IAP_01", "{\"orderId\":\"shopkim-1\"}", "signature");
+        Paid("IAP_01", "shopkim-1");
         Tap(() => GasCell(0).OnClickBuy());
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == State.StartGas + 100));
         Run(0.5);
@@ -310,7 +325,7 @@ public class ShopTests
         Tap(() => Popup<Popup_ChooseUser>().OnClickCheckNickname());
         Run(0.5);
         Tap(() => Popup<Popup_ChooseUser>().OnClickOK());
-        AndroidInAppPurchaseManager.Client.TestSetPaid("IAP_01", "{\"orderId\":\"shopmay-1\"}", "signature");
+        Paid("IAP_01", "shopmay-1");
         Tap(() => Popup<Popup_TwoBtn>().OnClickLeftButton());
         Assert.True(RunUntil(() => ServerGas("shoplee") == State.StartGas + 100));
         Assert.Equal(State.StartGas, ServerGas("shopmay"));
