@@ -246,10 +246,13 @@ public class Scene_Login : Scene_Base
 	}
 
 	// A fresh link carries the check; its session request is the account query, which is ignored
-	// unless a login asked for it.
+	// unless a login asked for it. The ID sign-up's check queries the ID typed, which the server
+	// keeps the name for.
 	public void TryNameCheck(string name)
 	{
 		_nameToCheck = name;
+		if (Utility.IsActive(_zhSignUp))
+			id = _zhSignUp.Id;
 		funcType = FuncType.QueryPlayer;
 		Connect();
 	}

@@ -31,6 +31,8 @@ public class Connection
     public Account account;
     // The channel whose port the client connected to.
     public int channel;
+    // The login scene's requests on this link: the nickname its name check passed, the unknown account it queried.
+    public string checkedName, queriedAccount;
 
     public Connection(TcpClient client, Handlers handlers)
     {

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the answer to each request, computed from the request and the state.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using lesiam;
 
 public partial class Handlers
@@ -193,9 +194,10 @@ public partial class Handlers
 
     private void OnCreateAccount(Connection c, CreateAccount request)
     {
-        // An SNS sign-up names no ID: it is the account its query found unknown.
-        string id = string.IsNullOrEmpty(request.userID) ? _state.queriedAccount : c.Decrypt(request.userID);
-        string name = !string.IsNullOrEmpty(request.name) ? request.name : _state.checkedName ?? id;
+        // An SNS sign-up names no ID: it is the account its name was checked for.
+        string id = string.IsNullOrEmpty(request.userID) ? _state.signUpNames.FirstOrDefault(pair => pair.Value == request.name).Key : c.Decrypt(request.userID);
+        string checkedName;
+        string name = !string.IsNullOrEmpty(request.name) ? request.name : id != null && _state.signUpNames.TryGetValue(id, out checkedName) ? checkedName : id;
         c.Log("<- 121 CreateAccount userID=" + id + " name=" + name + " accountType=" + request.accountType);
         if (string.IsNullOrEmpty(id) || _state.accounts.ContainsKey(id))
             SendLoginFailed(c, -1, "This ID can't be used.");
@@ -203,8 +205,7 @@ public partial class Handlers
             SendLoginFailed(c, -2, "This name is already taken.");
         else
         {
-            if (name == _state.checkedName)
-                _state.checkedName = null;
+            _state.signUpNames.Remove(id);
             SendLogined(c, _state.Create(id, c.Decrypt(request.password), request.accountType, name));
         }
     }
@@ -214,7 +215,10 @@ public partial class Handlers
         c.Log("<- 242 NameCheck name=" + request.name + " type=" + request.type);
         bool free = !string.IsNullOrEmpty(request.name) && _state.FindByName(request.name) == null;
         if (free && request.type == 0)
-            _state.checkedName = request.name;
+        {
+            c.checkedName = request.name;
+            PairSignUp(c);
+        }
         var result = new NameCheckResult { result = free ? 0 : -1, message = request.name + (free ? " is free." : " is already taken.") };
         if (request.type == 1 && c.account != null)
             // The shop's check (a rename): there the number is read as a BuyItemResult too, which carries the player.
@@ -230,7 +234,10 @@ public partial class Handlers
         {
             string id = c.Decrypt(request.value);
             if (!_state.accounts.TryGetValue(id ?? string.Empty, out account))
-                _state.queriedAccount = id;
+            {
+                c.queriedAccount = id;
+                PairSignUp(c);
+            }
             c.Log("<- 127 QueryPlayer account=" + id);
         }
         else
@@ -247,6 +254,13 @@ public partial class Handlers
         else
             result.player = PublicPlayer(account, false);
         c.Send(Packet.Type.QUERY_PLAYER_RES, result, "status=" + result.status, true);
+    }
+
+    // A link that checked a name and queried an unknown account keeps the name for that account's sign-up.
+    private void PairSignUp(Connection c)
+    {
+        if (!string.IsNullOrEmpty(c.checkedName) && !string.IsNullOrEmpty(c.queriedAccount))
+            _state.signUpNames[c.queriedAccount] = c.checkedName;
     }
 
     private void OnLogin(Connection c, Login request)

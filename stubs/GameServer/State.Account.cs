@@ -17,8 +17,6 @@ public partial class Account
 
 public partial class State
 {
-    // The last account an SNS login's query found unknown: its sign-up names no ID and takes this one.
-    public string queriedAccount;
     // What the login result carries to every player: the notices and the cross-promotion (its reward in gas, once an account).
     public readonly List<TNotice> notices = new List<TNotice>
     {

@@ -20,8 +20,9 @@ public partial class State
     public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     public readonly List<TRoom> rooms = new List<TRoom>();
     public readonly Dictionary<long, TClan> clans = new Dictionary<long, TClan>();
-    // The last nickname a login-scene name check passed: the ID sign-up sends no name and takes this one.
-    public string checkedName;
+    // The nickname checked for each unknown account, by the link that checked the one and queried the other: the ID
+    // sign-up sends no name and takes its account's, the SNS sign-up no account and takes its name's.
+    public readonly Dictionary<string, string> signUpNames = new Dictionary<string, string>();
     private long _nextPlayerID = 1;
 
     public Account Create(string userID, string password, int accountType, string name)

@@ -57,14 +57,31 @@ public class AccountTests
     public void ARefusedSignInSendsNothing()
     {
         StartAtSNSLogin("accrefused");
-        string queried;
-        lock (Lobby.Server) queried = Lobby.Server.queriedAccount;
         Find<Panel_SNSLogin>().OnClick(0);
         Run(1);
         Assert.NotNull(Find<Panel_SNSLogin>());
         Assert.Null(Find<Panel_SNSSignUp>());
         Assert.False(Scene_Login.Get().isLoading());
-        lock (Lobby.Server) Assert.Equal(queried, Lobby.Server.queriedAccount);
+        Assert.NotEqual(Scene_Login.FuncType.QueryPlayer, Scene_Login.Get().funcType);
+    }
+
+    [Fact]
+    public void AnIDSignUpTakesTheNameCheckedForItsOwnID()
+    {
+        StartAtLogin("acccy");
+        Find<Panel_ZHLogin>().OnClickSignUp();
+        Type("_Email", "acccy@example.com"); Type("_password", "pw1234"); Type("_confirmPassword", "pw1234");
+        foreach (string id in new[] { "acccy", "accdi" })
+        {
+            Type("_id", id); Type("_name", char.ToUpper(id[0]) + id.Substring(1));
+            Scene_Login.Get().nameChecked = false;
+            Find<Panel_ZHSignUp>().NameCheck();
+            Assert.True(RunUntil(() => Scene_Login.Get().nameChecked));
+        }
+        Type("_id", "acccy");
+        Find<Panel_ZHSignUp>().SignUp();
+        Assert.True(RunUntil(InLobby, 30));
+        Assert.Equal("Acccy", GameManager.Get().myPlayer.tplayer.@public.name);
     }
 
     [Fact]
