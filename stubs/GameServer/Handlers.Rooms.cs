@@ -44,9 +44,15 @@ public partial class Handlers
 		_commands["secret"] = words =>
 		{
 			GameRoom room = _state.FindRoom(long.Parse(words[1]));
+			if (room == null)
+			{
+				Console.WriteLine("no room " + words[1]);
+				return;
+			}
 			room.troom.secret = words.Length > 2 ? words[2] : null;
 			Console.WriteLine("room " + room.troom.id + (room.troom.secret != null ? " takes the password " + room.troom.secret : " is open"));
 			SendRoomState(room);
+			SendRefresh(room);
 		};
 		_commands["rooms"] = words =>
 		{
@@ -129,6 +135,7 @@ public partial class Handlers
 		room.Add(c.account, false);
 		c.Send(Packet.Type.JoinRoomResult, new JoinRoomResult { status = 0, room = room.troom }, "status=0 room=" + room.troom.id + " mode=" + room.troom.mode + " master=" + room.troom.masterPlayerID, false);
 		SendRoomState(room, c.account);
+		SendRefresh(room, c.account);
 	}
 
 	// The master's map and rounds, from the room's own lists (-1: a map at random).
@@ -231,6 +238,7 @@ public partial class Handlers
 		room.Remove(c.account);
 		room.Add(c.account, observe);
 		SendRoomState(room);
+		SendRefresh(room, c.account);
 		SceneChanged(c, GAME_SCENE);
 	}
 
@@ -510,6 +518,7 @@ public partial class Handlers
 		if (hadUnit)
 			Broadcast(room, Packet.Type.UNIT_LEFT, new UnitLeft { unit = unit }, "unit=" + unit.id);
 		SendRoomState(room);
+		SendRefresh(room);
 		if (room.troom.state == GameRoom.START && room.Winner(false) >= 0)
 			EndRound(room, room.Winner(false));
 	}
@@ -571,6 +580,15 @@ public partial class Handlers
 		foreach (Account member in room.members)
 			if (member != except)
 				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count);
+	}
+
+	// The room's clients draw its rows, count and buttons again (custom event 33): a state update in the same state
+	// changes only what the room keeps.
+	private void SendRefresh(GameRoom room, Account except = null)
+	{
+		foreach (Account member in room.members)
+			if (member != except)
+				SendTo(member, Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = REFRESH }, "refresh");
 	}
 
 	private static GameRoom RoomOf(Connection c)

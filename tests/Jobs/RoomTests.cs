@@ -218,9 +218,23 @@ public class RoomTests
 		lock (Lobby.Server) Assert.Equal(3, room.troom.maxRound);
 
 		Program.handlers.Command("secret " + room.troom.id + " pw");
-		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == "pw"));
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == "pw" && Game.makePublicButton.activeSelf));
 		Game.OnClickMakePublic();
 		Assert.True(RunUntil(() => GameManager.Get().room.troom.secret == null));
+	}
+
+	// The waiting room's count and rows are drawn again when a player comes in and when one leaves.
+	[Fact]
+	public void C5_TheWaitingRoomShowsWhoComesAndGoes()
+	{
+		GameRoom room = JoinByMode("roomwes");
+		using (var xia = new Second("roomxia"))
+		{
+			xia.Join(room.troom.id);
+			Assert.True(RunUntil(() => Game.modeLabel.text.Contains(" 2/") && UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == "Roomxia")));
+			xia.Send(Packet.Type.MSG_LEAVE_ROOM, new LeaveRoom());
+			Assert.True(RunUntil(() => Game.modeLabel.text.Contains(" 1/") && !UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == "Roomxia")));
+		}
 	}
 
 	// A player who is not the master neither starts the round nor puts anyone out; the master's kick does.
