@@ -13,6 +13,7 @@ public partial class Handlers
 	{
 		GameRoom.modes[3] = GameRoom.modes[33] = () => new LadderRoom();
 		GameRoom.modes[6] = () => new KingRoom();
+		GameRoom.modes[38] = () => new MasterRoom();
 		GameRoom.modes[10] = () => new SurvivalRoom();
 		GameRoom.modes[11] = () => new ZombieRoom();
 		GameRoom.modes[23] = () => new GunfightRoom();

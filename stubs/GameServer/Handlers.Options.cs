@@ -232,18 +232,34 @@ public partial class Handlers
         switch (type)
         {
         case LEVEL_RANKING:
-            return Ranked(players.OrderByDescending(p => p.@public.level).ThenByDescending(p => p.@private.exp),
-                (p, rank) => new { rank, name = p.@public.name, value = p.@private.exp, p.@public.level, p.@private.exp });
+            return Ranked(LevelRanking(), (p, rank) => new { rank, name = p.@public.name, value = p.@private.exp, p.@public.level, p.@private.exp });
         case PERSONAL_LADDER_RANKING:
             return Ranked(players.OrderByDescending(p => p.@public.ladder.currentLadderScore),
                 (p, rank) => new { rank, name = p.@public.name, value = p.@public.ladder.currentLadderScore, p.@public.level, player_id = p.id });
         case EVENT_RANKING:
             return Ranked(players.OrderByDescending(p => p.@private.eventValue),
                 (p, rank) => new { rank, name = p.@public.name, value = p.@private.eventValue, p.@public.level, player_id = p.id });
+        case State.SINGLE_STORY_RECORDS:
+            // The single story's cleared runs, the fastest first.
+            return Ranked(_state.storyRecords.Where(r => r.stage == type).OrderBy(r => r.record.time),
+                (r, rank) => new { rank, name = r.players[0].@public.name, value = (int)r.record.time, player_id = r.players[0].id, r.record.time, mode_type = type });
         default:
-            // The story modes' records are not kept: an empty list.
-            return "[]";
+            // A story stage's team records: the furthest round first, then the highest score.
+            return Ranked(_state.storyRecords.Where(r => r.stage == type).OrderByDescending(r => r.record.round).ThenByDescending(r => r.record.score),
+                (r, rank) => new { rank, name = r.record.members, value = r.record.score, type = type.ToString(), r.record.members, r.record.round, r.record.score,
+                    player1_id = PlayerIDOf(r, 0), player2_id = PlayerIDOf(r, 1), player3_id = PlayerIDOf(r, 2), player4_id = PlayerIDOf(r, 3) });
         }
+    }
+
+    // The level ranking's order: its page, and each player's rank in it (the login result's).
+    private List<TPlayer> LevelRanking()
+    {
+        return _state.accounts.Values.Select(a => a.player).OrderByDescending(p => p.@public.level).ThenByDescending(p => p.@private.exp).ToList();
+    }
+
+    private static long PlayerIDOf(StoryRecord record, int index)
+    {
+        return index < record.players.Count ? record.players[index].id : 0;
     }
 
     private static string Ranked<T>(IEnumerable<T> ordered, Func<T, int, object> row)

@@ -379,9 +379,9 @@ public partial class Handlers
 	{
 		room.troom.round++;
 		room.troom.winnerTeam = -1;
-		room.troom.state = GameRoom.START;
+		room.troom.state = room.ReadyTime() > 0 ? GameRoom.SELECT_BASE : GameRoom.START;
 		room.troom.timer = _state.playTime > 0 ? _state.playTime : room.PlayTime();
-		room.next = DateTime.Now.AddSeconds(room.troom.timer);
+		room.next = DateTime.Now.AddSeconds(room.ReadyTime() > 0 ? room.ReadyTime() : room.troom.timer);
 		room.units.Clear();
 		for (int i = 0; i < room.players.Count; i++)
 			room.units[room.players[i]] = room.MakeUnit(room.players[i], i);
@@ -548,6 +548,12 @@ public partial class Handlers
 				if (room.players.Count >= DataFiles.MinPlayers(room.troom.mode))
 					BeginGame(room);
 			}
+			else if (room.troom.state == GameRoom.SELECT_BASE)
+			{
+				room.troom.state = GameRoom.START;
+				room.next = DateTime.Now.AddSeconds(room.troom.timer);
+				SendRoomState(room);
+			}
 			else if (room.troom.state == GameRoom.START)
 				EndRound(room, room.Winner(true));
 			else if (room.troom.state == GameRoom.ROUND_END)
@@ -579,7 +585,12 @@ public partial class Handlers
 	{
 		foreach (Account member in room.members)
 			if (member != except)
-				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count);
+			{
+				foreach (TDefenseRecord record in room.troom.defenseRecords)
+					record.mine = room.recordPlayers.Contains(member.player.id);
+				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count
+					+ (room.troom.defenseRecords.Count > 0 ? " mine=" + room.troom.defenseRecords[0].mine : ""));
+			}
 	}
 
 	// The room's clients draw its rows, count and buttons again (custom event 33): a state update in the same state

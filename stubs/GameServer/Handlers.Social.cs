@@ -103,9 +103,14 @@ public partial class Handlers
             ChangeClanMark mark = p.GetExtensible<ChangeClanMark>();
             c.Log("<- 183 ChangeClanMark mark=" + mark.mark0ID + " background=" + mark.mark1ID);
             TClan clan = _state.ClanOf(c.account);
-            string refusal = !IsClanMaster(clan, c.account) ? "Only the master changes the mark." : null;
+            // The mark and the background picked are paid for in minerals, as the client showed before it asked.
+            int price = DataFiles.ClanMarkPrice(mark.mark0ID) + DataFiles.ClanMarkPrice(mark.mark1ID);
+            string refusal = !IsClanMaster(clan, c.account) ? "Only the master changes the mark."
+                : c.account.player.@private.gameMoney < price ? "The mark costs " + price + " minerals." : null;
             if (refusal == null)
             {
+                c.account.player.@private.gameMoney -= price;
+                SendPlayer(c);
                 clan.mark0ID = mark.mark0ID;
                 clan.mark0Color = mark.mark0Color;
                 clan.mark1ID = mark.mark1ID;

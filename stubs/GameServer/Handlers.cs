@@ -286,6 +286,7 @@ public partial class Handlers
         TPlayerPublic pub = account.player.@public;
         pub.lastConnectedAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         pub.nowAccess = true;
+        account.player.@private.rank = LevelRanking().IndexOf(account.player) + 1;
         var result = new LoginResult
         {
             player = account.player,

@@ -15,6 +15,21 @@ public partial class Account
 	public int singleAsk, singleAskType;
 }
 
+public partial class State
+{
+	// The story modes' records, for the ranking pages: each co-op story round's team record by its stage, and each
+	// cleared single-story run by SINGLE_STORY_RECORDS.
+	public const int SINGLE_STORY_RECORDS = 10000;
+	public readonly List<StoryRecord> storyRecords = new List<StoryRecord>();
+}
+
+public class StoryRecord
+{
+	public int stage;
+	public TDefenseRecord record;
+	public List<TPlayer> players;
+}
+
 public class SingleSave
 {
 	// The last run ended by the player's own way back to the waiting room (a load is free), not by the player's fall.
@@ -126,7 +141,10 @@ public class CoopRoom : GameRoom
 		base.Rank(winner);
 		TUnit boss = mapUnits.Find(u => u.@base.dataID == BOSS);
 		troom.defenseRecords.Clear();
-		troom.defenseRecords.Add(new TDefenseRecord { rank = winner == HUMAN ? 1 : -1, members = string.Join(", ", troom.players.ConvertAll(p => p.@public.name)), round = troom.round, score = boss != null ? boss.maxHP - boss.hp : 0, mine = true });
+		troom.defenseRecords.Add(new TDefenseRecord { rank = winner == HUMAN ? 1 : -1, members = string.Join(", ", troom.players.ConvertAll(p => p.@public.name)), round = troom.round, score = boss != null ? boss.maxHP - boss.hp : 0 });
+		recordPlayers.Clear();
+		recordPlayers.AddRange(troom.players.ConvertAll(p => p.id));
+		state.storyRecords.Add(new StoryRecord { stage = troom.selectedMap, record = troom.defenseRecords[0], players = new List<TPlayer>(troom.players) });
 	}
 }
 
@@ -135,6 +153,7 @@ public class CoopRoom : GameRoom
 public class SingleRoom : GameRoom
 {
 	public const int EPISODE = 1, NEED_GAS = 10, MAX_TROPHY = 3, TO_WAITING_ROOM = 65, RETRY = 0, QUIT = 1, REVIVE_ITEM = 3901;
+	private DateTime _start;
 
 	public TSingleModeInfo Info(Account account)
 	{
@@ -151,6 +170,20 @@ public class SingleRoom : GameRoom
 		if (units.Count > 0 && new List<TUnit>(units.Values).TrueForAll(u => (u.state & DEAD) != 0))
 			return ONI;
 		return timeUp ? HUMAN : -1;
+	}
+
+	public override void Started()
+	{
+		base.Started();
+		_start = DateTime.Now;
+	}
+
+	// A cleared run is the player's record: how long it took.
+	public override void Rank(int winner)
+	{
+		base.Rank(winner);
+		if (winner == HUMAN)
+			state.storyRecords.Add(new StoryRecord { stage = State.SINGLE_STORY_RECORDS, record = new TDefenseRecord { time = (float)(DateTime.Now - _start).TotalSeconds }, players = new List<TPlayer>(troom.players) });
 	}
 }
 
@@ -273,9 +306,28 @@ public class KingRoom : GameRoom
 	public override void Rank(int winner)
 	{
 		base.Rank(winner);
-		var humans = troom.players.FindAll(p => p.game.team == HUMAN).ConvertAll(p => p.@public.name);
+		List<TPlayer> humans = troom.players.FindAll(p => p.game.team == HUMAN);
 		troom.defenseRecords.Clear();
-		troom.defenseRecords.Add(new TDefenseRecord { rank = winner == HUMAN ? 1 : -1, members = string.Join(", ", humans), round = troom.round, time = (float)(DateTime.Now - _start).TotalSeconds, score = mapUnits.FindAll(u => (u.state & DEAD) == 0).Count, mine = true });
+		troom.defenseRecords.Add(new TDefenseRecord { rank = winner == HUMAN ? 1 : -1, members = string.Join(", ", humans.ConvertAll(p => p.@public.name)), round = troom.round, time = (float)(DateTime.Now - _start).TotalSeconds, score = mapUnits.FindAll(u => (u.state & DEAD) == 0).Count });
+		recordPlayers.Clear();
+		recordPlayers.AddRange(humans.ConvertAll(p => p.id));
+	}
+}
+
+// The master (38): the humans' side is the master, whom no hit reaches; the oni's side are the pets. Each round begins
+// with its units standing still a moment (state 2), when the pets see their mission.
+public class MasterRoom : GameRoom
+{
+	public const float READY_SECONDS = 3;
+
+	public override float ReadyTime()
+	{
+		return READY_SECONDS;
+	}
+
+	public override bool Hit(TUnit attacker, TUnit target, int skillID)
+	{
+		return target.enemyTag != HUMAN && base.Hit(attacker, target, skillID);
 	}
 }
 

@@ -69,7 +69,7 @@ public partial class State
 // a mode with rules of its own subclasses this and registers itself in modes.
 public class GameRoom
 {
-	public const int WAITING = 0, ROUND_END = 4, START = 3, GAME_END = 6, IN_QUEUE = 7, IN_QUEUE_SOON = 11;
+	public const int WAITING = 0, SELECT_BASE = 2, ROUND_END = 4, START = 3, GAME_END = 6, IN_QUEUE = 7, IN_QUEUE_SOON = 11;
 	public const int HUMAN = 0, ONI = 1;
 	// TUnit.state bit of a unit that is out of the round (UnitState.UNIT_STATE_DEAD).
 	public const int DEAD = 4;
@@ -88,6 +88,8 @@ public class GameRoom
 	public TUnit npc;
 	// Players invited by a member: they may come in without the password.
 	public readonly List<long> invited = new List<long>();
+	// The players whose record the round's team record (troom.defenseRecords) is: it shows as theirs (mine) to them only.
+	public readonly List<long> recordPlayers = new List<long>();
 	// The open kick vote: its target and the answers so far.
 	public long voteTarget;
 	public readonly Dictionary<long, bool> votes = new Dictionary<long, bool>();
@@ -104,10 +106,10 @@ public class GameRoom
 		}
 	}
 
-	// A round is on (or between two rounds): the room is on the round's map.
+	// A round is on (about to start, or between two rounds): the room is on the round's map.
 	public bool playing
 	{
-		get { return troom.state == START || troom.state == ROUND_END; }
+		get { return troom.state == SELECT_BASE || troom.state == START || troom.state == ROUND_END; }
 	}
 
 	public virtual int field
@@ -264,6 +266,12 @@ public class GameRoom
 		return DataFiles.PlayTime(troom.mode);
 	}
 
+	// Seconds the round's units stand on its map before it starts (SELECT_BASE), if the mode has that state.
+	public virtual float ReadyTime()
+	{
+		return 0;
+	}
+
 	// The item tiles the round puts on its map: a tile that switches when touched, on cell (2,4).
 	public virtual List<TItemTile> Tiles()
 	{
@@ -386,6 +394,12 @@ public static class DataFiles
 	public static int SkillDamage(int skillID)
 	{
 		return Int(Node("Skill", "//Skill[@id='" + skillID + "']/damage"), 0);
+	}
+
+	// A clan mark's or mark background's price in minerals.
+	public static int ClanMarkPrice(int id)
+	{
+		return Int(Node("ClanMark", "//ClanMark[@ID='" + id + "']/Price"), 0);
 	}
 
 	public static int UnitHP(int unitID)
