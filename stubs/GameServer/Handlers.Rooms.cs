@@ -44,9 +44,15 @@ public partial class Handlers
 		_commands["secret"] = words =>
 		{
 			GameRoom room = _state.FindRoom(long.Parse(words[1]));
+			if (room == null)
+			{
+				Console.WriteLine("no room " + words[1]);
+				return;
+			}
 			room.troom.secret = words.Length > 2 ? words[2] : null;
 			Console.WriteLine("room " + room.troom.id + (room.troom.secret != null ? " takes the password " + room.troom.secret : " is open"));
 			SendRoomState(room);
+			SendRefresh(room);
 		};
 		_commands["rooms"] = words =>
 		{
@@ -129,6 +135,7 @@ public partial class Handlers
 		room.Add(c.account, false);
 		c.Send(Packet.Type.JoinRoomResult, new JoinRoomResult { status = 0, room = room.troom }, "status=0 room=" + room.troom.id + " mode=" + room.troom.mode + " master=" + room.troom.masterPlayerID, false);
 		SendRoomState(room, c.account);
+		SendRefresh(room, c.account);
 	}
 
 	// The master's map and rounds, from the room's own lists (-1: a map at random).
@@ -231,6 +238,7 @@ public partial class Handlers
 		room.Remove(c.account);
 		room.Add(c.account, observe);
 		SendRoomState(room);
+		SendRefresh(room, c.account);
 		SceneChanged(c, GAME_SCENE);
 	}
 
@@ -371,9 +379,9 @@ public partial class Handlers
 	{
 		room.troom.round++;
 		room.troom.winnerTeam = -1;
-		room.troom.state = GameRoom.START;
+		room.troom.state = room.ReadyTime() > 0 ? GameRoom.SELECT_BASE : GameRoom.START;
 		room.troom.timer = _state.playTime > 0 ? _state.playTime : room.PlayTime();
-		room.next = DateTime.Now.AddSeconds(room.troom.timer);
+		room.next = DateTime.Now.AddSeconds(room.ReadyTime() > 0 ? room.ReadyTime() : room.troom.timer);
 		room.units.Clear();
 		for (int i = 0; i < room.players.Count; i++)
 			room.units[room.players[i]] = room.MakeUnit(room.players[i], i);
@@ -510,6 +518,7 @@ public partial class Handlers
 		if (hadUnit)
 			Broadcast(room, Packet.Type.UNIT_LEFT, new UnitLeft { unit = unit }, "unit=" + unit.id);
 		SendRoomState(room);
+		SendRefresh(room);
 		if (room.troom.state == GameRoom.START && room.Winner(false) >= 0)
 			EndRound(room, room.Winner(false));
 	}
@@ -538,6 +547,12 @@ public partial class Handlers
 			{
 				if (room.players.Count >= DataFiles.MinPlayers(room.troom.mode))
 					BeginGame(room);
+			}
+			else if (room.troom.state == GameRoom.SELECT_BASE)
+			{
+				room.troom.state = GameRoom.START;
+				room.next = DateTime.Now.AddSeconds(room.troom.timer);
+				SendRoomState(room);
 			}
 			else if (room.troom.state == GameRoom.START)
 				EndRound(room, room.Winner(true));
@@ -570,7 +585,21 @@ public partial class Handlers
 	{
 		foreach (Account member in room.members)
 			if (member != except)
-				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count);
+			{
+				foreach (TDefenseRecord record in room.troom.defenseRecords)
+					record.mine = room.recordPlayers.Contains(member.player.id);
+				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count
+					+ (room.troom.defenseRecords.Count > 0 ? " mine=" + room.troom.defenseRecords[0].mine : ""));
+			}
+	}
+
+	// The room's clients draw its rows, count and buttons again (custom event 33): a state update in the same state
+	// changes only what the room keeps.
+	private void SendRefresh(GameRoom room, Account except = null)
+	{
+		foreach (Account member in room.members)
+			if (member != except)
+				SendTo(member, Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = REFRESH }, "refresh");
 	}
 
 	private static GameRoom RoomOf(Connection c)

@@ -20,8 +20,9 @@ public partial class State
     public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     public readonly List<TRoom> rooms = new List<TRoom>();
     public readonly Dictionary<long, TClan> clans = new Dictionary<long, TClan>();
-    // The last nickname a login-scene name check passed: the ID sign-up sends no name and takes this one.
-    public string checkedName;
+    // The nickname checked for each unknown account, by the link that checked the one and queried the other: the ID
+    // sign-up sends no name and takes its account's, the SNS sign-up no account and takes its name's.
+    public readonly Dictionary<string, string> signUpNames = new Dictionary<string, string>();
     private long _nextPlayerID = 1;
 
     public Account Create(string userID, string password, int accountType, string name)
@@ -31,7 +32,7 @@ public partial class State
         {
             id = _nextPlayerID++,
             @public = new TPlayerPublic { name = name, level = 1, humanAvatarID = 1, coupleName = string.Empty, ladder = new TLadder() },
-            @private = new TPlayerPrivate { maxEXP = 100, currentEmblem = new TEmblem(), humanAvatarID = 1, oniAvatarID = 2 },
+            @private = new TPlayerPrivate { maxEXP = 100, currentEmblem = new TEmblem { dataID = -1 }, humanAvatarID = 1, oniAvatarID = 2 },
             game = new TPlayerGame(),
             info = new TPlayerRPG()
         };
