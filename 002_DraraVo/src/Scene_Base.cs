@@ -329,6 +329,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             else if ((int)packet.type == 203)
             {
                 FollowFriendResult extensible = Utility.GetExtensible<FollowFriendResult>(packet);
+                this.hideLoadingAlert();
                 if (LMPacketResult.isSuccess(extensible.status))
                 {
                     GameManager.Get().savedFollowRoom = new FollowRoom(GameManager.Get().channel.serverID, extensible.roomID, extensible.mode, false, extensible.hasSecret, FollowRoomType.ID, 0);

@@ -372,8 +372,8 @@ public class Scene_Friend : Scene_Base {
             showLoadingAlert(LocalizerUtility.Localized("0411"));
         
             Packet.Type type = Packet.Type.FOLLOW_FRIEND;
-            // No FOLLOW_FRIEND result is handled in this scene, so this loading alert is not
-            // closed here.
+            // The FOLLOW_FRIEND result (203) is handled in Scene_Base, which closes this loading
+            // alert.
             FollowFriend followFriend = new FollowFriend();
 
             followFriend.playerID = friendInfo.Player.id;

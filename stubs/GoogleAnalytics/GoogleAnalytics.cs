@@ -5,7 +5,8 @@ public class GoogleAnalytics : MonoBehaviour
 {
 	public static GoogleAnalytics instance;
 
-	void Awake() { instance = this; }
+	// The plug-in's object sits in the first scene and stays for the whole run.
+	void Awake() { instance = this; DontDestroyOnLoad(gameObject); }
 
 	public void LogEvent(string eventCategory, string eventAction) { }
 

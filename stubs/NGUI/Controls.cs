@@ -148,7 +148,8 @@ public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	string mSelected;
+	// A serialized string: empty, never null, until an item is picked.
+	string mSelected = "";
 
 	public string value
 	{

@@ -263,6 +263,8 @@ public class AccountTests
         TPlayerPrivate mine = Mine("accposts");
         Assert.Equal(State.StartGas + 50, mine.cashMoney);
         Assert.Equal(State.StartMinerals + 1000, mine.gameMoney);
+        // The lobby's top bar shows the credit.
+        Assert.Equal((State.StartGas + 50).ToString(), Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "_gas").text);
         Assert.Equal(5, GameManager.Get().myPlayer.getItem(5016).count);
         lock (Lobby.Server) Assert.Single(Account("accposts").posts);
     }
