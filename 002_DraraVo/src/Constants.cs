@@ -294,14 +294,16 @@ public static class Constants
             return id == 1005 || id == 1407 || id == 1068 || id == 1436;
         }
 
-        // Items that can be had again while one is held: money, upgrades, packs, countable items, and an item held for
-        // a while (bought again, it lasts longer).
+        // Items that can be had again while one is held: money, upgrades, packs, countable items, an item held for a
+        // while (bought again, it lasts longer), and what is worn (a skin, an arrow or an accessory held for good is put
+        // on again: the shop's usable cells).
         public static bool IsBuyableIfHaveOne(int id)
         {
             if (IsGas(id) || IsMineral(id) || HasMaxLevel(id) || ShowGachaListItem(id))
                 return true;
             ResourceItem item = ResourceManager.Get().getItemByID(id);
-            return item != null && (item.countable || !GameManager.Get().myPlayer.hasInfiniteItem(id));
+            return item != null && (item.countable || ResourceItem.Type.IsSkin(item.type) || item.type == ResourceItem.Type.ARROW_SKIN
+                || item.type == ResourceItem.Type.ACCESSORY || !GameManager.Get().myPlayer.hasInfiniteItem(id));
         }
     }
 

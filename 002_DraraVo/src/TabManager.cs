@@ -5,7 +5,7 @@ using UnityEngine;
 // A row of TabComponent buttons: one is selected at a time and its index goes to the owner.
 public class TabManager : MonoBehaviour
 {
-	public TabComponent[] tabs = new TabComponent[0];
+	public TabComponent[] tabs;
 
 	private Action<int> _onClick;
 	private TabComponent _selected;

@@ -397,7 +397,8 @@ public partial class Handlers
         XmlElement item = Item(dataID);
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         string type = item == null ? null : Text(item, "ITEM_TYPE");
-        if (item == null || use && !player.@private.items.Exists(each => each.dataID == dataID && each.count > 0 && each.untilAt > now))
+        // The default skins (1 and 2, which a new player wears) are held by everyone without being in the list.
+        if (item == null || use && dataID != 1 && dataID != 2 && !player.@private.items.Exists(each => each.dataID == dataID && each.count > 0 && each.untilAt > now))
             return "You don't have this item.";
         if (use && type == "humanskin")
             player.@private.humanAvatarID = player.@public.humanAvatarID = Int(item, "UNIT_ID", dataID);

@@ -208,6 +208,9 @@ public class ShopTests
             player.@private.items.Add(Owned(601, State.InfiniteDays));
             player.@private.rides.Add(new TRide { unitID = 601 });
         });
+        // The carport's refresh stops at the ride's hidden sprite name before it shows the tabs' list: a menu with tabs
+        // opened first leaves that list shown.
+        Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.SKIN));
         Tap(() => shop.OnClickMenu((int)Scene_Shop.Menu.CLUB));
         Tap(() => shop.OnClickTab((int)Scene_Shop.ClubTab.CARPORT));
         Tap(() => Cell<RideShopCell>(601).OnClickButton());
