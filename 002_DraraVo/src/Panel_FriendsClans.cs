@@ -1,5 +1,6 @@
 using UnityEngine;
 using lesiam;
+using System.Collections.Generic;
 
 public class Panel_FriendsClans : PopupPanel, EventListener
 {
@@ -227,11 +228,10 @@ public class Panel_FriendsClans : PopupPanel, EventListener
         TClan myClan = GameManager.Get().myPlayer.tclan;
         if (myClan == null) return;
 
-        var clanUsers = myClan.players;
+        // The filters below run on a copy: the clan's own list is the one the clan scene shows and
+        // checks the members' posts in.
+        var clanUsers = new List<TPlayer>(myClan.players);
 
-        // The filters below run on the clan's own player list in place, so they change
-        // myPlayer.tclan.players; each getClanResult replaces tclan before this runs again, which
-        // brings the full list back.
         clanUsers.RemoveAll((TPlayer player) =>
         {
             return player.id == GameManager.Get().myPlayer.id;

@@ -247,6 +247,15 @@ namespace UnityEngine.SceneManagement
 						if (c.transform is RectTransform) child.AddComponent<RectTransform>();
 						child.transform.SetParent(c.transform, false);
 						if (listed == "inactive") child.SetActive(false);
+						// ">name": an unlisted field's object, moved under the owner's object of that name once the whole object is
+						// filled (where the scene nests it, so that it hides with that one).
+						if (listed != null && listed.StartsWith(">"))
+						{
+							string under = listed.Substring(1);
+							Transform holding = c.transform;
+							_templates.Add(() => child.transform.SetParent(holding.Find(under), false));
+							listed = null;
+						}
 						if (ft == typeof(GameObject))
 						{
 							f.SetValue(c, child);

@@ -194,6 +194,31 @@ public class ClanTests
         lock (Lobby.Server) Assert.DoesNotContain(clan, Lobby.Server.clans.Values);
     }
 
+    // The picker stays open over the answer; the sub-master is then demoted, not banned.
+    [Fact]
+    public void ASubMasterIsDemotedNotBanned()
+    {
+        MakeClan("Robins", "clanrob", "clanbea");
+        Enter("clanrob");
+        OpenClan();
+        Scene_Clan scene = Find<Scene_Clan>();
+        scene.OnClickSetMemberAsSemiAdmin();
+        System.Func<Panel_FriendsClans_Cell> bea = () => Object.FindObjectsOfType<Panel_FriendsClans_Cell>().FirstOrDefault(c => c.GetComponentInChildren<UILabel>().text == "[1] Clanbea");
+        Assert.True(RunUntil(() => bea() != null));
+        bea().OnClickCell();
+        bea().OnClickCell();
+        Find<Panel_FriendsClans>().OnClickOK();
+        Yes();
+        Assert.True(RunUntil(() => Shown().Contains("Clanbea is a sub-master.")));
+        Yes();
+        Run(0.5);
+        scene.GetComponentsInChildren<ClanMemberCell>().First(c => c.name.text == "Clanbea").OnInfo();
+        scene.OnClickBanPlayerFromInfo();
+        Yes();
+        Assert.True(RunUntil(() => Shown().Contains("Clanbea is a member.")));
+        Assert.NotNull(ClanOf("clanbea"));
+    }
+
     [Fact]
     public void OnlyTheMasterMayDisband()
     {
