@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
+using System.Xml;
 using lesiam;
 
 public partial class Account
@@ -26,24 +26,28 @@ public class LabLevel
 
 public partial class State
 {
-    // The game's data files (Resources/Data/Xml, copied beside the server) and the server's own coupon list.
-    private static readonly string dataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
-
     // Lab.xml's levels, by level.
-    public readonly Dictionary<int, LabLevel> labs = XDocument.Load(Path.Combine(dataFolder, "Lab.xml")).Root.Elements("Lab").ToDictionary(
-        e => (int)e.Element("Level"),
+    public readonly Dictionary<int, LabLevel> labs = DataFiles.Node("Lab", "/Lesiam").SelectNodes("Lab").Cast<XmlElement>().ToDictionary(
+        e => int.Parse(e["Level"].InnerText),
         e => new LabLevel
         {
-            requiredMineral = (int)e.Element("RequiredMineral"), requiredTime = (int)e.Element("RequiredTime"),
-            timeReducePrice = (int)e.Element("TimeReducePrice"), immediateUpgradePrice = (int)e.Element("ImmediateUpgradePrice"),
-            skinLevelFrom = (int)e.Element("SkinSetInfo").Element("SkinLevelFrom"), skinLevelTo = (int)e.Element("SkinSetInfo").Element("SkinLevelTo"),
-            chance10 = (int)e.Element("Discount").Element("Chance10"), chance20 = (int)e.Element("Discount").Element("Chance20")
+            requiredMineral = int.Parse(e["RequiredMineral"].InnerText), requiredTime = int.Parse(e["RequiredTime"].InnerText),
+            timeReducePrice = int.Parse(e["TimeReducePrice"].InnerText), immediateUpgradePrice = int.Parse(e["ImmediateUpgradePrice"].InnerText),
+            skinLevelFrom = int.Parse(e["SkinSetInfo"]["SkinLevelFrom"].InnerText), skinLevelTo = int.Parse(e["SkinSetInfo"]["SkinLevelTo"].InnerText),
+            chance10 = int.Parse(e["Discount"]["Chance10"].InnerText), chance20 = int.Parse(e["Discount"]["Chance20"].InnerText)
         });
 
     // Item.xml's lab skins: item ID -> (lab level, price).
-    public readonly Dictionary<int, (int level, int price)> labSkins = XDocument.Load(Path.Combine(dataFolder, "Item.xml")).Root.Elements("Item")
-        .Where(e => e.Element("ITEM_TIER_SET") != null)
-        .ToDictionary(e => (int)e.Attribute("ID"), e => ((int)e.Element("ITEM_TIER_SET").Element("ITEM_LAB_LEVEL"), (int)e.Element("ITEM_TIER_SET").Element("PRICE")));
+    public Dictionary<int, (int level, int price)> labSkins
+    {
+        get
+        {
+            return items.Where(i => i.Value["ITEM_TIER_SET"] != null).ToDictionary(i => i.Key,
+                i => (int.Parse(i.Value["ITEM_TIER_SET"]["ITEM_LAB_LEVEL"].InnerText), int.Parse(i.Value["ITEM_TIER_SET"]["PRICE"].InnerText)));
+        }
+    }
+
+    // The server's own coupon list.
 
     // Coupons.txt: code -> (minerals, gas).
     public readonly Dictionary<string, (int minerals, int gas)> coupons = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Coupons.txt"))

@@ -326,7 +326,7 @@ public static class DataFiles
 	public const int NPC_UNIT = 3, NPC_DIALOG = 2, MAX_WEAPON_LEVEL = 5;
 	private static readonly Dictionary<string, XmlDocument> _files = new Dictionary<string, XmlDocument>();
 
-	private static XmlNode Node(string file, string path)
+	public static XmlNode Node(string file, string path)
 	{
 		XmlDocument doc;
 		if (!_files.TryGetValue(file, out doc))

@@ -2,7 +2,6 @@
 // its TPlayer; prices, contents and upgrade levels come from the game's own tables (002_DraraVo/Resources/Data/Xml).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml;
 using lesiam;
 
@@ -54,25 +53,12 @@ public partial class State
         if (_items != null)
             return;
         _items = new Dictionary<int, XmlElement>();
-        foreach (XmlElement item in Table("Item").SelectNodes("/Lesiam/Item"))
+        foreach (XmlElement item in DataFiles.Node("Item", "/Lesiam").SelectNodes("Item"))
             _items[int.Parse(item.GetAttribute("ID"))] = item;
-        _upgrades = (XmlElement)Table("UpgradeAndMastery").SelectSingleNode("/Lesiam/UpgradeAndMastery/UpgradeInfo");
+        _upgrades = (XmlElement)DataFiles.Node("UpgradeAndMastery", "/Lesiam/UpgradeAndMastery/UpgradeInfo");
         _nickColors = new List<XmlElement>();
-        foreach (XmlElement color in Table("NickColor").SelectNodes("/Lesiam/NickColor"))
+        foreach (XmlElement color in DataFiles.Node("NickColor", "/Lesiam").SelectNodes("NickColor"))
             _nickColors.Add(color);
-    }
-
-    // The game's data folder: UNITY_RESOURCES_PATH, as the player reads it, or 002_DraraVo/Resources above this folder.
-    private static XmlDocument Table(string name)
-    {
-        string root = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-            for (DirectoryInfo d = new DirectoryInfo(start); string.IsNullOrEmpty(root) && d != null; d = d.Parent)
-                if (Directory.Exists(Path.Combine(d.FullName, "002_DraraVo", "Resources")))
-                    root = Path.Combine(d.FullName, "002_DraraVo", "Resources");
-        var document = new XmlDocument();
-        document.Load(Path.Combine(root, "Data", "Xml", name + ".xml"));
-        return document;
     }
 
     // A new player's money, accessory slots (one per ResourceItem.AccType) and first closet.
