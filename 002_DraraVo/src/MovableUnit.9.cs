@@ -376,7 +376,7 @@ public partial class MovableUnit : UnitBase, EventListener
 			power /= 2;
 			// The local position is overwritten, so x ends at 0 and z at -0.1 whatever they were
 			// before.
-			transform.localPosition = new Vector3(power * 0.01f, 0.0f, - 0.1f);
+			sprite.transform.localPosition = new Vector3(power * 0.01f, 0.0f, - 0.1f);
 			yield return null;
 			currTime += Time.deltaTime;
 		}
@@ -418,7 +418,7 @@ public partial class MovableUnit : UnitBase, EventListener
 		float currTime = 0;
 		while (currTime < duration) {
 			power /= 2;
-			transform.localPosition = new Vector3(power*0.01f, 0.0f, -0.1f);
+			sprite.transform.localPosition = new Vector3(power*0.01f, 0.0f, -0.1f);
 			yield return null;
 			currTime += Time.deltaTime;
 		}

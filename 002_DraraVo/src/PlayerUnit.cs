@@ -163,9 +163,9 @@ public class PlayerUnit : MovableUnit
 
                     if (mapObject.name.Equals(Constants.tag.mapObjTent.value))
                         r = true;
-
-                    continue;
                 }
+
+                continue;
             }
 
             _colliders.RemoveAt(i);

@@ -251,7 +251,7 @@ public partial class Scene_Game : Scene_Base
 
 				Utility.SetActive(skillButtonIcons[1], false);
 			}
-			else if (tempSkill.effectType == ResourceSkill.EffectType.PRESSING)
+			else if (tempSkill != null && tempSkill.effectType == ResourceSkill.EffectType.PRESSING)
 			{
 				Utility.SetActive(skillButtonIcons[idx], true);
 				skillButtonIcons[idx].sprite2D = tempSkill.images[1];

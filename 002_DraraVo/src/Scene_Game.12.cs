@@ -183,7 +183,7 @@ public partial class Scene_Game : Scene_Base
 
         string saveFilePath2 = ResourceManager.Get().AppPath() + "/" + picName;
         System.IO.File.Move(saveFilePath2, filePath + "/" + picName);
-        AndroidScreenshotPostProc(filePath, picName);
+        AndroidScreenshotPostProc(filePath + "/" + picName, picName);
     }
 
     private void AndroidScreenshotPostProc(string filePath, string fileName)

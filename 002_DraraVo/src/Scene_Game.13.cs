@@ -338,6 +338,7 @@ public partial class Scene_Game : Scene_Base
 					if((ul.unit.flag & 4) == 0)
 					{
 						RemoveUnit(mu);
+						mu.destroy();
 						break;
 					}
 

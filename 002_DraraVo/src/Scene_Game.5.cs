@@ -324,8 +324,9 @@ public partial class Scene_Game : Scene_Base
     #region eldes4p1
     IEnumerator ShowCredits()
     {
-        // The credits appear 17 seconds after this coroutine starts.
+        // The credits appear 17 seconds after this coroutine starts, unless they were skipped by then.
         yield return new WaitForSeconds(17.0f);
+        if (!_duringCredits) yield break;
         EndingCredits.gameObject.SetActive(true);
     }
 

@@ -80,10 +80,11 @@ public class Terrain2D : MonoBehaviour
 		get { return mapData == null ? 0f : mapData.mHeight * 32f; }
 	}
 
-	// In client space, where y grows upward.
+	// In client space, where y grows upward; empty until a map is loaded (the camera reads it from the scene's first
+	// frame).
 	public Rect mapBounds
 	{
-		get { return new Rect(0f, 0f, mapData.mWidth * 32f, mapHeight); }
+		get { return mapData == null ? new Rect() : new Rect(0f, 0f, mapData.mWidth * 32f, mapHeight); }
 	}
 
 	// Maps are read once per file and kept until ResetMapCash.

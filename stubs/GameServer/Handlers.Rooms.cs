@@ -492,8 +492,13 @@ public partial class Handlers
 	private void OnLeave(Connection c, string request)
 	{
 		c.Log("<- " + request);
-		if (c.account != null && c.account.room != null)
-			Leave(c.account);
+		if (c.account == null || c.account.room == null)
+			return;
+		// The one who leaves sees the others' units go too (a ladder player stays on the result).
+		foreach (KeyValuePair<Account, TUnit> other in c.account.room.units)
+			if (other.Key != c.account)
+				SendTo(c.account, Packet.Type.UNIT_LEFT, new UnitLeft { unit = other.Value }, "unit=" + other.Value.id);
+		Leave(c.account);
 	}
 
 	private void Leave(Account account)
@@ -570,7 +575,13 @@ public partial class Handlers
 	{
 		foreach (Account member in room.members)
 			if (member != except)
+			{
 				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count);
+				// The game scene redraws the king's buttons and the plaza's count of players on the redraw event only (its
+				// new field leaves mode 6 out, and a room's update redraws nothing).
+				if (room is KingRoom || room is PlazaRoom)
+					SendTo(member, Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = REFRESH }, "refresh");
+			}
 	}
 
 	private static GameRoom RoomOf(Connection c)

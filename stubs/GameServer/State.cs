@@ -31,7 +31,7 @@ public partial class State
         {
             id = _nextPlayerID++,
             @public = new TPlayerPublic { name = name, level = 1, humanAvatarID = 1, coupleName = string.Empty, ladder = new TLadder() },
-            @private = new TPlayerPrivate { maxEXP = 100, currentEmblem = new TEmblem(), humanAvatarID = 1, oniAvatarID = 2 },
+            @private = new TPlayerPrivate { maxEXP = 100, currentEmblem = new TEmblem(), humanAvatarID = 1, oniAvatarID = 2, arrowAvatarID = 500 },
             game = new TPlayerGame(),
             info = new TPlayerRPG()
         };

@@ -153,7 +153,14 @@ namespace UnityEngine.SceneManagement
 			foreach (string part in typeNames.Split('+'))
 			{
 				// "Type(W,H)": a component whose size the prefab sets (a collider's box), "Type(W,H,X,Y)" its offset too, and a last
-				// word "trigger" makes it a trigger.
+				// word "trigger" makes it a trigger. "Name>Type": a child of that name carrying Type (one the code finds by name).
+				if (part.Contains('>'))
+				{
+					var named = new GameObject(part.Split('>')[0]);
+					named.transform.SetParent(go.transform, false);
+					if (!AddComponents(named, part.Split('>')[1], depth, holder)) return false;
+					continue;
+				}
 				string typeName = part.Split('(')[0];
 				Type type = FindType(typeName);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("The type '" + typeName + "' could not be found."); return false; }
@@ -229,6 +236,8 @@ namespace UnityEngine.SceneManagement
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 					// A text asset the scene names (the only ones are sprite sheets, in JSON): a blank one.
 					else if (ft == typeof(TextAsset)) f.SetValue(c, new TextAsset("{}"));
+					// A material the prefab list names: a blank one of that name.
+					else if (ft == typeof(Material)) { if (listed != null) f.SetValue(c, new Material { name = listed }); }
 					else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						if (listed == "none") continue;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using lesiam;
 using UnityEngine;
 using Xunit;
@@ -54,6 +55,13 @@ public class ModeTests
 	static int[] Skills()
 	{
 		return Room.modeManager.GetSkills().Select(s => s == null ? 0 : s.id).ToArray();
+	}
+
+	// The skills the game scene's buttons hold.
+	static int[] Shown()
+	{
+		var skills = (ResourceSkill[])typeof(Scene_Game).GetField("skills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+		return skills.Select(s => s == null ? 0 : s.id).ToArray();
 	}
 
 	static string Music()
@@ -143,6 +151,21 @@ public class ModeTests
 		}
 	}
 
+	// Survival's human fires the one-shot weapon from the first button: the shot reaches the room, the weapon is spent.
+	[Fact]
+	public void E1_SurvivalOneShot()
+	{
+		using (var bob = new Second("modesud"))
+		{
+			Round("modesuc", 10, bob);
+			Assert.True(RunUntil(() => Game.oneshotSkill != null));
+			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, Shown()[0]);
+			Game.OnShotFirstSkill();
+			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, bob.Wait<ShotSkill>(Packet.Type.SHOT_SKILL).skillID);
+			Assert.Null(Game.oneshotSkill);
+		}
+	}
+
 	// Zombie: the round starts itself, there is no vision mask; a caught human turns zombie and plays on.
 	[Fact]
 	public void E1_Zombie()
@@ -205,7 +228,8 @@ public class ModeTests
 		}
 	}
 
-	// The king's team: the player's role gives its skills; a narrower view.
+	// The king's team: the player's role gives its skills; a narrower view; at the round's end the buttons hold the skills
+	// outside a round again.
 	[Fact]
 	public void E1_KingTeam()
 	{
@@ -215,6 +239,11 @@ public class ModeTests
 			Assert.Equal(1, Room.myTPlayer.game.role);
 			Assert.Equal(new[] { 2000, 0 }, Skills());
 			Assert.True(RunUntil(() => Game.circleMask.range == 0.8f));
+
+			// The round's end gives the buttons back the skills outside a round.
+			Attack(bob, Game.player.id, 2);
+			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
+			Assert.Equal(new[] { 100, 0 }, Shown());
 		}
 	}
 
