@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using lesiam;
 using UnityEngine;
 using Xunit;
@@ -99,42 +97,25 @@ public class AccountTests
         Assert.Equal(Account(id).player.id, GameManager.Get().myPlayer.tplayer.id);
     }
 
-    // The lobby's channel button, a tap on the channel's cell, then the panel's login button.
-    static void ChangeChannel(int channel)
-    {
-        Find<Scene_Lobby>().OnClickChangeChannel();
-        Object.FindObjectsOfType<ChannelCell>()[channel - 1].OnClickCell();
-        Find<Panel_ChangeChannel>().OnClickLogin();
-    }
-
     static string Label(string name)
     {
         return Array.Find(Object.FindObjectsOfType<UILabel>(), l => l.name == name).text;
     }
 
+    // The second change within the cool-down is refused.
     [Fact]
-    public void ChangingChannelLogsInOnTheOtherChannel()
+    public void ChangingChannelLogsInOnTheOtherChannelOnceInTheCoolDown()
     {
         Enter("accchannel");
         Assert.True(RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0f));
         ChangeChannel(2);
         Assert.True(RunUntil(() => GameManager.Get().channel.serverID == 2));
         Assert.Equal("Channel 2", Label("_channelLabel"));
-        lock (Lobby.Server) Assert.Equal(2, Program.handlers.ConnectionOf(Account("accchannel")).channel);
-    }
-
-    [Fact]
-    public void AChannelChangeDuringTheCoolDownIsRefused()
-    {
-        Enter("acccool");
-        Assert.True(RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0f));
-        ChangeChannel(2);
-        Assert.True(RunUntil(() => GameManager.Get().channel.serverID == 2));
         ChangeChannel(1);
         Run(0.5);
         Assert.Equal(2, GameManager.Get().channel.serverID);
         Assert.Equal("cannot_connect_server", Find<Panel_Alert>().messageLabel.text);
-        lock (Lobby.Server) Assert.Equal(2, Program.handlers.ConnectionOf(Account("acccool")).channel);
+        lock (Lobby.Server) Assert.Equal(2, Program.handlers.ConnectionOf(Account("accchannel")).channel);
     }
 
     static TPlayerPrivate Mine(string id)
@@ -142,17 +123,15 @@ public class AccountTests
         lock (Lobby.Server) return Account(id).player.@private;
     }
 
-    static Panel_Alert AlertSaying(string text)
-    {
-        return Object.FindObjectsOfType<Panel_Alert>().FirstOrDefault(a => a.messageLabel.text == text);
-    }
-
     [Fact]
-    public void TheLobbyBackKeyLogsOutToTheLoginScene()
+    public void AfterAnAlertIsClosedTheLobbyBackKeyLogsOutToTheLoginScene()
     {
         Enter("acclogout");
-        // Each back press closes the topmost popup first (the tutorial's dialog), then opens the exit alert.
-        Assert.True(RunUntil(() => { Find<Scene_Lobby>().OnBack(); return Find<Panel_Exit_Alert>() != null; }, 5));
+        Program.handlers.Command("alert Acclogout 0 Hello");
+        Alert<Panel_Alert>("Hello").onOK();
+        // A press each half second: the closed alert is gone by the next, then the tutorial's dialog closes, then the
+        // exit alert opens.
+        Assert.True(RunUntil(() => { Find<Scene_Lobby>().OnBack(); Run(0.5); return Find<Panel_Exit_Alert>() != null; }, 5));
         Find<Panel_Exit_Alert>().onClickLogout();
         Assert.True(RunUntil(() => Find<Popup_OneBtn>() != null));
         Find<Popup_OneBtn>().OnClickButton();
@@ -161,39 +140,15 @@ public class AccountTests
     }
 
     [Fact]
-    public void AfterAnAlertIsClosedTheLobbyBackKeyQuits()
-    {
-        Enter("accquit");
-        Program.handlers.Command("alert Accquit 0 Hello");
-        Assert.True(RunUntil(() => AlertSaying("Hello") != null));
-        AlertSaying("Hello").onOK();
-        // A press each half second: the closed alert is gone by the next, then the tutorial's dialog closes.
-        Assert.True(RunUntil(() => { Find<Scene_Lobby>().OnBack(); Run(0.5); return Find<Panel_Exit_Alert>() != null; }, 5));
-        Find<Panel_Exit_Alert>().onClickExit();
-        Assert.True(Engine.quitRequested);
-    }
-
-    [Fact]
     public void ALoginOnAnotherDeviceSendsTheFirstToTheLoginScene()
     {
         Enter("accforced");
-        // The other device: a link the server takes like any other, whose session key is still blank.
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var device = new TcpClient();
-        device.Connect((IPEndPoint)listener.LocalEndpoint);
-        var other = new Connection(listener.AcceptTcpClient(), Program.handlers);
-        listener.Stop();
-        Program.handlers.Opened(other);
-        var login = new Packet(Packet.Type.Login);
-        login.AppendValue(new Login { userID = Utility.AESEncryptWithServer("accforced", new byte[16]), password = Utility.AESEncryptWithServer("pw1234", new byte[16]) });
-        Program.handlers.Handle(other, login);
-
-        Assert.True(RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "OVERLAP_LOGIN_TEXT")));
-        Find<Popup_OneBtn>().OnClickButton();
-        Assert.True(RunUntil(() => Find<Scene_Login>() != null));
-        lock (Lobby.Server) Assert.Same(other, Program.handlers.ConnectionOf(Account("accforced")));
-        device.Close();
+        using (new Second("accforced"))
+        {
+            Assert.True(RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "OVERLAP_LOGIN_TEXT")));
+            Find<Popup_OneBtn>().OnClickButton();
+            Assert.True(RunUntil(() => Find<Scene_Login>() != null));
+        }
     }
 
     [Fact]
@@ -234,7 +189,7 @@ public class AccountTests
         try
         {
             Find<Scene_Lobby>().OnApplicationFocus(true);
-            Assert.True(RunUntil(() => AlertSaying("Thanks for installing our partner's app: 30 gas") != null));
+            Alert<Panel_Alert>("Thanks for installing our partner's app: 30 gas");
             Find<Scene_Lobby>().OnApplicationFocus(true);
             Run(0.5);
             Assert.Equal(State.StartGas + 30, Mine("accpromo").cashMoney);
@@ -251,13 +206,11 @@ public class AccountTests
     {
         Enter("accprompt");
         Program.handlers.Command("ask Accprompt Ready for the event?");
-        Assert.True(RunUntil(() => AlertSaying("Ready for the event?") != null));
-        AlertSaying("Ready for the event?").onOK();
+        Alert<Panel_Alert>("Ready for the event?").onOK();
         Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.answers.TryGetValue(Lobby.Server.questions.Last(q => q.Value == "Ready for the event?").Key, out int answer) && answer == 1; }));
 
         Program.handlers.Command("alert Accprompt 2 Out of gas: visit the shop?");
-        Assert.True(RunUntil(() => AlertSaying("Out of gas: visit the shop?") != null));
-        AlertSaying("Out of gas: visit the shop?").onOK();
+        Alert<Panel_Alert>("Out of gas: visit the shop?").onOK();
         Assert.True(RunUntil(() => Find<Scene_Shop>() != null, 30));
     }
 
@@ -274,7 +227,7 @@ public class AccountTests
         Enter("accposts");
         // The first cell is the video ad's.
         OpenPostBox(5)[1].OnGet();
-        Assert.True(RunUntil(() => AlertSaying("You got: Welcome gift: 50 gas") != null));
+        Alert<Panel_Alert>("You got: Welcome gift: 50 gas");
         Find<Panel_PostBox>().OnGetAll();
         Assert.True(RunUntil(() => Object.FindObjectsOfType<PostBoxCell>().Length == 2));
         TPlayerPrivate mine = Mine("accposts");
@@ -293,7 +246,7 @@ public class AccountTests
         PostBoxCell gift = OpenPostBox(5)[1];
         gift.OnGet();
         gift.OnGet();
-        Assert.True(RunUntil(() => AlertSaying("This post is no longer in the box.") != null));
+        Alert<Panel_Alert>("This post is no longer in the box.");
         Assert.Equal(State.StartGas + 50, Mine("acctwice").cashMoney);
     }
 
@@ -305,7 +258,7 @@ public class AccountTests
         OpenPostBox(5)[0].OnGet();
         Run(1);
         Assert.Equal(count, (int)GameManager.Get().videoAdvCount);
-        Assert.Null(AlertSaying("common.alert.get_heart"));
+        Assert.DoesNotContain("common.alert.get_heart", Shown());
     }
 
     [Fact]

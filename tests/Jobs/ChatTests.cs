@@ -3,7 +3,6 @@ using lesiam;
 using UnityEngine;
 using Xunit;
 using static Lobby;
-using static Alerts;
 
 public class ChatTests
 {
@@ -58,19 +57,24 @@ public class ChatTests
         lock (Lobby.Server) Assert.Equal(4, Account("chatmeg").player.@private.cashMoney);
     }
 
+    // A room with a password is reported from its password alert.
     [Fact]
-    public void ACustomRoomIsReported()
+    public void ARoomIsReportedFromItsPasswordAlert()
     {
-        lock (Lobby.Server)
-            if (!Lobby.Server.rooms.Exists(r => r.id == 1501))
-                Lobby.Server.rooms.Add(new TRoom { id = 1501, name = "Spam room", custom = new TRoomCustom(), maxPlayers = 8 });
-        Enter("chatrex");
-        Assert.True(RunUntil(() => Object.FindObjectsOfType<RoomCell>().Any(c => c.roomID == 1501)));
-        Object.FindObjectsOfType<RoomCell>().First(c => c.roomID == 1501).onClickCell();
-        Find<Panel_CustomRoomEnter>().OnClickReportBtn();
-        Find<Panel_Report>().OnClickOk();
-        Yes();
-        Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.roomReports.Any(r => r.roomID == 1501 && r.myUserID == Account("chatrex").player.id); }));
-        Assert.Contains(1501L, GameManager.Get().reportedRoom);
+        using (var spam = new Second("chatspam"))
+        {
+            GameRoom room = RoomOf(spam);
+            Program.handlers.Command("secret " + room.troom.id + " pw");
+            Enter("chatrex");
+            Scene_Lobby.Get().OnClickTab(0);
+            RoomCell cell = null;
+            Assert.True(RunUntil(() => (cell = Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+            cell.onClickCell();
+            Alert<Panel_PWInput_Alert>().OnClickReportBtn();
+            Find<Panel_Report>().OnClickOk();
+            Yes();
+            Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.roomReports.Any(r => r.roomID == room.troom.id && r.myUserID == Account("chatrex").player.id); }));
+            Assert.Contains(room.troom.id, GameManager.Get().reportedRoom);
+        }
     }
 }

@@ -3,27 +3,12 @@ using lesiam;
 using UnityEngine;
 using Xunit;
 using static Lobby;
-using static Alerts;
 
 public class ClanTests
 {
     static TClan ClanOf(string id)
     {
         lock (Lobby.Server) return Lobby.Server.ClanOf(Account(id));
-    }
-
-    // A clan made on the server for the test to start from, with its master and members (accounts made there too).
-    static TClan MakeClan(string name, string master, params string[] members)
-    {
-        lock (Lobby.Server)
-        {
-            foreach (string id in members.Prepend(master).Where(id => !Lobby.Server.accounts.ContainsKey(id)))
-                Lobby.Server.Create(id, "pw1234", 0, char.ToUpper(id[0]) + id.Substring(1));
-            TClan clan = Lobby.Server.ClanOf(Account(master)) ?? Lobby.Server.CreateClan(name, Account(master));
-            foreach (string id in members.Where(id => Lobby.Server.ClanOf(Account(id)) == null))
-                Lobby.Server.JoinClan(clan, Account(id), 0);
-            return clan;
-        }
     }
 
     static void OpenClan(bool hasClan = true)

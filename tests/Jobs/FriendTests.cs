@@ -2,24 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Lobby;
-using static Alerts;
 
 public class FriendTests
 {
-    // Accounts made on the server for the other side of a job, the first on the second's list (and back when mutual).
-    static void MakeFriends(string id, string other, bool mutual)
-    {
-        lock (Lobby.Server)
-        {
-            foreach (string name in new[] { id, other }.Where(name => !Lobby.Server.accounts.ContainsKey(name)))
-                Lobby.Server.Create(name, "pw1234", 0, char.ToUpper(name[0]) + name.Substring(1));
-            if (!Account(id).friends.Contains(Account(other).player.id))
-                Account(id).friends.Add(Account(other).player.id);
-            if (mutual && !Account(other).friends.Contains(Account(id).player.id))
-                Account(other).friends.Add(Account(id).player.id);
-        }
-    }
-
     static Scene_Friend OpenFriends()
     {
         AwesomeSceneManager.Get().Load("Scene_Friend");
@@ -35,9 +20,7 @@ public class FriendTests
     [Fact]
     public void AFriendRequestByNameIsAcceptedByTheOtherAccount()
     {
-        lock (Lobby.Server)
-            if (!Lobby.Server.accounts.ContainsKey("frijo"))
-                Lobby.Server.Create("frijo", "pw1234", 0, "Frijo");
+        Account("frijo");
         Enter("friann");
         OpenFriends().OnClickAddByName();
         Yes("Frijo");

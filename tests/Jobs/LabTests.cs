@@ -12,12 +12,6 @@ public class LabTests
         Assert.True(RunUntil(() => Find<Scene_Lab>() != null && Scene_Lab.GetSavedState() != Scene_Lab.State.NONE));
     }
 
-    // The answer to the newest alert (a question the lab asks).
-    static Panel_Alert Alert()
-    {
-        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault();
-    }
-
     [Fact]
     public void AResearchFindsASkinAndAnUpgradeForMineralsRaisesTheLevel()
     {
@@ -36,7 +30,7 @@ public class LabTests
         lock (Lobby.Server) Assert.Equal(301, Account("labann").lab.itemID);
 
         Find<Scene_Lab>().OnClickLeftBtn();
-        Alert().onOK();
+        Alert<Panel_Alert>().onOK();
         Assert.True(RunUntil(() => Scene_Lab.GetSavedState() == Scene_Lab.State.UPGRADING));
         Assert.Equal(300, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
         lock (Lobby.Server) Account("labann").labUntil = DateTime.Now;
@@ -73,9 +67,9 @@ public class LabTests
         lock (Lobby.Server) Account("labcat").player.@private.cashMoney = 0;
         OpenLab();
         Find<Scene_Lab>().OnClickRightBtn();
-        Alert().onOK();
+        Alert<Panel_Alert>().onOK();
 
-        Assert.True(RunUntil(() => Alert()?.messageLabel.text == "Not enough gas: 20 needed."));
+        Alert<Panel_Alert>("Not enough gas: 20 needed.");
         lock (Lobby.Server) Assert.Equal(1, Account("labcat").lab.level);
         Assert.Equal(Scene_Lab.State.DEFAULT, Scene_Lab.GetSavedState());
     }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using lesiam;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -84,6 +85,41 @@ public static class Lobby
         Object.FindObjectsOfType<UnityEngine.UI.InputField>().First(f => f.name == field).text = text;
     }
 
+    // A tap on a button wired to the handler, then a frame: what the handler throws fails the test.
+    public static void Tap(Action handler)
+    {
+        handler();
+        Engine.Step();
+    }
+
+    // The newest open alert of the type (showing that text), once it is there.
+    public static T Alert<T>(string message = null) where T : Panel_Alert
+    {
+        T alert = null;
+        Assert.True(RunUntil(() => (alert = Object.FindObjectsOfType<T>().LastOrDefault(a => a.isActiveAndEnabled && (message == null || a.messageLabel.text == message))) != null), "no alert " + message);
+        return alert;
+    }
+
+    // The newest open alert, answered yes (or OK), with TEXT typed first when it is an input alert (the prefab's clones;
+    // a scene's own blank alert fields are not among them).
+    public static void Yes(string text = null)
+    {
+        Func<Panel_Alert> open = () => Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.name.EndsWith("(Clone)") && !a.IsLoading);
+        Assert.True(RunUntil(() => open() != null));
+        if (text != null)
+            ((Panel_Input_Alert)open()).text = text;
+        Panel_Alert alert = open();
+        alert.onOK();
+        // It closes with its tweens: the next answer is for another alert.
+        Assert.True(RunUntil(() => alert == null));
+    }
+
+    // The text of every open alert.
+    public static string Shown()
+    {
+        return string.Join("|", Object.FindObjectsOfType<Panel_Alert>().Where(a => a.name.EndsWith("(Clone)")).Select(a => a.messageLabel.text));
+    }
+
     // The player's start with its own PlayerPrefs folder: the first scene, then the login scene with its terms
     // accepted and the ID panel open.
     public static void StartAtLogin(string player)
@@ -114,7 +150,7 @@ public static class Lobby
         else
         {
             Find<Panel_ZHLogin>().OnClickSignUp();
-            Type("_id", id); Type("_name", char.ToUpper(id[0]) + id.Substring(1)); Type("_Email", id + "@example.com");
+            Type("_id", id); Type("_name", Nickname(id)); Type("_Email", id + "@example.com");
             Type("_password", "pw1234"); Type("_confirmPassword", "pw1234");
             Find<Panel_ZHSignUp>().NameCheck();
             Assert.True(RunUntil(() => Scene_Login.Get().nameChecked));
@@ -126,9 +162,68 @@ public static class Lobby
         Assert.True(RunUntil(() => Find<Scene_Notice>() == null));
     }
 
-    // The server's account of an ID.
+    // The server's account of an ID, made there (the nickname is the ID with a capital) when the ID is new: the other
+    // side of a job.
     public static Account Account(string id)
     {
-        lock (Server) return Server.accounts[id];
+        lock (Server) return Server.accounts.ContainsKey(id) ? Server.accounts[id] : Server.Create(id, "pw1234", 0, Nickname(id));
+    }
+
+    static string Nickname(string id)
+    {
+        return char.ToUpper(id[0]) + id.Substring(1);
+    }
+
+    // The lobby's channel button, a tap on the channel's cell, then the panel's login button.
+    public static void ChangeChannel(int channel)
+    {
+        Find<Scene_Lobby>().OnClickChangeChannel();
+        Object.FindObjectsOfType<ChannelCell>()[channel - 1].OnClickCell();
+        Find<Panel_ChangeChannel>().OnClickLogin();
+    }
+
+    public static Scene_Game Game { get { return Scene_Game.Get(); } }
+
+    // The player joins a room of the mode from the lobby's mode list (its master, when it is new) and stands in its
+    // waiting room.
+    public static GameRoom JoinByMode(string id, int mode = 21)
+    {
+        Enter(id);
+        Scene_Lobby.Get().OnClickInfoCell(mode);
+        Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
+        lock (Server) return Account(id).room;
+    }
+
+    // A room of the mode made by a second player, its master.
+    public static GameRoom RoomOf(Second master, int mode = 21)
+    {
+        GameRoom room;
+        lock (Server) room = Server.MakeRoom(mode, master.account.player.@public.name);
+        master.Join(room.troom.id);
+        return room;
+    }
+
+    // Accounts made on the server for the other side of a job, the first on the second's list (and back when mutual).
+    public static void MakeFriends(string id, string other, bool mutual = true)
+    {
+        lock (Server)
+        {
+            if (!Account(id).friends.Contains(Account(other).player.id))
+                Account(id).friends.Add(Account(other).player.id);
+            if (mutual && !Account(other).friends.Contains(Account(id).player.id))
+                Account(other).friends.Add(Account(id).player.id);
+        }
+    }
+
+    // A clan made on the server for the test to start from, with its master and members (accounts made there too).
+    public static TClan MakeClan(string name, string master, params string[] members)
+    {
+        lock (Server)
+        {
+            TClan clan = Server.ClanOf(Account(master)) ?? Server.CreateClan(name, Account(master));
+            foreach (string id in members.Where(id => Server.ClanOf(Account(id)) == null))
+                Server.JoinClan(clan, Account(id), 0);
+            return clan;
+        }
     }
 }

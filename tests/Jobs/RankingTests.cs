@@ -17,11 +17,11 @@ public class RankingTests
     [Fact]
     public void TheLevelAndClanRankingsAreTheServersPlayersAndClansInOrder()
     {
-        Enter("rankbob");
+        TClan clan = MakeClan("Rankers", "rankbob");
         lock (Lobby.Server)
         {
             Account("rankbob").player.@public.level = 90;
-            Lobby.Server.clans[900] = new TClan { id = 900, name = "Rankers", score = 1234 };
+            clan.score = 1234;
         }
         Enter("rankann");
         lock (Lobby.Server) Account("rankann").player.@public.level = 80;

@@ -20,7 +20,7 @@ public class Second : IDisposable
 
 	public Second(string id)
 	{
-		lock (Lobby.Server) account = Lobby.Server.accounts.ContainsKey(id) ? Lobby.Server.accounts[id] : Lobby.Server.Create(id, "pw1234", 0, char.ToUpper(id[0]) + id.Substring(1));
+		account = Account(id);
 		new Thread(Read) { IsBackground = true }.Start();
 		Send(Packet.Type.LoginGame, new LoginGame { playerID = account.player.id });
 		Wait<LoginResult>(Packet.Type.LoginResult);

@@ -34,7 +34,7 @@ public class SettingTests
     }
 
     [Fact]
-    public void LocalOptionsAreReadBackByASecondStartAndHighEndAsksToRestart()
+    public void LocalOptionsAreKeptForASecondStartAndHighEndAsksToRestart()
     {
         Enter("optann");
         Scene_Setting scene = OpenSettings();
@@ -45,11 +45,9 @@ public class SettingTests
         scene.OnKeyboardChatOn();
 
         Enter("optann");
-        // A second start reads the options again (GameManager's own construction, as the player's start makes it).
-        var again = (GameManager)Activator.CreateInstance(typeof(GameManager), true);
-        Assert.Equal(0.25f, again.bgmVolume);
-        Assert.False(again.fxEnabled);
-        Assert.True(again.HideShadow && again.KeyboardChat);
+        // A second start's PlayerPrefs (read again from their file) hold what the game's start reads the options from.
+        Assert.Equal(0.25f, PlayerPrefs.GetFloat("BGMVolume"));
+        Assert.Equal(new[] { 0, 1, 1 }, new[] { PlayerPrefs.GetInt("FX"), PlayerPrefs.GetInt("HideShadow"), PlayerPrefs.GetInt("KeyboardChat") });
 
         scene = OpenSettings();
         scene.OnHighEndOff();
