@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using lesiam;
 using UnityEngine;
@@ -189,9 +190,32 @@ public static class Lobby
     public static GameRoom JoinByMode(string id, int mode = 21)
     {
         Enter(id);
+        return PickMode(id, mode);
+    }
+
+    // In the lobby, a tap on the mode's cell: the player joins a room of the mode.
+    public static GameRoom PickMode(string id, int mode)
+    {
         Scene_Lobby.Get().OnClickInfoCell(mode);
         Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
         lock (Server) return Account(id).room;
+    }
+
+    // Holds a way button until the condition holds.
+    public static void Walk(int key, Func<bool> until)
+    {
+        Engine.touching = true;
+        Game.OnPressWayButton(key);
+        Assert.True(RunUntil(until));
+        Game.OnReleaseWayButton(key);
+        Engine.touching = false;
+    }
+
+    // The skills the game scene's buttons hold.
+    public static int[] SkillButtons()
+    {
+        var skills = (ResourceSkill[])typeof(Scene_Game).GetField("skills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+        return skills.Select(s => s == null ? 0 : s.id).ToArray();
     }
 
     // A room of the mode made by a second player, its master.

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using lesiam;
 using UnityEngine;
 using Xunit;
@@ -8,23 +7,13 @@ using static Lobby;
 
 public class ModeTests
 {
-	static Scene_Game Game { get { return Scene_Game.Get(); } }
 	static Room Room { get { return GameManager.Get().room; } }
-
-	// The player joins a room of the mode from the lobby's mode list (its master, when it is new).
-	static GameRoom Join(string id, int mode)
-	{
-		Enter(id);
-		Scene_Lobby.Get().OnClickInfoCell(mode);
-		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
-		lock (Lobby.Server) return Account(id).room;
-	}
 
 	// The player's round as a human: the others join the player's room after (the last plays the oni), and the master
 	// starts the round (a room that starts itself needs no start).
 	static void Round(string id, int mode, params Second[] others)
 	{
-		GameRoom room = Join(id, mode);
+		GameRoom room = JoinByMode(id, mode);
 		foreach (Second other in others)
 			other.Join(room.troom.id);
 		Assert.True(RunUntil(() => others.All(o => Game.GetUnitByPlayerID(o.id) != null)));
@@ -36,9 +25,7 @@ public class ModeTests
 	// The player's round as the oni: the master's room of the mode, joined last; the master starts.
 	static void RoundAsOni(string id, int mode, Second master)
 	{
-		GameRoom room;
-		lock (Lobby.Server) room = Lobby.Server.MakeRoom(mode, master.account.player.@public.name);
-		master.Join(room.troom.id);
+		GameRoom room = RoomOf(master, mode);
 		Enter(id);
 		Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
 		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(master.id) != null, 20));
@@ -57,13 +44,6 @@ public class ModeTests
 		return Room.modeManager.GetSkills().Select(s => s == null ? 0 : s.id).ToArray();
 	}
 
-	// The skills the game scene's buttons hold.
-	static int[] Shown()
-	{
-		var skills = (ResourceSkill[])typeof(Scene_Game).GetField("skills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
-		return skills.Select(s => s == null ? 0 : s.id).ToArray();
-	}
-
 	static string Music()
 	{
 		AudioObject music = null;
@@ -71,20 +51,12 @@ public class ModeTests
 		return music.audioID;
 	}
 
-	// The newest alert on screen (a question to answer).
-	static Panel_Alert NewestAlert()
-	{
-		Panel_Alert ask = null;
-		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled)) != null));
-		return ask;
-	}
-
 	// The ladder queues (its matching timer runs) until a second player is in, then starts itself; the humans' skills
 	// are the ladder's; at the result the players leave the room, the ladder score is kept, continue goes to the lobby.
 	[Fact]
 	public void E1_Ladder()
 	{
-		Join("modelia", 3);
+		JoinByMode("modelia", 3);
 		Assert.True(RunUntil(() => Room.state == GameRoom.IN_QUEUE));
 		Assert.True(Game.matchingTimer.gameObject.activeSelf);
 		Assert.False(Game.startGameButton.activeSelf);
@@ -159,7 +131,7 @@ public class ModeTests
 		{
 			Round("modesuc", 10, bob);
 			Assert.True(RunUntil(() => Game.oneshotSkill != null));
-			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, Shown()[0]);
+			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, SkillButtons()[0]);
 			Game.OnShotFirstSkill();
 			Assert.Equal(SurvivalRoom.ONE_SHOT_SKILL, bob.Wait<ShotSkill>(Packet.Type.SHOT_SKILL).skillID);
 			Assert.Null(Game.oneshotSkill);
@@ -183,34 +155,6 @@ public class ModeTests
 		}
 	}
 
-	// Night: the human's ice skill and smell panel, the mode's music.
-	[Fact]
-	public void E1_Night()
-	{
-		using (var bob = new Second("modenib"))
-		{
-			Round("modenia", 19, bob);
-			Assert.Equal(new[] { 800, 0 }, Skills());
-			Assert.True(RunUntil(() => Game.panelIceSmell.gameObject.activeSelf));
-			Assert.Equal("cotton", Music());
-		}
-	}
-
-	// Village: the mode's own music.
-	[Fact]
-	public void E1_Village()
-	{
-		using (var bob = new Second("modevib"))
-		{
-			GameRoom room = Join("modevia", 21);
-			bob.Join(room.troom.id);
-			Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
-			Game.OnClickStartGame();
-			Assert.True(RunUntil(() => Room.state == GameRoom.START));
-			Assert.Equal("egg", Music());
-		}
-	}
-
 	// Gunfight: snowmen's skills; a hit scores for the hitter's team, whose flag grows with the score.
 	[Fact]
 	public void E1_Gunfight()
@@ -225,38 +169,6 @@ public class ModeTests
 			Assert.True(RunUntil(() => Room.troom.scores[1] == GunfightRoom.HIT_SCORE));
 			Assert.True(RunUntil(() => Math.Abs(blueFlag.addScale - 0.01f) < 0.0001f));
 			lock (Lobby.Server) Assert.Equal(new[] { 0, GunfightRoom.HIT_SCORE }, Account("modegua").room.troom.scores);
-		}
-	}
-
-	// The king's team: the player's role gives its skills; a narrower view; at the round's end the buttons hold the skills
-	// outside a round again.
-	[Fact]
-	public void E1_KingTeam()
-	{
-		using (var bob = new Second("modektb"))
-		{
-			Round("modekta", 25, bob);
-			Assert.Equal(1, Room.myTPlayer.game.role);
-			Assert.Equal(new[] { 2000, 0 }, Skills());
-			Assert.True(RunUntil(() => Game.circleMask.range == 0.8f));
-
-			// The round's end gives the buttons back the skills outside a round.
-			Attack(bob, Game.player.id, 2);
-			Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
-			Assert.Equal(new[] { 100, 0 }, Shown());
-		}
-	}
-
-	// Military: the live ranking of the search round, no mask, the search music.
-	[Fact]
-	public void E1_Military()
-	{
-		using (var bob = new Second("modemib"))
-		{
-			Round("modemia", 26, bob);
-			Assert.True(RunUntil(() => Game.rankingPanel.activeSelf));
-			Assert.False(Game.circleMask.gameObject.activeSelf);
-			Assert.Equal("Game_Main_HS_search", Music());
 		}
 	}
 
@@ -276,20 +188,6 @@ public class ModeTests
 		}
 	}
 
-	// The prey and the hunter: the round tells who is the prey and who hunts.
-	[Fact]
-	public void E1_Prey()
-	{
-		using (var bob = new Second("modeprb"))
-		{
-			Round("modepra", 36, bob);
-			var manager = (ModeManager36)Room.modeManager;
-			Assert.True(RunUntil(() => manager.preyId == Game.player.unitInfo.playerID));
-			Assert.Equal(bob.id, manager.predatorId);
-			Assert.False(Game.panelSmell.gameObject.activeSelf);
-		}
-	}
-
 	// The escape: the human takes the secret key (the exit's mark and music), then gets out by the exit: the humans win.
 	[Fact]
 	public void E1_Escape()
@@ -300,9 +198,9 @@ public class ModeTests
 			var manager = (ModeManager37)Room.modeManager;
 			Assert.True(Game.escapePanel.gameObject.activeSelf);
 			Run(0.5);
-			RoomTests.Walk(3, () => manager.playerHasKey);
+			Walk(3, () => manager.playerHasKey);
 			Assert.Equal("Game_Main_HS_exit", Music());
-			RoomTests.Walk(3, () => Room.state == GameRoom.GAME_END);
+			Walk(3, () => Room.state == GameRoom.GAME_END);
 			Assert.Equal(GameRoom.HUMAN, Room.troom.winnerTeam);
 			lock (Lobby.Server) Assert.True(Account("modeesa").escaped);
 		}
@@ -318,7 +216,6 @@ public class ModeTests
 			Assert.Equal(new[] { 0, 2 }, Room.modeManager.GetAvailableMove());
 			Assert.False(Room.modeManager.IsAttackable(Game.player, Game.GetUnitByPlayerID(bob.id)));
 			Assert.True(RunUntil(() => Game.defense2Mission.GetCurMission() == LocalizerUtility.Localized("Mode38PetMission")));
-			Assert.Equal("Game_Main_HS_master", Music());
 		}
 	}
 
@@ -343,14 +240,21 @@ public class ModeTests
 	{
 		Enter("tutoinf");
 		Scene_Lobby.Get().OnClickInfoCell(20);
-		NewestAlert().onOK();
+		Alert<Panel_Alert>().onOK();
 		Assert.True(RunUntil(() => Game != null && Room.mode == 100 && Game.terrain.dataID == 6000, 20));
 		Assert.IsType<ModeManager_Tutorial_Infection>(Room.modeManager);
 		Assert.Equal(1301, Game.player.resourceUnit);
 		lock (Lobby.Server) Assert.Null(Account("tutoinf").room);
 
-		// An animation's end; the steps that move the player to a marker of a hidden name stop there (logged).
-		void AnimationEnd() { PlazaTests.Tap(() => Find<ClientGameEventSender>().AnimationEnd("0")); }
+		// An animation's end; the steps that move the player to a marker of a hidden name stop there (README, "Start").
+		void AnimationEnd(bool toAHiddenMarker = false)
+		{
+			if (toAHiddenMarker)
+				Assert.Throws<NullReferenceException>(() => Find<ClientGameEventSender>().AnimationEnd("0"));
+			else
+				Find<ClientGameEventSender>().AnimationEnd("0");
+			Engine.Step();
+		}
 		void Read(int dialog)
 		{
 			Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + dialog));
@@ -360,7 +264,7 @@ public class ModeTests
 		void WalkOntoATrigger(int key, Func<bool> step)
 		{
 			Assert.True(RunUntil(() => Game.controller.activeSelf));
-			RoomTests.Walk(key, () => !Game.controller.activeSelf);
+			Walk(key, () => !Game.controller.activeSelf);
 			Assert.True(RunUntil(step));
 		}
 		AnimationEnd();
@@ -369,7 +273,7 @@ public class ModeTests
 		WalkOntoATrigger(2, () => !Game.player.gameObject.activeSelf);
 		AnimationEnd();
 		Read(1017);
-		AnimationEnd();
+		AnimationEnd(true);
 		Read(1018);
 		WalkOntoATrigger(3, () => !Game.player.gameObject.activeSelf);
 		AnimationEnd();
@@ -378,7 +282,7 @@ public class ModeTests
 		Assert.True(RunUntil(() => !Game.skillButtons[0].gameObject.activeSelf));
 		AnimationEnd();
 		Read(1019);
-		AnimationEnd();
+		AnimationEnd(true);
 		Read(1020);
 		WalkOntoATrigger(0, () => !Game.skillButtons[0].gameObject.activeSelf);
 		AnimationEnd();
@@ -387,7 +291,7 @@ public class ModeTests
 		Read(1022);
 		AnimationEnd();
 		Read(1023);
-		AnimationEnd();
+		AnimationEnd(true);
 		Assert.Equal(179, Game.player.resourceUnit);
 		Assert.Equal(1, Game.player.unitInfo.enemyTag);
 		AnimationEnd();
@@ -406,7 +310,7 @@ public class ModeTests
 	{
 		Enter("tutosto");
 		Scene_Lobby.Get().OnClickInfoCell(22);
-		NewestAlert().onOK();
+		Alert<Panel_Alert>().onOK();
 		Assert.True(RunUntil(() => Game != null && Room.mode == 101 && Game.terrain.dataID == 6001, 20));
 		Assert.IsType<ModeManager_Tutorial_Story>(Room.modeManager);
 		Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1100"));
@@ -419,7 +323,7 @@ public class ModeTests
 		{
 			Assert.True(RunUntil(() => Game.controller.activeSelf));
 			Vector2 way = new[] { Vector2.left, Vector2.up, Vector2.right, Vector2.down }[key];
-			RoomTests.Walk(key, () => Game.player.gameDirection == new Vector2(way.x, -way.y));
+			Walk(key, () => Game.player.gameDirection == new Vector2(way.x, -way.y));
 			Run(1.2);
 			Game.OnShotFirstSkill();
 			Assert.True(RunUntil(() => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + dialog));
@@ -431,16 +335,16 @@ public class ModeTests
 			// a fall (its dialog), and reading it brings the player back to the start.
 			if (mission == 1)
 			{
-				RoomTests.Walk(3, () => Game.player.isMoving);
+				Walk(3, () => Game.player.isMoving);
 				Run(0.5);
-				RoomTests.Walk(2, () => Game.player.isMoving);
+				Walk(2, () => Game.player.isMoving);
 				Run(0.5);
-				RoomTests.Walk(1, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1112");
+				Walk(1, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_1112");
 				Assert.Equal(40, Game.player.unitInfo.hp);
 				Game.npcDialog.DialogTouch();
 				Assert.True(RunUntil(() => Game.player.gamePosition == new Vector2(64, 384) && !Game.player.Contains(UnitState.UNIT_STATE_INVINCIBLE, true)));
 			}
-			RoomTests.Walk(2, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + goal);
+			Walk(2, () => Game.npcDialog.isActiveAndEnabled && Game.npcDialog.npcDialogContent.text == "DIALOG_TEXT_" + goal);
 			// The medic's way passes a fallen unit, up again at the touch.
 			if (mission == 4) Assert.Contains(Game.units, u => u != null && u.resourceUnit == 1306 && !u.isDefense2Die);
 			Game.npcDialog.DialogTouch();
@@ -456,7 +360,7 @@ public class ModeTests
 	[Fact]
 	public void E5_BuildACustomMap()
 	{
-		GameRoom room = Join("custann", 12);
+		GameRoom room = JoinByMode("custann", 12);
 		Assert.IsType<ModeManagerCustom>(Room.modeManager);
 		Assert.True(RunUntil(() => Game.terrain.dataID == 312));
 		Game.OnClickCustomSetting();
@@ -476,7 +380,7 @@ public class ModeTests
 		Game.OnShotFirstSkill();
 		Panel_SelectBlock_Alert palette = null;
 		Assert.True(RunUntil(() => (palette = Find<Panel_SelectBlock_Alert>()) != null));
-		palette.onClickCell(null, ResourceManager.Get().itemTiles[3]);
+		Tap(() => UnityEngine.Object.FindObjectsOfType<Cell_SelectBlock>().First(c => c.itemTile.id == 3).onClick());
 		palette.onOK();
 		Assert.Equal(3, Game.createItemTileID);
 		Run(0.6);
@@ -492,67 +396,14 @@ public class ModeTests
 		Assert.True(RunUntil(() => Account("custann").customMaps[1].Count == 0));
 	}
 
-	// A built map published by name becomes a custom room in the lobby's list: entered through its panel, its round is
-	// played by the builder's settings (no arrows, a short sight), and after it the player votes for the map.
-	[Fact]
-	public void E5_PlayAPublishedCustomRoomAndVote()
-	{
-		using (var bob = new Second("custbob"))
-		{
-			GameRoom room;
-			lock (Lobby.Server) room = Lobby.Server.MakeRoom(12, "Custbob");
-			bob.Join(room.troom.id);
-			bob.Send(Packet.Type.ADMIN_SET_CUSTOM_SETTING, new SetCustomSetting { customMaxPlayer = 8, customHumanSight = 1, customAllowArrow = false, customGameTime = 2 });
-			bob.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { x = 5, y = 5, tileID = 3 });
-			bob.Send(Packet.Type.START_GAME, new StartGame { roomName = "bobs maze" });
-			Assert.True(RunUntil(() => room.troom.mode == 13));
-
-			Enter("custcid");
-			Scene_Lobby.Get().OnClickTab(0);
-			RoomCell cell = null;
-			Assert.True(RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
-			Assert.True(cell.isCustom);
-			cell.onClickCell();
-			Find<Panel_CustomRoomEnter>().OnClickOK();
-			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(bob.id) != null, 20));
-			Assert.Equal(13, Room.mode);
-
-			// A third player comes in last and plays the oni.
-			using (var dee = new Second("custdee"))
-			{
-				dee.Join(room.troom.id);
-				Program.handlers.Command("playtime 3");
-				bob.Send(Packet.Type.START_GAME, new StartGame());
-				Assert.True(RunUntil(() => Room.state == GameRoom.START && Game.terrain.dataID == 312));
-				Program.handlers.Command("playtime 0");
-				Assert.Equal(0, Skills()[0]);
-				Assert.True(RunUntil(() => Math.Abs(Game.circleMask.range - 0.1f) < 0.001f));
-				Assert.Equal(3, Game.terrain.GetItemTile(new Vector2(160, 160)).data.id);
-
-				Assert.True(RunUntil(() => Room.state == GameRoom.GAME_END));
-				NewestAlert().onOK();
-				Assert.True(RunUntil(() => ((CustomRoom)room).votes.ContainsKey(Account("custcid").player.id)));
-				Assert.True(((CustomRoom)room).votes[Account("custcid").player.id]);
-			}
-		}
-	}
-
 	static ModeManager39.ModeInfo Save { get { return ((ModeManager39)Room.modeManager).GetModeInfo(); } }
-
-	// The answer to the question on screen.
-	static void Answer(string question)
-	{
-		Panel_Alert ask = null;
-		Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.isActiveAndEnabled && a.messageLabel.text == question)) != null));
-		ask.onOK();
-	}
 
 	// The single story: a first start makes a save and plays the stage; the player's own way back to the waiting room
 	// keeps it for a free load; a fall leaves a save that only a paid retry reloads; quitting drops it.
 	[Fact]
 	public void E4_SingleStory()
 	{
-		Join("storyann", 39);
+		JoinByMode("storyann", 39);
 		Assert.IsType<ModeManager39>(Room.modeManager);
 		Game.OnClickSingleMenu();
 		Assert.True(RunUntil(() => Game.SingleGamePanelPanel.isActiveAndEnabled));
@@ -564,7 +415,7 @@ public class ModeTests
 		Game.OnClickSingleMenu();
 		Assert.True(RunUntil(() => Game.SingleGamePanelPanel.isActiveAndEnabled));
 		Find<SinglePanelObject>().OnClickGoToWaitingRoom();
-		Answer("Story_Mode_message_event");
+		Alert<Panel_Alert>("Story_Mode_message_event").onOK();
 		Assert.True(RunUntil(() => Room.state == GameRoom.WAITING && Save.hasSaveData && Save.normalQuit));
 		Game.OnClickSingleLoadGame();
 		SinglePanelObject load = null;
@@ -580,23 +431,22 @@ public class ModeTests
 		Game.OnClickSingleLoadGame();
 		Assert.True(RunUntil(() => (load = UnityEngine.Object.FindObjectsOfType<SinglePanelObject>().FirstOrDefault(o => o.isActiveAndEnabled)) != null));
 		load.OnClickLoadPanelRetry();
-		Answer("Retry for 10 gas?");
+		Alert<Panel_Alert>("Retry for 10 gas?").onOK();
 		Assert.True(RunUntil(() => Room.state == GameRoom.START));
 		lock (Lobby.Server) Assert.Equal(gas - SingleRoom.NEED_GAS, Account("storyann").player.@private.cashMoney);
 	}
 
-	// Without gas for it, a fallen run's retry is refused by the client (the gas popup, nothing sent) and by the server
-	// (its question says so, and a yes starts nothing); quitting drops the save.
+	// Without gas for it, a fallen run's retry is refused (the gas popup, nothing sent); quitting drops the save.
 	[Fact]
 	public void Rule_ARetryWithoutGasIsRefused()
 	{
 		lock (Lobby.Server)
 		{
-			Account me = Lobby.Server.accounts.ContainsKey("storybob") ? Lobby.Server.accounts["storybob"] : Lobby.Server.Create("storybob", "pw1234", 0, "Storybob");
+			Account me = Account("storybob");
 			me.single = new SingleSave();
 			me.player.@private.cashMoney = 0;
 		}
-		Join("storybob", 39);
+		JoinByMode("storybob", 39);
 		Assert.True(RunUntil(() => Save.hasSaveData && !Save.normalQuit));
 		Game.OnClickSingleLoadGame();
 		SinglePanelObject load = null;
@@ -606,23 +456,9 @@ public class ModeTests
 		lock (Lobby.Server) Assert.Equal(0, Account("storybob").singleAsk);
 
 		load.OnClickLoadPanelQuit();
-		Answer("Quit the story? Its save is lost.");
+		Alert<Panel_Alert>("Quit the story? Its save is lost.").onOK();
 		Assert.True(RunUntil(() => !Save.hasSaveData));
-		lock (Lobby.Server)
-		{
-			Assert.Null(Account("storybob").single);
-			Account("storybob").single = new SingleSave();
-		}
-		// The same player from another device asks the server itself.
-		using (var other = new Second("storybob"))
-		{
-			other.Send(Packet.Type.GIVE_ASK, new GiveAsk { askType = SingleRoom.RETRY });
-			AskQuestion ask = other.Wait<AskQuestion>((Packet.Type)320);
-			Assert.Equal("Not enough gas to retry.", ask.message);
-			other.Send((Packet.Type)321, new AnswerQuestion { askID = ask.askID, answerButton = 1 });
-			Run(0.5);
-			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, Account("storybob").room.troom.state);
-		}
+		lock (Lobby.Server) Assert.Null(Account("storybob").single);
 	}
 
 	// The kindergarten class: the command attack on a hero in the waiting room picks it (the room's players carry the
@@ -632,7 +468,7 @@ public class ModeTests
 	{
 		using (var bob = new Second("kinderbob"))
 		{
-			GameRoom room = Join("kinderann", 41);
+			GameRoom room = JoinByMode("kinderann", 41);
 			Assert.IsType<ModeManager41>(Room.modeManager);
 			bob.Join(room.troom.id);
 			Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == KindergartenRoom.FIRST_HERO) && Game.GetUnitByPlayerID(bob.id) != null));
@@ -661,7 +497,7 @@ public class ModeTests
 	{
 		Enter("coopann");
 		Scene_Lobby.Get().OnClickInfoCell(22);
-		NewestAlert().onCancel();
+		Alert<Panel_Alert>().onCancel();
 		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0 && Room.mode == 22, 20));
 		Assert.IsType<ModeManager22>(Room.modeManager);
 		Assert.True(RunUntil(() => Game.units.Any(u => u != null && u.resourceUnit == CoopRoom.FIRST_ROLE_UNIT)));

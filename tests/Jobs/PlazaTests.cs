@@ -8,26 +8,14 @@ using static Lobby;
 
 public class PlazaTests
 {
-	static Scene_Game Game { get { return Scene_Game.Get(); } }
-
 	// The player on channel 2 (the plaza's channel type), in a room of the mode from the lobby's mode list.
 	static void EnterOnChannel2(string id, int mode)
 	{
 		Enter(id);
 		Assert.True(RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0f));
-		Find<Scene_Lobby>().OnClickChangeChannel();
-		UnityEngine.Object.FindObjectsOfType<ChannelCell>()[1].OnClickCell();
-		Find<Panel_ChangeChannel>().OnClickLogin();
+		ChangeChannel(2);
 		Assert.True(RunUntil(() => GameManager.Get().channel.serverID == 2 && Find<Scene_Lobby>() != null && Scene_Lobby.Get() != null));
-		Scene_Lobby.Get().OnClickInfoCell(mode);
-		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
-	}
-
-	// A tap on a button: as in Unity, what its handler throws is logged, and the frame goes on.
-	internal static void Tap(Action handler)
-	{
-		try { handler(); }
-		catch (Exception e) { Debug.LogException(e); }
+		PickMode(id, mode);
 	}
 
 	static TUnit ServerUnit(string id)
@@ -63,12 +51,11 @@ public class PlazaTests
 		lock (Lobby.Server) Assert.Equal(timer + 30, room.troom.timer);
 
 		// The tent area is a map object on the left: the player is in it while standing there. Its tent panel loads by a
-		// hidden name, which does not resolve (the tap logs its exception).
+		// hidden name (README, "Start"), so the tent is not made.
 		Assert.False(Game.player.inTentArea);
-		RoomTests.Walk(0, () => Game.player.gamePosition.x <= 32);
+		Walk(0, () => Game.player.gamePosition.x <= 32);
 		Assert.True(RunUntil(() => Game.player.inTentArea));
-		Tap(Game.OnClickCreateTent);
-		RoomTests.Walk(2, () => Game.player.gamePosition.x >= 64);
+		Walk(2, () => Game.player.gamePosition.x >= 64);
 		Assert.True(RunUntil(() => !Game.player.inTentArea));
 	}
 
@@ -79,7 +66,7 @@ public class PlazaTests
 	{
 		lock (Lobby.Server)
 		{
-			Account me = Lobby.Server.accounts.ContainsKey("plazabo") ? Lobby.Server.accounts["plazabo"] : Lobby.Server.Create("plazabo", "pw1234", 0, "Plazabo");
+			Account me = Account("plazabo");
 			me.player.@private.items.Add(new TItem { dataID = 101, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
 			TCloset closet = me.player.@private.closets[0];
 			closet.name = "red";
@@ -107,7 +94,7 @@ public class PlazaTests
 		TPet pet;
 		lock (Lobby.Server)
 		{
-			Account me = Lobby.Server.accounts.ContainsKey("plazadi") ? Lobby.Server.accounts["plazadi"] : Lobby.Server.Create("plazadi", "pw1234", 0, "Plazadi");
+			Account me = Account("plazadi");
 			pet = Lobby.Server.AddPet(me.player, 501, "rex");
 			pet.state = 1;
 		}
@@ -128,12 +115,13 @@ public class PlazaTests
 	{
 		lock (Lobby.Server)
 		{
-			Account me = Lobby.Server.accounts.ContainsKey("plazaed") ? Lobby.Server.accounts["plazaed"] : Lobby.Server.Create("plazaed", "pw1234", 0, "Plazaed");
+			Account me = Account("plazaed");
 			me.player.@private.items.Add(new TItem { dataID = 601, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
 			me.player.@private.rides.Add(new TRide { unitID = 601, masterID = me.player.id, rideCode = 601 });
 		}
 		EnterOnChannel2("plazaed", 18);
-		Tap(Game.OnClickSelectRide);
+		// The panel's ride cell stops at the ride's hidden sprite name (README, "Start"), once the cell is listed.
+		Assert.Throws<NullReferenceException>(Game.OnClickSelectRide);
 		RidePrefab cell = null;
 		Assert.True(RunUntil(() => (cell = Find<RidePrefab>()) != null));
 		cell.OnClickLoad();

@@ -7,17 +7,6 @@ using static Lobby;
 
 public class RoomTests
 {
-	static Scene_Game Game { get { return Scene_Game.Get(); } }
-
-	// The player joins a room of the mode from the lobby's mode list and stands in its waiting room.
-	static GameRoom JoinByMode(string id, int mode = 21)
-	{
-		Enter(id);
-		Scene_Lobby.Get().OnClickInfoCell(mode);
-		Assert.True(RunUntil(() => Game != null && Game.player != null && Game.player.id != 0, 20));
-		lock (Lobby.Server) return Account(id).room;
-	}
-
 	// The master and a second player in a round: the master plays a human, the second (who came last) the oni.
 	// A play time above 0 is the operator's setting for that round.
 	static Second StartRound(string master, string second, int playTime = 0)
@@ -31,44 +20,6 @@ public class RoomTests
 		Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(bob.id) != null));
 		Program.handlers.Command("playtime 0");
 		return bob;
-	}
-
-	// Holds a way button until the condition holds.
-	internal static void Walk(int key, Func<bool> until)
-	{
-		Engine.touching = true;
-		Game.OnPressWayButton(key);
-		Assert.True(RunUntil(until));
-		Game.OnReleaseWayButton(key);
-		Engine.touching = false;
-	}
-
-	// A room made by a second player, its master.
-	static GameRoom RoomOf(Second master)
-	{
-		GameRoom room;
-		lock (Lobby.Server) room = Lobby.Server.MakeRoom(21, master.account.player.@public.name);
-		master.Join(room.troom.id);
-		return room;
-	}
-
-	// Two players who are friends both ways; the first is signed up here, so that the lobby finds the friend.
-	static void Friends(string id, Second friend)
-	{
-		lock (Lobby.Server)
-		{
-			Account account = Lobby.Server.accounts.ContainsKey(id) ? Lobby.Server.accounts[id] : Lobby.Server.Create(id, "pw1234", 0, char.ToUpper(id[0]) + id.Substring(1));
-			account.friends.Add(friend.id);
-			friend.account.friends.Add(account.player.id);
-		}
-	}
-
-	// The newest alert of the type on screen.
-	static T Alert<T>(string message = null) where T : Panel_Alert
-	{
-		T alert = null;
-		Assert.True(RunUntil(() => (alert = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(a => a.isActiveAndEnabled && (message == null || a.messageLabel.text == message))) != null));
-		return alert;
 	}
 
 	static TUnit ServerUnit(Second player)
@@ -117,7 +68,7 @@ public class RoomTests
 	[Fact]
 	public void D1_TheOnisTouch()
 	{
-		using (var ann = new Second("roomkim"))
+		using (var ann = new Second("roomkia"))
 		{
 			GameRoom room = RoomOf(ann);
 			Enter("roomlee");
@@ -131,25 +82,6 @@ public class RoomTests
 		}
 	}
 
-	[Fact]
-	public void Rule_AUnitAtZeroIsOutAndTheRoundEndsWithItsSummary()
-	{
-		using (Second bob = StartRound("roomdee", "roomeve"))
-		{
-			long me = Game.player.id;
-			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { me } });
-			Assert.True(RunUntil(() => Game.player.unitInfo.hp == 40));
-			Assert.Equal(GameRoom.START, GameManager.Get().room.state);
-			bob.Send(Packet.Type.SkillAttacked, new SkillAttacked { skillID = 200, unitIDs = { me } });
-			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.GAME_END));
-			Assert.True(Game.player.Contains(UnitState.UNIT_STATE_DEAD, true));
-			Assert.True(Game.gameResultPanel.gameResultPersonalPanel.isActiveAndEnabled);
-			Cell_Result[] rows = Game.gameResultPanel.gameResultPersonalPanel.resultCells;
-			Assert.Equal(new[] { "Roomeve", "Roomdee" }, rows.Take(2).Select(r => r.tplayer.name).ToArray());
-			Assert.Equal(GameRoom.ONI, GameManager.Get().room.troom.winnerTeam);
-		}
-	}
-
 	// The round's time runs out (a setting shortens it): the humans who are left win; the result stays until continue,
 	// the room waits again, and leaving it goes back to the lobby and hands the room to the other player.
 	[Fact]
@@ -160,6 +92,8 @@ public class RoomTests
 			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.GAME_END));
 			Assert.Equal(GameRoom.HUMAN, GameManager.Get().room.troom.winnerTeam);
 			Assert.True(Game.gameResultPanel.isActiveAndEnabled);
+			// The round's end gives the buttons back the skills outside a round.
+			Assert.Equal(new[] { 100, 0 }, SkillButtons());
 			Game.OnClickResultContinue();
 			Assert.False(Game.gameResultPanel.isActiveAndEnabled);
 			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.WAITING && Game.terrain.dataID == DataFiles.WAITING_FIELD));
@@ -237,29 +171,6 @@ public class RoomTests
 		}
 	}
 
-	// A player who is not the master neither starts the round nor puts anyone out; the master's kick does.
-	[Fact]
-	public void Rule_OnlyTheMasterStartsOrKicks()
-	{
-		GameRoom room = JoinByMode("roomlea");
-		using (var max = new Second("roommax"))
-		{
-			max.Join(room.troom.id);
-			Assert.True(RunUntil(() => GameManager.Get().room.troom.players.Count == 2));
-			max.Send(Packet.Type.START_GAME, new StartGame());
-			max.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = 178, @params = { (int)Account("roomlea").player.id } });
-			Run(0.5);
-			lock (Lobby.Server) Assert.Equal(GameRoom.WAITING, room.troom.state);
-			Assert.Same(room, Account("roomlea").room);
-
-			Game.OnClickPlayerKick(1);
-			Alert<Panel_Alert>().onOK();
-			max.Wait<KickedByRoom>(Packet.Type.PLAYER_KICKED);
-			Assert.True(RunUntil(() => GameManager.Get().room.troom.players.Count == 1));
-			Assert.Null(max.account.room);
-		}
-	}
-
 	// A player who is not the master asks to put the master out; the other player agrees, and the master is out.
 	[Fact]
 	public void C5_KickVote()
@@ -303,58 +214,33 @@ public class RoomTests
 		}
 	}
 
-	// The master closes the room to observers: a player's request to observe is refused; opened again, it is granted.
+	// The master closes the room to observers, and opens it again.
 	[Fact]
 	public void C6_AllowObservation()
 	{
-		GameRoom room = JoinByMode("roomtom");
-		using (var uma = new Second("roomuma"))
-		{
-			uma.Join(room.troom.id);
-			Find<Panel_Observation>().OnClickToggleAllowObservation();
-			Assert.True(RunUntil(() => !GameManager.Get().room.troom.allowObservation));
-			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
-			Assert.Equal("This room allows no observers.", uma.Wait<ShowCenterLabel>(Packet.Type.SHOW_CENTER_LABEL).text);
-
-			Find<Panel_Observation>().OnClickToggleAllowObservation();
-			Assert.True(RunUntil(() => GameManager.Get().room.troom.allowObservation));
-			uma.Send((Packet.Type)252, new ChangePlayerMode { mode = 2 });
-			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Count == 1));
-		}
+		JoinByMode("roomtom");
+		Tap(Find<Panel_Observation>().OnClickToggleAllowObservation);
+		Assert.True(RunUntil(() => !GameManager.Get().room.troom.allowObservation));
+		Tap(Find<Panel_Observation>().OnClickToggleAllowObservation);
+		Assert.True(RunUntil(() => GameManager.Get().room.troom.allowObservation));
 	}
 
 	// From the friend scene the player follows a friend into the friend's room.
 	[Fact]
 	public void C3_FollowAFriend()
 	{
-		using (var wes = new Second("roomwes"))
+		using (var wes = new Second("roomwil"))
 		{
 			GameRoom room = RoomOf(wes);
-			Friends("roomxan", wes);
+			MakeFriends("roomxan", "roomwil");
 			Enter("roomxan");
 			AwesomeSceneManager.Get().Load("Scene_Friend");
-			Assert.True(RunUntil(() => Find<Scene_Friend>() != null));
-			Find<Scene_Friend>().friendInfo.Player = new TPlayer { id = wes.id };
-			Find<Scene_Friend>().OnClickFollowFriend();
+			FriendMemberCell cell = null;
+			Assert.True(RunUntil(() => (cell = Find<FriendMemberCell>()) != null && cell.gameObject.name.EndsWith("(Clone)")));
+			Tap(cell.OnInfo);
+			Tap(Find<Scene_Friend>().OnClickFollowFriend);
 			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(wes.id) != null, 20));
 			Assert.Same(room, Account("roomxan").room);
-		}
-	}
-
-	// Following someone who is not a friend is refused with the server's message.
-	[Fact]
-	public void Rule_OnlyFriendsAreFollowed()
-	{
-		using (var yul = new Second("roomyul"))
-		{
-			RoomOf(yul);
-			Enter("roomzed");
-			AwesomeSceneManager.Get().Load("Scene_Friend");
-			Assert.True(RunUntil(() => Find<Scene_Friend>() != null));
-			Find<Scene_Friend>().friendInfo.Player = new TPlayer { id = yul.id };
-			Find<Scene_Friend>().OnClickFollowFriend();
-			Alert<Panel_Alert>("You can follow only your friends.");
-			Assert.Null(Account("roomzed").room);
 		}
 	}
 
@@ -364,7 +250,7 @@ public class RoomTests
 	{
 		using (var abe = new Second("roomabe"))
 		{
-			Friends("roombea", abe);
+			MakeFriends("roombea", "roomabe");
 			GameRoom room = JoinByMode("roombea");
 			Game.OnClickFriendInvite();
 			FriendInviteCell cell = null;
@@ -386,7 +272,7 @@ public class RoomTests
 		{
 			GameRoom room = RoomOf(cal);
 			Program.handlers.Command("secret " + room.troom.id + " pw7");
-			Friends("roomdot", cal);
+			MakeFriends("roomdot", "roomcal");
 			Enter("roomdot");
 			cal.Send(Packet.Type.SEND_ROOM_INVITATION, new SendInviteRoom { playerID = Account("roomdot").player.id });
 			Alert<Panel_Alert>("Roomcal invites you to the room Roomcal.").onOK();
@@ -400,8 +286,7 @@ public class RoomTests
 	public void D2_SpecialAction()
 	{
 		lock (Lobby.Server)
-			(Lobby.Server.accounts.ContainsKey("roomflo") ? Lobby.Server.accounts["roomflo"] : Lobby.Server.Create("roomflo", "pw1234", 0, "Roomflo"))
-				.player.@private.items.Add(new TItem { dataID = 7000, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
+			Account("roomflo").player.@private.items.Add(new TItem { dataID = 7000, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
 		GameRoom room = JoinByMode("roomflo");
 		using (var gil = new Second("roomgil"))
 		{

@@ -150,10 +150,7 @@ public class SettingTests
         scene.OnClickNextMacroSlot();
         scene.chatMacros[0].value = "go left";
         scene.OnClickSaveMacro();
-        AwesomeSceneManager.Get().LoadLobby(false);
-        Assert.True(RunUntil(() => Scene_Lobby.Get() != null && Find<Scene_Lobby>() != null));
-        Scene_Lobby.Get().OnClickInfoCell(21);
-        Assert.True(RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().player.id != 0, 20));
+        JoinByMode("optmac");
         Scene_Game game = Scene_Game.Get();
         // Two seconds since the player started, as the buttons count from 0.
         Assert.True(RunUntil(() => Time.time > 2));

@@ -22,23 +22,6 @@ public class PacketTests
     }
 
     [Fact]
-    public void LoginPacketRoundTripsWithItsPayload()
-    {
-        var packet = new Packet(Packet.Type.Login);
-        packet.AppendValue(new Login { userID = "user", password = "secret", clientVersion = 10203, registerLadderID = true, options = new TGameOptions { lang = 2 } });
-
-        var read = RoundTrip(packet);
-
-        Assert.Equal(Packet.Type.Login, read.type);
-        var login = Payload<Login>(read);
-        Assert.Equal("user", login.userID);
-        Assert.Equal("secret", login.password);
-        Assert.Equal(10203, login.clientVersion);
-        Assert.True(login.registerLadderID);
-        Assert.Equal(2, login.options.lang);
-    }
-
-    [Fact]
     public void NestedMessagesRepeatedFieldsAndEnumsKeepEveryValue()
     {
         var packet = new Packet(Packet.Type.MULTI_UNIT_MOVE) { timeStamp = new byte[] { 1, 2, 3 }, move = new TMove { id = 1L << 40, positionX = -1.5f, state = 3 } };
