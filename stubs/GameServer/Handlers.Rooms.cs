@@ -27,10 +27,14 @@ public partial class Handlers
 		_routes[Packet.Type.LEAVE_GAME_READY] = (c, p) => OnLeave(c, "288 LeaveGameReady");
 		_routes[Packet.Type.MSG_LEAVE_ROOM] = (c, p) => OnLeave(c, "147 LeaveRoom");
 		_routes[Packet.Type.SET_GAME_SETTING] = (c, p) => OnSetGameSetting(c, p.GetExtensible<SetGameSetting>());
-		_routes[Packet.Type.MAKE_PUBLIC] = (c, p) => OnMakePublic(c);
+		_routes[Packet.Type.MAKE_PUBLIC] = (c, p) => OnMasterSetting(c, "284 MakePublic", room => room.secret = null);
 		_routes[Packet.Type.FIRE_CUSTOM_EVENT] = (c, p) => OnCustomEvent(c, p.GetExtensible<FireCustomEvent>());
 		_routes[CHANGE_PLAYER_MODE] = (c, p) => OnChangePlayerMode(c, p.GetExtensible<ChangePlayerMode>().mode);
-		_routes[CHANGE_ALLOW_OBSERVATION] = (c, p) => OnChangeAllowObservation(c, p.GetExtensible<ChangeAllowObservation>().allow);
+		_routes[CHANGE_ALLOW_OBSERVATION] = (c, p) =>
+		{
+			bool allow = p.GetExtensible<ChangeAllowObservation>().allow;
+			OnMasterSetting(c, "263 ChangeAllowObservation allow=" + allow, room => room.allowObservation = allow);
+		};
 		_routes[Packet.Type.FOLLOW_FRIEND] = (c, p) => OnFollowFriend(c, p.GetExtensible<FollowFriend>().playerID);
 		_routes[Packet.Type.SEND_ROOM_INVITATION] = (c, p) => OnInvite(c, p.GetExtensible<SendInviteRoom>().playerID);
 		_routes[Packet.Type.SpecialActionRequest] = (c, p) => OnSpecialAction(c, p.GetExtensible<SpecialActionRequest>().actionItemID);
@@ -158,14 +162,14 @@ public partial class Handlers
 			SendRoomState(room);
 	}
 
-	// The master drops the room's password.
-	private void OnMakePublic(Connection c)
+	// A setting only the master changes: the room's password dropped, observers let in or not.
+	private void OnMasterSetting(Connection c, string request, Action<TRoom> change)
 	{
-		c.Log("<- 284 MakePublic");
+		c.Log("<- " + request);
 		GameRoom room = RoomOf(c);
 		if (!IsMaster(c, room))
 			return;
-		room.troom.secret = null;
+		change(room.troom);
 		SendRoomState(room);
 	}
 
@@ -240,16 +244,6 @@ public partial class Handlers
 		SendRoomState(room);
 		SendRefresh(room, c.account);
 		SceneChanged(c, GAME_SCENE);
-	}
-
-	private void OnChangeAllowObservation(Connection c, bool allow)
-	{
-		c.Log("<- 263 ChangeAllowObservation allow=" + allow);
-		GameRoom room = RoomOf(c);
-		if (!IsMaster(c, room))
-			return;
-		room.troom.allowObservation = allow;
-		SendRoomState(room);
 	}
 
 	// The room a friend (or a member of one's clan) is in: the player follows them there.

@@ -63,18 +63,13 @@ public class ChatTests
     {
         using (var spam = new Second("chatspam"))
         {
-            GameRoom room = RoomOf(spam);
-            Program.handlers.Command("secret " + room.troom.id + " pw");
-            Enter("chatrex");
-            Scene_Lobby.Get().OnClickTab(0);
-            RoomCell cell = null;
-            Assert.True(RunUntil(() => (cell = Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+            RoomCell cell = SecretRoomCell(spam, "chatrex", "pw");
             cell.onClickCell();
             Alert<Panel_PWInput_Alert>().OnClickReportBtn();
             Find<Panel_Report>().OnClickOk();
             Yes();
-            Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.roomReports.Any(r => r.roomID == room.troom.id && r.myUserID == Account("chatrex").player.id); }));
-            Assert.Contains(room.troom.id, GameManager.Get().reportedRoom);
+            Assert.True(RunUntil(() => { lock (Lobby.Server) return Lobby.Server.roomReports.Any(r => r.roomID == cell.roomID && r.myUserID == Account("chatrex").player.id); }));
+            Assert.Contains(cell.roomID, GameManager.Get().reportedRoom);
         }
     }
 }

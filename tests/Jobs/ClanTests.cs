@@ -138,6 +138,18 @@ public class ClanTests
         lock (Lobby.Server) Assert.Equal("Meet at nine", clan.comment);
     }
 
+    // The master's member picker (sub-master or master): the member's cell ticked, OK, and its question answered.
+    static void Pick(System.Action openPicker, string member)
+    {
+        openPicker();
+        System.Func<Panel_FriendsClans_Cell> cell = () => Object.FindObjectsOfType<Panel_FriendsClans_Cell>().FirstOrDefault(c => c.GetComponentInChildren<UILabel>().text == "[1] " + member);
+        Assert.True(RunUntil(() => cell() != null));
+        cell().OnClickCell();
+        cell().OnClickCell();
+        Find<Panel_FriendsClans>().OnClickOK();
+        Yes();
+    }
+
     [Fact]
     public void TheMasterNamesASubMasterHandsTheClanOverAndTheNewMasterBansAndDisbands()
     {
@@ -145,22 +157,11 @@ public class ClanTests
         Enter("clansam");
         OpenClan();
         Scene_Clan scene = Find<Scene_Clan>();
-        scene.OnClickSetMemberAsSemiAdmin();
-        System.Func<Panel_FriendsClans_Cell> sue = () => Object.FindObjectsOfType<Panel_FriendsClans_Cell>().FirstOrDefault(c => c.GetComponentInChildren<UILabel>().text == "[1] Clansue");
-        Assert.True(RunUntil(() => sue() != null));
-        sue().OnClickCell();
-        sue().OnClickCell();
-        Find<Panel_FriendsClans>().OnClickOK();
-        Yes();
+        Pick(scene.OnClickSetMemberAsSemiAdmin, "Clansue");
         Find<Panel_FriendsClans>().OnClickCancel();
         Assert.True(RunUntil(() => Utility.IsSubOwner(Account("clansue").player.id, GameManager.Get().myPlayer.tclan)));
 
-        scene.OnClickSetMemberAsAdmin();
-        Assert.True(RunUntil(() => sue() != null));
-        sue().OnClickCell();
-        sue().OnClickCell();
-        Find<Panel_FriendsClans>().OnClickOK();
-        Yes();
+        Pick(scene.OnClickSetMemberAsAdmin, "Clansue");
         Assert.True(RunUntil(() => { lock (Lobby.Server) return clan.ownerID == Account("clansue").player.id; }));
 
         Enter("clansue");
@@ -187,13 +188,7 @@ public class ClanTests
         Enter("clanrob");
         OpenClan();
         Scene_Clan scene = Find<Scene_Clan>();
-        scene.OnClickSetMemberAsSemiAdmin();
-        System.Func<Panel_FriendsClans_Cell> bea = () => Object.FindObjectsOfType<Panel_FriendsClans_Cell>().FirstOrDefault(c => c.GetComponentInChildren<UILabel>().text == "[1] Clanbea");
-        Assert.True(RunUntil(() => bea() != null));
-        bea().OnClickCell();
-        bea().OnClickCell();
-        Find<Panel_FriendsClans>().OnClickOK();
-        Yes();
+        Pick(scene.OnClickSetMemberAsSemiAdmin, "Clanbea");
         Assert.True(RunUntil(() => Shown().Contains("Clanbea is a sub-master.")));
         Yes();
         Run(0.5);

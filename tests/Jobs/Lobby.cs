@@ -227,6 +227,18 @@ public static class Lobby
         return room;
     }
 
+    // A second player's room with a password (the operator's line), in the room list of the player, who enters.
+    public static RoomCell SecretRoomCell(Second master, string id, string password)
+    {
+        GameRoom room = RoomOf(master);
+        Program.handlers.Command("secret " + room.troom.id + " " + password);
+        Enter(id);
+        Scene_Lobby.Get().OnClickTab(0);
+        RoomCell cell = null;
+        Assert.True(RunUntil(() => (cell = Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+        return cell;
+    }
+
     // Accounts made on the server for the other side of a job, the first on the second's list (and back when mutual).
     public static void MakeFriends(string id, string other, bool mutual = true)
     {

@@ -112,12 +112,7 @@ public class RoomTests
 	{
 		using (var ivy = new Second("roomivy"))
 		{
-			GameRoom room = RoomOf(ivy);
-			Program.handlers.Command("secret " + room.troom.id + " pw42");
-			Enter("roomjon");
-			Scene_Lobby.Get().OnClickTab(0);
-			RoomCell cell = null;
-			Assert.True(RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<RoomCell>().FirstOrDefault(r => r.roomID == room.troom.id)) != null));
+			RoomCell cell = SecretRoomCell(ivy, "roomjon", "pw42");
 			Assert.True(cell.locked.gameObject.activeSelf);
 
 			cell.onClickCell();
@@ -132,7 +127,7 @@ public class RoomTests
 			ask.text = "pw42";
 			ask.onOK();
 			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(ivy.id) != null));
-			Assert.Same(room, Account("roomjon").room);
+			Assert.Same(ivy.account.room, Account("roomjon").room);
 		}
 	}
 
