@@ -589,11 +589,11 @@ public partial class Handlers
 					record.mine = room.recordPlayers.Contains(member.player.id);
 				SendTo(member, Packet.Type.RoomStateChanged, new RoomStateChanged { room = room.troom }, "room=" + room.troom.id + " state=" + room.troom.state + " players=" + room.players.Count + " observers=" + room.observers.Count
 					+ (room.troom.defenseRecords.Count > 0 ? " mine=" + room.troom.defenseRecords[0].mine : ""));
-				// The game scene redraws the king's buttons and the plaza's count of players on the redraw event only (its
-				// new field leaves mode 6 out, and a room's update redraws nothing).
-				if (room is KingRoom || room is PlazaRoom)
-					SendTo(member, Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = REFRESH }, "refresh");
 			}
+		// The game scene redraws the king's buttons and the plaza's count of players on the redraw event only (its new
+		// field leaves mode 6 out, and a room's update redraws nothing).
+		if (room is KingRoom || room is PlazaRoom)
+			SendRefresh(room, except);
 	}
 
 	// The room's clients draw its rows, count and buttons again (custom event 33): a state update in the same state

@@ -47,8 +47,6 @@ public partial class State
         }
     }
 
-    // The server's own coupon list.
-
     // Coupons.txt: code -> (minerals, gas).
     public readonly Dictionary<string, (int minerals, int gas)> coupons = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Coupons.txt"))
         .Where(line => line.Length > 0 && !line.StartsWith("#")).Select(line => line.Split('\t'))
