@@ -242,7 +242,7 @@ public partial class Handlers
 		room.Remove(c.account);
 		room.Add(c.account, observe);
 		SendRoomState(room);
-		SendRefresh(room, c.account);
+		SendRefresh(room);
 		SceneChanged(c, GAME_SCENE);
 	}
 

@@ -88,6 +88,7 @@ public class ClanTests
         Yes();
         Assert.True(RunUntil(() => !GameManager.Get().myPlayer.hasClan));
         Assert.Null(ClanOf("clanlena"));
+        Assert.False(Find<Scene_Clan>().clanNotice.gameObject.activeInHierarchy);
     }
 
     [Fact]

@@ -200,7 +200,8 @@ public class RoomTests
 			// The observe button has a cool-down of a second, from the scene's start.
 			RunUntil(() => Time.time > 1.1f);
 			Find<Panel_Observation>().OnClickToObserve();
-			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Any(p => p.id == Account("roomsue").player.id)));
+			// The observer's own count is drawn again: Quin and Rex play.
+			Assert.True(RunUntil(() => GameManager.Get().room.troom.observers.Any(p => p.id == Account("roomsue").player.id) && Game.modeLabel.text.Contains(" 2/")));
 
 			quin.Send(Packet.Type.START_GAME, new StartGame());
 			Assert.True(RunUntil(() => Game.ObserverMode && Game.followCamera.target == Game.GetUnitByPlayerID(quin.id).gameObject, 5));
