@@ -20,6 +20,7 @@ public class AdmobVideoAdManager : Singleton<AdmobVideoAdManager>
         if (_initialized == false)
         {
             Utility.Log("Initialize Admob Video ad");
+            _initialized = true;
 #if UNITY_ANDROID && !UNITY_EDITOR
             AndroidAdMob.Client.SetRewardedVideoAdUnitID(ADMOB_VIDEO_ID);
 
@@ -60,9 +61,13 @@ public class AdmobVideoAdManager : Singleton<AdmobVideoAdManager>
     void OnRewardedVideoAdFailedToLoad(int n)
     {
         Utility.Log("failed to load video ad");
-        if (_failCallback != null)
+        if (_isWaitingForLoad)
         {
-            _failCallback();
+            _isWaitingForLoad = false;
+            if (_failCallback != null)
+            {
+                _failCallback();
+            }
         }
     }
 
@@ -108,6 +113,17 @@ public class AdmobVideoAdManager : Singleton<AdmobVideoAdManager>
         _successCallback = successCallback;
         Utility.Log("* ADMOB Video call show ad *");
         _failCallback = failCallback;
+#if UNITY_IPHONE && !UNITY_EDITOR
+        if (rewardBasedVideo.IsLoaded())
+        {
+            Utility.Log("* display ads *");
+            rewardBasedVideo.Show();
+        }
+        else if (_failCallback != null)
+        {
+            _failCallback();
+        }
+#else
         if (_isReady)
         {
             Utility.Log("* display ads *");
@@ -120,5 +136,6 @@ public class AdmobVideoAdManager : Singleton<AdmobVideoAdManager>
             Utility.Log("* ADMOB Video ad load waiting *");
             _isWaitingForLoad = true;
         }
+#endif
     }
 }
