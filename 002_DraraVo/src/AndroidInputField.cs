@@ -125,7 +125,7 @@ public class AndroidInputField : MonoBehaviour
     {
         string value = mValue;
 
-        // A null or empty mValue leaves textValue as it was.
+        // A null or empty mValue clears textValue.
         if (!string.IsNullOrEmpty(value))
         {
             string old = string.Empty;
@@ -179,6 +179,10 @@ public class AndroidInputField : MonoBehaviour
             }
 
             textValue = old;
+        }
+        else
+        {
+            textValue = string.Empty;
         }
     }
 
