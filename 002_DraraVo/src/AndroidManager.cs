@@ -565,10 +565,10 @@ public class AndroidManager : MonoBehaviour
         AndroidJavaClass cls_Build = new AndroidJavaClass("android.os.Build");
         string DEVICE = cls_Build.GetStatic<string>("DEVICE");
 
-        AndroidJavaObject context = jo.Call<AndroidJavaObject>("createPackageContext", DEVICE);
 		bool ex = false;
 		try
 		{
+			AndroidJavaObject context = jo.Call<AndroidJavaObject>("createPackageContext", DEVICE, 0);
 			id = context.Call<string>("getContentResolver");
 		}
 		catch (Exception)
