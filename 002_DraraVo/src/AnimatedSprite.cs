@@ -144,7 +144,11 @@ public class AnimatedSprite : MonoBehaviour
             // With playOnce the last frame stays once time passes delay * count, e.g. 0.05 * 8 =
             // 0.4 seconds.
             if (time > delay * playSprites.Length)
-                return;
+            {
+                if (oldIdx >= 0)
+                    return;
+                time = delay * (playSprites.Length - 0.5f);
+            }
         }
 
         // 현재까지 스프라이트 출력 시간을 계산해서 인덱스 뽑아냄
