@@ -115,7 +115,7 @@ public class BannerShopCell : ShopCellBase
                 {
                     var bonusLevelA1 = myPlayer.tplayer.@private.expBonusLevel;
 
-                    _status.text = string.Format("BonusLevel", bonusLevelA1);
+                    _status.text = string.Format(LocalizerUtility.Localized("BonusLevel"), bonusLevelA1);
 
                     break;
                 }
@@ -123,7 +123,7 @@ public class BannerShopCell : ShopCellBase
                 {
                     var bonusLevelA2 = myPlayer.tplayer.@private.mineralBonusLevel;
 
-                    _status.text = string.Format("BonusLevel", bonusLevelA2);
+                    _status.text = string.Format(LocalizerUtility.Localized("BonusLevel"), bonusLevelA2);
 
                     break;
                 }
@@ -131,7 +131,7 @@ public class BannerShopCell : ShopCellBase
                 {
                     var bonusLevelA3 = myPlayer.tplayer.@private.criticalBonusLevel;
 
-                    _status.text = string.Format("BonusLevel", bonusLevelA3);
+                    _status.text = string.Format(LocalizerUtility.Localized("BonusLevel"), bonusLevelA3);
 
                     break;
                 }
