@@ -8,6 +8,8 @@ public class Buff11 : BuffBase{
 	/// </summary>
 	public ObscuredBool isValid = true;
 	
+	private bool ownsZombieLight = false;
+	
 	public Buff11(MovableUnit unit,int dataID,float time):
 	base(unit,dataID,time){
 		
@@ -15,6 +17,7 @@ public class Buff11 : BuffBase{
 			// Only human-tagged local players get the flicker and delayed zombie light.
 			if(Constants.EnemyTag.IsHuman(unit.unitInfo.enemyTag) == true){
 				Scene_Game.Get().circleMask.flicker();
+				ownsZombieLight = true;
 				unit.StartCoroutine(WaitAndZombieLight());
 			}
 		}
@@ -31,6 +34,8 @@ public class Buff11 : BuffBase{
 	public override void destroy (){
 		base.destroy();
 		isValid = false;
-		Scene_Game.Get().zombieLight = false;
+		if(ownsZombieLight == true){
+			Scene_Game.Get().zombieLight = false;
+		}
 	}
 }
