@@ -60,6 +60,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			// currentCryptoKey is left unchanged, so the byte is read as encrypted under this
 			// instance's stored key.
 			hiddenValue = encrypted;
+			inited = true;
 		}
 		
 		/// <summary>
