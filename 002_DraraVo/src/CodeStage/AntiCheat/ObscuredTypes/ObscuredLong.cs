@@ -69,6 +69,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetEncrypted(long encrypted)
         {
             hiddenValue = encrypted;
+            inited = true;
         }
         
         /// <summary>
@@ -118,12 +119,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
         	if (!(obj is ObscuredLong)) return false;
         	ObscuredLong other = (ObscuredLong)obj;
-        	return hiddenValue == other.hiddenValue;
+        	return InternalEncryptDecrypt() == other.InternalEncryptDecrypt();
         }
 
         public bool Equals(ObscuredLong obj)
         {
-            return hiddenValue == obj.hiddenValue;
+            return InternalEncryptDecrypt() == obj.InternalEncryptDecrypt();
         }
 
         public override int GetHashCode()
