@@ -61,11 +61,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <param name="encrypted">Encrypted value</param>
 		public void SetEncrypted(Vector3 encrypted)
 		{
+			currentCryptoKey = cryptoKey;
 			hiddenValue = encrypted;
 		}
 
 		/// <summary>
-		/// Encrypts Vector3 value using double <see cref="ObscuredDouble.Encrypt(double,long)"/> method.
+		/// Encrypts Vector3 value by XOR-ing the bits of each component with the key.
 		/// </summary>
 		/// <param name="value">Vector3 value to encrypt.</param>
 		/// <returns>Encrypted Vector3 value.</returns>
@@ -75,7 +76,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		/// <summary>
-		/// Encrypts Vector3 value using double <see cref="ObscuredDouble.Encrypt(double,long)"/> method.
+		/// Encrypts Vector3 value by XOR-ing the bits of each component with the key.
 		/// </summary>
 		/// <param name="value">Vector3 value to encrypt.</param>
 		/// <param name="key">Key to encrypt value with.</param>
@@ -87,16 +88,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				key = cryptoKey;
 			}
-			// Each component is widened to double for ObscuredDouble.Encrypt, and the result is
-			// narrowed back to float.
-			value.x = (float)ObscuredDouble.Encrypt(value.x, key);
-			value.y = (float)ObscuredDouble.Encrypt(value.y, key);
-			value.z = (float)ObscuredDouble.Encrypt(value.z, key);
+			// The 32 bits of each component are XOR-ed with the key and kept as a float.
+			value.x = XorBits(value.x, key);
+			value.y = XorBits(value.y, key);
+			value.z = XorBits(value.z, key);
 			return value;
 		}
 
 		/// <summary>
-		/// Decrypts Vector3 value using double <see cref="ObscuredDouble.Decrypt"/> method.
+		/// Decrypts Vector3 value by XOR-ing the bits of each component with the key.
 		/// </summary>
 		/// <param name="value">Vector3 value to decrypt.</param>
 		/// <returns>Decrypted Vector3 value.</returns>
@@ -106,7 +106,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		/// <summary>
-		/// Decrypts Vector3 value using double <see cref="ObscuredDouble.Decrypt"/> method.
+		/// Decrypts Vector3 value by XOR-ing the bits of each component with the key.
 		/// </summary>
 		/// <param name="value">Vector3 value to decrypt.</param>
 		/// <param name="key">Key to decrypt value with.</param>
@@ -117,9 +117,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				key = cryptoKey;
 			}
-			value.x = (float)ObscuredDouble.Decrypt((long)value.x, key);
-			value.y = (float)ObscuredDouble.Decrypt((long)value.y, key);
-			value.z = (float)ObscuredDouble.Decrypt((long)value.z, key);
+			value.x = XorBits(value.x, key);
+			value.y = XorBits(value.y, key);
+			value.z = XorBits(value.z, key);
 			return value;
 		}
 
@@ -135,11 +135,17 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				key = currentCryptoKey;
 			}
 
-			value.x = (float)ObscuredDouble.Decrypt((long)hiddenValue.x, key);
-			value.y = (float)ObscuredDouble.Decrypt((long)hiddenValue.y, key);
-			value.z = (float)ObscuredDouble.Decrypt((long)hiddenValue.z, key);
+			value.x = XorBits(hiddenValue.x, key);
+			value.y = XorBits(hiddenValue.y, key);
+			value.z = XorBits(hiddenValue.z, key);
 
 			return value;
+		}
+
+		private static float XorBits(float value, int key)
+		{
+			int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0) ^ key;
+			return BitConverter.ToSingle(BitConverter.GetBytes(bits), 0);
 		}
 
 		/// <summary>
