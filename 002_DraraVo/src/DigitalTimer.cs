@@ -85,8 +85,8 @@ public class DigitalTimer: MonoBehaviour {
             _L_L.spriteName = SPRITE_NAMES[hour % 10];
             _R_H.spriteName = SPRITE_NAMES[min / 10];
             _R_L.spriteName = SPRITE_NAMES[min % 10];
-            Utility.SetActive(_day, true);
-            // With zero days the label is shown but keeps its previous text.
+            Utility.SetActive(_day, days > 0);
+            // With zero days the label is hidden.
             if (days > 0) {
                 _day.text = string.Format(LocalizerUtility.Localized("DayHourMinSec"), days);
             }
