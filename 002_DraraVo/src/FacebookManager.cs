@@ -111,8 +111,9 @@ public class FacebookManager
         {
             Utility.Log("Query Facebook User email failed");
 
-            // On a failed query the login callback is never invoked and _infoInit stays false, so
-            // the caller waits with no answer.
+            // On a failed query _infoInit stays false and the caller is told the login failed.
+            if(_loginCallback != null) _loginCallback(false);
+
             return;
         }
 
