@@ -144,7 +144,7 @@ public class FollowCamera : CachedTransform {
         if (_fix) {
             p = _fixPosition + pivot;
         } else if (!_flow) {
-            if (_touchMode) p = transform.position + pivot;
+            if (_touchMode) p = transform.position;
             else p = target.transform.position + pivot;
         } else if (_first) {
             if (GameManager.Get().UseNewDF2EP3Stage1Enabled)
