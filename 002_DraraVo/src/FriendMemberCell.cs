@@ -95,7 +95,7 @@ public class FriendMemberCell : MonoBehaviour
         else
         {
             string rankText = player.detailInfo.ladderRank != -1 ? player.detailInfo.ladderRank + LocalizerUtility.Localized("STR_NUMBER_POSTFIX") : LocalizerUtility.Localized("STR_LADDER_NO_RANK");
-            ladderLabel.text = string.Format("STR_LADDER_RANKING_RATING", LocalizerUtility.Localized(String.Format("STR_LADDER_RANK_{0}", player.@public.ladderMarkID)), player.@public.ladderScore, LocalizerUtility.Localized("STR_LADDER_RANKING"), rankText);
+            ladderLabel.text = string.Format(LocalizerUtility.Localized("STR_LADDER_RANKING_RATING"), LocalizerUtility.Localized(String.Format("STR_LADDER_RANK_{0}", player.@public.ladderMarkID)), player.@public.ladderScore, LocalizerUtility.Localized("STR_LADDER_RANKING"), rankText);
         }
 
         // Online players show the join state instead of elapsed time.
