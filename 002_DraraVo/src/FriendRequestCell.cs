@@ -45,14 +45,14 @@ public class FriendRequestCell : MonoBehaviour
             // A ladderRank of -1 means the player is rated but not ranked.
             if(player.detailInfo.ladderRank != -1)
             {
-                rankText = string.Format("STR_LADDER_RANKING_RATING2", player.detailInfo.ladderRank, LocalizerUtility.Localized("STR_LADDER_RANKING"));
+                rankText = string.Format(LocalizerUtility.Localized("STR_LADDER_RANKING_RATING2"), player.detailInfo.ladderRank, LocalizerUtility.Localized("STR_LADDER_RANKING"));
             }
             else
             {
                 rankText = LocalizerUtility.Localized("STR_LADDER_NO_RANK");
             }
 
-            ladderLabel.text = string.Format("STR_LADDER_RANKING_RATING", LocalizerUtility.Localized(String.Format("STR_LADDER_RANK_{0}", player.@public.ladderMarkID)), player.@public.ladderScore, LocalizerUtility.Localized("STR_LADDER_POINT"), rankText);
+            ladderLabel.text = string.Format(LocalizerUtility.Localized("STR_LADDER_RANKING_RATING"), LocalizerUtility.Localized(String.Format("STR_LADDER_RANK_{0}", player.@public.ladderMarkID)), player.@public.ladderScore, LocalizerUtility.Localized("STR_LADDER_POINT"), rankText);
         }
 
         medal.atlas = DataManager.get().medalAtlas;
