@@ -293,6 +293,8 @@ public class GameSprite : UIRect
 		{
 			ResetFXRGB();
 			resetFXRGB = false;
+			if( currentAction == null || currentAction.shots.Count == 0 )
+				return;
 		}
 		else
 		{

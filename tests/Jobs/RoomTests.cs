@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using lesiam;
 using UnityEngine;
@@ -30,7 +31,21 @@ public class RoomTests
 	[Fact]
 	public void C1_JoinByMode()
 	{
-		GameRoom room = JoinByMode("roomann");
+		TextWriter console = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		GameRoom room;
+		try
+		{
+			room = JoinByMode("roomann");
+			Run(1);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		// The units' sprites, with no action to draw, reset their colour without an exception.
+		Assert.DoesNotContain("GameSprite.Update", printed.ToString());
 		Assert.Equal(21, GameManager.Get().room.mode);
 		Assert.Equal(room.troom.id, GameManager.Get().room.id);
 		Assert.Equal(Account("roomann").player.id, GameManager.Get().room.troom.masterPlayerID);
