@@ -178,7 +178,7 @@ public class MapData
 
         int team = player.game.team;
         if (team == 0 && _entryAObj != null) return _entryAObj;
-        else if (team == 1 && _entryAObj != null) return _entryBObj;
+        else if (team == 1 && _entryBObj != null) return _entryBObj;
 
         return null;
     }
