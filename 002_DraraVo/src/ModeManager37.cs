@@ -123,7 +123,7 @@ public class ModeManager37:ModeManagerBase
 			this._exitItemTile = itemTile;
 			if (itemTile.animPrefab != null)
 			{
-				itemTile.animPrefab.SetBool("ExitSignBone", this.playerHasKey);
+				itemTile.animPrefab.SetBool("ExitSign", this.playerHasKey);
 			}
 		}
 	}
