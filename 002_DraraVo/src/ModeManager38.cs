@@ -20,7 +20,7 @@ public class ModeManager38 : ModeManagerBase
         {
             // Once the local player is stunned, the camera switches to the current master, and it
             // is re-pointed every frame the target drifts.
-            if (scene.player.Contains(UnitState.UNIT_STATE_CA_STUN, true))
+            if (_curMaster != null && scene.player.Contains(UnitState.UNIT_STATE_CA_STUN, true))
             {
                 scene.followCamera.SetTarget(_curMaster.gameObject);
             }
