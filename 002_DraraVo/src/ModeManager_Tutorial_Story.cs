@@ -151,9 +151,8 @@ public class ModeManager_Tutorial_Story : ModeManager_Offline
 		}
 		else if (mapObject.name.StartsWith(GOAL))
 		{
-			// A goal touched with no stage running adds NULL here; Goal then returns early, but
-			// the extra entry still raises the count compared in ReturnToHome.
-			if (!_clearsStage.Contains(_curStage))
+			// A goal touched with no stage running adds nothing here, and Goal then returns early.
+			if (_curStage != STAGE.NULL && !_clearsStage.Contains(_curStage))
 			{
 				_clearsStage.Add(_curStage);
 			}

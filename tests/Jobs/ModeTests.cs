@@ -317,6 +317,15 @@ public class ModeTests
 		Assert.True(Game.controller.activeSelf);
 		Assert.Equal("DISPLAY_BOX_RUN_TO_DEFENSE_FACILITY", Game.defense2Mission.GetCurMission());
 		Game.npcDialog.DialogTouch();
+		// A goal walked onto with no stage on (GOAL_1, and back home) clears nothing: the fourth stage still comes. A walk
+		// let go as the player reaches a cell ends a cell further.
+		Walk(0, () => Game.player.gamePosition.x == 256);
+		Walk(3, () => Game.player.gamePosition.y == 352);
+		Walk(0, () => Game.player.gamePosition.x == 192);
+		Walk(2, () => Game.player.gamePosition.x == 192);
+		Walk(1, () => Game.player.gamePosition.y == 256);
+		Walk(2, () => Game.player.gamePosition.x == 256);
+		Assert.True(RunUntil(() => Game.player.gamePosition == new Vector2(288, 224) && !Game.player.isMoving));
 
 		// Each stage: the way to face its switch, its skill, its first dialog, its mission and its goal's dialog.
 		foreach (var (key, skill, dialog, mission, goal) in new[] { (3, 1000, 1110, 1, 1113), (2, 1010, 1130, 2, 1134), (0, 1020, 1140, 3, 1145), (1, 1030, 1120, 4, 1124) })
