@@ -60,13 +60,15 @@ public partial class MovableUnit : UnitBase, EventListener
         {
             this.Remove(UnitState.UNIT_STATE_ICE, false);
             this._iceObject.SetActive(false);
-            // Leaving ice resets both sprites to the unit's own sprite, even when the box branch
-            // above has just set the box sprite. So a unit that is in the box state but not frozen
-            // ends this method showing its own sprite.
-            this._sprite.resourceSprite = this._resourceUnit.sprite;
-            if (this._transparentSprite != null)
+            // Leaving ice resets both sprites to the unit's own sprite, unless the unit is in the
+            // box state, which keeps the box sprite set above.
+            if (!this.Contains(UnitState.UNIT_STATE_BOX, true))
             {
-                this._transparentSprite.resourceSprite = this._resourceUnit.sprite;
+                this._sprite.resourceSprite = this._resourceUnit.sprite;
+                if (this._transparentSprite != null)
+                {
+                    this._transparentSprite.resourceSprite = this._resourceUnit.sprite;
+                }
             }
         }
         // Speed, target position and direction are only taken while the unit is moving. Otherwise
@@ -149,10 +151,13 @@ public partial class MovableUnit : UnitBase, EventListener
         {
             this.Remove(UnitState.UNIT_STATE_ICE, false);
             this._iceObject.SetActive(false);
-            this._sprite.resourceSprite = this._resourceUnit.sprite;
-            if (this._transparentSprite != null)
+            if (!this.Contains(UnitState.UNIT_STATE_BOX, true))
             {
-                this._transparentSprite.resourceSprite = this._resourceUnit.sprite;
+                this._sprite.resourceSprite = this._resourceUnit.sprite;
+                if (this._transparentSprite != null)
+                {
+                    this._transparentSprite.resourceSprite = this._resourceUnit.sprite;
+                }
             }
         }
         if (this.Contains(UnitState.UNIT_STATE_MOVING, true))
