@@ -186,9 +186,9 @@ public class Panel_ChangeChannel : PopupPanel
     /// </summary>
     public void OnClickLogin()
     {
-        // Only a server picked through OnClickChannel sets _selectedServer; selecting the current
-        // server again does nothing.
-        if (_selectedServer.id == GameManager.Get().channel.serverID)
+        // show() sets _selectedServerId to the current server and only OnClickChannel changes it, so
+        // connecting with no channel picked, or with the current one, does nothing.
+        if (_selectedServerId == GameManager.Get().channel.serverID)
         {
             return;
         }

@@ -102,12 +102,17 @@ public class AccountTests
         return Array.Find(Object.FindObjectsOfType<UILabel>(), l => l.name == name).text;
     }
 
-    // The second change within the cool-down is refused.
+    // Connect with no channel picked does nothing; the second change within the cool-down is refused.
     [Fact]
     public void ChangingChannelLogsInOnTheOtherChannelOnceInTheCoolDown()
     {
         Enter("accchannel");
         Assert.True(RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0f));
+        Find<Scene_Lobby>().OnClickChangeChannel();
+        Find<Panel_ChangeChannel>().OnClickLogin();
+        Run(0.5);
+        Assert.Equal("", Shown());
+        Assert.False(ChangeChannelManager.Get().isChangeChannel);
         ChangeChannel(2);
         Assert.True(RunUntil(() => GameManager.Get().channel.serverID == 2));
         Assert.Equal("Channel 2", Label("_channelLabel"));
