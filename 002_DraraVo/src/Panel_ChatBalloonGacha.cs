@@ -133,9 +133,9 @@ public class Panel_ChatBalloonGacha : PopupPanel
                 // A duration of 3650 days or more is shown as a permanent grant with no day count,
                 // for example 30 gives the day text and 3650 does not.
                 if (_curDayCount < 3650)
-                    _itemInfo.text = string.Format("get_balloon", _curItem.name, _curDayCount, LocalizerUtility.Localized("day"));
+                    _itemInfo.text = string.Format(LocalizerUtility.Localized("get_balloon"), _curItem.name, _curDayCount, LocalizerUtility.Localized("day"));
                 else
-                    _itemInfo.text = string.Format("get_item", _curItem.name, LocalizerUtility.Localized("item_grant"));
+                    _itemInfo.text = string.Format(LocalizerUtility.Localized("get_item"), _curItem.name, LocalizerUtility.Localized("item_grant"));
             }
         }
         else
