@@ -99,10 +99,7 @@ public class Panel_CollectionInfo : PopupPanel {
         _progressBar.value = numHasSkin / (float)skinCount;
 
         // The bar is hidden once every skin is owned.
-        if (numHasSkin == skinCount)
-        {
-            Utility.SetActive(_progressBar, false);
-        }
+        Utility.SetActive(_progressBar, numHasSkin != skinCount);
     }
 
     public void ShowSkinInfo(int skinID)
