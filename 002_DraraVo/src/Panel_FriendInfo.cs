@@ -42,15 +42,15 @@ public class Panel_FriendInfo : PopupPanel
         myMedal.spriteName = Math.Min(100, Math.Max(1, player.@public.level)).ToString();
         myMedal.MarkAsChanged();
 
-        myLevel.text = string.Format("STR_LEVEL_0", player.@public.level);
+        myLevel.text = string.Format(LocalizerUtility.Localized("STR_LEVEL_0"), player.@public.level);
         myClan.text = string.IsNullOrEmpty(player.@public.clanName) ? LocalizerUtility.Localized("STR_JOIN_NO_CLAN") : player.@public.clanName;
-        myKda.text = string.Format("STR_INFO_KDA", LocalizerUtility.Localized("STR_KILL_0"), player.detailInfo.oniKill, LocalizerUtility.Localized("STR_LIE_DOWN"), player.detailInfo.humanKill, LocalizerUtility.Localized("STR_SURVIVE"), player.detailInfo.survival);
+        myKda.text = string.Format(LocalizerUtility.Localized("STR_INFO_KDA"), LocalizerUtility.Localized("STR_KILL_0"), player.detailInfo.oniKill, LocalizerUtility.Localized("STR_LIE_DOWN"), player.detailInfo.humanKill, LocalizerUtility.Localized("STR_SURVIVE"), player.detailInfo.survival);
         // A negative rank shows as unranked.
         myAllRanking.text = player.detailInfo.rank < 0 ? LocalizerUtility.Localized("STR_GUILD_RANK_UNRANKED") : player.detailInfo.rank + LocalizerUtility.Localized("STR_NUMBER_POSTFIX");
 
         // Only ranks above 0 are shown here, so both 0 and -1 fall back to the not-in-use text.
         myLadderRanking.text = player.detailInfo.ladderRank > 0 ? player.detailInfo.ladderRank + LocalizerUtility.Localized("STR_LADDER_RANKING") : LocalizerUtility.Localized("STR_INFO_GUILD_NOT_USE");
-        myLadderScore.text = string.Format("STR_LADDER_RANKING_RATING", player.@public.ladderScore, LocalizerUtility.Localized("STR_LADDER_POINT"));
+        myLadderScore.text = player.@public.ladderScore + LocalizerUtility.Localized("STR_LADDER_POINT");
 
 		// Milliseconds since the Unix epoch in UTC, converted to local time to match DateTime.Now.
 		DateTime epochTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
