@@ -29,6 +29,7 @@ public class Panel_HalloweenEntrance : PopupPanel
     {
         ticketCount.text = "1";
         noTicket.SetActive(true);
+        hasTicket.SetActive(false);
 
         MyPlayer myPlayer = GameManager.Get().myPlayer;
         if(myPlayer == null)
