@@ -170,6 +170,7 @@ public class Panel_Report : PopupPanel {
             }
         
             _chatReportUserList.items.Clear();
+            _chatReportUserList.value = string.Empty;
             for (int i = 0; i < copiedReportChats.Count; i++)
             {
                 // Each name appears once; empty names and the local player's own name are left
@@ -178,7 +179,7 @@ public class Panel_Report : PopupPanel {
                 {
                     _chatReportUserList.items.Add(copiedReportChats[i].Name);
                     // The first name added becomes the default choice. If no name passes, the
-                    // value keeps its old text and the OK check sees it as empty.
+                    // value stays empty and the OK check sees it as empty.
                     if (_chatReportUserList.items.Count == 1)
                     {
                         _chatReportUserList.value = _chatReportUserList.items[0];
