@@ -54,7 +54,7 @@ public class Panel_SelectBlock_Alert : Panel_Alert {
 	}
 	
 	public override void onOK() {
-		if (callback != null)
+		if (callback != null && selectedItemTile != null)
 		{	
 			callback.Invoke(this, selectedItemTile.id);
 		}

@@ -389,6 +389,13 @@ public class ModeTests
 		Game.OnShotFirstSkill();
 		Panel_SelectBlock_Alert palette = null;
 		Assert.True(RunUntil(() => (palette = Find<Panel_SelectBlock_Alert>()) != null));
+		// OK with no block picked closes the palette and keeps the block.
+		palette.onOK();
+		Assert.True(RunUntil(() => Find<Panel_SelectBlock_Alert>() == null));
+		Assert.Equal(101, Game.createItemTileID);
+		Run(0.6);
+		Game.OnShotFirstSkill();
+		Assert.True(RunUntil(() => (palette = Find<Panel_SelectBlock_Alert>()) != null));
 		Tap(() => UnityEngine.Object.FindObjectsOfType<Cell_SelectBlock>().First(c => c.itemTile.id == 3).onClick());
 		palette.onOK();
 		Assert.Equal(3, Game.createItemTileID);
