@@ -187,7 +187,7 @@ public class PlayerUnit : MovableUnit
         // would make the unit visible again.
         if (a != inHideArea && !a)
         {
-            if (FanShaped.Get() != null && !FanShaped.Get().IsOverlapWithCollider(_boxCollider))
+            if (FanShaped.Get() == null || !FanShaped.Get().IsOverlapWithCollider(_boxCollider))
                 SetTransparent(false);
         }
 
