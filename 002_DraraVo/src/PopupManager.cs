@@ -144,9 +144,9 @@ public class PopupManager : Singleton<PopupManager>
 	{
 		ClearNullPopups();
 		// ReverseIterator is walked from the end so Close can remove entries mid-walk.
-		// Non-matching popups return true to keep going; a matching one returns Close's result, so
-		// the call's result is inverted to report that a popup was found and closed.
-		bool result = Utility.ReverseIterator(_popups, (PopupBase p) => p.type != type || Close(p));
+		// Non-matching popups return true to keep going; a matching one stops the walk once it is
+		// closed, so the call's result is inverted to report that a popup was found and closed.
+		bool result = Utility.ReverseIterator(_popups, (PopupBase p) => p.type != type || !Close(p));
 		return !result;
 	}
 
