@@ -119,8 +119,8 @@ public class Popup_Ladder : PopupBase
                 return FindTier(currentTier.semiTiers, rank, score);
 
             // A tier with a positive rank cap only matches players ranked at or above that cap; a
-            // negative rank, meaning unranked, never matches a capped tier.
-            if (currentTier.rank > 0 && (rank < 0 || rank > currentTier.rank))
+            // rank of zero or below, meaning unranked, never matches a capped tier.
+            if (currentTier.rank > 0 && (rank <= 0 || rank > currentTier.rank))
                 continue;
 
             return currentTier;
