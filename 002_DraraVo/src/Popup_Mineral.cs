@@ -44,9 +44,10 @@ public class Popup_Mineral : PopupBase, EventListener
 			if (Constants.ItemID.IsMineral(extensible.itemID))
 			{
 				string text = string.Format("mineral_event_{0}", extensible.itemID);
-				// The event is added to joinedEvents before IsEventJoined is checked.
+				// The joined state is read before the event is added to joinedEvents.
+				bool joined = GameManager.Get().IsEventJoined(text);
 				GameManager.Get().loginResult.joinedEvents.Add(text);
-				if (GameManager.Get().loginResult.mineralChargeEvent && !GameManager.Get().IsEventJoined(text))
+				if (GameManager.Get().loginResult.mineralChargeEvent && !joined)
 				{
 					for (int i = 0; i < cells.Length; i++)
 					{
