@@ -33,9 +33,8 @@ public class RankingCellLevel : RankingCellBase
         LevelRanking levelRanking = _rankingInfo as LevelRanking;
         if (levelRanking != null)
         {
-            // Value is formatted with the rank text key, the same one the base uses for the place
-            // number.
-            _value.text = string.Format(LocalizerUtility.Localized("Scene_Ranking_Rank"), levelRanking.value);
+            // Value is formatted with the EXP text key.
+            _value.text = string.Format(LocalizerUtility.Localized(RANKING), levelRanking.value);
             // Own entry is matched by player name; yellow text and hidden line mark it.
             SetMyRank(levelRanking.name == GameManager.Get().myPlayer.tplayer.@public.name);
             Sprite sprite = Utility.LoadResource(string.Format(LEVEL_ICON_PREFIX, levelRanking.level), typeof(Sprite), true) as Sprite;
