@@ -1031,12 +1031,12 @@ public partial class ResourceManager
 	}
 
 	/// <summary>
-	/// Only the list is cleared. _units still holds the old ids, so InitUnits throws on the first
-	/// Add.
+	/// Clears the list and the id map, then reloads the units.
 	/// </summary>
 	public void UnitClear()
 	{
 		_lstUnits.Clear();
+		_units.Clear();
 		InitUnits();
 	}
 	
