@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -244,20 +245,20 @@ public class ResourceSkill: ResourceBase
         else if (type.Equals("throw"))
         {
             r.effectType = EffectType.THROW;
-            // These values are parsed with the current culture's float format, so a decimal comma
-            // or point in the data depends on the runtime locale.
-            r.shotDistance = float.Parse(Utility.GetChildText(n, "shotDistance", "100"));
-            r.shotSpeed = float.Parse(Utility.GetChildText(n, "shotSpeed", "0"));
+            // These values are parsed with the invariant culture's float format, so the data uses
+            // a decimal point whatever the runtime locale.
+            r.shotDistance = float.Parse(Utility.GetChildText(n, "shotDistance", "100"), CultureInfo.InvariantCulture);
+            r.shotSpeed = float.Parse(Utility.GetChildText(n, "shotSpeed", "0"), CultureInfo.InvariantCulture);
         }
         else if (type.Equals("pressing"))
             r.effectType = EffectType.PRESSING;
         else if (type.Equals("explode"))
         {
             r.effectType = EffectType.EXPLODE;
-            r.shotDistance = float.Parse(Utility.GetChildText(n, "shotDistance", "100"));
-            r.shotSpeed = float.Parse(Utility.GetChildText(n, "shotSpeed", "0"));
-            r.explodingTime = float.Parse(Utility.GetChildText(n, "explodingTime", "1"));
-            r.explodingRange = float.Parse(Utility.GetChildText(n, "explodingRange", "5"));
+            r.shotDistance = float.Parse(Utility.GetChildText(n, "shotDistance", "100"), CultureInfo.InvariantCulture);
+            r.shotSpeed = float.Parse(Utility.GetChildText(n, "shotSpeed", "0"), CultureInfo.InvariantCulture);
+            r.explodingTime = float.Parse(Utility.GetChildText(n, "explodingTime", "1"), CultureInfo.InvariantCulture);
+            r.explodingRange = float.Parse(Utility.GetChildText(n, "explodingRange", "5"), CultureInfo.InvariantCulture);
         }
         else if (type.Equals("witch"))
             r.effectType = EffectType.WITCH;
@@ -284,9 +285,9 @@ public class ResourceSkill: ResourceBase
         else if (type.Equals("explodemissile"))
         {
             r.effectType = EffectType.EXPLODE_MISSILE;
-            r.shotDistance = float.Parse(Utility.GetChildText(n, "shotDistance", "100"));
-            r.shotSpeed = float.Parse(Utility.GetChildText(n, "shotSpeed", "0"));
-            r.explodingRange = float.Parse(Utility.GetChildText(n, "explodingRange", "5"));
+            r.shotDistance = float.Parse(Utility.GetChildText(n, "shotDistance", "100"), CultureInfo.InvariantCulture);
+            r.shotSpeed = float.Parse(Utility.GetChildText(n, "shotSpeed", "0"), CultureInfo.InvariantCulture);
+            r.explodingRange = float.Parse(Utility.GetChildText(n, "explodingRange", "5"), CultureInfo.InvariantCulture);
         }
 
         if(r.effectType == EffectType.CHANGE)
@@ -301,15 +302,15 @@ public class ResourceSkill: ResourceBase
             }
         }
 
-        r.shotRange = float.Parse(Utility.GetChildText(n, "shotRange", "5"));
+        r.shotRange = float.Parse(Utility.GetChildText(n, "shotRange", "5"), CultureInfo.InvariantCulture);
         r.shotSound = Utility.GetChildText(n, "shotSound");
         // Strips the path and extension so only the bare clip name is stored.
         if(r.shotSound != null)
             r.shotSound = Path.GetFileNameWithoutExtension(r.shotSound);
         r.penetration = Utility.GetChildBoolean(n, "penetration", false);
-        // Overwrites the explodingTime read in the explode branch above, so the "1" default there
-        // never survives and a missing value ends up as -1.
-        r.explodingTime = Utility.GetChildFloat(n, "explodingTime", -1);
+        // Keeps the explodingTime read in the explode branch above as the default for explode
+        // skills; other types end up as -1 when the value is missing.
+        r.explodingTime = Utility.GetChildFloat(n, "explodingTime", r.effectType == EffectType.EXPLODE ? (float)r.explodingTime : -1f);
 
         r.explodingDamage = Utility.GetChildInt(n, "explodingDamage", -1);
         r.damage = Utility.GetChildInt(n, "damage", -1);
@@ -320,8 +321,8 @@ public class ResourceSkill: ResourceBase
 
         r.effect = Utility.GetChildText(n, "effect");
         r.effectTime = Utility.GetChildFloat(n, "effectTime", -1);
-        // Reads the effectOnUnit element, so this flag always equals effectOnUnit.
-        r.effectRotateAccordingSkill = Utility.GetChildBoolean(n, "effectOnUnit", false);
+        // Reads the effectRotateAccordingSkill element.
+        r.effectRotateAccordingSkill = Utility.GetChildBoolean(n, "effectRotateAccordingSkill", false);
         
         r.effectX = Utility.GetChildFloat(n, "effectX", -1);
         r.effectY = Utility.GetChildFloat(n, "effectY", -1);
@@ -407,11 +408,10 @@ public class ResourceSkill: ResourceBase
             if (prevTime > 0)
             {
                 r.maxChargeTime = prevTime;
-                // Built only when the largest time is above zero, so a charge skill whose only
-                // valid entry is at time 0 leaves _chargeTimeList null.
-                r._chargeTimeList = r.chargeSkillMap.Keys.ToList();
-                r._chargeTimeList.Sort();
             }
+            // Built for every charge skill, even when it has no valid entries.
+            r._chargeTimeList = r.chargeSkillMap.Keys.ToList();
+            r._chargeTimeList.Sort();
         }
         return r;
     }
