@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SimpleJSON;
 using System.IO;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class ResourceSprite
@@ -227,10 +228,10 @@ public class ResourceSprite
             // default is kept.
             if (frame[Module1.pq<string>(2190217875u)] != null)
             {
-                currentAction.shadow = new Shadow(float.Parse(frame[Module1.po<string>(105285488u)].Value),
-                                                    float.Parse(frame[Module1.pr<string>(1710141559u)].Value),
-                                                    float.Parse(frame[Module1.ps<string>(1204353172u)].Value),
-                                                    float.Parse(frame[Module1.pr<string>(2198356608u)].Value)
+                currentAction.shadow = new Shadow(float.Parse(frame[Module1.po<string>(105285488u)].Value, CultureInfo.InvariantCulture),
+                                                    float.Parse(frame[Module1.pr<string>(1710141559u)].Value, CultureInfo.InvariantCulture),
+                                                    float.Parse(frame[Module1.ps<string>(1204353172u)].Value, CultureInfo.InvariantCulture),
+                                                    float.Parse(frame[Module1.pr<string>(2198356608u)].Value, CultureInfo.InvariantCulture)
                                                     );
             }
 
@@ -329,10 +330,10 @@ public class ResourceSprite
             currentAction.name = actionValue;
             if (frame[Module1.ps<string>(1088066876u)] != null)
             {
-                currentAction.shadow = new Shadow(float.Parse(frame[Module1.pr<string>(1421573107u)].Value),
-                                                    float.Parse(frame[Module1.po<string>(2214106556u)].Value),
-                                                    float.Parse(frame[Module1.pp<string>(567705313u)].Value),
-                                                    float.Parse(frame[Module1.po<string>(3989035257u)].Value)
+                currentAction.shadow = new Shadow(float.Parse(frame[Module1.pr<string>(1421573107u)].Value, CultureInfo.InvariantCulture),
+                                                    float.Parse(frame[Module1.po<string>(2214106556u)].Value, CultureInfo.InvariantCulture),
+                                                    float.Parse(frame[Module1.pp<string>(567705313u)].Value, CultureInfo.InvariantCulture),
+                                                    float.Parse(frame[Module1.po<string>(3989035257u)].Value, CultureInfo.InvariantCulture)
                                                     );
             }
 
