@@ -285,8 +285,8 @@ public partial class Scene_Game : Scene_Base
 
                 // The shared heart sits at the midpoint of the pair, with z = 0.
                 Vector3 middlePoint = new Vector3((pos1.x + pos2.x) / 2, (pos1.y + pos2.y) / 2);
-                player1.HeartEffect.transform.localPosition = player1.transform.localPosition;
-                player2.HeartEffect.transform.localPosition = player2.transform.localPosition;
+                player1.HeartEffect.transform.localPosition = Vector3.zero;
+                player2.HeartEffect.transform.localPosition = Vector3.zero;
                 effect.transform.localPosition = middlePoint;
             } else if (effect != null) {
                 // The shared effect is released through a coroutine, while the per-player copies
