@@ -214,13 +214,14 @@ public partial class Scene_Game : Scene_Base
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject androidJavaObject3 = new AndroidJavaObject("android.content.Intent", new object[]
         {
-            "ACTION_MEDIA_SCANNER_SCAN_FILE",
+            androidJavaClass2.GetStatic<string>("ACTION_MEDIA_SCANNER_SCAN_FILE"),
             androidJavaClass.CallStatic<AndroidJavaObject>("parse", new object[]
             {
                 "file://" + text2
             })
         });
-        androidJavaObject2.Call("setData", new object[]
+        AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        currentActivity.Call("sendBroadcast", new object[]
         {
             androidJavaObject3
         });
