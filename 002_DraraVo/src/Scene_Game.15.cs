@@ -36,9 +36,8 @@ public partial class Scene_Game : Scene_Base {
 			if (param.Count > 0)
 			{
 				MovableUnit respawnUnit = GetUnitByID(param[0]);
-				// GetUnitByID's result is used without a null check here, unlike events 20, 40 and
-				// 57.
-				if (!respawnUnit.CannotSurvive)
+				// As in events 20, 40 and 57, a unit that is not here is skipped.
+				if (respawnUnit != null && !respawnUnit.CannotSurvive)
 				{
 					respawnUnit.SuccessRespawn();
 				}
@@ -48,7 +47,10 @@ public partial class Scene_Game : Scene_Base {
 			if (param.Count > 0)
 			{
 				MovableUnit tryUnit = GetUnitByID(param[0]);
-				tryUnit.OnTryRespawn();
+				if (tryUnit != null)
+				{
+					tryUnit.OnTryRespawn();
+				}
 			}
 			break;
 		case 20:
