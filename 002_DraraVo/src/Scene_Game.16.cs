@@ -38,10 +38,10 @@ public partial class Scene_Game : Scene_Base
 		}
 		bool skillSealed = player != null && player.Contains(UnitState.UNIT_STATE_SKILL_SEALED, true);
 		// A pressing skill in slot 0 drives its button from the charge meter below, so the
-		// cooldown loop skips every slot in that case.
-		if (!IsSkillType(0, ResourceSkill.EffectType.PRESSING))
+		// cooldown loop skips that slot in that case.
+		bool pressingSlot0 = IsSkillType(0, ResourceSkill.EffectType.PRESSING);
 		{
-			for (int index = 0; index < skillTimers.Length; index++)
+			for (int index = pressingSlot0 ? 1 : 0; index < skillTimers.Length; index++)
 			{
 				UIImageButton button = skillButtons[index];
 				ResourceSkill skill = skills[index];
