@@ -527,10 +527,9 @@ public partial class Scene_Game : Scene_Base
 		{
 			duringFrame++;
 			
-			// Once the counter passes 80 it stays above it, so this block runs again on later
-			// passes until frame 100 is reached. The yields inside it pause the counting while the
+			// This block runs once, on frame 80. The yields inside it pause the counting while the
 			// hero animation plays.
-			if (duringFrame >= 80)
+			if (duringFrame == 80)
 			{
 				this.defense2.transform.localScale = new Vector3(13.0f, 14.0f, 1.0f);
 				
@@ -1007,8 +1006,8 @@ public partial class Scene_Game : Scene_Base
 
 		// Fades the black mask in over about 3 s by adding deltaTime / 3 each frame. The mask is
 		// already scheduled for destruction at 3 s, so it may be gone before the loop sees alpha
-		// 1.
-		while (blackMask.alpha < 1)
+		// 1, and the steps below skip it once it is.
+		while (blackMask != null && blackMask.alpha < 1)
 		{
 			blackMask.alpha += (Time.deltaTime / 3.0f) * 1.0f;
 			yield return null;
@@ -1047,7 +1046,8 @@ public partial class Scene_Game : Scene_Base
 			// Fades the mask in proportion to how much of the hero animation runs past the
 			// 3-second mark. For example, with totalFrame 149 and bakeFrame 30 the clip lasts 5 s,
 			// so alpha becomes (5 - 3) / 5 = 0.4.
-			blackMask.alpha = (((float)(ani.totalFrame + 1) / ani.bakeFrame) - 3.0f) / ((float)(ani.totalFrame + 1) / ani.bakeFrame);
+			if (blackMask != null)
+				blackMask.alpha = (((float)(ani.totalFrame + 1) / ani.bakeFrame) - 3.0f) / ((float)(ani.totalFrame + 1) / ani.bakeFrame);
 
 			// The operand (totalFrame + 1) / bakeFrame is not cast to float before dividing, so
 			// the result depends on the declared types of those fields. If both are integers the
@@ -1057,7 +1057,8 @@ public partial class Scene_Game : Scene_Base
 
 			AudioController.StopBGM (null);
 			
-			NGUITools.Destroy(this.blackMask.gameObject);
+			if (this.blackMask != null)
+				NGUITools.Destroy(this.blackMask.gameObject);
 			AudioController.Play ("DF2EP3Stage1Intro02");
 			
 			Destroy(heroObject, 2.0f);
