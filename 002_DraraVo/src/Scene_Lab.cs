@@ -248,7 +248,7 @@ public class Scene_Lab : Scene_Base
 							{
 								_isBuying = false;
 
-								Panel_Alert alert = GameManager.Get().showAlert(LocalizerUtility.Localized("버킹에 실패 했습니다."), Panel_Alert.ButtonType.OKAY);
+								Panel_Alert alert = GameManager.Get().showAlert(LocalizerUtility.Localized("버킹에 성공 했습니다."), Panel_Alert.ButtonType.OKAY);
 								if (alert != null)
 								{
 									alert.SetFrontLayer();
@@ -955,15 +955,13 @@ public class Scene_Lab : Scene_Base
 						(Panel_Alert alert, int result) => {
 							if (result == 1)
 							{
+								// Set only when the player answers yes.
+								_isUpgradeImmediate = true;
 								RequestLab(LabRequest.Type.UPGRADE_IMMEDIATE);
 							}
 						});
 
 					Utility.SetFrontLayerRecursively(panel.gameObject);
-
-					// Set before the player answers. A later success of any other request would
-					// then be handled as an immediate upgrade.
-					_isUpgradeImmediate = true;
 				}
 				break;
 			case State.RESEARCHING:
@@ -985,15 +983,14 @@ public class Scene_Lab : Scene_Base
 						(Panel_Alert alert, int result) => {
 							if (result == 1)
 							{
+								// Set only when the player answers yes.
+								_isUpgradeImmediate = true;
 								RequestLab(LabRequest.Type.UPGRADE_IMMEDIATE);
 							}
 						});
 
 					Utility.SetFrontLayerRecursively(panel.gameObject);
 				}
-
-				// Set outside the dialog block, so it is set whenever the WAITING case runs.
-				_isUpgradeImmediate = true;
 				break;
 		}
 	}

@@ -18,6 +18,9 @@ public class LabTests
         Enter("labann");
         lock (Lobby.Server) Account("labann").player.@private.gameMoney = 500;
         OpenLab();
+        // An immediate upgrade declined: the research after it is no upgrade.
+        Find<Scene_Lab>().OnClickRightBtn();
+        Alert<Panel_Alert>().onCancel();
         Find<Scene_Lab>().OnClickResearch();
         Assert.True(RunUntil(() => Scene_Lab.GetSavedState() == Scene_Lab.State.RESEARCHING));
 
@@ -56,6 +59,7 @@ public class LabTests
         Find<Panel_BuyInfSkin>().OnClickBuy();
 
         Assert.True(RunUntil(() => GameManager.Get().myPlayer.hasInfiniteItem(301)));
+        Alert<Panel_Alert>("버킹에 성공 했습니다.");
         Assert.Equal(50, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
         lock (Lobby.Server) Assert.Equal((int)Scene_Lab.State.DEFAULT, Account("labbob").lab.status);
     }
