@@ -267,7 +267,7 @@ public class Scene_Notice : Scene_Base
         // when its texture is set.
         _grid.repositionNow = true;
 
-        if (!isFileExist)
+        if (!isFileExist && string.IsNullOrEmpty(www.error) && www.bytes != null && www.bytes.Length > 0)
         {
             Utility.SaveImage(tempPath, www.bytes);
             PlayerPrefs.SetInt(prefKey, notice.imageSeq);
