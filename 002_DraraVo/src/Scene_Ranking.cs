@@ -231,6 +231,7 @@ public class Scene_Ranking : Scene_Base
         }
 
         _currentMenu = (Menu)idx;
+        _currentTab = -1;
         Refresh(true);
     }
 
