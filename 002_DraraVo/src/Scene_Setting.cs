@@ -773,6 +773,7 @@ public class Scene_Setting : Scene_Base, EventListener {
         // reset chat macros
         lastMacroSlot = 0;
         beforeSlotButton.isEnabled = false;
+        nextSlotButton.isEnabled = true;
 
         // reset In-Game Setting
         hidePlayerListButton.SetValue(GameManager.Get().HidePlayerListEnabled);

@@ -138,6 +138,22 @@ public class SettingTests
         Assert.Equal("line 2", scene.chatMacros[2].value);
     }
 
+    // The macro panel closed on its last slot opens again on the first, with the next slot reachable.
+    [Fact]
+    public void TheMacroPanelOpensAgainOnItsFirstSlot()
+    {
+        lock (Lobby.Server) Account("optslot").player.@private.chatMacroSlotLevel = 2;
+        Enter("optslot");
+        Scene_Setting scene = OpenSettings();
+        scene.OnClickMacroSetting();
+        scene.OnClickNextMacroSlot();
+        scene.OnClickNextMacroSlot();
+        Assert.False(scene.nextSlotButton.isEnabled);
+        scene.OnCloseChatMacro();
+        scene.OnClickMacroSetting();
+        Assert.True(scene.nextSlotButton.isEnabled);
+    }
+
     [Fact]
     public void InARoomAMacroSendsItsLineOnceInTwoSecondsFromTheSlotShown()
     {
