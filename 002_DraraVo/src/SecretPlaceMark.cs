@@ -9,8 +9,12 @@ public class SecretPlaceMark : MonoBehaviour
 	private void Update()
 	{
 		this._fTime += Time.deltaTime;
-		// Every frame this forces the sprite fully opaque and playing again, which undoes the
-		// transparent state that Play and Stop set.
+		// Every frame this forces the sprite fully opaque and playing again, which ends the
+		// transparent state that Play sets; after Stop the mark stays hidden until the next Play.
+		if (this._bStopped)
+		{
+			return;
+		}
 		this._gs.color = new Color(1f, 1f, 1f, 1f);
 		this._gs.Play(-1);
 	}
@@ -34,11 +38,13 @@ public class SecretPlaceMark : MonoBehaviour
 		this._fTime = 0f;
 		this._gs.Stop();
 		this._gs.color = new Color(1f, 1f, 1f, 0f);
+		this._bStopped = false;
 	}
 
 	// Token: 0x060044BB RID: 17595 RVA: 0x0016D0D5 File Offset: 0x0016B2D5
 	public void Stop()
 	{
+		this._bStopped = true;
 		this._gs.Stop();
 		this._gs.color = new Color(1f, 1f, 1f, 0f);
 	}
@@ -48,4 +54,6 @@ public class SecretPlaceMark : MonoBehaviour
 
 	// Token: 0x04002949 RID: 10569
 	private GameSprite _gs;
+
+	private bool _bStopped;
 }
