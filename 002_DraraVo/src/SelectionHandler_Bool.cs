@@ -52,12 +52,12 @@ public class SelectionHandler_Bool : MonoBehaviour
         if (_str_to_value == null)
         {
             Dictionary<string, int> _keyboard_type = new Dictionary<string, int>(8);
-            _keyboard_type.Add("IME автодополнение", 0);
-            _keyboard_type.Add("AutoCorrection", 1);
-            _keyboard_type.Add("Multi Line", 2);
-            _keyboard_type.Add("FullScreen", 3);
-            _keyboard_type.Add("keepKeyboardOn", 4);
-            _keyboard_type.Add("hideInput", 5);
+            _keyboard_type.Add("IME автодополнение", 2);
+            _keyboard_type.Add("AutoCorrection", 5);
+            _keyboard_type.Add("Multi Line", 4);
+            _keyboard_type.Add("FullScreen", 0);
+            _keyboard_type.Add("keepKeyboardOn", 3);
+            _keyboard_type.Add("hideInput", 1);
             _keyboard_type.Add("password", 6);
             _keyboard_type.Add("PlaceHolder", 7);
 
