@@ -295,8 +295,9 @@ public class ShotSkillUnit : UnitBase
 			if (_totalRemainPressTimer <= 0)
 			{
 				Destroy ();
-				// A timeout also clears the pressing flag, so a new press can start.
-				Scene_Game.Get().isPressing = false;
+				// On the local client, a timeout also clears the pressing flag, so a new press can start.
+				if (_sender.isMe)
+					Scene_Game.Get().isPressing = false;
 				return;
 			}
 
