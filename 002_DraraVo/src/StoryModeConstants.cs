@@ -143,6 +143,8 @@ public class StoryModeConstants {
             return (int)DF2_EP2_Map.STAGE0_HARD;
         case Episode.DF2_EP3_NORMAL:
             return (int)DF2_EP3_Map.STAGE0_NORMAL;
+        case Episode.DF2_EP3_HARD:
+            return (int)DF2_EP3_Map.STAGE0_HARD;
         case Episode.HEROES_EP1_NORMAL:
             return (int)Heroes_EP1_Map.STAGE0_NORMAL;
         case Episode.HEROES_EP1_HARD:
