@@ -219,8 +219,8 @@ public class _2dxFX_AL_Cartoon : MonoBehaviour {
 			else if(gameObject.GetComponent<Image>() != null)
 			{
 				// In this branch the object has an Image but no SpriteRenderer, so the value is
-				// set on whatever Renderer GetComponent returns.
-				GetComponent<Renderer>().sharedMaterial.SetInt("unity_GUIZTestMode", 0);
+				// set on the Image's material.
+				CanvasImage.material.SetInt("unity_GUIZTestMode", 0);
 
 				CanvasImage.material.SetFloat("_Alpha", 1.0f - _Alpha);
 				CanvasImage.material.SetFloat("_ColorLevel", _ColorLevel);
