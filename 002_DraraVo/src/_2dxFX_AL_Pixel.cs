@@ -94,13 +94,14 @@ public class _2dxFX_AL_Pixel : MonoBehaviour {
                 CanvasImage.material = tempMaterial;
             }
 
+            ActiveChange = true;
             ShaderChange = 0;
         }
 
         if (ActiveChange) {
             if (gameObject.GetComponent<SpriteRenderer>() != null) {
                 // The material receives 1 - _Alpha, so _Alpha 1.0 sends 0 and 0.25 sends 0.75; the
-                // Image branch below sends _Alpha unchanged.
+                // Image branch below sends the same inverted value.
                 gameObject.GetComponent<Renderer>().sharedMaterial.SetFloat("_Alpha", 1 - _Alpha);
                 gameObject.GetComponent<Renderer>().sharedMaterial.SetFloat("_Offset", _Offset);
 
@@ -179,7 +180,7 @@ public class _2dxFX_AL_Pixel : MonoBehaviour {
                 gameObject.GetComponent<SpriteRenderer>().sprite.texture.mipMapBias = -10;
                 gameObject.GetComponent<SpriteRenderer>().sprite.texture.filterMode = FilterMode.Point;
             } else if (gameObject.GetComponent<Image>() != null) {
-                CanvasImage.material.SetFloat("_Alpha", _Alpha);
+                CanvasImage.material.SetFloat("_Alpha", 1 - _Alpha);
                 CanvasImage.material.SetFloat("_Offset", _Offset);
             }
         }
