@@ -316,6 +316,10 @@ public class _2dxFX_AL_Twist : MonoBehaviour
             // ActiveChange is forced on here so that the fresh material gets its properties on the
             // next update.
             ActiveChange = true;
+            if (tempMaterial != null)
+            {
+                DestroyImmediate(tempMaterial);
+            }
             tempMaterial = new Material(Shader.Find(shader));
             tempMaterial.hideFlags = HideFlags.None;
             if (gameObject.GetComponent<SpriteRenderer>() != null)
