@@ -311,6 +311,7 @@ public class _2dxFX_AL_Cartoon : MonoBehaviour {
 		if(ForceMaterial == null)
 		{
 			ActiveChange = true;
+			if(tempMaterial != null) DestroyImmediate(tempMaterial);
 			tempMaterial = new Material(Shader.Find(shader));
 			tempMaterial.hideFlags = HideFlags.None;
 

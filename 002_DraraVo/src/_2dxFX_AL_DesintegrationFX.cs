@@ -329,6 +329,10 @@ public class _2dxFX_AL_DesintegrationFX : MonoBehaviour {
         if (ForceMaterial == null)
         {
             ActiveChange = true;
+            if (tempMaterial != null)
+            {
+                DestroyImmediate(tempMaterial);
+            }
             tempMaterial = new Material(Shader.Find(shader));
             tempMaterial.hideFlags = HideFlags.None;
             if (gameObject.GetComponent<SpriteRenderer>() != null)

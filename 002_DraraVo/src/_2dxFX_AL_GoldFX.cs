@@ -281,6 +281,10 @@ public class _2dxFX_AL_GoldFX : MonoBehaviour
 			if (!ForceMaterial)
 			{
 				ActiveChange = true;
+				if (tempMaterial != null)
+				{
+					DestroyImmediate (tempMaterial);
+				}
 				tempMaterial = new Material (Shader.Find (shader));
 				tempMaterial.hideFlags = HideFlags.None;
 

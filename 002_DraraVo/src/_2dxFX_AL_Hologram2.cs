@@ -353,6 +353,10 @@ public class _2dxFX_AL_Hologram2 : MonoBehaviour
         if (ForceMaterial == null)
         {
             ActiveChange = true;
+            if (tempMaterial != null)
+            {
+                DestroyImmediate(tempMaterial);
+            }
             tempMaterial = new Material(Shader.Find(shader));
             tempMaterial.hideFlags = HideFlags.None;
             

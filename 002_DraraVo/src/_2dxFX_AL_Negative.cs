@@ -318,6 +318,8 @@ public class _2dxFX_AL_Negative : MonoBehaviour
 
 			// Each enable without ForceMaterial builds a new material from the effect shader and
 			// assigns it as the renderer's shared material.
+			if (tempMaterial != null)
+				DestroyImmediate (tempMaterial);
 			tempMaterial = new Material (Shader.Find (shader));
 			tempMaterial.hideFlags = HideFlags.None;
 

@@ -329,6 +329,8 @@ public class _2dxFX_AL_Outline : MonoBehaviour
 			ActiveChange = true;
 
 			// To Instance
+			if (tempMaterial != null)
+				DestroyImmediate(tempMaterial);
 			tempMaterial = new Material(Shader.Find(shader));
 			tempMaterial.hideFlags = HideFlags.None;
 

@@ -250,6 +250,9 @@ public class _2dxFX_AL_Pixel : MonoBehaviour {
         // ActiveChange back on so the parameters get written.
         if (ForceMaterial == null) {
             ActiveChange = true;
+            if (tempMaterial != null) {
+                DestroyImmediate(tempMaterial);
+            }
             tempMaterial = new Material(Shader.Find(shader));
             tempMaterial.hideFlags = HideFlags.None;
 

@@ -217,6 +217,10 @@ public class _2dxFX_Smoke : MonoBehaviour
 		if(this.ForceMaterial==null)
 		{
 			this.ActiveChange = true;
+			if(this.tempMaterial!=null)
+			{
+				DestroyImmediate(this.tempMaterial);
+			}
 			this.tempMaterial  = new Material (Shader.Find (this.shader));
 			this.tempMaterial.hideFlags = HideFlags.None;
 			if(this.GetComponent<SpriteRenderer>()!=null)
