@@ -125,6 +125,7 @@ public class _2dxFX_AL_Negative : MonoBehaviour
 			else if (gameObject.GetComponent<UnityEngine.UI.Image> () != null)
 				CanvasImage.material = tempMaterial;
 
+			ActiveChange = true;
 			ShaderChange = 0;
 		}
 
