@@ -37,14 +37,11 @@ public class TapjoyVideoAdManager : Singleton<TapjoyVideoAdManager>
     }
 
     /// <summary>
-    /// Callbacks stay stored after use, so a failed follow-up request also invokes the last
-    /// caller's fail callback.
+    /// A failed request is only logged: ShowAd itself tells its caller when no content is ready.
     /// </summary>
     void OnRequestFail(TJPlacement placement, string error)
     {
         Utility.LogError(error);
-        if (_failCallback != null)
-            _failCallback();
     }
 
     public void ShowAd(System.Action successCallback, System.Action failCallback)
