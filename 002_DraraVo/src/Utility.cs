@@ -706,7 +706,7 @@ public static class Utility
             ResourceLadderTier.Tier tier = tiers[i];
             if (score < tier.border)
                 continue;
-            if (tier.rank > 0 && (rank < 0 || rank > tier.rank))
+            if (tier.rank > 0 && (rank <= 0 || rank > tier.rank))
                 continue;
             return i;
         }
