@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class CameraTargeter : MonoBehaviour {
 
@@ -83,11 +84,11 @@ public class CameraTargeter : MonoBehaviour {
 			{
 				if(paraArray.Length==2)
 				{
-					ShakeCamera.Shake(float.Parse (paraArray[1].Trim()),
-						float.Parse (paraArray[0].Trim()));
+					ShakeCamera.Shake(float.Parse (paraArray[1].Trim(), CultureInfo.InvariantCulture),
+						float.Parse (paraArray[0].Trim(), CultureInfo.InvariantCulture));
 				}else if(paraArray.Length==1)
 				{
-					ShakeCamera.Shake(5f,float.Parse (paraArray[0].Trim()));
+					ShakeCamera.Shake(5f,float.Parse (paraArray[0].Trim(), CultureInfo.InvariantCulture));
 				}
 			}else{
 				ShakeCamera.Shake(5f, 0.3f);

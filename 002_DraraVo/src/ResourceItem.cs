@@ -3,6 +3,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 
@@ -440,7 +441,7 @@ public class ResourceItem : ResourceBase {
 		// Missing prices default to zero. Malformed numbers throw and abort loading this item.
 		r.price = int.Parse(n.GetChildText(XmlKey.PRICE, "0"));
 		r.cashPrice = int.Parse(n.GetChildText(XmlKey.CASH_PRICE, "0"));
-		r.realPrice = float.Parse(n.GetChildText(XmlKey.REAL_PRICE, "0.0000"));
+		r.realPrice = float.Parse(n.GetChildText(XmlKey.REAL_PRICE, "0.0000"), CultureInfo.InvariantCulture);
 
 		var acc_type_name = n.GetChildText(XmlKey.ACC_TYPE_SET);
 		// Names are compared case-sensitively here, unlike the item type, which is lowercased
