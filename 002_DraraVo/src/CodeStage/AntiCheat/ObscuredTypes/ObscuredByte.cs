@@ -140,7 +140,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!(obj is ObscuredByte))
 				return false;
 			ObscuredByte concrete = (ObscuredByte)obj;
-			return hiddenValue == concrete.hiddenValue;
+			return InternalEncryptDecrypt() == concrete.InternalEncryptDecrypt();
 		}
 
 		/// <summary>
@@ -148,7 +148,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// </summary>
 		public bool Equals(ObscuredByte obj)
 		{
-			return hiddenValue == obj.hiddenValue;
+			return InternalEncryptDecrypt() == obj.InternalEncryptDecrypt();
 		}
 		
 		/// <summary>
