@@ -60,6 +60,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			// currentCryptoKey is left unchanged, so the byte is read as encrypted under this
 			// instance's stored key.
 			hiddenValue = encrypted;
+			inited = true;
 		}
 		
 		/// <summary>
@@ -139,7 +140,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!(obj is ObscuredByte))
 				return false;
 			ObscuredByte concrete = (ObscuredByte)obj;
-			return hiddenValue == concrete.hiddenValue;
+			return InternalEncryptDecrypt() == concrete.InternalEncryptDecrypt();
 		}
 
 		/// <summary>
@@ -147,7 +148,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// </summary>
 		public bool Equals(ObscuredByte obj)
 		{
-			return hiddenValue == obj.hiddenValue;
+			return InternalEncryptDecrypt() == obj.InternalEncryptDecrypt();
 		}
 		
 		/// <summary>
