@@ -4,7 +4,7 @@ using lesiam;
 
 public partial class Scene_Game : Scene_Base
 {
-#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.17.cs
+#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.Lifecycle.cs
 	ResourceSkill[] skills;
 
 	public GameObject exitButton;

@@ -8,7 +8,7 @@ using PathologicalGames;
 /// </summary>
 public partial class Scene_Game : Scene_Base
 {
-#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.17.cs
+#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.Lifecycle.cs
     #region 定义
 
     /// <summary>
@@ -238,7 +238,7 @@ public partial class Scene_Game : Scene_Base
 
     #endregion
 
-#if LEFT_OUT_TRANSPLANT // calls names the project lacks; ShowEffect uses ShotSkillEffectIterator (Scene_Game.20.cs)
+#if LEFT_OUT_TRANSPLANT // calls names the project lacks; ShowEffect uses ShotSkillEffectIterator (Scene_Game.HelpersAndNestedTypes.cs)
     #region Witch 专用 // データが足りないので、コードで特別処理
 
     /// <summary>

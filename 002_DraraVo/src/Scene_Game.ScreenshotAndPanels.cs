@@ -365,7 +365,7 @@ public partial class Scene_Game : Scene_Base
     {
     }
 
-#if LEFT_OUT_TRANSPLANT // calls names the project lacks; callers use ShowTimerBonus (Scene_Game.27.cs)
+#if LEFT_OUT_TRANSPLANT // calls names the project lacks; callers use ShowTimerBonus (Scene_Game.TimedCoroutines.cs)
     private IEnumerator TimeBonus(string text)
     {
         // Here 4 is used as the UI layer, as the anchor index, and as the UIOrigin position.

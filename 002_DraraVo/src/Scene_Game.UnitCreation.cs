@@ -9,7 +9,7 @@ using PathologicalGames;
 
 public partial class Scene_Game : Scene_Base
 {
-#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.17.cs
+#if LEFT_OUT_REPEAT // repeats of members kept in Scene_Game.cs / Scene_Game.Lifecycle.cs
     public Terrain2D terrain;
     public GameObject playerPrefab;
     public GameObject npcPrefab;

@@ -1,6 +1,0 @@
-using UnityEngine;
-using lesiam;
-
-public partial class Scene_Game : Scene_Base
-{
-}
