@@ -293,7 +293,7 @@ public partial class MovableUnit : UnitBase, EventListener
 		}
 	}
 
-#if LEFT_OUT_TRANSPLANT // calls names the project lacks; callers use dash (MovableUnit.10.cs)
+#if LEFT_OUT_TRANSPLANT // calls names the project lacks; callers use dash (MovableUnit.Dash.cs)
 	public IEnumerator Dash(ResourceSkill skill)
 	{
 		_isDashing = true;
