@@ -17,7 +17,7 @@ public class Connection
 {
     private static readonly LesiaMSerializer model = new LesiaMSerializer();
     // This test server's own RSA key pair, generated for this project: the private half here, the public half in
-    // 002_DraraVo/Resources/RSA_PublicKey.txt (RSACryptoHelper).
+    // Assembly-CSharp/Resources/RSA_PublicKey.txt (RSACryptoHelper).
     private static readonly AsymmetricKeyParameter privateKey = PrivateKeyFactory.CreateKey(
         Convert.FromBase64String(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "TestServerKey.txt"))[1]));
     private static int _count;

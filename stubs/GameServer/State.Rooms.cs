@@ -346,11 +346,11 @@ public static class DataFiles
 		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 			{
-				string folder = Path.Combine(d.FullName, "002_DraraVo", "Resources", "Data", "Xml");
+				string folder = Path.Combine(d.FullName, "Assembly-CSharp", "Resources", "Data", "Xml");
 				if (Directory.Exists(folder))
 					return folder;
 			}
-		throw new DirectoryNotFoundException("002_DraraVo/Resources/Data/Xml");
+		throw new DirectoryNotFoundException("Assembly-CSharp/Resources/Data/Xml");
 	}
 
 	private static int Int(XmlNode node, int otherwise)

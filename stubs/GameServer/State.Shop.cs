@@ -1,5 +1,5 @@
 // Stand-in for the game server: the shop's state. Each player's gas, minerals, items, pets, rides and closets are kept in
-// its TPlayer; prices, contents and upgrade levels come from the game's own tables (002_DraraVo/Resources/Data/Xml).
+// its TPlayer; prices, contents and upgrade levels come from the game's own tables (Assembly-CSharp/Resources/Data/Xml).
 using System;
 using System.Collections.Generic;
 using System.Xml;
