@@ -1,4 +1,4 @@
-// Stand-in for the game server: the modes' own rules (issue 18), as far as the client waits for them: the ladder's
+// Stand-in for the game server: the modes' own rules, as far as the client waits for them: the ladder's
 // queue, the king's switches, the survivors' weapon, the zombies, the gunfight's score, the roles, the prey, the key.
 using System;
 using System.Collections.Generic;

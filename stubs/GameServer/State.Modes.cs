@@ -1,4 +1,4 @@
-// Stand-in for the game server: the rules of the classic modes that the client waits for (issue 18), each a GameRoom
+// Stand-in for the game server: the rules of the classic modes that the client waits for, each a GameRoom
 // of its own, registered by mode in GameRoom.modes (Handlers.Modes.cs).
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using Xunit;
 using static Lobby;
 using Object = UnityEngine.Object;
 
-// Jobs A2-A6, B1-B3, O1-O2, P1, Q1-Q2: the other ways in, channels, leaving, notices, prompts, posts, emblems and events.
+// The other ways in, channels, leaving, notices, prompts, posts, emblems and events.
 public class AccountTests
 {
     static bool InLobby()

@@ -54,7 +54,7 @@ public class ModeTests
 	// The ladder queues (its matching timer runs) until a second player is in, then starts itself; the humans' skills
 	// are the ladder's; at the result the players leave the room, the ladder score is kept, continue goes to the lobby.
 	[Fact]
-	public void E1_Ladder()
+	public void TheLadderQueuesThenStartsItself()
 	{
 		JoinByMode("modelia", 3);
 		Assert.True(RunUntil(() => Room.state == GameRoom.IN_QUEUE));
@@ -80,7 +80,7 @@ public class ModeTests
 	// The king: five switches with their life always shown and no vision range; the oni breaks them all and wins; the
 	// result is the humans' team record.
 	[Fact]
-	public void E1_TheKing()
+	public void TheKingsSwitches()
 	{
 		using (var bob = new Second("modekib"))
 		{
@@ -104,7 +104,7 @@ public class ModeTests
 	// Survival: the oni sees only a limited view; the humans hold the one-shot weapon; a human hidden in a box shows the
 	// mode's box skin.
 	[Fact]
-	public void E1_Survival()
+	public void SurvivalsViewWeaponAndBox()
 	{
 		using (var bob = new Second("modesub"))
 		{
@@ -125,7 +125,7 @@ public class ModeTests
 
 	// Survival's human fires the one-shot weapon from the first button: the shot reaches the room, the weapon is spent.
 	[Fact]
-	public void E1_SurvivalOneShot()
+	public void SurvivalsOneShotWeapon()
 	{
 		using (var bob = new Second("modesud"))
 		{
@@ -140,7 +140,7 @@ public class ModeTests
 
 	// Zombie: the round starts itself, there is no vision mask; a caught human turns zombie and plays on.
 	[Fact]
-	public void E1_Zombie()
+	public void ACaughtHumanTurnsZombie()
 	{
 		using (var bob = new Second("modezob"))
 		{
@@ -157,7 +157,7 @@ public class ModeTests
 
 	// Gunfight: snowmen's skills; a hit scores for the hitter's team, whose flag grows with the score.
 	[Fact]
-	public void E1_Gunfight()
+	public void AGunfightHitScoresForTheTeam()
 	{
 		using (var bob = new Second("modegub"))
 		{
@@ -174,7 +174,7 @@ public class ModeTests
 
 	// Body parts: the round's skill; a human out watches the round go on.
 	[Fact]
-	public void E1_BodyPart()
+	public void InBodyPartsAHumanOutWatches()
 	{
 		using (var bob = new Second("modebob"))
 		using (var cal = new Second("modeboc"))
@@ -190,7 +190,7 @@ public class ModeTests
 
 	// The escape: the human takes the secret key (the exit's mark and music), then gets out by the exit: the humans win.
 	[Fact]
-	public void E1_Escape()
+	public void TheHumanEscapesWithTheKey()
 	{
 		using (var bob = new Second("modeesb"))
 		{
@@ -208,7 +208,7 @@ public class ModeTests
 
 	// The master and the pets: a pet walks only left and right, cannot hit the master, and has the pets' mission.
 	[Fact]
-	public void E1_Master()
+	public void TheMastersPets()
 	{
 		using (var bob = new Second("modemab"))
 		{
@@ -221,7 +221,7 @@ public class ModeTests
 
 	// The lobby's guide (an NPC dialog) shows on the player's first lobby only.
 	[Fact]
-	public void E7_LobbyTutorialShownOnce()
+	public void TheLobbyGuideShowsOnce()
 	{
 		Enter("tutolia");
 		NPCDialog guide = null;
@@ -236,7 +236,7 @@ public class ModeTests
 	// the player and plays its animation; the fake arrow's shot; the zombie's turn; back to the lobby. The next pick joins
 	// a room.
 	[Fact]
-	public void E7_InfectionTutorial()
+	public void TheInfectionTutorial()
 	{
 		Enter("tutoinf");
 		Scene_Lobby.Get().OnClickInfoCell(20);
@@ -306,7 +306,7 @@ public class ModeTests
 	// start opens that role's stage (the role's skill, its mission and enemies, the player at the stage's start), its
 	// goal's dialog sends the player home; all four cleared, the closing dialog leaves for the lobby.
 	[Fact]
-	public void E7_StoryTutorial()
+	public void TheStoryTutorial()
 	{
 		Enter("tutosto");
 		Scene_Lobby.Get().OnClickInfoCell(22);
@@ -367,7 +367,7 @@ public class ModeTests
 	// A custom map built in mode 12: the master's settings (kept by the room), the second of the three maps, a bigger
 	// size, a block picked from the palette and put where the player stands, then the reset that empties the map.
 	[Fact]
-	public void E5_BuildACustomMap()
+	public void BuildACustomMap()
 	{
 		GameRoom room = JoinByMode("custann", 12);
 		Assert.IsType<ModeManagerCustom>(Room.modeManager);
@@ -417,7 +417,7 @@ public class ModeTests
 	// The single story: a first start makes a save and plays the stage; the player's own way back to the waiting room
 	// keeps it for a free load; a fall leaves a save that only a paid retry reloads; quitting drops it.
 	[Fact]
-	public void E4_SingleStory()
+	public void TheSingleStorysSaves()
 	{
 		JoinByMode("storyann", 39);
 		Assert.IsType<ModeManager39>(Room.modeManager);
@@ -454,7 +454,7 @@ public class ModeTests
 
 	// Without gas for it, a fallen run's retry is refused (the gas popup, nothing sent); quitting drops the save.
 	[Fact]
-	public void Rule_ARetryWithoutGasIsRefused()
+	public void ARetryWithoutGasIsRefused()
 	{
 		lock (Lobby.Server)
 		{
@@ -480,7 +480,7 @@ public class ModeTests
 	// The kindergarten class: the command attack on a hero in the waiting room picks it (the room's players carry the
 	// role); the round gives the hero's skill; the master's skip of a cut-scene ends the play time.
 	[Fact]
-	public void E3_Kindergarten()
+	public void TheKindergartenClass()
 	{
 		using (var bob = new Second("kinderbob"))
 		{
@@ -509,7 +509,7 @@ public class ModeTests
 	// of four one player's only); the round gives the role's skills and brings the boss in with its life shown; a
 	// fallen player gets up by the revive's taps; a skip ends the cut-scene.
 	[Fact]
-	public void E2_CoopStory()
+	public void TheCoopStory()
 	{
 		Enter("coopann");
 		Scene_Lobby.Get().OnClickInfoCell(22);

@@ -26,7 +26,7 @@ public class PlazaTests
 	// The plaza: its own map and manager (no vision mask), its side panel, a screenshot into the app's folder, a party
 	// tent only in the tent area, and the operator's time bonus stamped on screen.
 	[Fact]
-	public void E6_Plaza()
+	public void ThePlaza()
 	{
 		EnterOnChannel2("plazaann", 18);
 		Assert.Equal(2, GameManager.Get().channel.type);
@@ -62,7 +62,7 @@ public class PlazaTests
 	// A closet preset worn in a room: the closet panel opens (the others see its effect), the preset's skin goes on the
 	// player's unit for everyone, and the panel's effect ends.
 	[Fact]
-	public void G2_WearAClosetPreset()
+	public void WearAClosetPreset()
 	{
 		lock (Lobby.Server)
 		{
@@ -89,7 +89,7 @@ public class PlazaTests
 
 	// A pet out in the plaza walks with the player; fed, it grows closer (the server keeps it); sent back, it goes.
 	[Fact]
-	public void G3_PetInThePlaza()
+	public void APetInThePlaza()
 	{
 		TPet pet;
 		lock (Lobby.Server)
@@ -111,7 +111,7 @@ public class PlazaTests
 
 	// A ride from the ride panel: the player gets on (everyone sees the ride), then off by the game's off button.
 	[Fact]
-	public void G4_RideInThePlaza()
+	public void ARideInThePlaza()
 	{
 		lock (Lobby.Server)
 		{

@@ -29,7 +29,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void C1_JoinByMode()
+	public void JoiningByModeMakesARoom()
 	{
 		TextWriter console = Console.Out;
 		var printed = new StringWriter();
@@ -52,7 +52,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void D1_MoveShootAndTouchABarrelAndATile()
+	public void MoveShootAndTouchABarrelAndATile()
 	{
 		using (Second bob = StartRound("roomcid", "roombob"))
 		{
@@ -81,7 +81,7 @@ public class RoomTests
 
 	// The oni (who came in last) walks onto the human: its touch attacks, each taking the touch's damage, put the human out.
 	[Fact]
-	public void D1_TheOnisTouch()
+	public void TheOnisTouchPutsTheHumanOut()
 	{
 		using (var ann = new Second("roomkia"))
 		{
@@ -100,7 +100,7 @@ public class RoomTests
 	// The round's time runs out (a setting shortens it): the humans who are left win; the result stays until continue,
 	// the room waits again, and leaving it goes back to the lobby and hands the room to the other player.
 	[Fact]
-	public void C7_FinishARoundAndLeave()
+	public void FinishARoundAndLeave()
 	{
 		using (Second bob = StartRound("roomfay", "roomgus", 1))
 		{
@@ -123,7 +123,7 @@ public class RoomTests
 	// The room list of the tab shows a second player's room; its cell asks for the password, a wrong one is refused
 	// with the server's message, the right one lets the player in.
 	[Fact]
-	public void C1_ASecretRoomFromTheList()
+	public void ASecretRoomFromTheList()
 	{
 		using (var ivy = new Second("roomivy"))
 		{
@@ -148,7 +148,7 @@ public class RoomTests
 
 	// The master picks the map and the rounds in the settings panel, and drops the room's password.
 	[Fact]
-	public void C5_SettingsAndMakePublic()
+	public void SettingsAndMakePublic()
 	{
 		GameRoom room = JoinByMode("roomkim");
 		Game.OnClickGameSetting();
@@ -169,7 +169,7 @@ public class RoomTests
 
 	// The waiting room's count and rows are drawn again when a player comes in and when one leaves.
 	[Fact]
-	public void C5_TheWaitingRoomShowsWhoComesAndGoes()
+	public void TheWaitingRoomShowsWhoComesAndGoes()
 	{
 		GameRoom room = JoinByMode("roomwes");
 		using (var xia = new Second("roomxia"))
@@ -183,7 +183,7 @@ public class RoomTests
 
 	// A player who is not the master asks to put the master out; the other player agrees, and the master is out.
 	[Fact]
-	public void C5_KickVote()
+	public void AKickVotePutsTheMasterOut()
 	{
 		using (var ned = new Second("roomned"))
 		using (var ola = new Second("roomola"))
@@ -202,7 +202,7 @@ public class RoomTests
 
 	// A player turns observer in the waiting room and watches the master's round, from one player to the next.
 	[Fact]
-	public void C6_Spectate()
+	public void AnObserverWatchesTheRound()
 	{
 		using (var quin = new Second("roomquin"))
 		using (var rex = new Second("roomrex"))
@@ -227,7 +227,7 @@ public class RoomTests
 
 	// The master closes the room to observers, and opens it again.
 	[Fact]
-	public void C6_AllowObservation()
+	public void TheMasterClosesTheRoomToObservers()
 	{
 		JoinByMode("roomtom");
 		Tap(Find<Panel_Observation>().OnClickToggleAllowObservation);
@@ -238,7 +238,7 @@ public class RoomTests
 
 	// From the friend scene the player follows a friend into the friend's room.
 	[Fact]
-	public void C3_FollowAFriend()
+	public void FollowAFriend()
 	{
 		using (var wes = new Second("roomwil"))
 		{
@@ -257,7 +257,7 @@ public class RoomTests
 
 	// In the room, the player invites a friend from the invite panel; the friend gets the invitation.
 	[Fact]
-	public void C4_InviteAFriend()
+	public void InviteAFriend()
 	{
 		using (var abe = new Second("roomabe"))
 		{
@@ -277,7 +277,7 @@ public class RoomTests
 
 	// Invited into a room with a password, the player accepts the alert and comes in without the password.
 	[Fact]
-	public void C3_FollowAnInvitation()
+	public void FollowAnInvitation()
 	{
 		using (var cal = new Second("roomcal"))
 		{
@@ -294,7 +294,7 @@ public class RoomTests
 
 	// From the action list the player plays an action held; everyone in the room sees it on the player's unit.
 	[Fact]
-	public void D2_SpecialAction()
+	public void ASpecialActionIsSeenByAll()
 	{
 		lock (Lobby.Server)
 			Account("roomflo").player.@private.items.Add(new TItem { dataID = 7000, count = 1, untilAt = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds() });
@@ -316,7 +316,7 @@ public class RoomTests
 	// The player walks onto the waiting room's NPC: its dialog opens; a selection leads on, and the weapon upgrade
 	// raises the weapon a level and ends the talk.
 	[Fact]
-	public void D3_NpcDialogAndWeaponUpgrade()
+	public void NpcDialogAndWeaponUpgrade()
 	{
 		JoinByMode("roomhan");
 		// A held button finishes the step it has begun: the player stops on (256, 64), then passes the NPC at (256, 128).
@@ -337,7 +337,7 @@ public class RoomTests
 	// The operator runs a cut-scene and the ending credits in the room: the cut-scene's end is reported, and skipping
 	// the credits shows the result.
 	[Fact]
-	public void D4_SkipACutSceneAndTheCredits()
+	public void SkipACutSceneAndTheCredits()
 	{
 		GameRoom room = JoinByMode("roomida");
 		Program.handlers.Command("cutscene " + room.troom.id + " 2");
@@ -354,7 +354,7 @@ public class RoomTests
 
 	// Once the round runs, the same row button mutes the other player's chat.
 	[Fact]
-	public void C5_MuteInARound()
+	public void MuteInARound()
 	{
 		using (Second jay = StartRound("roomkai", "roomjay"))
 		{
