@@ -117,11 +117,11 @@ public partial class Scene_Game : Scene_Base
 	}
 #endif
 
-	private sealed class fr : IEnumerator<object>, IDisposable, IEnumerator
+	private sealed class FadeIterator : IEnumerator<object>, IDisposable, IEnumerator
 	{
 		internal float from;
 
-		internal TweenAlpha klt;
+		internal TweenAlpha tween;
 
 		internal float to;
 
@@ -129,25 +129,25 @@ public partial class Scene_Game : Scene_Base
 
 		internal Action action;
 
-		internal int klu;
+		internal int state;
 
-		internal object klv;
+		internal object current;
 
-		internal float klw;
+		internal float initialFrom;
 
-		internal float klx;
+		internal float initialTo;
 
-		internal float kly;
+		internal float initialTime;
 
-		internal Action klz;
+		internal Action initialAction;
 
-		internal Scene_Game kma;
+		internal Scene_Game owner;
 		object IEnumerator<object>.Current
 		{
 			[DebuggerHidden]
 			get
 			{
-				return klv;
+				return current;
 			}
 		}
 
@@ -156,40 +156,40 @@ public partial class Scene_Game : Scene_Base
 			[DebuggerHidden]
 			get
 			{
-				return klv;
+				return current;
 			}
 		}
 
 		public bool MoveNext()
 		{
-			switch (klu)
+			switch (state)
 			{
 			case 0:
-				klu = -1;
+				state = -1;
 				// The overlay's alpha is set to the start value before it is activated, so it
 				// never shows a single frame at a stale alpha.
-				kma.black.alpha = from;
-				Utility.SetActive(kma.black, true);
+				owner.black.alpha = from;
+				Utility.SetActive(owner.black, true);
 				// One frame passes before the tween is configured and restarted, which lets the
 				// activation take effect first.
-				klv = WaitForFrameEnd();
-				klu = 1;
+				current = WaitForFrameEnd();
+				state = 1;
 				return true;
 			case 1:
-				klu = -1;
-				klt = kma.black.GetComponent<TweenAlpha>();
-				klt.from = from;
-				klt.to = to;
-				klt.duration = time;
-				klt.ResetToBeginning();
-				klt.PlayForward();
+				state = -1;
+				tween = owner.black.GetComponent<TweenAlpha>();
+				tween.from = from;
+				tween.to = to;
+				tween.duration = time;
+				tween.ResetToBeginning();
+				tween.PlayForward();
 				// The wait matches the tween duration, so the callback runs when the fade should
 				// have finished. A null action is skipped.
-				klv = WaitSeconds(time);
-				klu = 2;
+				current = WaitSeconds(time);
+				state = 2;
 				return true;
 			case 2:
-				klu = -1;
+				state = -1;
 				if (action != null)
 				{
 					action();
@@ -203,7 +203,7 @@ public partial class Scene_Game : Scene_Base
 		[DebuggerHidden]
 		public void Dispose()
 		{
-			klu = -1;
+			state = -1;
 		}
 
 		[DebuggerHidden]
@@ -228,37 +228,37 @@ public partial class Scene_Game : Scene_Base
 		}
 	}
 
-	private sealed class fs : IEnumerator<object>, IDisposable, IEnumerator
+	private sealed class IceWallWarningIterator : IEnumerator<object>, IDisposable, IEnumerator
 	{
 		internal int level;
 
-		internal int kme;
+		internal int inset;
 
-		internal int kmf;
+		internal int start;
 
-		internal int kmg;
+		internal int rowEnd;
 
-		internal int kmh;
+		internal int columnEnd;
 
-		internal int kmi;
+		internal int flash;
 
-		internal int kmj;
+		internal int row;
 
-		internal int kmk;
+		internal int column;
 
-		internal int kml;
+		internal int state;
 
-		internal object kmm;
+		internal object current;
 
-		internal int kmn;
+		internal int initialLevel;
 
-		internal Scene_Game kmo;
+		internal Scene_Game owner;
 		object IEnumerator<object>.Current
 		{
 			[DebuggerHidden]
 			get
 			{
-				return kmm;
+				return current;
 			}
 		}
 
@@ -267,64 +267,64 @@ public partial class Scene_Game : Scene_Base
 			[DebuggerHidden]
 			get
 			{
-				return kmm;
+				return current;
 			}
 		}
 
 		public bool MoveNext()
 		{
-			uint state = (uint)kml;
-			kml = -1;
-			switch (state)
+			uint previousState = (uint)state;
+			state = -1;
+			switch (previousState)
 			{
 			case 0:
 				// With no warning grid built, the sequence ends at once without yielding.
-				if (kmo._warnings == null)
+				if (owner._warnings == null)
 				{
 					return false;
 				}
 				// Each level trims two cells from every side of the warning grid, so level 1
 				// starts at 0 and level 3 starts at 4. A level high enough that the start passes
 				// the grid length makes both loops empty, and the sequence then just waits.
-				kme = (level - 1) * 2;
-				kmf = kme;
-				kmg = GetLength(kmo._warnings, 0) - kme;
-				kmh = GetLength(kmo._warnings, 1) - kme;
-				kmi = 0;
+				inset = (level - 1) * 2;
+				start = inset;
+				rowEnd = GetLength(owner._warnings, 0) - inset;
+				columnEnd = GetLength(owner._warnings, 1) - inset;
+				flash = 0;
 				break;
 			case 1:
-				kmi = kmi + 1;
+				flash = flash + 1;
 				break;
 			default:
 				return false;
 			}
 			// The ring flashes three times, one second apart, then the sequence ends.
-			if (kmi >= 3)
+			if (flash >= 3)
 			{
 				return false;
 			}
-			for (kmj = kmf; kmj < kmg; kmj = kmj + 1)
+			for (row = start; row < rowEnd; row = row + 1)
 			{
-				for (kmk = kmf; kmk < kmh; kmk = kmk + 1)
+				for (column = start; column < columnEnd; column = column + 1)
 				{
 					// Only the outer two-cell band of the remaining square gets the trigger: the
 					// first two and last two rows and columns. Example: level 2 on a 20x20 grid
 					// gives bounds 2..17, so cells with row or column 2, 3, 16 or 17 fire.
-					if (kmj <= kmf + 1 || kmj >= kmg - 2 || kmk <= kmf + 1 || kmk >= kmh - 2)
+					if (row <= start + 1 || row >= rowEnd - 2 || column <= start + 1 || column >= columnEnd - 2)
 					{
-						SetTrigger(kmo._warnings[kmj, kmk], Module1.pp<string>(4133662261u));
+						SetTrigger(owner._warnings[row, column], Module1.pp<string>(4133662261u));
 					}
 				}
 			}
-			kmm = WaitSeconds(1f);
-			kml = 1;
+			current = WaitSeconds(1f);
+			state = 1;
 			return true;
 		}
 
 		[DebuggerHidden]
 		public void Dispose()
 		{
-			kml = -1;
+			state = -1;
 		}
 
 		[DebuggerHidden]
@@ -354,11 +354,11 @@ public partial class Scene_Game : Scene_Base
 		}
 	}
 
-	private sealed class ft : IEnumerator<object>, IDisposable, IEnumerator
+	private sealed class BombEffectIterator : IEnumerator<object>, IDisposable, IEnumerator
 	{
-		internal GameObject kmt;
+		internal GameObject effect;
 
-		internal GameSprite kmu;
+		internal GameSprite sprite;
 
 		internal int id;
 
@@ -366,23 +366,23 @@ public partial class Scene_Game : Scene_Base
 
 		internal int y;
 
-		internal int kmv;
+		internal int state;
 
-		internal object kmw;
+		internal object current;
 
-		internal int kmx;
+		internal int initialId;
 
-		internal int kmy;
+		internal int initialX;
 
-		internal int kmz;
+		internal int initialY;
 
-		internal Scene_Game kna;
+		internal Scene_Game owner;
 		object IEnumerator<object>.Current
 		{
 			[DebuggerHidden]
 			get
 			{
-				return kmw;
+				return current;
 			}
 		}
 
@@ -391,44 +391,44 @@ public partial class Scene_Game : Scene_Base
 			[DebuggerHidden]
 			get
 			{
-				return kmw;
+				return current;
 			}
 		}
 
 		public bool MoveNext()
 		{
-			uint state = (uint)kmv;
-			kmv = -1;
-			switch (state)
+			uint previousState = (uint)state;
+			state = -1;
+			switch (previousState)
 			{
 			case 0:
 			{
-				kmt = UnityEngine.Object.Instantiate<GameObject>(kna.bombEffectPrefab);
-				SetParent(GetObjectTransform(kmt), GetComponentTransform(kna.worldCanvas));
-				SetActive(kmt, true);
-				kmu = kmt.GetComponent<GameSprite>();
+				effect = UnityEngine.Object.Instantiate<GameObject>(owner.bombEffectPrefab);
+				SetParent(GetObjectTransform(effect), GetComponentTransform(owner.worldCanvas));
+				SetActive(effect, true);
+				sprite = effect.GetComponent<GameSprite>();
 				// Only id 1 swaps in a different sprite and action; any other id keeps the
 				// prefab's own animation.
 				if (id != 0 && id == 1)
 				{
-					kmu.resourceSprite = ResourceManager.Get().GetSprite(Module1.ps<string>(2360070798u));
-					kmu.actionName = Module1.ps<string>(3157632669u);
-					kmu.Play(0);
+					sprite.resourceSprite = ResourceManager.Get().GetSprite(Module1.ps<string>(2360070798u));
+					sprite.actionName = Module1.ps<string>(3157632669u);
+					sprite.Play(0);
 				}
-				GameSprite gameSprite = kmu;
+				GameSprite gameSprite = sprite;
 				// Tile coordinates become pixels at the tile centre, using 32-pixel tiles plus a
 				// 16 offset. Y is flipped against the map height, so with y = 0 and a height of
 				// 640 the origin lands at 624.
 				float originX = x * 32 + 16;
-				Rect mapBounds = kna.terrain.mapBounds;
+				Rect mapBounds = owner.terrain.mapBounds;
 				gameSprite.SetOriginPosition(new Vector3(originX, mapBounds.height - (y * 32 + 16)));
-				kmw = new WaitForSeconds(0.2f);
-				kmv = 1;
+				current = new WaitForSeconds(0.2f);
+				state = 1;
 				return true;
 			}
 			case 1:
 				// The effect lives for 0.2 seconds and is always destroyed here, after one yield.
-				UnityEngine.Object.Destroy(kmt);
+				UnityEngine.Object.Destroy(effect);
 				return false;
 			default:
 				return false;
@@ -438,7 +438,7 @@ public partial class Scene_Game : Scene_Base
 		[DebuggerHidden]
 		public void Dispose()
 		{
-			kmv = -1;
+			state = -1;
 		}
 
 		[DebuggerHidden]
@@ -473,19 +473,19 @@ public partial class Scene_Game : Scene_Base
 		}
 	}
 
-	private sealed class fu : IEnumerator<object>, IDisposable, IEnumerator
+	private sealed class HideZombieAttackIterator : IEnumerator<object>, IDisposable, IEnumerator
 	{
-		internal int kng;
+		internal int state;
 
-		internal object knh;
+		internal object current;
 
-		internal Scene_Game kni;
+		internal Scene_Game owner;
 		object IEnumerator<object>.Current
 		{
 			[DebuggerHidden]
 			get
 			{
-				return knh;
+				return current;
 			}
 		}
 
@@ -494,24 +494,24 @@ public partial class Scene_Game : Scene_Base
 			[DebuggerHidden]
 			get
 			{
-				return knh;
+				return current;
 			}
 		}
 
 		public bool MoveNext()
 		{
-			uint state = (uint)kng;
-			kng = -1;
-			switch (state)
+			uint previousState = (uint)state;
+			state = -1;
+			switch (previousState)
 			{
 			case 0:
 				// Hides the attack sprite 0.45 seconds after the sequence starts.
-				knh = WaitSeconds(0.45f);
-				kng = 1;
+				current = WaitSeconds(0.45f);
+				state = 1;
 				return true;
 			case 1:
-				Utility.SetActive(kni.zombieAttackSprite, false);
-				kng = -1;
+				Utility.SetActive(owner.zombieAttackSprite, false);
+				state = -1;
 				return false;
 			default:
 				return false;
@@ -521,7 +521,7 @@ public partial class Scene_Game : Scene_Base
 		[DebuggerHidden]
 		public void Dispose()
 		{
-			kng = -1;
+			state = -1;
 		}
 
 		[DebuggerHidden]
@@ -541,19 +541,19 @@ public partial class Scene_Game : Scene_Base
 		}
 	}
 
-	private sealed class fv : IEnumerator<object>, IDisposable, IEnumerator
+	private sealed class CameraToTargetDelayIterator : IEnumerator<object>, IDisposable, IEnumerator
 	{
-		internal int knl;
+		internal int state;
 
-		internal object knm;
+		internal object current;
 
-		internal Scene_Game knn;
+		internal Scene_Game owner;
 		object IEnumerator<object>.Current
 		{
 			[DebuggerHidden]
 			get
 			{
-				return knm;
+				return current;
 			}
 		}
 
@@ -562,24 +562,24 @@ public partial class Scene_Game : Scene_Base
 			[DebuggerHidden]
 			get
 			{
-				return knm;
+				return current;
 			}
 		}
 
 		public bool MoveNext()
 		{
-			switch (knl)
+			switch (state)
 			{
 			case 0:
-				knl = -1;
+				state = -1;
 				// A short delay so that the camera re-centres on a later frame rather than in the
 				// same one.
-				knm = WaitSeconds(0.01f);
-				knl = 1;
+				current = WaitSeconds(0.01f);
+				state = 1;
 				return true;
 			case 1:
-				knn.SetCameraToTarget();
-				knl = -1;
+				owner.SetCameraToTarget();
+				state = -1;
 				return false;
 			default:
 				return false;
@@ -589,7 +589,7 @@ public partial class Scene_Game : Scene_Base
 		[DebuggerHidden]
 		public void Dispose()
 		{
-			knl = -1;
+			state = -1;
 		}
 
 		[DebuggerHidden]
