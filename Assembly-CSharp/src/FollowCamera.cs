@@ -19,7 +19,7 @@ public class FollowCamera : CachedTransform {
     private int _moveSpeed;
     private Vector3 _fixPosition;
     private Vector3 pivot = Vector3.zero;
-    private Vector3 p;
+    private Vector3 _center;
     private bool _touchMode;
     private Vector3 _touchPos;
     private bool _first;
@@ -107,23 +107,23 @@ public class FollowCamera : CachedTransform {
         get {
             var t = Time.frameCount;
             if (_orthoRectFrameCounter != t) {
-                p = pivot;
-                if (_fix) p += _fixPosition;
-                else if (_flow) p += transform.position;
-                else if (TouchMode) p += transform.position;
-                else if (target != null) p += target.transform.position;
-                else p += transform.position;
+                _center = pivot;
+                if (_fix) _center += _fixPosition;
+                else if (_flow) _center += transform.position;
+                else if (TouchMode) _center += transform.position;
+                else if (target != null) _center += target.transform.position;
+                else _center += transform.position;
                 var b = terrain.mapBounds;
                 var pixelRect = _camera.pixelRect;
                 var w = pixelRect.width / pixelRect.height;
                 var h = _camera.orthographicSize * 2;
                 var width = w * h;
-                p.x = Math.Max(p.x, b.xMin + width / 2);
-                p.x = Math.Min(p.x, b.xMax - width / 2);
-                p.y = Math.Max(p.y, b.yMin + h / 2);
-                p.y = Math.Min(p.y, b.yMax - h / 2);
+                _center.x = Math.Max(_center.x, b.xMin + width / 2);
+                _center.x = Math.Min(_center.x, b.xMax - width / 2);
+                _center.y = Math.Max(_center.y, b.yMin + h / 2);
+                _center.y = Math.Min(_center.y, b.yMax - h / 2);
                 _orthoRectFrameCounter = t;
-                _orthoRect = new Rect(p.x - width/2, p.y - h/2, width, h);
+                _orthoRect = new Rect(_center.x - width/2, _center.y - h/2, width, h);
             }
             return _orthoRect;
         }
@@ -142,24 +142,24 @@ public class FollowCamera : CachedTransform {
         if (!_touchMode && target == null && !_flow) return;
 
         if (_fix) {
-            p = _fixPosition + pivot;
+            _center = _fixPosition + pivot;
         } else if (!_flow) {
-            if (_touchMode) p = transform.position;
-            else p = target.transform.position + pivot;
+            if (_touchMode) _center = transform.position;
+            else _center = target.transform.position + pivot;
         } else if (_first) {
             if (GameManager.Get().UseNewDF2EP3Stage1Enabled)
-                p = transform.position + new Vector3(_moveSpeed * Time.deltaTime * MoveRatio, 0f, 0f);
+                _center = transform.position + new Vector3(_moveSpeed * Time.deltaTime * MoveRatio, 0f, 0f);
             else
-                p = transform.position + new Vector3(_moveSpeed * Time.deltaTime * MoveRatio * 1.008f, 0f, 0f);
+                _center = transform.position + new Vector3(_moveSpeed * Time.deltaTime * MoveRatio * 1.008f, 0f, 0f);
         } else if (target != null) {
-            p = target.transform.position + _flowSpeed;
+            _center = target.transform.position + _flowSpeed;
             _first = true;
         }
 
         if (Scene_Game.Get().ObserverMode) {
             var mousePos = Input.mousePosition;
             // Spectator drag. On press, the world point under the cursor is recorded. While held,
-            // p is moved against the cursor's world offset from that point. The depth 10 - z turns
+            // _center is moved against the cursor's world offset from that point. The depth 10 - z turns
             // the screen point into world space for the camera.
             if (Input.GetMouseButtonDown(0) && GameManager.Get().room.mode != 22) {
                 if (!_touchMode) {
@@ -170,8 +170,8 @@ public class FollowCamera : CachedTransform {
             } else if (_touchMode && Input.GetMouseButton(0)) {
                 var worldPos = Camera.main.ScreenToWorldPoint(new Vector3(mousePos.x, mousePos.y, 10f - transform.position.z));
                 var delta = worldPos - _touchPos;
-                p.x -= delta.x;
-                p.y -= delta.y;
+                _center.x -= delta.x;
+                _center.y -= delta.y;
             }
         }
 
@@ -184,20 +184,20 @@ public class FollowCamera : CachedTransform {
         // view, centre it instead; otherwise min and max would cross and the clamp would be
         // meaningless. The same applies vertically.
         if (b.width > width) {
-            p.x = Math.Max(p.x, b.xMin + width / 2);
-            p.x = Math.Min(p.x, b.xMax - width / 2);
+            _center.x = Math.Max(_center.x, b.xMin + width / 2);
+            _center.x = Math.Min(_center.x, b.xMax - width / 2);
         } else {
-            p.x = b.center.x;
+            _center.x = b.center.x;
         }
         if (b.height > h) {
-            p.y = Math.Max(p.y, b.yMin + h / 2);
-            p.y = Math.Min(p.y, b.yMax - h / 2);
+            _center.y = Math.Max(_center.y, b.yMin + h / 2);
+            _center.y = Math.Min(_center.y, b.yMax - h / 2);
         } else {
-            p.y = b.center.y;
+            _center.y = b.center.y;
         }
 
         // Z is kept so the camera's depth never changes.
-        transform.position = new Vector3(p.x, p.y, transform.position.z);
+        transform.position = new Vector3(_center.x, _center.y, transform.position.z);
     }
     public void SetFix(bool set,Vector3 pos = default(Vector3)) {
         _fix = set;

@@ -61,7 +61,7 @@ public partial class MovableUnit : UnitBase, EventListener
 		}
 	}
 
-	private static Vector2 mvo(Transform t)
+	private static Vector2 PositionOf(Transform t)
 	{
 		return t.position;
 	}

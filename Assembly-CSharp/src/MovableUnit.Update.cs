@@ -12,7 +12,7 @@ public partial class MovableUnit : UnitBase, EventListener
             if (_resourceUnit.ignoreUpdate && _updated)
                 return;
             CommonUpdate();
-            if (Scene_Game.Get().curCameraRect.Contains(mvo(transform)))
+            if (Scene_Game.Get().curCameraRect.Contains(PositionOf(transform)))
                 InCameraUpdate();
             else
                 OutCameraUpdate();

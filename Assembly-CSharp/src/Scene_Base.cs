@@ -489,25 +489,25 @@ public class Scene_Base : MonoBehaviour, EventListener
     /// and type 3 follows a room (param1 = server, param2 = room). Any other type is a plain
     /// message.
     /// </summary>
-    private void HandleAlert(Alert ll)
+    private void HandleAlert(Alert serverAlert)
     {
-        if (ll.type == 1)
+        if (serverAlert.type == 1)
         {
-            Singleton<PopupManager>.Get().ShowTwoBtnAlert(ll.text, (Panel_Alert.Callback)((alert, result) =>
+            Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (Panel_Alert.Callback)((alert, result) =>
             {
                 if (result != 1)
                     return;
                 Packet packet = new Packet();
                 packet.type = (Packet.Type)163;
                 AcceptClanInvite report = new AcceptClanInvite();
-                report.clanID = ll.param1;
+                report.clanID = serverAlert.param1;
                 Utility.AppendValue(packet, (IExtensible)report);
                 ClientManager.SendPacket(packet, true);
             }));
         }
-        else if (ll.type == 2)
+        else if (serverAlert.type == 2)
         {
-            Singleton<PopupManager>.Get().ShowTwoBtnAlert(ll.text, (Panel_Alert.Callback)((alert, result) =>
+            Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (Panel_Alert.Callback)((alert, result) =>
             {
                 if (result != 1)
                     return;
@@ -515,16 +515,16 @@ public class Scene_Base : MonoBehaviour, EventListener
                 AwesomeSceneManager.Get().LoadShop(-1, -1);
             }));
         }
-        else if (ll.type == 3)
+        else if (serverAlert.type == 3)
         {
             // Room-follow invites are dropped entirely inside a game scene.
             if (this is Scene_Game)
                 return;
-            Panel_Alert panelAlert = Singleton<PopupManager>.Get().ShowTwoBtnAlert(ll.text, (Panel_Alert.Callback)((alert, result) =>
+            Panel_Alert panelAlert = Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (Panel_Alert.Callback)((alert, result) =>
             {
                 if (result != 1)
                     return;
-                FollowRoom followRoom = new FollowRoom((int)ll.param1, ll.param2, -1, true, false, FollowRoomType.ID, 0);
+                FollowRoom followRoom = new FollowRoom((int)serverAlert.param1, serverAlert.param2, -1, true, false, FollowRoomType.ID, 0);
                 GameManager.Get().dispatchEvent(new GameEvent(GameEventType.FOLLOW_ROOM, (object)followRoom, (HandlerInfo)null));
             }));
             // In the lab scene the prompt is raised to the front layer so it is not hidden.
@@ -532,7 +532,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                 panelAlert.SetFrontLayer();
         }
         else
-            Singleton<PopupManager>.Get().ShowOneBtnAlert(ll.text, (Panel_Alert.Callback)null);
+            Singleton<PopupManager>.Get().ShowOneBtnAlert(serverAlert.text, (Panel_Alert.Callback)null);
     }
 
     /// <summary>
