@@ -168,30 +168,30 @@ public class BannerShopCell : ShopCellBase
                 }
             case 1004:
                 {
-                    TItem item1 = myPlayer.getItem(_resItem.id);
+                    TItem item = myPlayer.getItem(_resItem.id);
 
-                    if (item1 != null)
+                    if (item != null)
                     {
                         // Remaining time in the same units as Utility.getTime; it goes negative
                         // once the item has expired.
-                        long diff1 = (long)item1.untilAt - Utility.getTime();
-                        _status.text = Utility.ItemBeautyTime(diff1, true);
+                        long remaining = (long)item.untilAt - Utility.getTime();
+                        _status.text = Utility.ItemBeautyTime(remaining, true);
                     }
 
                     break;
                 }
             case 1009:
                 {
-                    TItem item1 = myPlayer.getItem(_resItem.id);
+                    TItem item = myPlayer.getItem(_resItem.id);
 
-                    if (item1 != null)
+                    if (item != null)
                     {
                         // The name tag is shown only while the item is owned, and is hidden
                         // otherwise so a previous cell's tag does not remain.
                         _nametag.SetActive(true);
 
-                        long diff1 = (long)item1.untilAt - Utility.getTime();
-                        _status.text = Utility.ItemBeautyTime(diff1, true);
+                        long remaining = (long)item.untilAt - Utility.getTime();
+                        _status.text = Utility.ItemBeautyTime(remaining, true);
 
                         _name.text = Utility.ToUguiFormat(Utility.NickColor(myPlayer.tplayer.@public.name, myPlayer.tplayer.@public.nameColor));
                     }

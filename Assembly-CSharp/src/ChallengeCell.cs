@@ -40,13 +40,13 @@ public class ChallengeCell : MonoBehaviour
 
 	private void CellActiveSet()
 	{
-		bool flag = !this._isNullCell;
-		Utility.SetActive(this.background, flag);
-		Utility.SetActive(this.emblemSprite, flag);
-		Utility.SetActive(this.challengeNumber, flag);
+		bool isEmblemCell = !this._isNullCell;
+		Utility.SetActive(this.background, isEmblemCell);
+		Utility.SetActive(this.emblemSprite, isEmblemCell);
+		Utility.SetActive(this.challengeNumber, isEmblemCell);
 		this.choiceBox.SetActive(false);
 		Utility.SetActive(this.acheiveRatio, false);
-		this.clickButton.enabled = flag;
+		this.clickButton.enabled = isEmblemCell;
 	}
 
 	public void OnClick()

@@ -315,11 +315,11 @@ public class ChallengePanel : PopupPanel {
 		// While one of 1001 to 1008 is equipped, the unequip request names 1000 rather than the
 		// actual ID.
 		if (currentEmblem.dataID >= 1001 && currentEmblem.dataID <= 1008) {
-			Packet.Type type3 = (Packet.Type)237;
-			EquipEmblem data3 = new EquipEmblem ();
-			data3.emblemID = 1000;
-			data3.unequip = true;
-			ClientManager.SendPacket (type3, data3);
+			Packet.Type type = (Packet.Type)237;
+			EquipEmblem data = new EquipEmblem ();
+			data.emblemID = 1000;
+			data.unequip = true;
+			ClientManager.SendPacket (type, data);
 		} 
 		else {
 			Packet.Type type = (Packet.Type)237;

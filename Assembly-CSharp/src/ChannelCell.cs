@@ -40,16 +40,16 @@ public class ChannelCell : MonoBehaviour
 	{
 		this.channelLabel.text = this._server.name.Replace("채널 ", string.Empty);
 		// Fill ratio of the channel, e.g. 450 of 500 users gives 0.9.
-		float num = (float)this.server.userCount / this.server.maxUserCount;
+		float fill = (float)this.server.userCount / this.server.maxUserCount;
 		// Full threshold sits 1% plus 100 users below the cap; for 1000 max it is 0.89.
-		float num2 = (this.server.maxUserCount * 0.99f - 100f) / this.server.maxUserCount;
+		float fullThreshold = (this.server.maxUserCount * 0.99f - 100f) / this.server.maxUserCount;
 		// Past the threshold the channel shows red and a full slider; above 0.8 it shows orange.
-		if (num > num2)
+		if (fill > fullThreshold)
 		{
 			this.channelLabel.color = new Color(0.9843f, 0.1961f, 0.1961f);
-			num = 1f;
+			fill = 1f;
 		}
-		else if (num > 0.8f)
+		else if (fill > 0.8f)
 		{
 			this.channelLabel.color = new Color(1f, 0.5412f, 0f);
 		}
@@ -58,7 +58,7 @@ public class ChannelCell : MonoBehaviour
 			this.channelLabel.color = Color.white;
 		}
 
-		this._slider.value = num;
+		this._slider.value = fill;
 	}
 
 	/// <summary>

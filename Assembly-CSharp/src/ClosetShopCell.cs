@@ -189,10 +189,10 @@ public class ClosetShopCell : ShopCellBase
 
         // With nothing expired, the preset is applied at once without asking.
         Popup_Loading.Show();
-        ClosetRequest packet1 = new ClosetRequest();
-        packet1.type = 4;
-        packet1.closetID = _closetInfo.closetID;
-        ClientManager.SendPacket(lesiam.Packet.Type.CLOSET, packet1);
+        ClosetRequest request = new ClosetRequest();
+        request.type = 4;
+        request.closetID = _closetInfo.closetID;
+        ClientManager.SendPacket(lesiam.Packet.Type.CLOSET, request);
     }
 
     public void SeeDetailButton()

@@ -432,12 +432,12 @@ public class MyPlayerUnit : PlayerUnit
                 else if (type == Packet.Type.FireCustomEvent)
                 {
                     lesiam.FireCustomEvent fireCustomEvent = Utility.GetExtensible<lesiam.FireCustomEvent>(p);
-                    int type2 = fireCustomEvent.type;
+                    int eventType = fireCustomEvent.type;
                     // Custom event 5 shows a bonus value and 18 changes the arrow skin; both read
                     // their value from params[0].
-                    if (type2 != 5)
+                    if (eventType != 5)
                     {
-                        if (type2 == 18)
+                        if (eventType == 18)
                         {
                             HandleArrowSkin(fireCustomEvent.@params[0]);
                         }

@@ -42,31 +42,31 @@ public class Panel_GameSetting : PopupPanel
 		_mapNames = new List<string>();
 		_mapNames.Clear();
 		_mapList.items.Clear();
-		ResourceMap mapByID = ResourceManager.Get().getMapByID(troom.selectedMap);
+		ResourceMap selectedMap = ResourceManager.Get().getMapByID(troom.selectedMap);
 		if (GameManager.Get().room.troom.mode == 22)
 		{
 			if (_difficulty != null)
 			{
 				Utility.SetActive(_difficulty, value: true);
 			}
-			_difficulty.spriteName = $"lb_DF{mapByID.df2Difficulty}";
+			_difficulty.spriteName = $"lb_DF{selectedMap.df2Difficulty}";
 			_difficulty.MakePixelPerfect();
 		}
 		else
 		{
 			Utility.SetActive(_difficulty, value: false);
 		}
-		List<int> list = troom.modeMaps;
+		List<int> modeMaps = troom.modeMaps;
 		int i = 0;
-		for (int count = list.Count; i < count; i++)
+		for (int count = modeMaps.Count; i < count; i++)
 		{
-			ResourceMap byID = ResourceManager.Get().getMapByID(list[i]);
-			if (!(byID == null))
+			ResourceMap map = ResourceManager.Get().getMapByID(modeMaps[i]);
+			if (!(map == null))
 			{
-				string episodeName = byID.name;
+				string episodeName = map.name;
 				if (troom.mode == 22)
 				{
-					episodeName = byID.GetEpisodeName();
+					episodeName = map.GetEpisodeName();
 				}
 				if (!_mapList.items.Contains(episodeName))
 				{
@@ -77,20 +77,20 @@ public class Panel_GameSetting : PopupPanel
 		}
 		if (troom.mode == 22)
 		{
-			string episodeName2 = mapByID.GetEpisodeName();
+			string selectedEpisode = selectedMap.GetEpisodeName();
 			int j = 0;
 			for (int count2 = _mapList.items.Count; j < count2; j++)
 			{
-				if (_mapList.items[j].Equals(episodeName2))
+				if (_mapList.items[j].Equals(selectedEpisode))
 				{
-					_mapList.value = episodeName2;
+					_mapList.value = selectedEpisode;
 					break;
 				}
 			}
 		}
 		else if (troom.mode == 41)
 		{
-			_mapList.value = mapByID.name;
+			_mapList.value = selectedMap.name;
 		}
 		else
 		{
@@ -98,26 +98,26 @@ public class Panel_GameSetting : PopupPanel
 			// not in _mapNames, so GetMapId returns the default for it.
 			_mapList.items.Add(LocalizerUtility.Localized("None"));
 			// A selectedMap of -1 shows the localized "Random" entry instead of a map name.
-			_mapList.value = ((troom.selectedMap != -1) ? mapByID.name : LocalizerUtility.Localized("Random"));
+			_mapList.value = ((troom.selectedMap != -1) ? selectedMap.name : LocalizerUtility.Localized("Random"));
 		}
 		_roundList.items.Clear();
 		if (troom.mode == 22)
 		{
-			List<int> list2 = GetAvailableDifficulty(mapByID);
+			List<int> difficulties = GetAvailableDifficulty(selectedMap);
 			int k = 0;
-			for (int count3 = list2.Count; k < count3; k++)
+			for (int count3 = difficulties.Count; k < count3; k++)
 			{
-				_roundList.items.Add(LocalizerUtility.Localized(string.Format("lb_DF{0}", list2[k])));
+				_roundList.items.Add(LocalizerUtility.Localized(string.Format("lb_DF{0}", difficulties[k])));
 			}
-			_roundList.value = LocalizerUtility.Localized($"lb_DF{mapByID.df2Difficulty}");
+			_roundList.value = LocalizerUtility.Localized($"lb_DF{selectedMap.df2Difficulty}");
 		}
 		else
 		{
-			List<int> list3 = troom.modeRounds;
+			List<int> rounds = troom.modeRounds;
 			int l = 0;
-			for (int count4 = list3.Count; l < count4; l++)
+			for (int count4 = rounds.Count; l < count4; l++)
 			{
-				_roundList.items.Add(string.Format("{0}/{1}", list3[l], LocalizerUtility.Localized("라운드")));
+				_roundList.items.Add(string.Format("{0}/{1}", rounds[l], LocalizerUtility.Localized("라운드")));
 			}
 			_roundList.value = string.Format("{0}/{1}", troom.maxRound, LocalizerUtility.Localized("라운드"));
 		}

@@ -96,10 +96,10 @@ public class Panel_Progress : MonoBehaviour
 
 	private void CommonInit()
 	{
-		UISprite component = this._slider.backgroundWidget.GetComponent<UISprite>();
-		UISprite component2 = this._slider.foregroundWidget.GetComponent<UISprite>();
-		component.spriteName = "menu_prb_bg";
-		component2.spriteName = "menu_prb_load";
+		UISprite background = this._slider.backgroundWidget.GetComponent<UISprite>();
+		UISprite foreground = this._slider.foregroundWidget.GetComponent<UISprite>();
+		background.spriteName = "menu_prb_bg";
+		foreground.spriteName = "menu_prb_load";
 		_slider.value = 0f;
 	}
 }

@@ -42,8 +42,8 @@ public class Panel_SelectRide : PopupPanel
 
 	private void AddRidesToScrollView()
 	{
-		bool flag = true;
-		float num = 0.0f;
+		bool noneShown = true;
+		float contentWidth = 0.0f;
 		GameObject gameObject;
 		RidePrefab ridePrefab;
 		for (int i = 0; i < this.rides.Count; i++)
@@ -56,7 +56,7 @@ public class Panel_SelectRide : PopupPanel
 				MyPlayer myPlayer = GameManager.Get().myPlayer;
 				if (myPlayer != null && myPlayer.hasValidItem(this.rides[i].unitID))
 				{
-					flag = false;
+					noneShown = false;
 					gameObject = UnityEngine.Object.Instantiate<GameObject>(this._prefab);
 					gameObject.transform.SetParent(this._scrollLayout.transform);
 					gameObject.transform.localScale = Vector3.one;
@@ -65,17 +65,17 @@ public class Panel_SelectRide : PopupPanel
 					ridePrefab.Init(this, this.rides[i], item);
 					// Content width grows by one cell plus spacing per shown ride, e.g. 3 rides
 					// with cell 120 and spacing 10 give 390.
-					num += this._scrollLayout.cellSize.x + this._scrollLayout.spacing.x;
+					contentWidth += this._scrollLayout.cellSize.x + this._scrollLayout.spacing.x;
 					this._rideItems.Add(ridePrefab);
 				}
 			}
 		}
-		RectTransform component = this._scrollLayout.GetComponent<RectTransform>();
+		RectTransform layoutRect = this._scrollLayout.GetComponent<RectTransform>();
 		// The height of zero is set alongside the width computed above.
-		component.sizeDelta = new Vector2(num, 0f);
-		// The flag stays true unless at least one ride passed both checks, so the placeholder
+		layoutRect.sizeDelta = new Vector2(contentWidth, 0f);
+		// noneShown stays true unless at least one ride passed both checks, so the placeholder
 		// shows when every ride was filtered out.
-		this._emptyString.SetActive(flag);
+		this._emptyString.SetActive(noneShown);
 	}
 
 	public void OnClickOKBtn()

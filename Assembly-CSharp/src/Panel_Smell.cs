@@ -32,7 +32,7 @@ public class Panel_Smell : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        int num = 0;
+        int shown = 0;
         MyPlayerUnit player = this.scene.player;
         for (int i = 0; i < this.scene.units.Count; i++)
         {
@@ -86,7 +86,7 @@ public class Panel_Smell : MonoBehaviour
             }
             // The cap is checked only after filtering, so units past the cap that would be skipped
             // anyway do not stop the loop.
-            if (num >= this.sprites.Length)
+            if (shown >= this.sprites.Length)
             {
                 break;
             }
@@ -104,34 +104,34 @@ public class Panel_Smell : MonoBehaviour
             {
                 continue;
             }
-            float f2 = Vector3.Angle(Vector3.right, f);
-            Vector3 vector = Vector3.Cross(Vector3.right, f);
-            int num2;
+            float angle = Vector3.Angle(Vector3.right, f);
+            Vector3 cross = Vector3.Cross(Vector3.right, f);
+            int sign;
             // The sign of the cross product's z turns the unsigned 0 to 180 degree angle into a
             // signed one from -180 to 180.
-            if (vector.z >= 0.0)
+            if (cross.z >= 0.0)
             {
-                num2 = 1;
+                sign = 1;
             }
             else
             {
-                num2 = -1;
+                sign = -1;
             }
-            float num3 = f2 * num2;
-            Utility.SetActive(this.sprites[num], true);
+            float signedAngle = angle * sign;
+            Utility.SetActive(this.sprites[shown], true);
             // Places the arrow on an ellipse with radii 300 and 250. At 90 degrees it sits at (0,
             // 250).
-            Vector3 localPosition = new Vector3(Mathf.Cos(num3 / 180f * 3.14159274f) * 300f, Mathf.Sin(num3 / 180f * 3.14159274f) * 250f);
-            this.sprites[num].transform.localRotation = Quaternion.identity;
-            this.sprites[num].transform.localPosition = localPosition;
+            Vector3 localPosition = new Vector3(Mathf.Cos(signedAngle / 180f * 3.14159274f) * 300f, Mathf.Sin(signedAngle / 180f * 3.14159274f) * 250f);
+            this.sprites[shown].transform.localRotation = Quaternion.identity;
+            this.sprites[shown].transform.localPosition = localPosition;
             // Rotating by the angle plus 180 degrees points the sprite back along the direction
             // toward the unit.
-            this.sprites[num].transform.RotateAround(this.sprites[num].transform.position, Vector3.forward, num3 + 180f);
-            num++;
+            this.sprites[shown].transform.RotateAround(this.sprites[shown].transform.position, Vector3.forward, signedAngle + 180f);
+            shown++;
         }
-        for (; num < this.sprites.Length; num++)
+        for (; shown < this.sprites.Length; shown++)
         {
-            Utility.SetActive(this.sprites[num], false);
+            Utility.SetActive(this.sprites[shown], false);
         }
     }
 

@@ -69,16 +69,16 @@ public class Scene_Base : MonoBehaviour, EventListener
         Scene_Base.needToUnload.Clear();
         int screenWidth = Screen.width;
         int screenHeight = Screen.height;
-        float num = (float)screenWidth / (float)screenHeight;
+        float aspect = (float)screenWidth / (float)screenHeight;
         // 4:3 or narrower screens pin the NGUI root height to the real pixel height. For example,
         // 1024x768 gives 1.333 and is pinned; 1280x720 gives 1.78 and keeps the prefab values.
-        if (num <= 1.3333334f)
+        if (aspect <= 1.3333334f)
         {
-            UIRoot component1 = this.GetComponent<UIRoot>();
-            if ((Object)component1 != (Object)null)
+            UIRoot root = this.GetComponent<UIRoot>();
+            if ((Object)root != (Object)null)
             {
-                component1.maximumHeight = screenHeight;
-                component1.manualHeight = screenHeight;
+                root.maximumHeight = screenHeight;
+                root.manualHeight = screenHeight;
             }
         }
         // Bundles listed by the scene loader are unloaded and the list cleared, so they are not
@@ -242,18 +242,18 @@ public class Scene_Base : MonoBehaviour, EventListener
             }
             if ((int)packet.type == 151)
             {
-                PlayerUpdated extensible = Utility.GetExtensible<PlayerUpdated>(packet);
+                PlayerUpdated playerUpdated = Utility.GetExtensible<PlayerUpdated>(packet);
                 try
                 {
                     // tplayer assignment can throw. The error is logged with both players and the
                     // packet is otherwise dropped.
-                    GameManager.Get().myPlayer.tplayer = extensible.player;
+                    GameManager.Get().myPlayer.tplayer = playerUpdated.player;
                 }
                 catch (System.Exception ex)
                 {
                     Utility.Log((object)ex);
                     Utility.Log((object)("Not exist player. target = " + GameManager.Get().myPlayer));
-                    Utility.Log((object)("Not exist player. target = " + (object)extensible.player));
+                    Utility.Log((object)("Not exist player. target = " + (object)playerUpdated.player));
                 }
             }
             else if ((int)packet.type == 208)
@@ -262,46 +262,46 @@ public class Scene_Base : MonoBehaviour, EventListener
             }
             else if ((int)packet.type == 160)
             {
-                Alert extensible = Utility.GetExtensible<Alert>(packet);
+                Alert alert = Utility.GetExtensible<Alert>(packet);
                 if (this.CanShowAlert())
-                    this.HandleAlert(extensible);
+                    this.HandleAlert(alert);
                 else
-                    this.alertQueue.Enqueue(extensible);
+                    this.alertQueue.Enqueue(alert);
             }
             else if ((int)packet.type == 189)
             {
-                GetFriendsResult extensible = Utility.GetExtensible<GetFriendsResult>(packet);
-                if (LMPacketResult.isSuccess(extensible.status))
-                    GameManager.Get().myPlayer.handleGetFriendsResult(extensible);
+                GetFriendsResult friends = Utility.GetExtensible<GetFriendsResult>(packet);
+                if (LMPacketResult.isSuccess(friends.status))
+                    GameManager.Get().myPlayer.handleGetFriendsResult(friends);
             }
             else if ((int)packet.type == 210)
             {
-                SendInviteRoomResult extensible = Utility.GetExtensible<SendInviteRoomResult>(packet);
-                GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                SendInviteRoomResult inviteResult = Utility.GetExtensible<SendInviteRoomResult>(packet);
+                GameManager.Get().showAlert(inviteResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
             }
             else if ((int)packet.type == 239)
             {
-                GetEmblemAlert extensible = Utility.GetExtensible<GetEmblemAlert>(packet);
-                for (int index = 0; index < extensible.emblemIDs.Count; ++index)
-                    GameManager.Get().AddEmblemQueue(extensible.emblemIDs[index]);
+                GetEmblemAlert emblemAlert = Utility.GetExtensible<GetEmblemAlert>(packet);
+                for (int index = 0; index < emblemAlert.emblemIDs.Count; ++index)
+                    GameManager.Get().AddEmblemQueue(emblemAlert.emblemIDs[index]);
             }
             else if ((int)packet.type == 111)
             {
-                Say extensible = Utility.GetExtensible<Say>(packet);
-                string text = string.IsNullOrEmpty(extensible.unitName) ? extensible.text : string.Format(Module1.ps<string>(3567727050u), (object)extensible.unitName, (object)extensible.text);
+                Say say = Utility.GetExtensible<Say>(packet);
+                string text = string.IsNullOrEmpty(say.unitName) ? say.text : string.Format(Module1.ps<string>(3567727050u), (object)say.unitName, (object)say.text);
                 // unitID -1 text is not escaped, so its NGUI markup stays active. Any other
                 // sender's text has NGUI symbols escaped.
-                if (extensible.unitID != -1)
+                if (say.unitID != -1)
                     text = Utility.escapeNGUISymbols(text);
                 // The color is packed as 0xRRGGBB, and any higher bits are masked off. For
                 // example, 0xFF8000 gives r = 255/255 = 1, g = 128/255 ≈ 0.502, b = 0, with alpha
                 // fixed at 1.
-                ChatObject chatObject = new ChatObject(text, new Color((float)(extensible.color >> 16 & 255u) / 255f, (float)(extensible.color >> 8 & 255u) / 255f, (float)(extensible.color & 255u) / 255f, 1f), (ChattingManager.Type)extensible.type);
+                ChatObject chatObject = new ChatObject(text, new Color((float)(say.color >> 16 & 255u) / 255f, (float)(say.color >> 8 & 255u) / 255f, (float)(say.color & 255u) / 255f, 1f), (ChattingManager.Type)say.type);
                 // Chat type 4 is never stored for reporting, and the System type is filtered again
                 // below.
-                if (extensible.type != 4)
+                if (say.type != 4)
                 {
-                    ReportChat reportChat = new ReportChat(extensible.unitName, extensible.text, extensible.playerID, (ChattingManager.Type)extensible.type, Utility.GetNowTimeInServer());
+                    ReportChat reportChat = new ReportChat(say.unitName, say.text, say.playerID, (ChattingManager.Type)say.type, Utility.GetNowTimeInServer());
                     if (reportChat.type != ChattingManager.Type.System)
                     {
                         GameManager.Get().reportChatObjects.Add(reportChat);
@@ -317,26 +317,26 @@ public class Scene_Base : MonoBehaviour, EventListener
             }
             else if ((int)packet.type == 290)
             {
-                ChatReportResult extensible = Utility.GetExtensible<ChatReportResult>(packet);
-                if (LMPacketResult.isSuccess(extensible.status))
+                ChatReportResult reportResult = Utility.GetExtensible<ChatReportResult>(packet);
+                if (LMPacketResult.isSuccess(reportResult.status))
                 {
                     GameManager.Get().showAlert(LocalizerUtility.Localized("Text_JoinClan369"), Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
                     GameManager.Get().ChatReportCount = GameManager.Get().ChatReportCount + 1;
                 }
                 else
-                    GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                    GameManager.Get().showAlert(reportResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
             }
             else if ((int)packet.type == 203)
             {
-                FollowFriendResult extensible = Utility.GetExtensible<FollowFriendResult>(packet);
+                FollowFriendResult followResult = Utility.GetExtensible<FollowFriendResult>(packet);
                 this.hideLoadingAlert();
-                if (LMPacketResult.isSuccess(extensible.status))
+                if (LMPacketResult.isSuccess(followResult.status))
                 {
-                    GameManager.Get().savedFollowRoom = new FollowRoom(GameManager.Get().channel.serverID, extensible.roomID, extensible.mode, false, extensible.hasSecret, FollowRoomType.ID, 0);
+                    GameManager.Get().savedFollowRoom = new FollowRoom(GameManager.Get().channel.serverID, followResult.roomID, followResult.mode, false, followResult.hasSecret, FollowRoomType.ID, 0);
                     AwesomeSceneManager.Get().LoadLobby(false);
                 }
                 else
-                    GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                    GameManager.Get().showAlert(followResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
             }
             else if ((int)packet.type == 314)
             {
@@ -347,17 +347,17 @@ public class Scene_Base : MonoBehaviour, EventListener
                 if (!gasPopupOpened)
                 {
                     Singleton<PopupManager>.Get().CloseLoading();
-                    GiftItemResult extensible = Utility.GetExtensible<GiftItemResult>(packet);
+                    GiftItemResult giftResult = Utility.GetExtensible<GiftItemResult>(packet);
                     // status 0 is success. -79 also consumes the pending store purchase before the
                     // server message is shown.
-                    if (extensible.status != 0)
+                    if (giftResult.status != 0)
                     {
-                        if (extensible.status == -79)
+                        if (giftResult.status == -79)
                             this.ConsumeWaitingPurchase();
-                        GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                        GameManager.Get().showAlert(giftResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
                     }
                     else
-                        GameManager.Get().ClearGasEventValue(extensible.itemID);
+                        GameManager.Get().ClearGasEventValue(giftResult.itemID);
                 }
             }
             else if ((int)packet.type == 126)
@@ -365,24 +365,24 @@ public class Scene_Base : MonoBehaviour, EventListener
                 if (!gasPopupOpened)
                 {
                     Singleton<PopupManager>.Get().CloseLoading();
-                    BuyItemResult extensible = Utility.GetExtensible<BuyItemResult>(packet);
-                    if (extensible.status != 0)
+                    BuyItemResult buyResult = Utility.GetExtensible<BuyItemResult>(packet);
+                    if (buyResult.status != 0)
                     {
                         // For -79 the purchase is consumed. Other failures, outside ONESTORE,
                         // report failed validation to the Android IAP manager when its default
                         // alert is enabled.
-                        if (extensible.status == -79)
+                        if (buyResult.status == -79)
                             this.ConsumeWaitingPurchase();
                         else if (!Constants.ONESTORE && AndroidIAPManager.Get().ShowDefaultAlert)
                             AndroidIAPManager.Get().ServerValidationFailed();
-                        GameManager.Get().showAlert(extensible.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                        GameManager.Get().showAlert(buyResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
                     }
                     else
                     {
                         // Only gas item 3203 clears the gas event value on a buy.
-                        if (Constants.ItemID.IsGas(extensible.itemID) && extensible.itemID == 3203)
-                            GameManager.Get().ClearGasEventValue(extensible.itemID);
-                        GameManager.Get().myPlayer.tplayer = extensible.player;
+                        if (Constants.ItemID.IsGas(buyResult.itemID) && buyResult.itemID == 3203)
+                            GameManager.Get().ClearGasEventValue(buyResult.itemID);
+                        GameManager.Get().myPlayer.tplayer = buyResult.player;
                         this.RefreshTopbar();
                         AndroidManager.ShowBannerAd(GameManager.Get().hasRemoveADItem);
                     }
@@ -390,15 +390,15 @@ public class Scene_Base : MonoBehaviour, EventListener
             }
             else if ((int)packet.type == 320)
             {
-                AskQuestion extensible = Utility.GetExtensible<AskQuestion>(packet);
+                AskQuestion question = Utility.GetExtensible<AskQuestion>(packet);
                 string left = LocalizerUtility.Localized("Text_Button_Ok74");
                 string right = LocalizerUtility.Localized("Text_Cancel25");
                 // The server's answers replace the default OK/Cancel labels only when exactly two
                 // are given.
-                if (extensible.answers != null && extensible.answers.Count == 2)
+                if (question.answers != null && question.answers.Count == 2)
                 {
-                    left = extensible.answers[0];
-                    right = extensible.answers[1];
+                    left = question.answers[0];
+                    right = question.answers[1];
                 }
                 // The same callback serves both buttons. The pressed button is sent back with the
                 // question's askID, and result 1 also closes the single-game panel when a game
@@ -409,7 +409,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     answerPacket.type = (Packet.Type)321;
                     AnswerQuestion report = new AnswerQuestion();
                     report.answerButton = result;
-                    report.askID = extensible.askID;
+                    report.askID = question.askID;
                     Utility.AppendValue(answerPacket, (IExtensible)report);
                     ClientManager.SendPacket(answerPacket, true);
                     if (result == 1)
@@ -420,7 +420,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     }
                     this.hideLoadingAlert();
                 });
-                Singleton<PopupManager>.Get().ShowTwoBtnCustomAlert(Module1.pr<string>(3664712062u), extensible.message, left, right, callback, callback);
+                Singleton<PopupManager>.Get().ShowTwoBtnCustomAlert(Module1.pr<string>(3664712062u), question.message, left, right, callback, callback);
             }
         }
         else if (e.type == GameEventType.PURCHASE_COMPLETED)
@@ -444,13 +444,13 @@ public class Scene_Base : MonoBehaviour, EventListener
             {
                 // -1 from the gift stack means a normal buy. Validation is reported complete even
                 // when the SKU matches no item.
-                long num = GameManager.Get().ConsumePurchaseGiftStack(AndroidIAPManager.Get().waitingSKU);
+                long giftTargetID = GameManager.Get().ConsumePurchaseGiftStack(AndroidIAPManager.Get().waitingSKU);
                 ResourceItem itemByProductId = ResourceManager.Get().GetItemByProductID(AndroidIAPManager.Get().waitingSKU);
                 if (itemByProductId != null)
                 {
                     GameManager.Get().TapjoyTrackPurchase(itemByProductId);
-                    if (num != -1L)
-                        this.SendGiftItem(itemByProductId.id, num, e.args[0] as string, e.args[1] as string);
+                    if (giftTargetID != -1L)
+                        this.SendGiftItem(itemByProductId.id, giftTargetID, e.args[0] as string, e.args[1] as string);
                     else
                         this.SendBuyItemRequest(itemByProductId.id, -1, (string)null, e.args[0] as string, e.args[1] as string, -1, 0);
                 }

@@ -134,22 +134,22 @@ public partial class Scene_Game : Scene_Base
 		// Nations other than KOREA, TAIWAN and USA get a pause of 0, so the four dialogue lines
 		// follow each other at once.
 		Nations nation = GlobalManager.Get().nation;
-		float num = 0f;
+		float dialogPause = 0f;
 		if (nation == Nations.KOREA || nation == Nations.TAIWAN)
 		{
-			num = 4f;
+			dialogPause = 4f;
 		}
 		else if (nation == Nations.USA)
 		{
-			num = 6f;
+			dialogPause = 6f;
 		}
-		yield return new WaitForSeconds(num);
+		yield return new WaitForSeconds(dialogPause);
 		npcDialog.ShowClientDialog(23);
-		yield return new WaitForSeconds(num);
+		yield return new WaitForSeconds(dialogPause);
 		npcDialog.ShowClientDialog(24);
-		yield return new WaitForSeconds(num);
+		yield return new WaitForSeconds(dialogPause);
 		npcDialog.ShowClientDialog(25);
-		yield return new WaitForSeconds(num);
+		yield return new WaitForSeconds(dialogPause);
 		Utility.SetActive(npcDialog, false);
 		yield return new WaitForSeconds(1f);
 		if (IntroAnim != null)

@@ -5,9 +5,9 @@ public partial class Scene_Game : Scene_Base
 	public void refresh()
 	{
 		MyPlayer myPlayer = GameManager.Get().myPlayer;
-		// Every mode except 18 sets this flag, which gates the in-game panel, the player list
+		// Every mode except 18 sets notPlaza, which gates the in-game panel, the player list
 		// refresh and the ping refresh.
-		bool flag = room.mode != 18;
+		bool notPlaza = room.mode != 18;
 		Utility.SetActive(rpgPanel, room.mode == 18 && !GameManager.Get().BJModeLevel1);
 		Utility.SetActive(controllerCircle, GameManager.Get().ControllerCenterCircleEnabled);
 		startLoadPanel.SetActive(false);
@@ -28,7 +28,7 @@ public partial class Scene_Game : Scene_Base
 			panel_medicSuccess.SetActive(false);
 			ShowRespawnSuccessUI(false);
 		}
-		Utility.SetActive(inGamePanel, flag && !isDuringEffect && !_duringCredits && !GameManager.Get().BJModeLevel1);
+		Utility.SetActive(inGamePanel, notPlaza && !isDuringEffect && !_duringCredits && !GameManager.Get().BJModeLevel1);
 		Utility.SetActive(commonPanel, !Utility.IsActive((MonoBehaviour)npcDialog) && !isDuringEffect && !GameManager.Get().BJModeLevel1);
 		if (room.state == 0 && room.mode != 11)
 		{
@@ -50,7 +50,7 @@ public partial class Scene_Game : Scene_Base
 		// This reads modeLabel.width after line 51 has set the new text, so the button follows the
 		// label's right edge. For example, width 200 gives x = -105 - 200 - 69 = -374.
 		makePublicButton.transform.localPosition = new Vector3(-105f - modeLabel.width - 69f, -32f);
-		if (flag)
+		if (notPlaza)
 		{
 			refreshPlayerList(true);
 		}
@@ -138,7 +138,7 @@ public partial class Scene_Game : Scene_Base
 		}
 		selectMapPanel.SetActive(room.mode == 12);
 		customMapPanel.SetActive(room.mode == 12);
-		if (flag)
+		if (notPlaza)
 		{
 			refreshPings();
 		}

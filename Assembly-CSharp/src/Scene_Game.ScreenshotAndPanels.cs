@@ -181,51 +181,51 @@ public partial class Scene_Game : Scene_Base
             yield return null;
         }
 
-        string saveFilePath2 = ResourceManager.Get().AppPath() + "/" + picName;
-        System.IO.File.Move(saveFilePath2, filePath + "/" + picName);
+        string capturedPath = ResourceManager.Get().AppPath() + "/" + picName;
+        System.IO.File.Move(capturedPath, filePath + "/" + picName);
         AndroidScreenshotPostProc(filePath + "/" + picName, picName);
     }
 
     private void AndroidScreenshotPostProc(string filePath, string fileName)
     {
-        string text = "YourgameFolderName";
-        if (!System.IO.Directory.Exists(text))
+        string galleryFolder = "YourgameFolderName";
+        if (!System.IO.Directory.Exists(galleryFolder))
         {
-            System.IO.Directory.CreateDirectory(text);
+            System.IO.Directory.CreateDirectory(galleryFolder);
         }
         // If the folder still cannot be created, an error is reported but execution goes on to the
         // copy below.
-        if (!System.IO.Directory.Exists(text))
+        if (!System.IO.Directory.Exists(galleryFolder))
         {
             ExceptionHandler.Get().PostError("failed to copy in screenshot file: " + AndroidManager.GetExceptionMessage());
             ShowCenterLabel(LocalizerUtility.Localized("save_screenshot_error"));
         }
-        string text2 = string.Format("{0}/{1}", text, fileName);
+        string galleryPath = string.Format("{0}/{1}", galleryFolder, fileName);
         // Any existing file with the same name is deleted first, because File.Copy without
         // overwrite throws if the target exists.
-        if (System.IO.File.Exists(text2))
+        if (System.IO.File.Exists(galleryPath))
         {
-            System.IO.File.Delete(text2);
+            System.IO.File.Delete(galleryPath);
         }
-        System.IO.File.Copy(filePath, text2);
-        Utility.Log("copy " + filePath + " to " + text2);
-        AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.content.Intent");
-        AndroidJavaObject androidJavaObject2 = androidJavaClass2.GetStatic<AndroidJavaObject>("ACTION_MEDIA_SCANNER_SCAN_FILE");
-        AndroidJavaClass androidJavaClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject androidJavaObject3 = new AndroidJavaObject("android.content.Intent", new object[]
+        System.IO.File.Copy(filePath, galleryPath);
+        Utility.Log("copy " + filePath + " to " + galleryPath);
+        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+        AndroidJavaObject androidJavaObject2 = intentClass.GetStatic<AndroidJavaObject>("ACTION_MEDIA_SCANNER_SCAN_FILE");
+        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+        AndroidJavaObject scanIntent = new AndroidJavaObject("android.content.Intent", new object[]
         {
-            androidJavaClass2.GetStatic<string>("ACTION_MEDIA_SCANNER_SCAN_FILE"),
-            androidJavaClass.CallStatic<AndroidJavaObject>("parse", new object[]
+            intentClass.GetStatic<string>("ACTION_MEDIA_SCANNER_SCAN_FILE"),
+            uriClass.CallStatic<AndroidJavaObject>("parse", new object[]
             {
-                "file://" + text2
+                "file://" + galleryPath
             })
         });
         AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("sendBroadcast", new object[]
         {
-            androidJavaObject3
+            scanIntent
         });
-        Utility.Log("scan " + text2);
+        Utility.Log("scan " + galleryPath);
     }
 
     public void updateProgress(float nowPos)

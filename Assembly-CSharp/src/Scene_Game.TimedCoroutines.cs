@@ -47,7 +47,7 @@ public partial class Scene_Game : Scene_Base
 
         string fullPath = Path.Combine(dtPath, filename);
 
-        bool flag2 = true;
+        bool captured = true;
         try
         {
             Utility.Log(string.Format(Module1.po<string>(2307890981U), fullPath));
@@ -58,12 +58,12 @@ public partial class Scene_Game : Scene_Base
         catch (Exception ex)
         {
             Utility.LogException(ex);
-            flag2 = false;
+            captured = false;
         }
 
 		Scene_Game scene_Game = this;
 		string tag;
-		if (flag2)
+		if (captured)
 		{
 			tag = Module1.pp<string>(3480461063U);
 		}

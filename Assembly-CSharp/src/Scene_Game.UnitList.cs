@@ -89,12 +89,12 @@ public partial class Scene_Game : Scene_Base
 
     public void CreateMPU()
     {
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.myPlayerPrefab);
-        MyPlayerUnit component = gameObject.GetComponent<MyPlayerUnit>();
-        NRaycaster component2 = gameObject.GetComponent<NRaycaster>();
-        component2.cam = this.worldCanvas.worldCamera;
-        gameObject.SetActive(true);
-        this.player = component;
+        GameObject playerObject = UnityEngine.Object.Instantiate<GameObject>(this.myPlayerPrefab);
+        MyPlayerUnit unit = playerObject.GetComponent<MyPlayerUnit>();
+        NRaycaster raycaster = playerObject.GetComponent<NRaycaster>();
+        raycaster.cam = this.worldCanvas.worldCamera;
+        playerObject.SetActive(true);
+        this.player = unit;
         GameManager.Get().myPlayerUnit = this.player;
     }
 

@@ -189,8 +189,8 @@ public partial class Scene_Shop : Scene_Base
     {
         lst.Sort(delegate(ResourceItem a, ResourceItem b)
         {
-            var flag = myPlayer.hasValidItem(a.id);
-            var flag2 = myPlayer.hasValidItem(b.id);
+            var aHeld = myPlayer.hasValidItem(a.id);
+            var bHeld = myPlayer.hasValidItem(b.id);
             if (a.isNewItem != b.isNewItem)
                 return -a.isNewItem.CompareTo(b.isNewItem);
 
@@ -202,8 +202,8 @@ public partial class Scene_Shop : Scene_Base
             if (a.isRotationItem && a.rotationOrder != b.rotationOrder)
                 return a.rotationOrder < b.rotationOrder ? 1 : -1;
 
-            if (flag != flag2)
-                return -flag.CompareTo(flag2);
+            if (aHeld != bHeld)
+                return -aHeld.CompareTo(bHeld);
 
             if (a.order != b.order)
                 return a.order < b.order ? 1 : -1;
@@ -221,9 +221,9 @@ public partial class Scene_Shop : Scene_Base
     {
         lst.Sort(delegate(ResourceItem a, ResourceItem b)
         {
-            var flag = myPlayer.hasValidItem(a.id);
-            var flag2 = myPlayer.hasValidItem(b.id);
-            if (flag == flag2)
+            var aHeld = myPlayer.hasValidItem(a.id);
+            var bHeld = myPlayer.hasValidItem(b.id);
+            if (aHeld == bHeld)
             {
                 if (a.order != b.order)
                     return a.order < b.order ? 1 : -1;
@@ -232,7 +232,7 @@ public partial class Scene_Shop : Scene_Base
                 return 0;
             }
 
-            return -flag.CompareTo(flag2);
+            return -aHeld.CompareTo(bHeld);
         });
     }
 
@@ -245,10 +245,10 @@ public partial class Scene_Shop : Scene_Base
         var pets = myPlayer.tplayer.setAccount().setPets();
         lst.Sort(delegate(ResourceItem a, ResourceItem b)
         {
-            var flag = IsPossessPet(a);
-            var flag2 = IsPossessPet(b);
-            if (flag != flag2)
-                return flag2.CompareTo(flag);
+            var aOwned = IsPossessPet(a);
+            var bOwned = IsPossessPet(b);
+            if (aOwned != bOwned)
+                return bOwned.CompareTo(aOwned);
             if (a.order == b.order)
                 return 0;
             return a.order < b.order ? 1 : -1;

@@ -222,63 +222,63 @@ public partial class Scene_Shop : Scene_Base
 		// The first event argument is expected to be the received packet; each known packet type
 		// is routed to one handler and returns.
 		lesiam.Packet packet = e.args[0] as lesiam.Packet;
-		lesiam.Packet.Type num = packet.type;
-		if (num == (lesiam.Packet.Type)122)
+		lesiam.Packet.Type type = packet.type;
+		if (type == (lesiam.Packet.Type)122)
 		{
 			this.HandleBuyItemResult(Utility.GetExtensible<lesiam.BuyItemResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)126)
+		if (type == (lesiam.Packet.Type)126)
 		{
 			this.HandleNameCheckResult(Utility.GetExtensible<lesiam.NameCheckResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)124)
+		if (type == (lesiam.Packet.Type)124)
 		{
 			this.HandleRenameResult(Utility.GetExtensible<lesiam.RenameResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)186)
+		if (type == (lesiam.Packet.Type)186)
 		{
 			this.HandleRideResult(Utility.GetExtensible<lesiam.RideResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)151)
+		if (type == (lesiam.Packet.Type)151)
 		{
 			this.HandleUseItemResult(Utility.GetExtensible<lesiam.UseItemResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)155)
+		if (type == (lesiam.Packet.Type)155)
 		{
 			this.HandleUnequipItemResult(Utility.GetExtensible<lesiam.UnequipItemResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)280)
+		if (type == (lesiam.Packet.Type)280)
 		{
 			this.HandlePetResult(Utility.GetExtensible<lesiam.PetResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)243)
+		if (type == (lesiam.Packet.Type)243)
 		{
 			this.HandlePetRenameResult(Utility.GetExtensible<lesiam.PetRenameResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)287)
+		if (type == (lesiam.Packet.Type)287)
 		{
 			this.HandlePetNameColorResult(Utility.GetExtensible<lesiam.PetNameColorResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)283)
+		if (type == (lesiam.Packet.Type)283)
 		{
 			this.HandleClosetResult(Utility.GetExtensible<lesiam.ClosetResult>(packet));
 			return;
 		}
-		if (num == (lesiam.Packet.Type)303)
+		if (type == (lesiam.Packet.Type)303)
 		{
 			this.HandleQueryBuyItemResult();
 			return;
 		}
-		if (num == (lesiam.Packet.Type)305)
+		if (type == (lesiam.Packet.Type)305)
 		{
 			this.HandlePlayerUpdated();
 		}

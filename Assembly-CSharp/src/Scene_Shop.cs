@@ -339,8 +339,8 @@ public partial class Scene_Shop : Scene_Base
         {
             string itemDay = GetItemDay ( resItem, 0 );
             string itemDay2 = GetItemDay ( resItem, 1 );
-            string text1 = itemDay + LocalizerUtility.Localized ( "Day" );
-            string text2 = itemDay2 + LocalizerUtility.Localized ( "Day" );
+            string leftButtonText = itemDay + LocalizerUtility.Localized ( "Day" );
+            string middleButtonText = itemDay2 + LocalizerUtility.Localized ( "Day" );
 
             string text = string.Format ( LocalizerUtility.Localized ( BUY_SKIN_MESSAGE ), new object[] { itemDay, price, LocalizerUtility.Localized ( priceTypeString1 ), itemDay2, price2, LocalizerUtility.Localized ( priceTypeString2 ) } );
             // The first button sends the default request and the second sends
@@ -354,7 +354,7 @@ public partial class Scene_Shop : Scene_Base
             {
                 //  Send
                 SendBuyItemRequest ( resItem.id, Constants.Pay.SEND_PRICE_TYPE_VALUE );
-            }, null, null, text1, text2, null );
+            }, null, null, leftButtonText, middleButtonText, null );
         }
         else
         {
@@ -401,11 +401,11 @@ public partial class Scene_Shop : Scene_Base
     {
         // The slot prices are read here again and not taken from Buy, so the message can quote a
         // price other than the one that passed the currency check.
-        string text1 = string.Format ( LocalizerUtility.Localized ( BUY_GACHA11 ), GetItemPrice ( resItem, 0, false ), GetItemPrice ( resItem, 1, false ) );
-        string text2 = LocalizerUtility.Localized ( GACHA11_OPTION_0 );
-        string text3 = LocalizerUtility.Localized ( GACHA11_OPTION_1 );
+        string message = string.Format ( LocalizerUtility.Localized ( BUY_GACHA11 ), GetItemPrice ( resItem, 0, false ), GetItemPrice ( resItem, 1, false ) );
+        string leftButtonText = LocalizerUtility.Localized ( GACHA11_OPTION_0 );
+        string middleButtonText = LocalizerUtility.Localized ( GACHA11_OPTION_1 );
 
-        Popup_ThreeBtn.Show (text1
+        Popup_ThreeBtn.Show (message
             , () =>
             {
                 SendBuyItemRequest ( resItem.id );
@@ -416,8 +416,8 @@ public partial class Scene_Shop : Scene_Base
             }
             , null
             , null
-            , text2
-            , text3
+            , leftButtonText
+            , middleButtonText
             , null );
     }
 }

@@ -118,8 +118,8 @@ public class SinglePanelObject : MonoBehaviour
                     Utility.SetActive(inventoryItemPrefab, true);
                     InventoryItemPrefab inventoryItemPrefab2 = inventoryItemPrefab.GetComponent<InventoryItemPrefab>();
                     // Each item is checked for a count of one.
-                    bool flag2 = panel.modeManager.HasEnoughReviveItem(resourceItem, 1);
-                    inventoryItemPrefab2.Init(resourceItem, global::InventoryItemPrefab.PrefabType.ON_LOAD_PANEL, flag2);
+                    bool hasReviveItem = panel.modeManager.HasEnoughReviveItem(resourceItem, 1);
+                    inventoryItemPrefab2.Init(resourceItem, global::InventoryItemPrefab.PrefabType.ON_LOAD_PANEL, hasReviveItem);
                     // Only the first row is offset, 35 units left per extra item, so three items
                     // put it at -70; any layout of the later rows is left to reviveItems.
                     if (j == 0)
@@ -128,7 +128,7 @@ public class SinglePanelObject : MonoBehaviour
                             inventoryItemPrefab.transform.localPosition.y, inventoryItemPrefab.transform.localPosition.z);
                     }
                     // One missing item is enough to make the whole revive need fuel.
-                    _canReviveWithItem &= flag2;
+                    _canReviveWithItem &= hasReviveItem;
                     _reviveitems.Add(inventoryItemPrefab2);
                     j ++;
                 }
