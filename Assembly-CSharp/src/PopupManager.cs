@@ -286,12 +286,11 @@ public class PopupManager : Singleton<PopupManager>
 	/// </summary>
 	public Panel_Alert ShowOneBtnAlert(string message, Panel_Alert.Callback callback = null)
 	{
-		Panel_Alert.Callback callback2 = callback;
 		Action onClick = delegate
 		{
-			if (callback2 != null)
+			if (callback != null)
 			{
-				callback2(null, 1);
+				callback(null, 1);
 			}
 		};
 		if (Constants.Scene.IsUGUIScene(GameManager.Get().currentScene))
@@ -307,12 +306,11 @@ public class PopupManager : Singleton<PopupManager>
 
 	public Panel_Alert ShowTwoBtnAlert(string message, Panel_Alert.Callback callback = null)
 	{
-		Panel_Alert.Callback callback2 = callback;
 		Action onClick = delegate
 		{
-			if (callback2 != null)
+			if (callback != null)
 			{
-				callback2(null, 1);
+				callback(null, 1);
 			}
 		};
 		if (Constants.Scene.IsUGUIScene(GameManager.Get().currentScene))
@@ -331,20 +329,18 @@ public class PopupManager : Singleton<PopupManager>
 	/// </summary>
 	public Panel_Alert ShowTwoBtnCustomAlert(string name, string message, string yesButtonText, string noButtonText, Panel_Alert.Callback callbackLeft = null, Panel_Alert.Callback callbackRight = null)
 	{
-		Panel_Alert.Callback callback = callbackLeft;
-		Panel_Alert.Callback callback2 = callbackRight;
 		Action onLeft = delegate
 		{
-			if (callback != null)
+			if (callbackLeft != null)
 			{
-				callback(null, 1);
+				callbackLeft(null, 1);
 			}
 		};
 		Action onRight = delegate
 		{
-			if (callback2 != null)
+			if (callbackRight != null)
 			{
-				callback2(null, 0);
+				callbackRight(null, 0);
 			}
 		};
 		if (Constants.Scene.IsUGUIScene(GameManager.Get().currentScene))
@@ -354,7 +350,7 @@ public class PopupManager : Singleton<PopupManager>
 		else
 		{
 			// name is ignored here and a fixed title is used.
-			return GameManager.Get().showCustomAlert("Notice", message, callback, Panel_Alert.ButtonType.YES_NO, yesButtonText, noButtonText, false);
+			return GameManager.Get().showCustomAlert("Notice", message, callbackLeft, Panel_Alert.ButtonType.YES_NO, yesButtonText, noButtonText, false);
 		}
 		return null;
 	}

@@ -98,8 +98,7 @@ public class Popup_InfiniteCube : PopupBase
 		{
 			resourceUnit = ResourceManager.Get().getUnitByID(itemByID.unitID);
 		}
-		ResourceUnit resourceUnit2 = resourceUnit;
-		_sprite.resourceSprite = resourceUnit2.sprite;
+		_sprite.resourceSprite = resourceUnit.sprite;
 		_sprite.actionName = "stop";
 		_sprite.SetOriginPosition(POSITION);
 		_sprite.Play();

@@ -673,8 +673,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         buyItem.option = option;
         buyItem.eventBuy = eventBuy;
         buyItem.onestore = Constants.ONESTORE;
-        BuyItem buyItem1 = buyItem;
-        Utility.AppendValue(packet, (IExtensible)buyItem1);
+        Utility.AppendValue(packet, (IExtensible)buyItem);
         ClientManager.SendPacket(packet, true);
     }
 
@@ -691,8 +690,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         giftItem.option = -1;
         giftItem.targetID = targetID;
         giftItem.onestore = Constants.ONESTORE;
-        GiftItem giftItem1 = giftItem;
-        Utility.AppendValue(packet, (IExtensible)giftItem1);
+        Utility.AppendValue(packet, (IExtensible)giftItem);
         ClientManager.SendPacket(packet, true);
     }
 

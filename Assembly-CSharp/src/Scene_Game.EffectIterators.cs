@@ -415,13 +415,12 @@ public partial class Scene_Game : Scene_Base
 					sprite.actionName = Module1.ps<string>(3157632669u);
 					sprite.Play(0);
 				}
-				GameSprite gameSprite = sprite;
 				// Tile coordinates become pixels at the tile centre, using 32-pixel tiles plus a
 				// 16 offset. Y is flipped against the map height, so with y = 0 and a height of
 				// 640 the origin lands at 624.
 				float originX = x * 32 + 16;
 				Rect mapBounds = owner.terrain.mapBounds;
-				gameSprite.SetOriginPosition(new Vector3(originX, mapBounds.height - (y * 32 + 16)));
+				sprite.SetOriginPosition(new Vector3(originX, mapBounds.height - (y * 32 + 16)));
 				current = new WaitForSeconds(0.2f);
 				state = 1;
 				return true;

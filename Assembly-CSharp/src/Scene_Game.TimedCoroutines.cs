@@ -61,7 +61,6 @@ public partial class Scene_Game : Scene_Base
             captured = false;
         }
 
-		Scene_Game scene_Game = this;
 		string tag;
 		if (captured)
 		{
@@ -71,7 +70,7 @@ public partial class Scene_Game : Scene_Base
 		{
 			tag = Module1.pp<string>(584585849U);
 		}
-		scene_Game.ShowCenterLabel(LocalizerUtility.Localized(tag));
+		ShowCenterLabel(LocalizerUtility.Localized(tag));
 
         Utility.SetActive(this._badgeSprite, false);
 

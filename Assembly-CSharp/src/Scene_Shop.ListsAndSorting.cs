@@ -145,18 +145,15 @@ public partial class Scene_Shop : Scene_Base
     /// </summary>
     private bool RemoveItemFromList(ResourceItem resItem)
     {
-        bool flag;
         if (!resItem.isNewItem)
         {
             if (!myPlayer.hasValidItem(resItem.id) && !resItem.visible && !resItem.isRotationItem)
             {
-                flag = resItem.id == 1006;
-                return !flag;
+                return resItem.id != 1006;
             }
         }
 
-        flag = true;
-        return !flag;
+        return false;
     }
 
     /// <summary>
@@ -167,8 +164,7 @@ public partial class Scene_Shop : Scene_Base
     {
         lst.RemoveAll(delegate(ResourceItem item)
         {
-            var flag = RemoveItemFromList(item);
-            if (flag)
+            if (RemoveItemFromList(item))
                 return true;
 
             // Id 1006 is removed once the current time passes gameOptions.accRentalTime, even when

@@ -198,12 +198,10 @@ public class SinglePanelObject : MonoBehaviour
         // Both start handlers build the same packet, differing only in isSingleStart, and then
         // close the panel.
         packet.type = (Packet.Type)148;
-        Packet packet3 = packet;
         StartGame startGame = new StartGame();
         startGame.isSingleStart = true;
-        Packet packet2 = packet3;
-        Utility.AppendValue(packet2, startGame);
-        ClientManager.SendPacket(packet2, true);
+        Utility.AppendValue(packet, startGame);
+        ClientManager.SendPacket(packet, true);
         OnClickLoadPanelCancel();
     }
     
@@ -211,12 +209,10 @@ public class SinglePanelObject : MonoBehaviour
     {
         Packet packet = new Packet();
         packet.type = (Packet.Type)148;
-        Packet packet3 = packet;
         StartGame startGame = new StartGame();
         startGame.isSingleStart = false;
-        Packet packet2 = packet3;
-        Utility.AppendValue(packet2, startGame);
-        ClientManager.SendPacket(packet2, true);
+        Utility.AppendValue(packet, startGame);
+        ClientManager.SendPacket(packet, true);
         OnClickLoadPanelCancel();
     }
 
@@ -257,12 +253,11 @@ public class SinglePanelObject : MonoBehaviour
         Packet packet = new Packet();
         packet.type = Packet.Type.GIVE_ASK;
 
-        Packet packet2 = packet;
         GiveAsk giveAsk = new GiveAsk();
         giveAsk.askType = type;
 
-        Utility.AppendValue(packet2, giveAsk);
-        ClientManager.SendPacket(packet2, true);
+        Utility.AppendValue(packet, giveAsk);
+        ClientManager.SendPacket(packet, true);
     }
 
     public void OnSingleModeChatOn()
