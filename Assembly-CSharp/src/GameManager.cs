@@ -966,7 +966,7 @@ public class GameManager : EventDispatcher
             alert.initialize(message, buttonType, callback);
             return alert;
         }
-        return (Panel_Alert)null;
+        return null;
     }
     /// <summary>
     /// The prefab is loaded by resource path. With buySkinAlert set, the prefab must carry a
@@ -984,7 +984,7 @@ public class GameManager : EventDispatcher
                 alert.initialize(message, buttonType, callback, optionLabel0, optionLabel1);
             return alert;
         }
-        return (Panel_Alert)null;
+        return null;
     }
     /// <summary>
     /// Handles a back action. The PopupManager stack comes first: a one-button popup is answered

@@ -19,7 +19,7 @@ public class Scene_Base : MonoBehaviour, EventListener
     private static Dictionary<Scene, Scene_Base> _sceneDict = new Dictionary<Scene, Scene_Base>();
     private static Scene_Base _currentForegroundScene;
     [HideInInspector]
-    public Panel_Alert loadingAlert = (Panel_Alert)null;
+    public Panel_Alert loadingAlert = null;
     protected GameObject snowParticle;
     private Queue<Alert> alertQueue = new Queue<Alert>();
 
@@ -27,7 +27,7 @@ public class Scene_Base : MonoBehaviour, EventListener
 
     public bool isLoading()
     {
-        if ((Object)this.loadingAlert != (Object)null && (Object)this.loadingAlert.gameObject != (Object)null)
+        if (this.loadingAlert != null && this.loadingAlert.gameObject != null)
             return this.loadingAlert.gameObject.activeSelf;
         return false;
     }
@@ -58,7 +58,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         ClientManager.Get().AddListener((EventListener)this);
         GameManager.Get().addListener((EventListener)this);
         GoogleAnalytics instance = GoogleAnalytics.instance;
-        if ((bool)(Object)instance)
+        if (instance != null)
             instance.LogScreen(Application.loadedLevelName);
         if (Constants.Scene.IsUGUIScene(GameManager.Get().currentScene))
             this._canvas = this.GetComponent<Canvas>();
@@ -75,7 +75,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         if (aspect <= 1.3333334f)
         {
             UIRoot root = this.GetComponent<UIRoot>();
-            if ((Object)root != (Object)null)
+            if (root != null)
             {
                 root.maximumHeight = screenHeight;
                 root.manualHeight = screenHeight;
@@ -83,7 +83,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         }
         // Bundles listed by the scene loader are unloaded and the list cleared, so they are not
         // unloaded twice.
-        if ((Object)AwesomeSceneManager.Get() != (Object)null && AwesomeSceneManager.Get().listAssetBundles != null && AwesomeSceneManager.Get().listAssetBundles.Count != 0)
+        if (AwesomeSceneManager.Get() != null && AwesomeSceneManager.Get().listAssetBundles != null && AwesomeSceneManager.Get().listAssetBundles.Count != 0)
         {
             AssetBundleManager.get().UnloadAll(AwesomeSceneManager.Get().listAssetBundles, false, GameData.Get().unloadMapsAtSceneSwtich);
             AwesomeSceneManager.Get().listAssetBundles.Clear();
@@ -101,7 +101,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         for (int index = 0; index < Scene_Base.WAITING_PACKETS.Count; ++index)
         {
             Packet waitingPacket = Scene_Base.WAITING_PACKETS[index];
-            this.handleEvent(new GameEvent(GameEventType.SOCKET_GOT_PACKET, (object)waitingPacket, (HandlerInfo)null));
+            this.handleEvent(new GameEvent(GameEventType.SOCKET_GOT_PACKET, waitingPacket, null));
         }
         Scene_Base.WAITING_PACKETS.Clear();
     }
@@ -132,7 +132,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     if (this is Scene_Game)
                         Scene_Game.Get().SetController(false);
                     Popup_OneBtn popup_OneBtn = Singleton<PopupManager>.Get().OpenFromPrefab<Popup_OneBtn>(PopupManager.Type.Popup_OneBtn, true, true);
-                    if ((Object)popup_OneBtn != (Object)null)
+                    if (popup_OneBtn != null)
                         popup_OneBtn.Initialize(LocalizerUtility.Localized("Text_YSNotify806"), (System.Action)(() => AwesomeSceneManager.Get().LoadLogin(true)), null, null);
                 }
             }
@@ -171,7 +171,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         // If the foreground scene was destroyed, such as an unloaded additive scene, the topmost
         // remaining scene becomes foreground. This needs that scene to be in _sceneDict, or the
         // indexer throws.
-        if ((Object)Scene_Base._currentForegroundScene == (Object)null)
+        if (Scene_Base._currentForegroundScene == null)
         {
             Scene scene = SceneManager.GetSceneAt(SceneManager.sceneCount - 1);
             Scene_Base._currentForegroundScene = Scene_Base._sceneDict[scene];
@@ -187,7 +187,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         // true means the back press was consumed. Background scenes, loading states and an open
         // popup that hidePopup closes all consume it. Otherwise the caller may go on with its own
         // back action.
-        if ((Object)Scene_Base._currentForegroundScene != (Object)this)
+        if (Scene_Base._currentForegroundScene != this)
             return true;
         if (this.isLoading() || AwesomeSceneManager.Get().isLoading || Singleton<PopupManager>.Get().Contains(PopupManager.Type.Popup_Loading))
             return true;
@@ -201,8 +201,8 @@ public class Scene_Base : MonoBehaviour, EventListener
     {
         if (this is Scene_Notice)
             return false;
-        Scene_Game sceneGame = (object)this as Scene_Game;
-        if ((Object)sceneGame != (Object)null && sceneGame.duringCredits)
+        Scene_Game sceneGame = this as Scene_Game;
+        if (sceneGame != null && sceneGame.duringCredits)
             return false;
         return true;
     }
@@ -251,9 +251,9 @@ public class Scene_Base : MonoBehaviour, EventListener
                 }
                 catch (System.Exception ex)
                 {
-                    Utility.Log((object)ex);
-                    Utility.Log((object)("Not exist player. target = " + GameManager.Get().myPlayer));
-                    Utility.Log((object)("Not exist player. target = " + (object)playerUpdated.player));
+                    Utility.Log(ex);
+                    Utility.Log("Not exist player. target = " + GameManager.Get().myPlayer);
+                    Utility.Log("Not exist player. target = " + playerUpdated.player);
                 }
             }
             else if ((int)packet.type == 208)
@@ -277,7 +277,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             else if ((int)packet.type == 210)
             {
                 SendInviteRoomResult inviteResult = Utility.GetExtensible<SendInviteRoomResult>(packet);
-                GameManager.Get().showAlert(inviteResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                GameManager.Get().showAlert(inviteResult.message, Panel_Alert.ButtonType.OKAY, null);
             }
             else if ((int)packet.type == 239)
             {
@@ -288,7 +288,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             else if ((int)packet.type == 111)
             {
                 Say say = Utility.GetExtensible<Say>(packet);
-                string text = string.IsNullOrEmpty(say.unitName) ? say.text : string.Format(Module1.ps<string>(3567727050u), (object)say.unitName, (object)say.text);
+                string text = string.IsNullOrEmpty(say.unitName) ? say.text : string.Format(Module1.ps<string>(3567727050u), say.unitName, say.text);
                 // unitID -1 text is not escaped, so its NGUI markup stays active. Any other
                 // sender's text has NGUI symbols escaped.
                 if (say.unitID != -1)
@@ -305,12 +305,12 @@ public class Scene_Base : MonoBehaviour, EventListener
                     if (reportChat.type != ChattingManager.Type.System)
                     {
                         GameManager.Get().reportChatObjects.Add(reportChat);
-                        if ((Object)ChattingManager.Get() != (Object)null)
+                        if (ChattingManager.Get() != null)
                             ChattingManager.Get().AddReportChat(reportChat);
                     }
                 }
                 // Without a chat manager, lines are kept on GameManager for later display.
-                if ((Object)ChattingManager.Get() != (Object)null)
+                if (ChattingManager.Get() != null)
                     ChattingManager.Get().AddChat(chatObject);
                 else
                     GameManager.Get().chatObjects.Add(chatObject);
@@ -320,11 +320,11 @@ public class Scene_Base : MonoBehaviour, EventListener
                 ChatReportResult reportResult = Utility.GetExtensible<ChatReportResult>(packet);
                 if (LMPacketResult.isSuccess(reportResult.status))
                 {
-                    GameManager.Get().showAlert(LocalizerUtility.Localized("Text_JoinClan369"), Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                    GameManager.Get().showAlert(LocalizerUtility.Localized("Text_JoinClan369"), Panel_Alert.ButtonType.OKAY, null);
                     GameManager.Get().ChatReportCount = GameManager.Get().ChatReportCount + 1;
                 }
                 else
-                    GameManager.Get().showAlert(reportResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                    GameManager.Get().showAlert(reportResult.message, Panel_Alert.ButtonType.OKAY, null);
             }
             else if ((int)packet.type == 203)
             {
@@ -336,7 +336,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     AwesomeSceneManager.Get().LoadLobby(false);
                 }
                 else
-                    GameManager.Get().showAlert(followResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                    GameManager.Get().showAlert(followResult.message, Panel_Alert.ButtonType.OKAY, null);
             }
             else if ((int)packet.type == 314)
             {
@@ -354,7 +354,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     {
                         if (giftResult.status == -79)
                             this.ConsumeWaitingPurchase();
-                        GameManager.Get().showAlert(giftResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                        GameManager.Get().showAlert(giftResult.message, Panel_Alert.ButtonType.OKAY, null);
                     }
                     else
                         GameManager.Get().ClearGasEventValue(giftResult.itemID);
@@ -375,7 +375,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                             this.ConsumeWaitingPurchase();
                         else if (!Constants.ONESTORE && AndroidIAPManager.Get().ShowDefaultAlert)
                             AndroidIAPManager.Get().ServerValidationFailed();
-                        GameManager.Get().showAlert(buyResult.message, Panel_Alert.ButtonType.OKAY, (Panel_Alert.Callback)null);
+                        GameManager.Get().showAlert(buyResult.message, Panel_Alert.ButtonType.OKAY, null);
                     }
                     else
                     {
@@ -403,23 +403,23 @@ public class Scene_Base : MonoBehaviour, EventListener
                 // The same callback serves both buttons. The pressed button is sent back with the
                 // question's askID, and result 1 also closes the single-game panel when a game
                 // scene exists.
-                Panel_Alert.Callback callback = (Panel_Alert.Callback)((alert, result) =>
+                Panel_Alert.Callback callback = (alert, result) =>
                 {
                     Packet answerPacket = new Packet();
                     answerPacket.type = (Packet.Type)321;
                     AnswerQuestion report = new AnswerQuestion();
                     report.answerButton = result;
                     report.askID = question.askID;
-                    Utility.AppendValue(answerPacket, (IExtensible)report);
+                    Utility.AppendValue(answerPacket, report);
                     ClientManager.SendPacket(answerPacket, true);
                     if (result == 1)
                     {
                         Scene_Game scene = Scene_Game.Get();
-                        if ((Object)scene != (Object)null)
+                        if (scene != null)
                             scene.SingleGamePanelPanel.OnClose();
                     }
                     this.hideLoadingAlert();
-                });
+                };
                 Singleton<PopupManager>.Get().ShowTwoBtnCustomAlert(Module1.pr<string>(3664712062u), question.message, left, right, callback, callback);
             }
         }
@@ -430,14 +430,14 @@ public class Scene_Base : MonoBehaviour, EventListener
             if (Constants.ONESTORE)
             {
                 GameManager.OnestoreCashItem curOnestoreRestoreItem = GameManager.Get().GetCurOnestoreRestoreItem();
-                ResourceItem resourceItem = curOnestoreRestoreItem != null ? ResourceManager.Get().GetItemByProductID(curOnestoreRestoreItem.onstoreItemID) : (ResourceItem)null;
+                ResourceItem resourceItem = curOnestoreRestoreItem != null ? ResourceManager.Get().GetItemByProductID(curOnestoreRestoreItem.onstoreItemID) : null;
                 if (resourceItem != null)
                 {
                     GameManager.Get().TapjoyTrackPurchase(resourceItem);
                     if (curOnestoreRestoreItem.targetPlayerId != -1L)
                         this.SendGiftItem(resourceItem.id, curOnestoreRestoreItem.targetPlayerId, e.args[0] as string, e.args[1] as string);
                     else
-                        this.SendBuyItemRequest(resourceItem.id, -1, (string)null, e.args[0] as string, e.args[1] as string, -1, 0);
+                        this.SendBuyItemRequest(resourceItem.id, -1, null, e.args[0] as string, e.args[1] as string, -1, 0);
                 }
             }
             else if (!Utility.IsNullOrEmpty(AndroidIAPManager.Get().waitingSKU))
@@ -452,7 +452,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                     if (giftTargetID != -1L)
                         this.SendGiftItem(itemByProductId.id, giftTargetID, e.args[0] as string, e.args[1] as string);
                     else
-                        this.SendBuyItemRequest(itemByProductId.id, -1, (string)null, e.args[0] as string, e.args[1] as string, -1, 0);
+                        this.SendBuyItemRequest(itemByProductId.id, -1, null, e.args[0] as string, e.args[1] as string, -1, 0);
                 }
                 AndroidIAPManager.Get().ServerValidationCompleted(true);
             }
@@ -493,7 +493,7 @@ public class Scene_Base : MonoBehaviour, EventListener
     {
         if (serverAlert.type == 1)
         {
-            Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (Panel_Alert.Callback)((alert, result) =>
+            Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (alert, result) =>
             {
                 if (result != 1)
                     return;
@@ -501,38 +501,38 @@ public class Scene_Base : MonoBehaviour, EventListener
                 packet.type = (Packet.Type)163;
                 AcceptClanInvite report = new AcceptClanInvite();
                 report.clanID = serverAlert.param1;
-                Utility.AppendValue(packet, (IExtensible)report);
+                Utility.AppendValue(packet, report);
                 ClientManager.SendPacket(packet, true);
-            }));
+            });
         }
         else if (serverAlert.type == 2)
         {
-            Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (Panel_Alert.Callback)((alert, result) =>
+            Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (alert, result) =>
             {
                 if (result != 1)
                     return;
-                ClientManager.SendPacket((Packet.Type)147, (IExtensible)new LeaveRoom());
+                ClientManager.SendPacket((Packet.Type)147, new LeaveRoom());
                 AwesomeSceneManager.Get().LoadShop(-1, -1);
-            }));
+            });
         }
         else if (serverAlert.type == 3)
         {
             // Room-follow invites are dropped entirely inside a game scene.
             if (this is Scene_Game)
                 return;
-            Panel_Alert panelAlert = Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (Panel_Alert.Callback)((alert, result) =>
+            Panel_Alert panelAlert = Singleton<PopupManager>.Get().ShowTwoBtnAlert(serverAlert.text, (alert, result) =>
             {
                 if (result != 1)
                     return;
                 FollowRoom followRoom = new FollowRoom((int)serverAlert.param1, serverAlert.param2, -1, true, false, FollowRoomType.ID, 0);
-                GameManager.Get().dispatchEvent(new GameEvent(GameEventType.FOLLOW_ROOM, (object)followRoom, (HandlerInfo)null));
-            }));
+                GameManager.Get().dispatchEvent(new GameEvent(GameEventType.FOLLOW_ROOM, followRoom, null));
+            });
             // In the lab scene the prompt is raised to the front layer so it is not hidden.
             if (GameManager.Get().currentScene is Scene_Lab)
                 panelAlert.SetFrontLayer();
         }
         else
-            Singleton<PopupManager>.Get().ShowOneBtnAlert(serverAlert.text, (Panel_Alert.Callback)null);
+            Singleton<PopupManager>.Get().ShowOneBtnAlert(serverAlert.text, null);
     }
 
     /// <summary>
@@ -543,16 +543,16 @@ public class Scene_Base : MonoBehaviour, EventListener
     {
         if (text == null)
             text = LocalizerUtility.Localized("Text_Loading56");
-        this.loadingAlert = GameManager.Get().showAlert(text, Panel_Alert.ButtonType.NONE, (Panel_Alert.Callback)null);
+        this.loadingAlert = GameManager.Get().showAlert(text, Panel_Alert.ButtonType.NONE, null);
         return this.loadingAlert;
     }
 
     public virtual void hideLoadingAlert()
     {
-        if ((Object)this.loadingAlert != (Object)null)
+        if (this.loadingAlert != null)
         {
             this.loadingAlert.hide();
-            this.loadingAlert = (Panel_Alert)null;
+            this.loadingAlert = null;
         }
     }
 
@@ -560,7 +560,7 @@ public class Scene_Base : MonoBehaviour, EventListener
     {
         AudioObject currentMusic = AudioController.GetCurrentMusic();
         // Restarting is skipped when the same track is already playing.
-        if ((Object)currentMusic == (Object)null || currentMusic.audioID != name)
+        if (currentMusic == null || currentMusic.audioID != name)
             AudioController.PlayMusic(name);
     }
 
@@ -620,7 +620,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         // -1 server and room -5000 with type TYPE and value 2 ask the follow logic for a room by
         // type, not by id.
         FollowRoom followRoom = new FollowRoom(-1, -5000L, -1, false, false, FollowRoomType.TYPE, 2);
-        GameManager.Get().dispatchEvent(new GameEvent(GameEventType.FOLLOW_ROOM, (object)followRoom, (HandlerInfo)null));
+        GameManager.Get().dispatchEvent(new GameEvent(GameEventType.FOLLOW_ROOM, followRoom, null));
     }
 
     public void SendSceneChangePacket()
@@ -652,7 +652,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             sceneChange.scene = 3;
         else if (this is Scene_Clan)
             sceneChange.scene = 1;
-        Utility.AppendValue(report, (IExtensible)sceneChange);
+        Utility.AppendValue(report, sceneChange);
         ClientManager.SendPacket(report, true);
     }
 
@@ -673,7 +673,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         buyItem.option = option;
         buyItem.eventBuy = eventBuy;
         buyItem.onestore = Constants.ONESTORE;
-        Utility.AppendValue(packet, (IExtensible)buyItem);
+        Utility.AppendValue(packet, buyItem);
         ClientManager.SendPacket(packet, true);
     }
 
@@ -690,7 +690,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         giftItem.option = -1;
         giftItem.targetID = targetID;
         giftItem.onestore = Constants.ONESTORE;
-        Utility.AppendValue(packet, (IExtensible)giftItem);
+        Utility.AppendValue(packet, giftItem);
         ClientManager.SendPacket(packet, true);
     }
 
