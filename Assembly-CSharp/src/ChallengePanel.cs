@@ -299,7 +299,7 @@ public class ChallengePanel : PopupPanel {
 		if (_lastSelectedEmblem == null)
 			return;
 		
-			Packet.Type type = (Packet.Type)237;
+			Packet.Type type = Packet.Type.EquipEmblem;
 			EquipEmblem data = new EquipEmblem();
 			data.emblemID = this._lastSelectedEmblem.id;
 			data.unequip = false;
@@ -315,14 +315,14 @@ public class ChallengePanel : PopupPanel {
 		// While one of 1001 to 1008 is equipped, the unequip request names 1000 rather than the
 		// actual ID.
 		if (currentEmblem.dataID >= 1001 && currentEmblem.dataID <= 1008) {
-			Packet.Type type = (Packet.Type)237;
+			Packet.Type type = Packet.Type.EquipEmblem;
 			EquipEmblem data = new EquipEmblem ();
 			data.emblemID = 1000;
 			data.unequip = true;
 			ClientManager.SendPacket (type, data);
 		} 
 		else {
-			Packet.Type type = (Packet.Type)237;
+			Packet.Type type = Packet.Type.EquipEmblem;
 			EquipEmblem data = new EquipEmblem ();
 			data.emblemID = currentEmblem.dataID;
 			data.unequip = true;

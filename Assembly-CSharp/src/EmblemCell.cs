@@ -33,7 +33,7 @@ public class EmblemCell : MonoBehaviour {
 	/// </summary>
 	public void OnClickEquip()
 	{
-		Packet.Type type = (Packet.Type)237;
+		Packet.Type type = Packet.Type.EquipEmblem;
 		EquipEmblem data = new EquipEmblem();
 		data.emblemID = this._emblemID;
 		data.unequip = false;

@@ -32,7 +32,7 @@ public class OnRideBehaviour : UsableBehaviour
 			// The loading popup opens before the send; nothing here closes it.
 			Popup_Loading.Show(null, null);
 			Packet pPacket = new Packet();
-			pPacket.type = (Packet.Type)304;
+			pPacket.type = Packet.Type.RIDE_REQUEST;
 			RideRequest rideRequest = new RideRequest();
 			rideRequest.type = 1;
 			rideRequest.itemID = resItem.id;

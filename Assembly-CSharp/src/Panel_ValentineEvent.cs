@@ -69,7 +69,7 @@ public class Panel_ValentineEvent : PopupPanel
     private void getRewards()
     {
         var packet = new Packet();
-        packet.type = (Packet.Type) 300;
+        packet.type = Packet.Type.MyQueryEvent;
 
         var customLobbyEvent = new CustomLobbyEvent();
         customLobbyEvent.type = 1;

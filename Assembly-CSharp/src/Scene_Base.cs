@@ -240,7 +240,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                 Scene_Base.WAITING_PACKETS.Add(packet);
                 return;
             }
-            if ((int)packet.type == 151)
+            if (packet.type == Packet.Type.PlayerUpdated)
             {
                 PlayerUpdated playerUpdated = Utility.GetExtensible<PlayerUpdated>(packet);
                 try
@@ -268,7 +268,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                 else
                     this.alertQueue.Enqueue(alert);
             }
-            else if ((int)packet.type == 189)
+            else if (packet.type == Packet.Type.GET_FRIENDS_RESULT)
             {
                 GetFriendsResult friends = Utility.GetExtensible<GetFriendsResult>(packet);
                 if (LMPacketResult.isSuccess(friends.status))
@@ -285,7 +285,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                 for (int index = 0; index < emblemAlert.emblemIDs.Count; ++index)
                     GameManager.Get().AddEmblemQueue(emblemAlert.emblemIDs[index]);
             }
-            else if ((int)packet.type == 111)
+            else if (packet.type == Packet.Type.Say)
             {
                 Say say = Utility.GetExtensible<Say>(packet);
                 string text = string.IsNullOrEmpty(say.unitName) ? say.text : string.Format(Module1.ps<string>(3567727050u), say.unitName, say.text);
@@ -342,7 +342,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             {
                 this.HandleLoginedOtherDevice();
             }
-            else if ((int)packet.type == 254)
+            else if (packet.type == Packet.Type.GIFT_ITEM_RESULT)
             {
                 if (!gasPopupOpened)
                 {
@@ -360,7 +360,7 @@ public class Scene_Base : MonoBehaviour, EventListener
                         GameManager.Get().ClearGasEventValue(giftResult.itemID);
                 }
             }
-            else if ((int)packet.type == 126)
+            else if (packet.type == Packet.Type.BUY_ITEM_RESULT)
             {
                 if (!gasPopupOpened)
                 {
@@ -511,7 +511,7 @@ public class Scene_Base : MonoBehaviour, EventListener
             {
                 if (result != 1)
                     return;
-                ClientManager.SendPacket((Packet.Type)147, new LeaveRoom());
+                ClientManager.SendPacket(Packet.Type.MSG_LEAVE_ROOM, new LeaveRoom());
                 AwesomeSceneManager.Get().LoadShop(-1, -1);
             });
         }
@@ -598,7 +598,7 @@ public class Scene_Base : MonoBehaviour, EventListener
         if (!AndroidManager.isAppInstalled(appID))
             return;
         Packet report = new Packet();
-        report.type = (Packet.Type)152;
+        report.type = Packet.Type.ANNOUNCE;
         JoinEvent joinEvent = new JoinEvent();
         joinEvent.name = eventID;
         joinEvent.deviceID = AndroidManager.GenerateDeviceUniqueIdentifier(false);
@@ -663,7 +663,7 @@ public class Scene_Base : MonoBehaviour, EventListener
     public void SendBuyItemRequest(int dataID, int param1 = 0, string param2 = null, string signedData = null, string signature = null, int option = -1, int eventBuy = 0)
     {
         Packet packet = new Packet();
-        packet.type = (Packet.Type)125;
+        packet.type = Packet.Type.BUY_ITEM;
         BuyItem buyItem = new BuyItem();
         buyItem.dataID = dataID;
         buyItem.param1 = param1;

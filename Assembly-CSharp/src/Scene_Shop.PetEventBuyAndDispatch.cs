@@ -238,7 +238,7 @@ public partial class Scene_Shop : Scene_Base
 			this.HandleRenameResult(Utility.GetExtensible<lesiam.RenameResult>(packet));
 			return;
 		}
-		if (type == (lesiam.Packet.Type)186)
+		if (type == lesiam.Packet.Type.RIDE_RESULT)
 		{
 			this.HandleRideResult(Utility.GetExtensible<lesiam.RideResult>(packet));
 			return;
@@ -253,7 +253,7 @@ public partial class Scene_Shop : Scene_Base
 			this.HandleUnequipItemResult(Utility.GetExtensible<lesiam.UnequipItemResult>(packet));
 			return;
 		}
-		if (type == (lesiam.Packet.Type)280)
+		if (type == lesiam.Packet.Type.PET_RESULT)
 		{
 			this.HandlePetResult(Utility.GetExtensible<lesiam.PetResult>(packet));
 			return;
@@ -268,7 +268,7 @@ public partial class Scene_Shop : Scene_Base
 			this.HandlePetNameColorResult(Utility.GetExtensible<lesiam.PetNameColorResult>(packet));
 			return;
 		}
-		if (type == (lesiam.Packet.Type)283)
+		if (type == lesiam.Packet.Type.CLOSET_RESULT)
 		{
 			this.HandleClosetResult(Utility.GetExtensible<lesiam.ClosetResult>(packet));
 			return;

@@ -197,7 +197,7 @@ public class SinglePanelObject : MonoBehaviour
         Packet packet = new Packet();
         // Both start handlers build the same packet, differing only in isSingleStart, and then
         // close the panel.
-        packet.type = (Packet.Type)148;
+        packet.type = Packet.Type.START_GAME;
         StartGame startGame = new StartGame();
         startGame.isSingleStart = true;
         Utility.AppendValue(packet, startGame);
@@ -208,7 +208,7 @@ public class SinglePanelObject : MonoBehaviour
     public void OnClickNormalQuitLoadStart()
     {
         Packet packet = new Packet();
-        packet.type = (Packet.Type)148;
+        packet.type = Packet.Type.START_GAME;
         StartGame startGame = new StartGame();
         startGame.isSingleStart = false;
         Utility.AppendValue(packet, startGame);
@@ -285,7 +285,7 @@ public class SinglePanelObject : MonoBehaviour
             // Only result 1 sends the event and closes the panel; any other result does nothing.
             if(result == 1)
             {
-                Packet.Type type = (Packet.Type)184;
+                Packet.Type type = Packet.Type.FIRE_CUSTOM_EVENT;
                 FireCustomEvent toSend = new FireCustomEvent();
                 toSend.type = 65;
                 ClientManager.SendPacket(type, toSend);
