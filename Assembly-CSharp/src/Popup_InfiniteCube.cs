@@ -112,7 +112,7 @@ public class Popup_InfiniteCube : PopupBase
 			_sprite.SetFixedScale(true, TWO);
 		}
 		// Type 101 puts the amount before the name; dayCounts[0] is an amount here, not days.
-		if ((int)itemByID.type == 101)
+		if (itemByID.type == ResourceItem.Type.HUMAN_SKIN)
 		{
 			_name.text = string.Format("{0} {1}", result.dayCounts[0], Utility.ToUguiFormat(itemByID.name));
 		}

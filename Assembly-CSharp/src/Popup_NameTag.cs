@@ -51,7 +51,7 @@ public class Popup_NameTag : PopupBase
 		_sprite.MakePixelPerfect();
 		_sprite.SetFixedScale(true, TWO);
 		// Type 101 shows the amount before the name.
-		if ((int)itemByID.type == 101)
+		if (itemByID.type == ResourceItem.Type.HUMAN_SKIN)
 		{
 			_name.text = string.Format("{0} {1}", result.dayCounts[0], itemByID.name);
 		}

@@ -149,7 +149,7 @@ public partial class Scene_Shop : Scene_Base
             return;
 
         // Only type 106 is handled here; other types return silently.
-        if ((int)resItem.type != 106)
+        if (resItem.type != ResourceItem.Type.ACCESSORY)
             return;
 
         // Free items skip the confirmation and go out at once with option 7 and product type 0.
@@ -311,7 +311,7 @@ public partial class Scene_Shop : Scene_Base
         }
 
         // Only type 109 item 5200 is accepted; every other item returns without a prompt.
-        if ((int)resItem.type != 109)
+        if (resItem.type != ResourceItem.Type.PET_ETC)
         {
             return;
         }
@@ -333,7 +333,7 @@ public partial class Scene_Shop : Scene_Base
             return;
 
         //해당 상점이 행동 상점일 때
-        if ((int)resItem.type != 111)
+        if (resItem.type != ResourceItem.Type.ACTION)
             return;
 
         string tempMessage;
@@ -356,7 +356,7 @@ public partial class Scene_Shop : Scene_Base
         if (resItem == null)
             return;
 
-        if ((int)resItem.type != 116)
+        if (resItem.type != ResourceItem.Type.FASHION_SHOW)
             return;
 
         // The currency label follows the price type: Gas uses "918" and any other type uses "917".
@@ -373,7 +373,7 @@ public partial class Scene_Shop : Scene_Base
         if (resItem == null)
             return;
 
-        if ((int)resItem.type != 117)
+        if (resItem.type != ResourceItem.Type.RIDE)
             return;
 
         // For a ride, Gas selects "902" and any other price type selects "901".

@@ -178,7 +178,7 @@ public partial class Scene_Shop : Scene_Base
 			{
 				return true;
 			}
-			if ((int)resItem.type == 111 && GameManager.Get().myPlayer.hasValidItem(5019))
+			if (resItem.type == ResourceItem.Type.ACTION && GameManager.Get().myPlayer.hasValidItem(5019))
 			{
 				return true;
 			}

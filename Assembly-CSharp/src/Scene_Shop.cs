@@ -184,7 +184,7 @@ public partial class Scene_Shop : Scene_Base
         {
             BuyGacha11 ( resItem );
         }
-        else if ( (int)resItem.type == 108 )
+        else if ( resItem.type == ResourceItem.Type.PET )
         {
             BuyPet ( resItem );
         }
@@ -257,7 +257,7 @@ public partial class Scene_Shop : Scene_Base
         {
             BuySkin ( resItem );
         }
-        else if ( (int)resItem.type == 103 )
+        else if ( resItem.type == ResourceItem.Type.ARROW_SKIN )
         {
             BuyArrowSkin ( resItem, price, priceType );
         }
@@ -269,7 +269,7 @@ public partial class Scene_Shop : Scene_Base
         {
             BuyChildrenAwesomePack ( resItem );
         }
-        else if ( (int)resItem.type == 104 )
+        else if ( resItem.type == ResourceItem.Type.ITEM )
         {
             string text = string.Format ( LocalizerUtility.Localized ( BUY ), price, LocalizerUtility.Localized ( priceType.ToString () ) );
 
@@ -279,7 +279,7 @@ public partial class Scene_Shop : Scene_Base
                 SendBuyItemRequest ( resItem.id );
             }, null, null, null, null );
         }
-        else if ( (int)resItem.type == 106 )
+        else if ( resItem.type == ResourceItem.Type.ACCESSORY )
         {
             BuyAccessory ( resItem, price );
         }
@@ -287,15 +287,15 @@ public partial class Scene_Shop : Scene_Base
         {
             BuyPetFood ( resItem, price, priceType );
         }
-        else if ( (int)resItem.type == 111 )
+        else if ( resItem.type == ResourceItem.Type.ACTION )
         {
             BuyAction ( resItem, price );
         }
-        else if ( (int)resItem.type == 116 )
+        else if ( resItem.type == ResourceItem.Type.FASHION_SHOW )
         {
             BuyFashionShow ( resItem, price, priceType );
         }
-        else if ( (int)resItem.type == 117 )
+        else if ( resItem.type == ResourceItem.Type.RIDE )
         {
             BuyRide ( resItem, price, priceType );
         }
@@ -379,7 +379,7 @@ public partial class Scene_Shop : Scene_Base
         if ( resItem == null )
             return;
 
-        if ( (int)resItem.type == 103)
+        if ( resItem.type == ResourceItem.Type.ARROW_SKIN)
         {
             string priceText = LocalizerUtility.Localized ( priceType.ToString () );
             string text = string.Format ( LocalizerUtility.Localized ( BUY_ARROW_SKIN_MESSAGE ), price, priceText );
