@@ -106,11 +106,11 @@ public class ModeManager37:ModeManagerBase
 		}
 		if (set)
 		{
-			terrain.ShowSecretPlaceMark(2);
+			terrain.ShowSecretPlaceMark(SECRET_MARK_ID);
 		}
 		else
 		{
-			terrain.HideSecretPlaceMark(2);
+			terrain.HideSecretPlaceMark(SECRET_MARK_ID);
 		}
 	}
 
@@ -118,7 +118,7 @@ public class ModeManager37:ModeManagerBase
 	{
 		// The exit tile can be made after the key state changes, so it takes the current key state
 		// when it is created.
-		if ((int)itemTile.itemTile.data.id == 6411)
+		if ((int)itemTile.itemTile.data.id == EXIT_TILE)
 		{
 			this._exitItemTile = itemTile;
 			if (itemTile.animPrefab != null)

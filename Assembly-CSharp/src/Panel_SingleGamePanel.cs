@@ -67,22 +67,22 @@ public class Panel_SingleGamePanel : PopupPanel
 		if (type == Panel_SingleGamePanel.PanelType.START_BUT_HAS_LOAD)
 		{
 			this._startButHasLoad.OnShow(isLobby, this, type);
-			this._background.height = 264;
+			this._background.height = HEIGHT_264;
 		}
 		else if (type == Panel_SingleGamePanel.PanelType.COST_NEED_LOAD)
 		{
 			this._costNeedLoad.OnShow(isLobby, this, type);
-			this._background.height = 264;
+			this._background.height = HEIGHT_264;
 		}
 		else if (type == Panel_SingleGamePanel.PanelType.NORMAL_QUIT_LOAD)
 		{
 			this._normalQuitLoad.OnShow(isLobby, this, type);
-			this._background.height = 184;
+			this._background.height = HEIGHT_184;
 		}
 		else if (type == Panel_SingleGamePanel.PanelType.MENU)
 		{
 			this._menu.OnShow(isLobby, this, type);
-			this._background.height = 264;
+			this._background.height = HEIGHT_264;
 		}
 	}
 

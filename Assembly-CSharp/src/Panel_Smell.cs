@@ -121,7 +121,7 @@ public class Panel_Smell : MonoBehaviour
             Utility.SetActive(this.sprites[shown], true);
             // Places the arrow on an ellipse with radii 300 and 250. At 90 degrees it sits at (0,
             // 250).
-            Vector3 localPosition = new Vector3(Mathf.Cos(signedAngle / 180f * 3.14159274f) * 300f, Mathf.Sin(signedAngle / 180f * 3.14159274f) * 250f);
+            Vector3 localPosition = new Vector3(Mathf.Cos(signedAngle / 180f * Mathf.PI) * 300f, Mathf.Sin(signedAngle / 180f * Mathf.PI) * 250f);
             this.sprites[shown].transform.localRotation = Quaternion.identity;
             this.sprites[shown].transform.localPosition = localPosition;
             // Rotating by the angle plus 180 degrees points the sprite back along the direction

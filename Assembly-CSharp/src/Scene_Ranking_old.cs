@@ -297,8 +297,8 @@ public class Scene_Ranking_old : Scene_Base
 	private void ShowDefense2RankingUI(bool show)
 	{
 		this._defense2ModeUI.SetActive(show);
-		// 941 is the same value as CURRENT_DEFAULT. Both mode indices reset on every tab switch.
-		this._defense2ModeIdx = 941;
+		// Both mode indices reset on every tab switch.
+		this._defense2ModeIdx = CURRENT_DEFAULT;
 		this._ladderModeIdx = 0;
 	}
 

@@ -8,8 +8,8 @@ using ProtoBuf;
 
 public partial class Handlers
 {
-	private const Packet.Type SELF_ATTACKED = (Packet.Type)135, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263,
-		ROOM_ALERT = (Packet.Type)160, PLAYER_UPDATED = (Packet.Type)151, FOLLOW_FRIEND_RESULT = (Packet.Type)203, SEND_INVITE_ROOM_RESULT = (Packet.Type)210;
+	private const Packet.Type SELF_ATTACKED = Packet.Type.SelfAttacked, CHANGE_PLAYER_MODE = (Packet.Type)252, CHANGE_ALLOW_OBSERVATION = (Packet.Type)263,
+		ROOM_ALERT = (Packet.Type)160, PLAYER_UPDATED = Packet.Type.PlayerUpdated, FOLLOW_FRIEND_RESULT = (Packet.Type)203, SEND_INVITE_ROOM_RESULT = (Packet.Type)210;
 	private const int GAME_SCENE = 4, KICK = 178, KICK_VOTE = 15, CREDITS = 41, PLAY_ANIMATION = 60, DIALOG_CLOSED = 0;
 	// The result stays on screen this long before the room waits again; between rounds the room waits this long too.
 	private const double RESULT_SECONDS = 5;

@@ -18,7 +18,7 @@ public class RoomTests
 		Assert.True(RunUntil(() => Game.GetUnitByPlayerID(bob.id) != null));
 		Program.handlers.Command("playtime " + playTime);
 		Game.OnClickStartGame();
-		Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(bob.id) != null));
+		Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.START && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(bob.id) != null));
 		Program.handlers.Command("playtime 0");
 		return bob;
 	}
@@ -90,7 +90,7 @@ public class RoomTests
 			Scene_Lobby.Get().sendJoinRoom(room.troom.id, null, false);
 			Assert.True(RunUntil(() => Game != null && Game.player != null && Game.GetUnitByPlayerID(ann.id) != null, 20));
 			ann.Send(Packet.Type.START_GAME, new StartGame());
-			Assert.True(RunUntil(() => GameManager.Get().room.state == 3 && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(ann.id) != null));
+			Assert.True(RunUntil(() => GameManager.Get().room.state == GameRoom.START && Game.terrain.dataID == 1 && Game.GetUnitByPlayerID(ann.id) != null));
 			Walk(0, () => Game.player.gamePosition.x <= 64);
 			Assert.Equal(200, ann.Wait<UnitAttacked>(Packet.Type.UNIT_ATTACKED).skillID);
 			Assert.True(RunUntil(() => ServerUnit(ann).hp == 0 && GameManager.Get().room.state == GameRoom.GAME_END));
