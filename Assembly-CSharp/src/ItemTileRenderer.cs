@@ -137,7 +137,7 @@ public class ItemTileRenderer : UnitBase
     void EffectOnMPU()
     {
         // Effects apply only while the room state is 3.
-        if (Scene_Game.Get().room.state == 3)
+        if (Scene_Game.Get().room.state == Room.State.START)
         {
             if (itemTile != null)
             {

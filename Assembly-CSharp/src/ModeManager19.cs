@@ -15,7 +15,7 @@ public class ModeManager19:ModeManagerBase
 
 	public override void HandleBeginState(int state)
 	{
-		if(state==3)
+		if(state==Room.State.START)
 		{
 			scene.InitWarnings(new Vector2(80f,720f),25,20);
 		}
@@ -32,7 +32,7 @@ public class ModeManager19:ModeManagerBase
 		{
 			return new ResourceSkill[2]
 			{
-				(room.state==0 || room.state==3) ? ResourceManager.Get().getSkillByID(800) : null,
+				(room.state==Room.State.WAITING || room.state==Room.State.START) ? ResourceManager.Get().getSkillByID(800) : null,
 				null
 			};
 		}

@@ -26,7 +26,7 @@ public class ModeManager2:ModeManagerBase
 	{
 		// Base handling runs first; state 4 then adds the arrival sound.
 		base.HandleBeginState(state);
-		if(state==4)
+		if(state==Room.State.ROUND_END)
 		{
 			AudioController.Play("aooni_comes");
 		}

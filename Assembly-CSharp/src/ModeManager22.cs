@@ -83,7 +83,7 @@ public class ModeManager22 : ModeManagerBase
                ResourceManager.Get().getMapByID(scene.terrain.dataID);
             scene.progressPanel.SetTimer(map.time);
             // The panel is visible only in room state 3 and only when no effect is playing.
-            scene.progressPanel.Set(!scene.isDuringEffect && room.state == 3, 1);
+            scene.progressPanel.Set(!scene.isDuringEffect && room.state == Room.State.START, 1);
         }
     }
 
@@ -115,7 +115,7 @@ public class ModeManager22 : ModeManagerBase
         // Role markers are only refreshed while the room is in state 0 or 8. In every other state
         // the units keep whatever marker they last had. This check reads room before the null
         // check below, so a null room fails here rather than returning.
-        if (room.state != 0 && room.state != 8)
+        if (room.state != Room.State.WAITING && room.state != Room.State.START_SOON)
             return;
 
         if (room == null || room.troom == null)

@@ -64,12 +64,12 @@ public class ModeManager36:ModeManagerBase
 
 	public override void HandleBeginState(int state)
 	{
-		if (state == 0)
+		if (state == Room.State.WAITING)
 		{
 			// Both ids become -1, so they compare equal until SetPreyPredator runs again.
 			this._predatorId = (this._preyId = -1);
 		}
-		else if (state == 3)
+		else if (state == Room.State.START)
 		{
 			if (!GameManager.Get().BJModeLevel1)
 			{

@@ -29,13 +29,13 @@ public class ModeManager37:ModeManagerBase
 	public override void HandleBeginState(int state)
 	{
 		base.HandleBeginState(state);
-		if (state == 3)
+		if (state == Room.State.START)
 		{
 			Scene_Game.Get().UpdateSkillButtons();
 			Scene_Game.Get().panelTargetSmell.ClearTarget();
 			Scene_Game.Get().escapePanel.Show(true);
 		}
-		else if (state == 5)
+		else if (state == Room.State.GAME_WILL_END)
 		{
 			Scene_Game.Get().escapePanel.Show(false);
 		}

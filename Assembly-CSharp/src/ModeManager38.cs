@@ -38,8 +38,8 @@ public class ModeManager38 : ModeManagerBase
         {
             // In states 2 and 4 control is off and a non-observer's camera returns to their own
             // unit.
-            case 2:
-            case 4:
+            case Room.State.SELECT_BASE:
+            case Room.State.ROUND_END:
                 scene.SetController(false);
                 if (!scene.ObserverMode)
                 {
@@ -52,7 +52,7 @@ public class ModeManager38 : ModeManagerBase
                 break;
             // The master is the unit with enemyTag 0; the search takes the first such unit not
             // listed as an observer. If none matches, _curMaster keeps its previous value.
-            case 3:
+            case Room.State.START:
                 scene.SetController(true);
                 if (scene.player.unitInfo.enemyTag == 0)
                 {

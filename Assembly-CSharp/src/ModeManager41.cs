@@ -54,7 +54,7 @@ public class ModeManager41 : ModeManagerBase
 
 		// Role tinting only applies while the room is in state 0 or 8; other states leave sprites
 		// as they are.
-		if(room.state != 0 && room.state != 8)
+		if(room.state != Room.State.WAITING && room.state != Room.State.START_SOON)
 			return;
 
 		if(room.troom == null)
@@ -127,7 +127,7 @@ public class ModeManager41 : ModeManagerBase
 		base.HandleBeginState(state);
 
 		// Room state 0 re-requests hero selection info, matching the request sent from Start.
-		if (room.state == 0)
+		if (room.state == Room.State.WAITING)
 		{
 			FireCustomEvent msg = new FireCustomEvent();
 			msg.type = (int)(Constants.Common.LOCAL_EVENT_HERO_SELECT_INFO);
@@ -139,25 +139,25 @@ public class ModeManager41 : ModeManagerBase
 			Utility.SetActive(scene.halloweenBossPanel, false);
 		}
 
-		if (state == 5)
+		if (state == Room.State.GAME_WILL_END)
 		{
 			scene.EndBackground();
 			MyPlayerUnit myPlayer = scene.player;
 			scene.followCamera.SetTarget(myPlayer.gameObject);
 			Utility.SetActive(scene.progressPanel, false);
 		}
-		else if (state == 0)
+		else if (state == Room.State.WAITING)
 		{
 			AudioController.StopMusic();
 			AudioController.StopAll();
 			scene.followCamera.SetTarget(null);
 		}
-		else if (state == 3)
+		else if (state == Room.State.START)
 		{
 			if (scene.ObserverMode) 
 				scene.OnClickNextObserve();
 		}
-		else if (state == 4)
+		else if (state == Room.State.ROUND_END)
 		{
 			Utility.SetActive(scene.defense2BossHP, false);
 			Utility.SetActive(scene.defense2BossHP2[0], false);
@@ -168,7 +168,7 @@ public class ModeManager41 : ModeManagerBase
 			scene.threeHeadZombieObject.transform.DOPause();
 			scene.threeHeadZombieObject.SetActive(false);
 		}
-		else if (state == 6)
+		else if (state == Room.State.GAME_END)
 		{
 			// While credits are playing the state 6 cleanup is skipped, so the scene and camera
 			// are left untouched.

@@ -39,7 +39,7 @@ public class ModeManagerBase
 	public virtual void HandleBeginState(int state)
 	{
 		// Entering state 4 drops all pending timers without running their callbacks.
-		if (state == 4)
+		if (state == Room.State.ROUND_END)
 		{
 			timers.Clear();
 		}

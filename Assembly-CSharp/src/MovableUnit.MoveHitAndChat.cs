@@ -181,7 +181,7 @@ public partial class MovableUnit : UnitBase, EventListener
     private void PlayAttackedSound(int skillID, bool backAttacked)
     {
         // When the room state is 10, no hit sound plays at all.
-        if (Scene_Game.Get().room.state == 10)
+        if (Scene_Game.Get().room.state == Room.State.BONUS_TIME)
         {
             return;
         }
@@ -260,7 +260,7 @@ public partial class MovableUnit : UnitBase, EventListener
 
     public void handleUnitAttacked(int skillID = -1, bool backAttacked = false, bool isCritical = false)
     {
-        if (Scene_Game.Get().room.state != 10)
+        if (Scene_Game.Get().room.state != Room.State.BONUS_TIME)
         {
             // _attackedIn is set to 1 while the room is active and to -1 when the room state is
             // 10. The balloon, HP bar and sound logic below run in both cases.

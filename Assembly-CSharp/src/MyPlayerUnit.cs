@@ -138,7 +138,7 @@ public class MyPlayerUnit : PlayerUnit
             // room.state is 10, when the delay is ignored; the delay timestamp is only refreshed
             // in modes that use attack delay, so in other modes this check passes on every frame
             // after the first half second.
-            if (IsAttackable(unit) && room.modeManager.IsAttackable(this, unit) && (Time.time - _attackDelay > 0.5f || room.state == 10))
+            if (IsAttackable(unit) && room.modeManager.IsAttackable(this, unit) && (Time.time - _attackDelay > 0.5f || room.state == Room.State.BONUS_TIME))
             {
                 if (Constants.Mode.IsBoxSkillMode(room.mode))
                 {

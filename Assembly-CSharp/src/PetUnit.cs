@@ -244,7 +244,7 @@ public class PetUnit : MovableUnit
 
     void UpdateState()
     {
-        bool isPlaying = Scene_Game.Get().room.state == 0;
+        bool isPlaying = Scene_Game.Get().room.state == Room.State.WAITING;
 
         // Hunger is tracked only for the local player's own pet, and only while the room state is
         // 0. Once more than 300 seconds pass since the last feed, hunger overrides all other
@@ -433,7 +433,7 @@ public class PetUnit : MovableUnit
         if (!isMyPet)
             return;
 
-        if (Scene_Game.Get().room.state != 0)
+        if (Scene_Game.Get().room.state != Room.State.WAITING)
             return;
 
         if (_isUIOpening)

@@ -464,7 +464,7 @@ public class PlayerUnit : MovableUnit
             ResourceMap currentMap = ResourceManager.Get().getMapByID(Scene_Game.Get().terrain.dataID);
             // The injury UI is shown again only if the room is still in state 3 and still on the
             // same map.
-            if (room == null || room.state != 3 || currentMap != deadMap)
+            if (room == null || room.state != Room.State.START || currentMap != deadMap)
                 return;
 
             Scene_Game.Get().ShowInjuryUI(true);

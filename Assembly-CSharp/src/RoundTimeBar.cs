@@ -10,7 +10,7 @@ public class RoundTimeBar : MonoBehaviour
     {
         Room room = Scene_Game.Get().room;
         // States 3 and 10 show the clock; any other state shows the round count instead.
-        if (room.state == 3 || room.state == 10)
+        if (room.state == Room.State.START || room.state == Room.State.BONUS_TIME)
         {
             // Negative timers clamp to 0; with 5 or fewer seconds the label turns red.
             int time = (int) Math.Max(0, room.timer);

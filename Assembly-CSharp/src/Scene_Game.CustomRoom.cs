@@ -185,7 +185,7 @@ public partial class Scene_Game : Scene_Base
 	{
 		get {
 			// Observing after death applies only while the room state is 3.
-			if (room.state != 3)
+			if (room.state != Room.State.START)
 				return false;
 
 			if (Constants.Mode.IsMedicRespawnMode (room.mode))

@@ -372,7 +372,7 @@ public partial class Scene_Game : Scene_Base
 					// read the unit's resource id and transform position.
 					mu.destroy();
 
-					if(room.mode != 18 && room.state != 10)
+					if(room.mode != 18 && room.state != Room.State.BONUS_TIME)
 						refreshPlayerList(false);
 				}
 			}
@@ -410,7 +410,7 @@ public partial class Scene_Game : Scene_Base
 
 				// Single-mode info is applied on any state other than 0, and only when the mode
 				// manager is a ModeManager39.
-				if(msg.room.state != 0 && room.modeManager is ModeManager39)
+				if(msg.room.state != Room.State.WAITING && room.modeManager is ModeManager39)
 				{
 					((ModeManager39)room.modeManager).SetModeInfo(msg.room.singleModeInfo);
 				}

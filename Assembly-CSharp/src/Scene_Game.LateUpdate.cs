@@ -107,7 +107,7 @@ public partial class Scene_Game : Scene_Base
                     music = modeMusic;
                 if (forcePlayMusic != null)
                     music = forcePlayMusic;
-                if (room.state == 10)
+                if (room.state == Room.State.BONUS_TIME)
                     music = "GRAPH_MUSIC";
 
                 AudioObject curMusic = AudioController.GetCurrentMusic ();
@@ -130,7 +130,7 @@ public partial class Scene_Game : Scene_Base
             if (room.isStarted && !isDuringEffect && room.mode == 22 && !StoryModeConstants.IsStage0(terrain.dataID))
                 Utility.SetActive (npcDialog, false);
 
-            if (!(room.state == 4 || room.state == 2 || room.state == 8 || isDuringEffect || Constants.Mode.IsOfflineMode (room.mode)))
+            if (!(room.state == Room.State.ROUND_END || room.state == Room.State.SELECT_BASE || room.state == Room.State.START_SOON || isDuringEffect || Constants.Mode.IsOfflineMode (room.mode)))
                 Utility.SetActive (black, false);
 
             grayscale.enabled = showGrayscale;
@@ -196,8 +196,8 @@ public partial class Scene_Game : Scene_Base
             range = -1;
 
         Utility.SetActive(circleMask, masking && !(((Constants.Mode.IsPartyMode(room.mode) && !room.isStarted) || Utility.IsActive(nextObserveButton) || LadderObserve)));
-        circleMask.showQuad = show && !(room.state == 10 || isDuringEffect);
-        circleMask.showFanShaped = room.mode == 37 && (room.state == 2 || room.state == 3) && !Constants.EnemyTag.IsHuman(player.unitInfo);
+        circleMask.showQuad = show && !(room.state == Room.State.BONUS_TIME || isDuringEffect);
+        circleMask.showFanShaped = room.mode == 37 && (room.state == Room.State.SELECT_BASE || room.state == Room.State.START) && !Constants.EnemyTag.IsHuman(player.unitInfo);
 
         // Buff 17 is applied after the mode override, so it wins over the mode's range.
         if (player.hasBuff(17))

@@ -266,7 +266,7 @@ public partial class Scene_Game : Scene_Base {
 		room.handleEvent (e);
 
 		if (e.type == GameEventType.ROOM_STATE_CHANGED) {
-			if (room.state == 2)
+			if (room.state == Room.State.SELECT_BASE)
 			{
 				if (room.mode == 1 || room.mode == 33 || room.mode == 3)
 				{
@@ -277,7 +277,7 @@ public partial class Scene_Game : Scene_Base {
 					skillTimers[i] = -1f;
 				}
 			}
-			else if (room.state == 6)
+			else if (room.state == Room.State.GAME_END)
 			{
 				// While credits are running, the return skips both the result screen and the skill
 				// and layout refresh below.
@@ -309,7 +309,7 @@ public partial class Scene_Game : Scene_Base {
 					_ladderSwitchPanel.Reset();
 				}
 			}
-			else if (room.state == 0)
+			else if (room.state == Room.State.WAITING)
 			{
 				if (mustLeaveAtResult)
 				{

@@ -15,22 +15,22 @@ public partial class Scene_Game : Scene_Base
 		Utility.SetActive(gameTopPanelSprite, room.mode != 39);
 		roundLabel.gameObject.SetActive(room.mode != 39);
 		Utility.SetActive(singleStoryMenuButton, room.mode == 39);
-		if (room.state == 0)
+		if (room.state == Room.State.WAITING)
 		{
 			zombieAttackSprite.gameObject.SetActive(value: false);
 		}
-		if (room.state == 1)
+		if (room.state == Room.State.FINAL_READY)
 		{
 			gameResultPanel.show(this, false);
 		}
-		if (room.state == 5 || room.state == 6)
+		if (room.state == Room.State.GAME_WILL_END || room.state == Room.State.GAME_END)
 		{
 			panel_medicSuccess.SetActive(false);
 			ShowRespawnSuccessUI(false);
 		}
 		Utility.SetActive(inGamePanel, notPlaza && !isDuringEffect && !_duringCredits && !GameManager.Get().BJModeLevel1);
 		Utility.SetActive(commonPanel, !Utility.IsActive((MonoBehaviour)npcDialog) && !isDuringEffect && !GameManager.Get().BJModeLevel1);
-		if (room.state == 0 && room.mode != 11)
+		if (room.state == Room.State.WAITING && room.mode != 11)
 		{
 			nameLabel.text = string.Format("{0} {1}", LocalizerUtility.Localized("room_name_label"), room.name);
 		}
@@ -63,17 +63,17 @@ public partial class Scene_Game : Scene_Base
 		{
 			Utility.SetActive(defense2Fireman, false);
 		}
-		customExitButton.SetActive(room.state == 3 && room.mode == 13 || _observerMode);
-		startGameButton.SetActive(room.state == 0 && room.troom.masterPlayerID == myPlayer.id && room.mode != 11 && room.mode != 12);
+		customExitButton.SetActive(room.state == Room.State.START && room.mode == 13 || _observerMode);
+		startGameButton.SetActive(room.state == Room.State.WAITING && room.troom.masterPlayerID == myPlayer.id && room.mode != 11 && room.mode != 12);
 		secondStartButton.SetActive(room.mode == 12);
 		// The invite and make-public buttons copy the start button's visibility, so they must be
 		// set after line 67.
 		inviteGameButton.SetActive(Utility.IsActive(startGameButton));
 		makePublicButton.SetActive(Utility.IsActive(startGameButton) && !string.IsNullOrEmpty(room.troom.secret));
-		titlePanel.SetActive(room.state == 0 || room.state == 7 || room.state == 11);
+		titlePanel.SetActive(room.state == Room.State.WAITING || room.state == Room.State.IN_QUEUE || room.state == Room.State.IN_QUEUE_SOON);
 		// Both lines read titlePanel's state from line 71. The map name label shows only while the
 		// title panel is hidden.
-		exitButton.SetActive(titlePanel.gameObject.activeSelf && room.state != 7);
+		exitButton.SetActive(titlePanel.gameObject.activeSelf && room.state != Room.State.IN_QUEUE);
 		Utility.SetActive(mapNameLabel, !titlePanel.gameObject.activeSelf);
 		gameTopPanel.SetActive(room.isStarted);
 		recordLabel.gameObject.SetActive(!(room.mode == 22 || room.mode == 37 || room.mode == 41));
@@ -81,7 +81,7 @@ public partial class Scene_Game : Scene_Base
 		playersPanelParentBoxCollider.enabled = room.mode != 12;
 		// Observer mode is cleared in state 0 before lines 82 to 90 read it, so the controls and
 		// chat come back in the waiting room.
-		if (room.state == 0)
+		if (room.state == Room.State.WAITING)
 		{
 			_observerMode = false;
 		}
@@ -146,7 +146,7 @@ public partial class Scene_Game : Scene_Base
 		skill0_Seal_Icon.SetActive(value: false);
 		skill1_Seal_Icon.SetActive(value: false);
 		observationPanel.Reload();
-		Utility.SetActive(observationPanel, room.state == 0 && !Constants.Mode.IsPlazaContentsMode(room.mode) && room.mode != 12);
+		Utility.SetActive(observationPanel, room.state == Room.State.WAITING && !Constants.Mode.IsPlazaContentsMode(room.mode) && room.mode != 12);
 		ingameObserverCountLabel.text = string.Format("{0} {1}", room.troom.observers.Count, LocalizerUtility.Localized("observer_count_label"));
 		ingameObserverCountPanel.SetActive(!LadderObserve && room.state >= 2 && room.troom.observers.Count > 0);
 		rankingPanel.SetActive(room.mode == 26 && room.isStarted);
@@ -154,11 +154,11 @@ public partial class Scene_Game : Scene_Base
 		if (LadderObserve)
 		{
 			Utility.SetActive(_switchPointPanel, value: true);
-			if (room.state == 6)
+			if (room.state == Room.State.GAME_END)
 			{
 				_switchPointPanel.Reset();
 			}
-			else if (room.state == 4)
+			else if (room.state == Room.State.ROUND_END)
 			{
 				_switchPointPanel.RoundEnd();
 			}
@@ -167,7 +167,7 @@ public partial class Scene_Game : Scene_Base
 		{
 			Utility.SetActive(_switchPointPanel, value: false);
 		}
-		if ((room.mode == 3 || room.mode == 33) && room.state != 7)
+		if ((room.mode == 3 || room.mode == 33) && room.state != Room.State.IN_QUEUE)
 		{
 			Utility.SetActive(matchingTimer, value: false);
 		}

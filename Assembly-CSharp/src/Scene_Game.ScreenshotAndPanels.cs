@@ -39,7 +39,7 @@ public partial class Scene_Game : Scene_Base
         {
             return;
         }
-        if (GameManager.Get().room.state != 0)
+        if (GameManager.Get().room.state != Room.State.WAITING)
         {
             return;
         }
@@ -70,7 +70,7 @@ public partial class Scene_Game : Scene_Base
         {
             return;
         }
-        if (GameManager.Get().room.state != 0)
+        if (GameManager.Get().room.state != Room.State.WAITING)
         {
             return;
         }
