@@ -9,10 +9,8 @@ using ProtoBuf;
 using UnityEngine.Advertisements;
 using UnityEngine;
 
-// Token: 0x02000D09 RID: 3337
 public partial class Scene_Game : Scene_Base
 {
-	// Token: 0x06006C3E RID: 27710 RVA: 0x00219D94 File Offset: 0x00217F94
 	private IEnumerator CaptureScreenshotRoutine()
 	{
         // The button collider is disabled so a second tap cannot start another capture while this
@@ -135,7 +133,6 @@ public partial class Scene_Game : Scene_Base
 		yield break;
 	}
 
-	// Token: 0x06006C5A RID: 27738 RVA: 0x0021CA00 File Offset: 0x0021AC00
 	private IEnumerator PlayAndDespawnAnimator(Animator animator)
 	{
         // Play the state and despawn it.
