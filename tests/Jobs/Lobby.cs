@@ -86,6 +86,23 @@ public static class Lobby
         Object.FindObjectsOfType<UnityEngine.UI.InputField>().First(f => f.name == field).text = text;
     }
 
+    // What the player prints to its console while the steps run.
+    public static string Printed(Action steps)
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
     // A tap on a button wired to the handler, then a frame: what the handler throws fails the test.
     public static void Tap(Action handler)
     {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using lesiam;
 using UnityEngine;
@@ -31,21 +30,14 @@ public class RoomTests
 	[Fact]
 	public void JoiningByModeMakesARoom()
 	{
-		TextWriter console = Console.Out;
-		var printed = new StringWriter();
-		Console.SetOut(printed);
-		GameRoom room;
-		try
+		GameRoom room = null;
+		string printed = Printed(() =>
 		{
 			room = JoinByMode("roomann");
 			Run(1);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		});
 		// The units' sprites, with no action to draw, reset their colour without an exception.
-		Assert.DoesNotContain("GameSprite.Update", printed.ToString());
+		Assert.DoesNotContain("GameSprite.Update", printed);
 		Assert.Equal(21, GameManager.Get().room.mode);
 		Assert.Equal(room.troom.id, GameManager.Get().room.id);
 		Assert.Equal(Account("roomann").player.id, GameManager.Get().room.troom.masterPlayerID);

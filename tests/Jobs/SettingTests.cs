@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -104,20 +103,13 @@ public class SettingTests
     {
         Enter("opteve");
         Scene_Setting scene = OpenSettings();
-        TextWriter console = Console.Out;
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        try
+        string printed = Printed(() =>
         {
             scene.OnClickEmail();
             scene.OnClickStory1();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("OpenURL: mailto:", printed.ToString());
-        Assert.Contains("Android: openApp(ui_story1_naver)", printed.ToString());
+        });
+        Assert.Contains("OpenURL: mailto:", printed);
+        Assert.Contains("Android: openApp(ui_story1_naver)", printed);
     }
 
     [Fact]
