@@ -98,7 +98,6 @@ public class GameClient : EventDispatcher
                 ping.time = Time.time;
                 Utility.AppendValue(pingP, ping);
                 sendPacket(pingP);
-                lastPingAt = Time.time;
                 pingTimer = 0.0f;
             }
 

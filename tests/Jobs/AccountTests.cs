@@ -144,6 +144,19 @@ public class AccountTests
         lock (Lobby.Server) Assert.Null(Program.handlers.ConnectionOf(Account("acclogout")));
     }
 
+    // A server that stops answering while the link stays up: thirty seconds without its ping, the player closes the link.
+    [Fact]
+    public void ASilentServerIsLeftAfterThirtySeconds()
+    {
+        Enter("accsilent");
+        lock (Lobby.Server)
+        {
+            for (int frame = 0; frame < 31 * 60; frame++)
+                Engine.Step();
+        }
+        Assert.True(RunUntil(() => { lock (Lobby.Server) return Program.handlers.ConnectionOf(Account("accsilent")) == null; }));
+    }
+
     [Fact]
     public void ALoginOnAnotherDeviceSendsTheFirstToTheLoginScene()
     {
