@@ -2,12 +2,12 @@ public class CreateRoomPanel : PopupPanel
 {
 	public override bool OnBack()
 	{
-		// While open, back cancels room creation and returns false instead of closing by default.
+		// While open, back cancels room creation and returns true: the press was handled.
 		if (base.isOpen)
 		{
 			Scene_Lobby.Get().OnCancelCreateRoom();
-			return false;
+			return true;
 		}
-		return true;
+		return false;
 	}
 }

@@ -144,15 +144,15 @@ public class Panel_Awesomepack : PopupPanel
 	}
 
 	/// <summary>
-	/// Returning false keeps the back action here and advances to the next item instead.
+	/// Returning true keeps the back action here and advances to the next item instead.
 	/// </summary>
 	public override bool OnBack()
 	{
 		if (isOpen == false)
-			return true;
+			return false;
 
 		OnClose();
 
-		return false;
+		return true;
 	}
 }

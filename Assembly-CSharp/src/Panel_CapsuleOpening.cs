@@ -54,18 +54,18 @@ public class Panel_CapsuleOpening : PopupPanel
 	}
 
 	/// <summary>
-	/// Returns true when already closed; otherwise the back key is consumed and only closes once
+	/// Returns false when already closed; otherwise the back key is consumed and only closes once
 	/// the close button is visible.
 	/// </summary>
 	public override bool OnBack ()
 	{
 		if (isOpen == false)
-			return true;
+			return false;
 
 		if(Utility.IsActive(closeBtn))
 			End ();
 
-		return false;
+		return true;
 	}
 
 }

@@ -91,16 +91,16 @@ public class Panel_CustomRoomEnter : PopupPanel
 	}
 
 	/// <summary>
-	/// Returns false when the back press closed this panel, and true to let it pass on when the
+	/// Returns true when the back press closed this panel, and false to let it pass on when the
 	/// panel was already closed.
 	/// </summary>
 	public override bool OnBack()
 	{
 		if (isOpen) {
 			OnClickCancel();
-			return false;
+			return true;
 		}
-		return true;
+		return false;
 	}
 
 }

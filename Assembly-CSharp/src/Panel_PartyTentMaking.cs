@@ -259,9 +259,9 @@ public class Panel_PartyTentMaking : PopupPanel
 		if (base.isOpen)
 		{
 			this.OnClose();
-			// Returning false here means the back press was handled by closing this panel.
-			return false;
+			// Returning true here means the back press was handled by closing this panel.
+			return true;
 		}
-		return true;
+		return false;
 	}
 }

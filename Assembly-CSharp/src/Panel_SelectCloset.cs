@@ -96,12 +96,12 @@ public class Panel_SelectCloset : PopupPanel
 
     public override bool OnBack()
     {
-        // Returns true when closed so the back press is handled elsewhere; false means this panel
+        // Returns false when closed so the back press is handled elsewhere; true means this panel
         // consumed it.
         if (!isOpen)
-            return true;
+            return false;
         
         OnClose(true);
-        return false;
+        return true;
     }
 }

@@ -138,16 +138,16 @@ public class Panel_SelectPet : PopupPanel
 	}
 
 	/// <summary>
-	/// Returning true lets the back key pass on when the panel is already shut; false means the key
+	/// Returning false lets the back key pass on when the panel is already shut; true means the key
 	/// was used to close it.
 	/// </summary>
 	public override bool OnBack()
 	{
 		if (!base.isOpen)
 		{
-			return true;
+			return false;
 		}
 		this.OnClose();
-		return false;
+		return true;
 	}
 }

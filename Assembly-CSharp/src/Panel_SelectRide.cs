@@ -101,9 +101,9 @@ public class Panel_SelectRide : PopupPanel
 	{
 		if (!base.isOpen)
 		{
-			return true;
+			return false;
 		}
 		this.OnClose();
-		return false;
+		return true;
 	}
 }

@@ -84,6 +84,14 @@ public class PlazaTests
 			Assert.Equal(3, cy.Wait<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == Game.player.id).unit.@base.dataID);
 			Assert.True(RunUntil(() => Game.player.resourceUnit == 3));
 			Assert.Equal(new[] { (int)Game.player.id, 0 }, cy.Wait<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 57).@params);
+
+			// The back key closes the open panel and nothing more: the player stays in the room.
+			Game.OnClickSelectCloset();
+			Assert.Equal(new[] { (int)Game.player.id, 1 }, cy.Wait<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 57).@params);
+			Game.OnBack();
+			Assert.Equal(new[] { (int)Game.player.id, 0 }, cy.Wait<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 57).@params);
+			Run(1);
+			lock (Lobby.Server) Assert.NotNull(Account("plazabo").room);
 		}
 	}
 
