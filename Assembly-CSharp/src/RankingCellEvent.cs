@@ -19,9 +19,9 @@ public class RankingCellEvent : RankingCellBase
         EventRanking eventRanking = _rankingInfo as EventRanking;
         if (eventRanking != null)
         {
-            // Name uses the same format key as the level cell's RANKING constant, with level first
-            // and name second.
-            _name.text = string.Format(LocalizerUtility.Localized("Scene_Ranking_EXP"), eventRanking.level, eventRanking.name);
+            // Name uses the same level-and-name format as the level cell, with level first and name
+            // second.
+            _name.text = string.Format(LocalizerUtility.Localized("Scene_Ranking_LevelAndName"), eventRanking.level, eventRanking.name);
         }
         else
         {

@@ -7,6 +7,13 @@ using static Lobby;
 
 public class RankingTests
 {
+    // The name label of the list's first row of that kind.
+    static string NameShown<T>() where T : RankingCellBase
+    {
+        FieldInfo info = typeof(RankingCellBase).GetField("_name", BindingFlags.NonPublic | BindingFlags.Instance);
+        return ((UnityEngine.UI.Text)info.GetValue(Find<FreeWidthGridLayout>().GetComponentsInChildren<T>().First())).text;
+    }
+
     // The rows the ranking list shows (each cell's entry).
     static List<RankingBase> Rows()
     {
@@ -31,9 +38,15 @@ public class RankingTests
         List<string> names = Rows().Select(r => r.name).ToList();
         Assert.True(names.IndexOf("Rankbob") < names.IndexOf("Rankann") && names.IndexOf("Rankann") >= 0);
         Assert.Equal(80, ((LevelRanking)Rows()[names.IndexOf("Rankann")]).level);
+        string levelName = NameShown<RankingCellLevel>();
 
         Find<Scene_Ranking>().OnClickMenu((int)Scene_Ranking.Menu.CLAN_LADDER);
         Assert.True(RunUntil(() => Rows().Any(r => r.name == "Rankers")));
         Assert.Equal(1234, Rows().First(r => r.name == "Rankers").value);
+
+        // An event row shows its level and name as a level row does.
+        Find<Scene_Ranking>().OnClickMenu((int)Scene_Ranking.Menu.EVENT);
+        Assert.True(RunUntil(() => Rows().Any(r => r is EventRanking)));
+        Assert.Equal(levelName, NameShown<RankingCellEvent>());
     }
 }
