@@ -81,28 +81,19 @@ namespace DraraVo.NativeAd
             nativeAdPlugin.destroyAd();
         }
 
-        /// <summary>
-        /// The string from the plugin is discarded here, so callers get nothing back.
-        /// </summary>
-        public void getNativeAdContents()
+        public string getNativeAdContents()
         {
-            nativeAdPlugin.getNativeAdContents();
+            return nativeAdPlugin.getNativeAdContents();
         }
 
-        /// <summary>
-        /// Same as above: the impression URL returned by the plugin is dropped.
-        /// </summary>
-        public void getNativeAdImpressionURL()
+        public string getNativeAdImpressionURL()
         {
-            nativeAdPlugin.getNativeAdImpressionURL();
+            return nativeAdPlugin.getNativeAdImpressionURL();
         }
 
-        /// <summary>
-        /// The click URL returned by the plugin is dropped as well.
-        /// </summary>
-        public void getNativeAdClickURL()
+        public string getNativeAdClickURL()
         {
-            nativeAdPlugin.getNativeAdClickURL();
+            return nativeAdPlugin.getNativeAdClickURL();
         }
 
         /// <summary>
