@@ -23,21 +23,20 @@ public class Panel_HalloweenRaidInfo : MonoBehaviour
 
 	public void Init(int hp, int maxHP)
 	{
-		// HP of zero or less switches straight to the clear view, but the lines below re-show the
-		// HP label and bar and hide the result sprite.
+		// HP of zero or less switches straight to the clear view.
 		if (hp > 0)
 		{
 			Utility.SetActive(_leftTime, value: true);
+			Utility.SetActive(_leftHP, value: true);
+			Utility.SetActive(_progressBar, value: true);
+			Utility.SetActive(_resultSprite, value: false);
 		}
 		else
 		{
 			SetClear();
 		}
 		dateTime = new DateTime(2017, 10, 31, 23, 59, 59);
-		Utility.SetActive(_leftHP, value: true);
 		_leftHP.text = hp.ToMoneyNum();
-		Utility.SetActive(_progressBar, value: true);
-		Utility.SetActive(_resultSprite, value: false);
 		// Fraction of HP left, e.g. 250 of 1000 gives 0.25; integer operands are cast first so it
 		// is not truncated to 0.
 		_progressBar.value = (float)hp / (float)maxHP;
