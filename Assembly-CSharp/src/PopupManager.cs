@@ -349,8 +349,16 @@ public class PopupManager : Singleton<PopupManager>
 		}
 		else
 		{
-			// name is ignored here and a fixed title is used.
-			return GameManager.Get().showCustomAlert("Notice", message, callbackLeft, Panel_Alert.ButtonType.YES_NO, yesButtonText, noButtonText, false);
+			// name is ignored here and a fixed title is used. The alert answers 1 for its left
+			// button and 0 for its right one.
+			return GameManager.Get().showCustomAlert("Notice", message, delegate(Panel_Alert alert, int result)
+			{
+				Panel_Alert.Callback callback = result == 1 ? callbackLeft : callbackRight;
+				if (callback != null)
+				{
+					callback(alert, result);
+				}
+			}, Panel_Alert.ButtonType.YES_NO, yesButtonText, noButtonText, false);
 		}
 		return null;
 	}
