@@ -19,7 +19,7 @@ public partial class Scene_Shop : Scene_Base
 		}
 		else
 		{
-			SceneManager.LoadScene("str_common_lack_resource");
+			SceneManager.LoadScene("Scene_Init");
 			return;
 		}
 		// Set before InitItems and the feature toggles run.
