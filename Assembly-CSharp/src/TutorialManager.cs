@@ -201,9 +201,10 @@ public class TutorialManager
             NGUITools.AddChild(parent, prefab);
 
             #region turn off bgm and se
-            // The music setting is saved before it is overwritten below, so it can be restored
-            // when the cut-scene ends.
+            // The music setting and volume are saved before they are overwritten below, so they
+            // can be restored when the cut-scene ends.
             PlayerPrefs.SetInt("_hasSavedPreviosBGMState", GameManager.Get().bgmEnabled ? 1 : 0);
+            PlayerPrefs.SetFloat("backup_bgm_vol", GameManager.Get().bgmVolume);
             forceChangeBGMState = false;
             AudioController.StopMusic(1f);
             parent.SetActive(true);
@@ -218,9 +219,6 @@ public class TutorialManager
             // player's sound-effect choice.
             GameManager.Get().bgmVolume = GameManager.Get().fxVolume;
             GameManager.Get().bgmEnabled = GameManager.Get().fxEnabled;
-            // This stores the volume after it was replaced with the effects volume, not the
-            // player's earlier music volume.
-            PlayerPrefs.SetFloat("backup_bgm_vol", GameManager.Get().bgmVolume);
             PlayerPrefs.Save();
             #endregion;
             
